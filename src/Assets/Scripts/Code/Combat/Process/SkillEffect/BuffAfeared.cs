@@ -1,0 +1,11 @@
+/// <summary>
+/// 畏惧
+/// </summary>
+
+public class BuffAfeared : BuffProcess
+{
+    public BuffAfeared()
+    {
+        buffCode = "BuffAfeared";
+    }
+}

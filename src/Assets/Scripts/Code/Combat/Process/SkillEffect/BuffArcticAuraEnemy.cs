@@ -1,0 +1,11 @@
+/// <summary>
+/// 寒冷光环 debuff
+/// </summary>
+
+public class BuffArcticAuraEnemy : BuffArcticAura
+{
+    public BuffArcticAuraEnemy()
+    {
+        buffCode = "BuffArcticAuraEnemy";
+    }
+}

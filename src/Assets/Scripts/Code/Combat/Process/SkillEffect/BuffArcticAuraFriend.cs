@@ -1,0 +1,11 @@
+/// <summary>
+/// 寒冷光环 buff
+/// </summary>
+
+public class BuffArcticAuraFriend : BuffArcticAura
+{
+    public BuffArcticAuraFriend()
+    {
+        buffCode = "BuffArcticAuraFriend";
+    }
+}

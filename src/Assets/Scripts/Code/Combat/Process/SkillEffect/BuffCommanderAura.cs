@@ -1,0 +1,11 @@
+/// <summary>
+/// 指挥官光环
+/// </summary>
+
+public class BuffCommanderAura : BuffProcess
+{
+    public BuffCommanderAura()
+    {
+        buffCode = "BuffCommanderAura";
+    }
+}

@@ -1,0 +1,17 @@
+public class SkillSmiteEvil : SkillProcess { 
+    public SkillSmiteEvil()
+    {
+        this.skillAnimationName = Constant.ROLE_ANIMATION_SKILL;
+    }
+
+    public override void OnPlay()
+    {
+        this.CoverBlackEffect();
+    }
+
+    public override void OnFrameEventAttackEffect()
+    {
+        base.OnFrameEventAttackEffect();
+        this.CreateAttackSfx(attackRole.skillHurtEffectName);
+    }  
+}

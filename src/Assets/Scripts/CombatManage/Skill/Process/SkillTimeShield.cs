@@ -1,0 +1,18 @@
+/*
+ * 时间护盾
+ */
+using UnicEngine;
+using DG.Tweening;
+
+public class SkillTimeShield : SkillProcess
+{
+    public SkillTimeShield()
+    {
+        skillAnimationName = Constant.ROLE_ANIMATION_SKILL_1;
+    }
+
+    public override void OnPlay()
+    {
+        this.PlaySkillAction();
+    }
+}

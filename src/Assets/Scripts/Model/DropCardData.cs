@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DropCardData
+{
+	public DropCardData ()
+	{
+	}
+
+	public Vector3 position;
+	public MonsterDropping monsterDropping;
+}

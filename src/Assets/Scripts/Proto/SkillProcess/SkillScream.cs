@@ -1,0 +1,20 @@
+using Proto;
+
+public class SkillScream : SkillProcess
+{
+    public SkillScream()
+    {
+        skillAnimationName = Constant.ROLE_ANIMATION_SKILL;
+    }
+
+    public override void OnPlay()
+    {
+        CoverBlackEffect();
+    }
+
+    public override void OnFrameEventAttackEffect()
+    {
+        base.OnFrameEventAttackEffect();
+        CreateAttackSfx(attackRole.skillHurtEffectName, false);
+    }
+}

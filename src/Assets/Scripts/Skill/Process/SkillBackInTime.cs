@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SkillBackInTime:SkillProcess
+{
+	public SkillBackInTime()
+	{
+	}
+}

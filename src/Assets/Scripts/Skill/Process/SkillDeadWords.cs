@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class SkillDeadWords:SkillProcess
+{
+    public SkillDeadWords()
+    {
+        skillAnimationName = Constant.ROLE_ANIMATION_SKILL;
+    }
+    
+    public override void OnPlay()
+    {
+        CoverBlackEffect();
+    }
+
+    public override void OnFrameEventAttackEffect()
+    {
+        base.OnFrameEventAttackEffect();
+        CreateAttackSfx(attackRole.skillHurtEffectName, false);
+    }
+	
+}

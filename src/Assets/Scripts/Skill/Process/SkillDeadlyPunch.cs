@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class SkillDeadlyPunch:SkillProcess
+{
+    public SkillDeadlyPunch()
+    {
+        skillAnimationName = Constant.ROLE_ANIMATION_SKILL;
+    }
+    
+    public override void OnPlay()
+    {
+        CoverBlackEffect();
+    }
+
+    public override void OnFrameEventAttackEffect()
+    {
+        base.OnFrameEventAttackEffect();
+        CreateAttackSfx(attackRole.skillHurtEffectName, false);
+    }
+}

@@ -1,0 +1,6 @@
+public class OpenDailyTaskCreditChestResult
+{
+	public ActorDailyTaskRecord dailyRecord { get; set; }
+
+	public ActorChest chest { get; set; }
+}

@@ -1,0 +1,10 @@
+public class OpenPvpLadderSeasonChestResult
+{
+    public ActorChest chest { get; set; }
+
+    public PvpSeason season { get; set; }
+
+    public double score { get; set; }
+
+    public int ranking { get; set; }
+}

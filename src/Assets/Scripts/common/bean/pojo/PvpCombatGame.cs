@@ -1,0 +1,6 @@
+public class PvpCombatGame
+{
+    public PvpGameBean game { get; set; }
+
+    public MD5DataBean data { get; set; }
+}

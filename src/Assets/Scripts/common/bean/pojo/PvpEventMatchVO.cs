@@ -1,0 +1,4 @@
+public class PvpEventMatchVO : PvpMatchResultVO
+{
+    public ActorPvpEventVO actorEvent { get; set; }
+}

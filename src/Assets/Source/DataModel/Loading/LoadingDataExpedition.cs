@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class LoadingDataExpedition
+{
+    public int combatType
+    {
+        get;
+        set;
+    }
+
+    public UnityEvent unityEvent
+    {
+        get;
+        set;
+    }
+}

@@ -1,0 +1,6 @@
+public class ItemRewardCustomVo
+{
+    public ItemRewardCustomType itemRewardCustomType;
+    public int amount;
+    public int mercenaryId;
+}

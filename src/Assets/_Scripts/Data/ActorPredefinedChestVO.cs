@@ -1,0 +1,4 @@
+public class ActorPredefinedChestVO : ActorChest
+{
+    public string sn { get; set; }
+}

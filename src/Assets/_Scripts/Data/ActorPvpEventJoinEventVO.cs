@@ -1,0 +1,7 @@
+public class ActorPvpEventJoinEventVO : Model
+{
+    public ActorPvpEventVO actorEvent { get; set; }
+    
+    public PvpCombatGame combatGame { get; set; }
+    
+}

@@ -1,0 +1,6 @@
+public class ActorSegPvpUpdateTeamResultVO
+{
+    public ActorSegPvpStateVO actorState { get; set; }
+    
+    public ActorChest chest { get; set; }
+}

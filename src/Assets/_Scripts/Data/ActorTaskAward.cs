@@ -1,0 +1,4 @@
+public class ActorTaskAward
+{
+    public AwardGroupVO awards { get; set; }
+}

@@ -1,0 +1,4 @@
+public class ActorValue : Model
+{
+    public int lotteryToken { get; set; }
+}

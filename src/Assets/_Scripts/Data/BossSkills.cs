@@ -1,0 +1,3 @@
+public class BossSkills : CModel {
+    public string skills { get; set; }
+}

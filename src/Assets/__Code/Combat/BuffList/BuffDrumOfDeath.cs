@@ -1,0 +1,7 @@
+public class BuffDrumOfDeath : BuffProcess
+{
+	public BuffDrumOfDeath ()
+	{
+		buffCode = "BuffDrumOfDeath";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffElephantSlow : BuffProcess
+{
+	public BuffElephantSlow ()
+	{
+		buffCode = "BuffElephantSlow";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffEnergyShield : BuffProcess
+{
+	public BuffEnergyShield ()
+	{
+		buffCode = "BuffEnergyShield";
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BuffForestAura : BuffProcess
+{
+	public BuffForestAura ()
+	{
+		buffCode = "BuffForestAura";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffGoodLuck : BuffProcess
+{
+	public BuffGoodLuck ()
+	{
+		buffCode = "BuffGoodLuck";
+	}
+}

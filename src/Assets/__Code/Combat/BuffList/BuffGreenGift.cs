@@ -1,0 +1,7 @@
+public class BuffGreenGift : BuffProcess
+{
+	public BuffGreenGift ()
+	{
+		buffCode = "BuffGreenGift";
+	}
+}

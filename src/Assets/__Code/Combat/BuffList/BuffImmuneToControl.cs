@@ -1,0 +1,7 @@
+public class BuffImmuneToControl : BuffProcess
+{
+	public BuffImmuneToControl ()
+	{
+		buffCode = "BuffImmuneToControl";
+	}
+}

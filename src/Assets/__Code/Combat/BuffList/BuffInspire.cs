@@ -1,0 +1,7 @@
+public class BuffInspire : BuffProcess
+{
+	public BuffInspire ()
+	{
+		buffCode = "BuffInspire";
+	}
+}

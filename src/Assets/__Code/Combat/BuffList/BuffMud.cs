@@ -1,0 +1,7 @@
+public class BuffMud : BuffProcess
+{
+	public BuffMud ()
+	{
+		buffCode = "BuffMud";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffOneWish : BuffProcess
+{
+	public BuffOneWish ()
+	{
+		buffCode = "BuffOneWish";
+	}
+}

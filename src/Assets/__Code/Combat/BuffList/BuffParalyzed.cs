@@ -1,0 +1,7 @@
+public class BuffParalyzed : BuffProcess
+{
+	public BuffParalyzed ()
+	{
+		buffCode = "BuffParalyzed";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffPolarAura : BuffProcess
+{
+	public BuffPolarAura ()
+	{
+		buffCode = "BuffPolarAura";
+	}
+}

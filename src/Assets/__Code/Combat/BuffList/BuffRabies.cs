@@ -1,0 +1,7 @@
+public class BuffRabies : BuffProcess
+{
+	public BuffRabies ()
+	{
+		buffCode = "BuffRabies";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffRedGift : BuffProcess
+{
+	public BuffRedGift ()
+	{
+		buffCode = "BuffRedGift";
+	}
+}

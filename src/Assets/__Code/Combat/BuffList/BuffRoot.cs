@@ -1,0 +1,7 @@
+public class BuffRoot : BuffProcess
+{
+	public BuffRoot ()
+	{
+		buffCode = "BuffRoot";
+	}
+}

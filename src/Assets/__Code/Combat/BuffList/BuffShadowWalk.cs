@@ -1,0 +1,19 @@
+public class BuffShadowWalk : BuffProcess
+{
+	public BuffShadowWalk ()
+	{
+		buffCode = "BuffShadowWalk";
+	}
+
+	public override void CreateBuff ()
+	{
+		combatDelegate.AddBuffToRole (attack, buffCode, this);
+		combatDelegate.StartNihility (attack);
+	}
+	
+	public override void RemoveBuff ()
+	{
+		combatDelegate.RemoveBuffFromRole (attack, buffCode);
+		combatDelegate.StopNihility (attack);
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffShieldOfWind : BuffProcess
+{
+	public BuffShieldOfWind ()
+	{
+		buffCode = "BuffShieldOfWind";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffStunned : BuffProcess
+{
+	public BuffStunned ()
+	{
+		buffCode = "BuffStunned";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffTaiji : BuffProcess
+{
+	public BuffTaiji ()
+	{
+		buffCode = "BuffTaiji";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffTaunted : BuffProcess
+{
+	public BuffTaunted ()
+	{
+		buffCode = "BuffTaunted";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffTeeth4 : BuffProcess
+{
+	public BuffTeeth4 ()
+	{
+		buffCode = "BuffTeeth4";
+	}
+}

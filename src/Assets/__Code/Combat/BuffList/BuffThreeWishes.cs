@@ -1,0 +1,7 @@
+public class BuffThreeWishes : BuffProcess
+{
+	public BuffThreeWishes ()
+	{
+		buffCode = "BuffThreeWishes";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffTwoWishes : BuffProcess
+{
+	public BuffTwoWishes ()
+	{
+		buffCode = "BuffTwoWishes";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffYellowCard : BuffProcess
+{
+	public BuffYellowCard ()
+	{
+		buffCode = "BuffYellowCard";
+	}
+}

@@ -1,0 +1,7 @@
+public class BuffYellowGift : BuffProcess
+{
+	public BuffYellowGift ()
+	{
+		buffCode = "BuffYellowGift";
+	}
+}

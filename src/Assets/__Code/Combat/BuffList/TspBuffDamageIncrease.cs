@@ -1,0 +1,7 @@
+public class TspBuffDamageIncrease : BuffProcess
+{
+	public TspBuffDamageIncrease ()
+	{
+		buffCode = "TspBuffDamageIncrease";
+	}
+}

@@ -1,0 +1,7 @@
+public class TspBuffDamageTakenIncrease : BuffProcess
+{
+	public TspBuffDamageTakenIncrease ()
+	{
+		buffCode = "TspBuffDamageTakenIncrease";
+	}
+}

@@ -1,0 +1,7 @@
+public class TspBuffDamageTakenReduce : BuffProcess
+{
+	public TspBuffDamageTakenReduce ()
+	{
+		buffCode = "TspBuffDamageTakenReduce";
+	}
+}

@@ -1,0 +1,7 @@
+public class TspBuffImmuneToAllControl : BuffProcess
+{
+	public TspBuffImmuneToAllControl ()
+	{
+		buffCode = "TspBuffImmuneToAllControl";
+	}
+}

@@ -1,0 +1,7 @@
+public class TspBuffMoveChange : BuffProcess
+{
+	public TspBuffMoveChange ()
+	{
+		buffCode = "TspBuffMoveChange";
+	}
+}

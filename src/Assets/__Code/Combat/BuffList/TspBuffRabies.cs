@@ -1,0 +1,7 @@
+public class TspBuffRabies : BuffProcess
+{
+	public TspBuffRabies ()
+	{
+		buffCode = "TspBuffRabies";
+	}
+}

@@ -1,0 +1,7 @@
+public class TspBuffRoot : BuffProcess
+{
+	public TspBuffRoot ()
+	{
+		buffCode = "TspBuffRoot";
+	}
+}

@@ -1,0 +1,7 @@
+public class TspBuffSpeedChange : BuffProcess
+{
+	public TspBuffSpeedChange ()
+	{
+		buffCode = "TspBuffSpeedChange";
+	}
+}

@@ -1,0 +1,7 @@
+public class TspBuffStackableCritDamageIncrease : BuffProcess
+{
+	public TspBuffStackableCritDamageIncrease ()
+	{
+		buffCode = "TspBuffStackableCritDamageIncrease";
+	}
+}

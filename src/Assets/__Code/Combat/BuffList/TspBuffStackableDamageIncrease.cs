@@ -1,0 +1,7 @@
+public class TspBuffStackableDamageIncrease : BuffProcess
+{
+	public TspBuffStackableDamageIncrease ()
+	{
+		buffCode = "TspBuffStackableDamageIncrease";
+	}
+}

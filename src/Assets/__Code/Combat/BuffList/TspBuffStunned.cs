@@ -1,0 +1,7 @@
+public class TspBuffStunned : BuffProcess
+{
+	public TspBuffStunned ()
+	{
+		buffCode = "TspBuffStunned";
+	}
+}

@@ -1,0 +1,7 @@
+public class TspBuffTakeNoDamage : BuffProcess
+{
+	public TspBuffTakeNoDamage ()
+	{
+		buffCode = "TspBuffTakeNoDamage";
+	}
+}

@@ -1,0 +1,7 @@
+public class TspBuffTaunt : BuffProcess
+{
+	public TspBuffTaunt ()
+	{
+		buffCode = "TspBuffTaunt";
+	}
+}

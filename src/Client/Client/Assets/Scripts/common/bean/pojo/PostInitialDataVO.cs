@@ -1,0 +1,8 @@
+public class PostInitialDataVO
+{
+    public ActorSegPvpDashboard mineDashboard { get; set; }
+
+    public ActorSegPvpCombatHistoriesVO mineCombatHistories { get; set; }
+
+    public MembershipDashboard membership { get; set; }
+}

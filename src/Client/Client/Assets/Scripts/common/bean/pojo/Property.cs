@@ -1,0 +1,8 @@
+/// <summary>
+/// Table: property.
+/// </summary>
+public class Property : Article
+{
+    public int subType { get; set; }
+    public string parameters { get; set; }
+}

@@ -1,0 +1,4 @@
+public class ActorCombatForm : CombatForm
+{
+    public ActorInfo actorInfo { get; set; }
+}

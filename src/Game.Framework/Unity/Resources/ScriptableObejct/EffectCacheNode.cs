@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EffectCacheNode
+{
+    public int instanceId;
+
+    public int sortingOrder;
+
+    public int baseViewSortingOrder;
+}

@@ -1,0 +1,16 @@
+public class SkillOceanEnergy : SkillProcess {
+
+    public SkillOceanEnergy() {
+        skillAnimationName = Constant.ROLE_ANIMATION_SKILL_1;
+    }
+
+    public override void OnPlay() {
+        PlaySkillAction();
+    }
+
+    public override void OnFrameEventAttackEffect() {
+        base.OnFrameEventAttackEffect();
+        OnSkillHurtEvent();
+        DelayProcessSkillStrike();
+    }
+}

@@ -1,0 +1,22 @@
+public class SkillPoisonShoot : SkillProcess {
+
+    public SkillPoisonShoot() {
+
+    }
+
+    public override void OnPlay() {
+        PlaySkillAction();
+    }
+
+    public override void OnFrameEventPoint(object sPoint = null) {
+        base.OnFrameEventPoint(sPoint);
+        SetActionCount(1, "弓箭运行");
+        CreateArrow(attackRole.arrowName, attackRole.arrowType, attackRole.arrowSpeed, attackRole.arrowAngle, attack, target, "attackpoint", "middle_center_point", false);
+    }
+
+    public override void PlayArrowEnd() {
+        base.PlayArrowEnd();
+        CreateAttackSfx(attackRole.arrowHurtEffectName);
+        SetActionCount(-1, "弓箭运行完毕");
+    }
+}

@@ -1,0 +1,16 @@
+public class SkillPurify : SkillProcess {
+
+    public SkillPurify() {
+        skillAnimationName = Constant.ROLE_ANIMATION_SKILL;
+    }
+
+    public override void OnPlay() {
+        CoverBlackEffect();
+    }
+
+    public override void OnFrameEventAttackEffect() {
+        base.OnFrameEventAttackEffect();
+        CreateAttackSfx(attackRole.skillHurtEffectName);
+    }
+
+}

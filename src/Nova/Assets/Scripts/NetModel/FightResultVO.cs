@@ -1,0 +1,10 @@
+public class FightResultVO
+{
+	public FightResultVO()
+	{
+	}
+
+	public SegPVPDashBoardVO dashBoard { get; set; }
+
+	public GameSummaryVO gameResult { get; set; }	
+}

@@ -1,0 +1,5 @@
+public class GuildExpeditionRankingVO {
+    public GuildInfoVO guild;
+    public int points;
+    public int ranking;
+}

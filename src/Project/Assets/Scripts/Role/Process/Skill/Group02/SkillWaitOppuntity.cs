@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SkillWaitOppuntity : SkillSlash {
+	public SkillWaitOppuntity () : base()
+	{
+	}
+}

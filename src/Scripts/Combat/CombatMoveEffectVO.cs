@@ -1,0 +1,10 @@
+public class CombatMoveEffectVO : CombatEffectListVO
+{
+		public int x;
+		public int y;
+
+		public CombatMoveEffectVO ()
+		{
+				
+		}
+}

@@ -1,0 +1,10 @@
+public class CombatUserOperationVO
+{
+		public int sn;
+		public CombatDecisionVO decision;
+		
+		public CombatUserOperationVO ()
+		{
+				
+		}
+}

@@ -1,0 +1,10 @@
+public class CombatInitPvpMercenaryVO
+{
+		public int prototypeId;
+		public int level;
+
+		public CombatInitPvpMercenaryVO ()
+		{
+				
+		}
+}

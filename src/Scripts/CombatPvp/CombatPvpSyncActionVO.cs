@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+public class CombatPvpSyncActionVO
+{
+		public int gameId;
+		public int actorId;
+		public List<string> actions;
+
+		public CombatPvpSyncActionVO ()
+		{
+
+		}
+}

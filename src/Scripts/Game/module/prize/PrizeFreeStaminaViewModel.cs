@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnicLang;
+
+/**
+ * 免费能力获取视图模型
+ */
+public class PrizeFreeStaminaViewModel : ViewModel
+{
+	// 构造器
+	public PrizeFreeStaminaViewModel()
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using DataHelper = C5GameConfig.DataHelper;
+
+[JsonFx.Json.JsonOptIn]
+public class SiteStepDropping : CModel
+{
+	public SiteStepDropping() {}
+	public int siteId { get; set; }
+	public int mercenaryId { get; set; }
+
+	public Mercenary mercenary {
+		get { return DataHelper.GetMercenary (mercenaryId); }
+	}
+}

@@ -1,0 +1,23 @@
+using DataHelper = C5GameConfig.DataHelper;
+
+[JsonFx.Json.JsonOptIn]
+public class TaskVO
+{
+	public TaskVO() {}
+
+	public int id {
+		get;
+		set;
+	}
+
+	public AwardGroupVO awards {
+		get;
+		set;
+	}
+
+	public Task task { 
+		get {
+			return DataHelper.GetTask (id);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+public class MercenaryAlien : RoleObject
+{
+	public MercenaryAlien ()
+	{
+		this.rSpeed = 4;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MercenaryAres : RoleObject
+{
+	public MercenaryAres ()
+	{
+		skillHurtEffectName = "ares_skill_hurt";
+		rSpeed = 4f;
+	}
+}

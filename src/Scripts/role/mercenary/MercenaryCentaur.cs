@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MercenaryCentaur : RoleObject
+{
+	public MercenaryCentaur ()
+	{
+		attackHurtEffectName = "centaur_hurt";
+		rSpeed = 5f;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MercenaryEnt : RoleObject
+{
+	public MercenaryEnt ()
+	{
+		rSpeed = 4f;
+	}
+}

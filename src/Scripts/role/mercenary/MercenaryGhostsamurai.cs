@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MercenaryGhostsamurai : RoleObject
+{
+	public MercenaryGhostsamurai ()
+	{
+		attackHurtEffectName = "ghostsamurai_attack_hurt";
+		skillHurtEffectName = "ghostsamurai_skill_hurt";
+		rSpeed = 4f;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MercenaryMadrobot : RoleObject
+{
+	public MercenaryMadrobot ()
+	{
+		rSpeed = 5f;
+	}
+}

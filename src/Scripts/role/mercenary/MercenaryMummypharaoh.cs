@@ -1,0 +1,7 @@
+public class MercenaryMummypharaoh : RoleObject
+{	
+	public MercenaryMummypharaoh ()
+	{
+		rSpeed = 4f;
+	}	
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MercenaryPatrick : RoleObject
+{
+	public MercenaryPatrick ()
+	{
+		attackHurtEffectName = "patrick_attack_hurt";
+		rSpeed = 4f;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MercenaryPhantom : RoleObject
+{
+	public MercenaryPhantom ()
+	{
+		rSpeed = 6f;
+	}
+}

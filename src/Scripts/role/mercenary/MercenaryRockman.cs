@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MercenaryRockman : RoleObject
+{
+	public MercenaryRockman ()
+	{
+		rSpeed = 4f;
+	}
+}

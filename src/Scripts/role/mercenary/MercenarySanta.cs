@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MercenarySanta : RoleObject
+{
+	public MercenarySanta ()
+	{
+		rSpeed = 4f;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+	public class MonsterBat : RoleObject
+	{
+		public MonsterBat ()
+		{			
+			rSpeed = 4f;
+		}
+	}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+	public class MonsterChestmonster : RoleObject
+	{
+		public MonsterChestmonster ()
+		{
+			rSpeed = 4f;
+		}
+	}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+	public class MonsterInfantry : RoleObject
+	{
+		public MonsterInfantry ()
+		{
+			rSpeed = 4f;
+		}
+	}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+	public class MonsterPumpkin : RoleObject
+	{
+		public MonsterPumpkin ()
+		{
+			rSpeed = 4f;
+		}
+	}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MonsterSpirit : RoleObject
+{
+	public MonsterSpirit ()
+	{
+		rSpeed = 4;
+	}
+}

@@ -1,0 +1,6 @@
+public class MonsterChristmasTree : RoleObject
+{
+	public MonsterChristmasTree(){
+		needDirection = false;
+	}
+}

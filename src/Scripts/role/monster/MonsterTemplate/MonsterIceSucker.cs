@@ -1,0 +1,7 @@
+public class MonsterIceSucker : RoleObject
+{
+	public MonsterIceSucker ()
+	{
+			needDirection = false;
+	}
+}

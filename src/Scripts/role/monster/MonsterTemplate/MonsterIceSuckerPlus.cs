@@ -1,0 +1,7 @@
+public class MonsterIceSuckerPlus : RoleObject
+{
+	public MonsterIceSuckerPlus ()
+	{
+		needDirection=false;
+	}
+}

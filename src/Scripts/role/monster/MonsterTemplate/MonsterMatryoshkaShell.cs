@@ -1,0 +1,6 @@
+public class MonsterMatryoshkaShell : RoleObject
+{
+	public MonsterMatryoshkaShell ()
+	{
+	}	
+}

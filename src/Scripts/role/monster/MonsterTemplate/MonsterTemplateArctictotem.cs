@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MonsterTemplateArctictotem : RoleObject
+{
+	public MonsterTemplateArctictotem ()
+	{
+		needDirection=false;
+	}
+}

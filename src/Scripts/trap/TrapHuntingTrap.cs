@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrapHuntingTrap : TrapObject
+{
+	public TrapHuntingTrap ()
+	{
+		
+	}	
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrapMagicSand : TrapObject
+{
+	public TrapMagicSand ()
+	{
+		trapEffectAssert = string.Empty;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TrapPoisonFog : TrapObject
+{
+	public TrapPoisonFog ()
+	{
+	}	
+}

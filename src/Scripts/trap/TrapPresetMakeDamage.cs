@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrapPresetMakeDamage : TrapObject
+{
+	public TrapPresetMakeDamage ()
+	{
+		trapEffectAssert = "traptakedamage_hurt";
+	}	
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnimatorDisableSelf : MonoBehaviour
+{
+    public void DisableSelf()
+    {
+        gameObject.SetActive(false);
+    }
+}

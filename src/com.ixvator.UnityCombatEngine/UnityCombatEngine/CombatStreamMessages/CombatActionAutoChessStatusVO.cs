@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public class CombatActionAutoChessStatusVO : CombatActionVO
+{
+	public List<CombatAutoChessRoleStatusVO> roles;
+	public CombatActionAutoChessStatusVO()
+	{
+	}
+}

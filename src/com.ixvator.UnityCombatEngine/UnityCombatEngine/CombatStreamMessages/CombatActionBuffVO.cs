@@ -1,0 +1,11 @@
+public class CombatActionBuffVO : CombatActionVO
+{
+
+    public int actorId;
+    public string buff;
+
+    public CombatActionBuffVO()
+    {
+    }
+
+}

@@ -1,0 +1,8 @@
+public class CombatActionCleanUpVO : CombatActionVO
+{
+
+    public CombatActionCleanUpVO()
+    {
+    }
+
+}

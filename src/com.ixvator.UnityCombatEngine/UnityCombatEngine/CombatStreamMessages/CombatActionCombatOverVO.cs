@@ -1,0 +1,10 @@
+public class CombatActionCombatOverVO : CombatActionVO
+{
+
+    public int status;
+
+    public CombatActionCombatOverVO()
+    {
+    }
+
+}

@@ -1,0 +1,8 @@
+public class CombatActionDefenseVO : CombatActionVO
+{
+    public int actorId;
+
+    public CombatActionDefenseVO()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class CombatActionGodVO : CombatActionVO
+{
+    public CombatActionGodVO()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+public class CombatActionHintVO : CombatActionVO
+{
+    public int actorId;
+    public string reason;
+    public string message;
+
+    public CombatActionHintVO()
+    {
+    }
+}

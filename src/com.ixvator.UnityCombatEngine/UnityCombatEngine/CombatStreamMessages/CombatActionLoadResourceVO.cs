@@ -1,0 +1,8 @@
+public class CombatActionLoadResourceVO : CombatActionVO
+{
+	public CombatRoleVO role;
+
+	public CombatActionLoadResourceVO()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+public class CombatActionNewRoundVO : CombatActionVO
+{
+    public int round;
+
+    public CombatActionNewRoundVO()
+    {
+    }
+}

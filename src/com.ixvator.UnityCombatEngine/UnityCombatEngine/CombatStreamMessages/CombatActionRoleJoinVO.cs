@@ -1,0 +1,8 @@
+public class CombatActionRoleJoinVO : CombatActionVO
+{
+    public CombatRoleVO role;
+
+    public CombatActionRoleJoinVO()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+public class CombatActionSimpleVO : CombatActionVO
+{
+    public CombatTrapVO trap;
+
+    public CombatActionSimpleVO()
+    {
+    }
+}

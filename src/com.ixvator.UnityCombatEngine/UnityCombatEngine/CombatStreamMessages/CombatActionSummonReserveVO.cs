@@ -1,0 +1,7 @@
+public class CombatActionSummonReserveVO : CombatActionVO
+{
+    public int teamId;
+
+    public CombatActionSummonReserveVO(){
+    }
+}

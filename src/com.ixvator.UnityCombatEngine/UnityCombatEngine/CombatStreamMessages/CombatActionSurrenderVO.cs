@@ -1,0 +1,10 @@
+public class CombatActionSurrenderVO : CombatActionVO
+{
+
+    public int executorId;
+
+    public CombatActionSurrenderVO()
+    {
+    }
+
+}

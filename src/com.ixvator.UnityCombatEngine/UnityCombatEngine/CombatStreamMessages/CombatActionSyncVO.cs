@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+public class CombatActionSyncVO : CombatActionVO
+{
+    public bool syncAll;
+    public List<CombatRoleStatusVO> roleStatus;
+
+    public CombatActionSyncVO()
+    {
+    }
+}

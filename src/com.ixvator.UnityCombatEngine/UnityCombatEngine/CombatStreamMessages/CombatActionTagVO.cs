@@ -1,0 +1,9 @@
+public class CombatActionTagVO : CombatActionVO
+{
+    public int actorId;
+    public int tagId;
+
+    public CombatActionTagVO()
+    {
+    }
+}

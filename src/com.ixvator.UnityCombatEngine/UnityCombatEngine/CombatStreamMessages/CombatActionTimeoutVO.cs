@@ -1,0 +1,10 @@
+public class CombatActionTimeoutVO : CombatActionVO
+{
+
+    public int executorId;
+
+    public CombatActionTimeoutVO()
+    {
+    }
+
+}

@@ -1,0 +1,8 @@
+public class CombatActionTrapJoinVO : CombatActionVO
+{
+    public CombatTrapVO trap;
+
+    public CombatActionTrapJoinVO()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+public class CombatActionTrapRemoveVO : CombatActionVO
+{
+    public List<int> trapIds;
+
+    public CombatActionTrapRemoveVO()
+    {
+    }
+}

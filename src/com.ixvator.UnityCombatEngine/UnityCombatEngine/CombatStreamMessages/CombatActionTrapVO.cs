@@ -1,0 +1,10 @@
+public class CombatActionTrapVO : CombatActionVO
+{
+
+    public int actorId;
+
+    public CombatActionTrapVO()
+    {
+    }
+
+}

@@ -1,0 +1,8 @@
+public class CombatActionVO : CombatEffectListVO
+{
+    public int type;
+
+    public CombatActionVO()
+    {
+    }
+}

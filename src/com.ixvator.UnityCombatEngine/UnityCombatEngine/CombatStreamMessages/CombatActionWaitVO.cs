@@ -1,0 +1,8 @@
+public class CombatActionWaitVO : CombatActionVO
+{
+    public int actorId;
+
+    public CombatActionWaitVO()
+    {
+    }
+}

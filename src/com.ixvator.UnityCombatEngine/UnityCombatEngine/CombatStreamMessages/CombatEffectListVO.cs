@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+public class CombatEffectListVO
+{
+    public List<CombatEffectVO> effects;
+
+    public CombatEffectListVO()
+    {
+    }
+
+}
