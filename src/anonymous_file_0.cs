@@ -1,8 +1,4 @@
 using System;
-using tip;
-using game.views.components;
-using component.UI;
-using race.vo;
 using UnityEngine;
 using UnityEngine.UI;
 using gameObjectFactory;

@@ -1,5 +1,4 @@
 using UnityEngine.UI;
-using component.layout;
 using DG.Tweening;
 using UnityEngine;
 using superTween;

@@ -1,17 +1,8 @@
 using System;
-using strings;
-using strings.copywriting;
-using StringHandle;
 using System.Collections.Generic;
-using dataConfig;
-using configs;
 using gameObjectFactory;
 using System.Diagnostics;
-using Utils;
 using Debug = UnityEngine.Debug;
-using component.UI;
-using game.views.components;
-using tip;
 using StringBuilder = System.Text.StringBuilder;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;

@@ -1,13 +1,7 @@
 using System;
 using UnityEngine.UI;
 using UnityEngine;
-using game.views.components;
-using StageCardLoading;
 using gameObjectFactory;
-using StringHandle;
-using dataConfig;
-using configs.special_promotion.vo;
-using dataConfig.vo;
 using System.Collections;
 using Camera = UnityEngine.Camera;
 using LayerMask = UnityEngine.LayerMask;

@@ -1,11 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using component.layout;
-using dataConfig;
-using game.views.components;
 using gameObjectFactory;
-using race.vo;
-using StringHandle;
 using UnityEngine.SocialPlatforms;
 
 namespace game.views.race.ui.things.boss_race.custom_component

@@ -1,13 +1,9 @@
 using System;
 using UnityEngine.UI;
-using component.layout;
 using DG.Tweening;
 using UnityEngine;
 using superTween;
-using Game.UI.UIComponent;
 using gameObjectFactory;
-using dataConfig;
-using dataConfig.vo;
 
     public class EndlessAwardCell : TableViewCell
     {

@@ -1,16 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using cambrian.component.layout;
-using game.views.components;
-using game.views.login;
 using gameObjectFactory;
-using StageCardLoading;
-using StringHandle;
-using tip;
-using UI.camp_season.custom_component;
-using UI.login.ui.choose_stage.custom_component;
-using UI.race.vo;
-using LorriraSDK;
 
 namespace game.views.endless.custom_component
 {

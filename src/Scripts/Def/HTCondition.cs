@@ -1,4 +1,3 @@
-using Master;
 /// <summary>
 /// Hightend条件
 /// </summary>

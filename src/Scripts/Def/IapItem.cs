@@ -1,4 +1,3 @@
-using Master;
 /// <summary>
 /// 内购货币 
 /// </summary>

@@ -1,5 +1,4 @@
  using System;
-using Master;
 
 /// <summary>
 /// 内购货币 

@@ -1,4 +1,3 @@
-using Master;
 /// <summary>
 /// 每月卡物品
 /// </summary>

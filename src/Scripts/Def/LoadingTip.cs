@@ -1,4 +1,3 @@
-using AssetPackage;
 public class LoadingTip : CModel
 {
 /// <summary>

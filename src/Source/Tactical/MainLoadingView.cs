@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using libx;
 using DG.Tweening;
 using gameObjectFactory;
 using assetManager;

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using SuperScrollView;
 using superFunction;
 using superTween;
-using UICommon;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using game;
-using Evvezo.Dodemy;
 using DG.Tweening;
 
 public class PrizeCheckInCardItem : CustormComponent

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using gameObjectFactory;
-using UnicLegend;
 
 public class HeroDetailView : FullScreenWindowView
 {

@@ -158,6 +158,16 @@ public class ViewModelManager
         get { return GetViewModel<AutoChessViewModel>(); }
     }
 
+    public ArenaViewModel arenaViewModel
+    {
+        get { return GetViewModel<ArenaViewModel>(); }
+    }
+
+    public PrizeViewModel prizeViewModel
+    {
+        get { return GetViewModel<PrizeViewModel>(); }
+    }
+
     # endregion
     
         
@@ -200,5 +210,7 @@ public class ViewModelManager
         this.GetViewModel<FriendlyBattleViewModel>();
         this.GetViewModel<TvideoWallViewModel>();
         this.GetViewModel<AutoChessViewModel>();
+        this.GetViewModel<ArenaViewModel>();
+        this.GetViewModel<PrizeViewModel>();
     }
 }

@@ -2,11 +2,8 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using game.models.vo;
-using context;
 using game.views.customComponent;
 using gameObjectFactory;
-using DataModel;
 
 public class ActivityChestBonusView : MiddleDialog
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using context;
-using DataModel;
-using game.models.vo;
 
 public class ActivityChestView : MiddleDialog
 {

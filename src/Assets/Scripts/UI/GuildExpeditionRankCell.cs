@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnicCommon;
 using Image = UnityEngine.UI.Image;
 
 public class GuildExpeditionRankCell : RankItemBase

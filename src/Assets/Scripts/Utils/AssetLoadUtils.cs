@@ -1,17 +1,9 @@
 using assetBundleManager;
 using assetManager;
-using cfg;
-using combat;
-using common;
-using darkTonic.MMO;
-using DarkTonic.MasterAudio;
-using framework;
 using gameObjectFactory;
-using lbyAudioManager;
 using materialFactory;
 using System;
 using textureFactory;
-using ui;
 using UnityEngine;
 using UnityEngine.UI;
 

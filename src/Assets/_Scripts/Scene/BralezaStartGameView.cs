@@ -1,9 +1,6 @@
-using braleza.sdk.login;
-using UIModule;
 using UTween;
 using UnityEngine;
 using UnityEngine.UI;
-using UWidgets;
 
 public class BralezaStartGameView : BaseView
 {

@@ -8,7 +8,6 @@ using System.Collections;
 using gameObjectFactory;
 using superTween;
 using superFunction;
-using UnityEngine.Advertisements;
 
 using System.Linq;
 using CombatSerialType = CombatConstant.CombatSerialType;

@@ -6,7 +6,6 @@ using DG.Tweening;
 using superTween;
 using superFunction;
 using TimeUtil = UnicSDK.TimeUtil;
-using Core.Config;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

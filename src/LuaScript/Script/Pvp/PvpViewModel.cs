@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using RO;
 using UnityEngine.Events;
-using SimpleJson2;
-using NetMsg;
 
 public class PvpViewModel : ViewModel
 {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using Cmd;
 using UnityEngine;
 using System.Linq;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Zero.UI;
-using Zero.Module.ItemShop;
 using UnityEngine;
 
 public class LuckyBagView : FullScreenWindowView

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DataHelper = C5GameConfig.DataHelper;
+using DataHelper = global::DataHelper;
 using Vector2 = UnityEngine.Vector2;
 
 [JsonFx.Json.JsonOptIn]

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DataHelper = C5GameConfig.DataHelper;
+using DataHelper = global::DataHelper;
 
 [JsonFx.Json.JsonOptIn]
 public class Task : IdName

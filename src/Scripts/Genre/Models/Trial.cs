@@ -1,4 +1,4 @@
-using DataHelper = C5GameConfig.DataHelper;
+using DataHelper = global::DataHelper;
 
 [JsonFx.Json.JsonOptIn]
 public class Trial : CModel

@@ -1,12 +1,9 @@
-using Entity;
-using FrameWork.AssetManager;
-using FrameWork.ResourceManager;
-using GameUtil;
-using ObjectPool.GameObjectFactory;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using gameObjectFactory;
+using assetManager;
 using Random = UnityEngine.Random;
 
 public class BuffController 

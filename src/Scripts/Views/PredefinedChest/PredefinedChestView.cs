@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using UnicDataBase;
 using DG.Tweening;
 
 public class PredefinedChestView : MiddleDialog

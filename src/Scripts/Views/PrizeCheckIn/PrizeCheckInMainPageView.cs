@@ -4,7 +4,6 @@ using DG.Tweening;
 using superFunction;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using BoomLogic;
 
 public class PrizeCheckInMainPageView : BigDialog
 {

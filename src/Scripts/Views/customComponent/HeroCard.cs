@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using game.proxy;
-using ash.signals;
-using UnicCommon;
 using DG.Tweening;
 
 public class HeroCard : ActiveCard

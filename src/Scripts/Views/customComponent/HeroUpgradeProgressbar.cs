@@ -1,5 +1,4 @@
 using UnityEngine.UI;
-using game.proxy;
 using UnityEngine;
 using DG.Tweening;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnicCommon;
 
 public class HexCellSlot : MonoBehaviour {
 	public bool enabled { get ; set ; }

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using UnityEngine.UI;
-using Data.Protocol;
 
     public class BossCard : CustormComponent {
         public Image killTag;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Ixvara.Service.Network;
 
 public class SharePreviewView : MiddleDialog
 {

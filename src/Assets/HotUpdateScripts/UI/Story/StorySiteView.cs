@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.game.enums;
 using Assets.Scripts.game.views.vo;
-using GameData;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,3 @@
-using MiniJSON;
-using SimpleJson;
 using UnityEngine;
 
 /// <summary>

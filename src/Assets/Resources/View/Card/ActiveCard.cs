@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using UnityEngine.UI;
-using Data.Protocol;
 
 /// <summary>
 /// 激活状态卡片

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using FastBuf;
 using UnityEngine;
 using System.Linq;
-using OBB;
 
 public class MainCityViewModel : ViewModel
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 using System.Collections.Generic;
 using System.Linq;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using gameObjectFactory;
-using Tools.Hexagon;
 using UnityEngine;
 
 using UnityEngine.EventSystems;

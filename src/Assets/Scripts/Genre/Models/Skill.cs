@@ -1,5 +1,5 @@
 using FullSerializer;
-using DataHelper = C5GameConfig.DataHelper;
+using DataHelper = global::DataHelper;
 
 [JsonFx.Json.JsonOptIn]
 [JsonFx.Json.JsonName("parameters", Ignore = true)]

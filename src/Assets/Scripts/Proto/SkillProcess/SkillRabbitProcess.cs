@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Proto;
 using UnityEngine;
 
 public class SkillRabbitAssault : SkillProcess

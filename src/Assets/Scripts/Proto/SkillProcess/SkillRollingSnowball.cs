@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Proto;
 using UnityEngine;
 
 public class SkillRollingSnowball : SkillProcess

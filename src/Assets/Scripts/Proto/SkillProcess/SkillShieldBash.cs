@@ -1,4 +1,3 @@
-using Proto;
 
 public class SkillShieldBash : SkillProcess
 {

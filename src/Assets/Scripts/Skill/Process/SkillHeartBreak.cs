@@ -1,5 +1,4 @@
 using System;
-using KXSGCodec;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using KXSGCodec;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using KXSGCodec;
 
 /// <summary>
 /// 直拳

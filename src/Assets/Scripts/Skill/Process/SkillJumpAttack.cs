@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using KXSGCodec;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using KXSGCodec;
 public class SkillLifeSteal : SkillProcess
 {
     public SkillLifeSteal()

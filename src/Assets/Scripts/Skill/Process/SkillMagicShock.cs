@@ -1,4 +1,3 @@
-using KXSGCodec;
 /// <summary>
 ///魔冲击法师主动技能
 /// </summary>

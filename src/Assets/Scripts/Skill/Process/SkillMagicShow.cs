@@ -1,4 +1,3 @@
-using KXSGCodec;
 /// <summary>
 ///魔法秀法师主动技能
 /// </summary>

@@ -1,4 +1,3 @@
-using KXSGCodec;
 /// <summary>
 ///魔法漩涡法师主动技能
 /// </summary>

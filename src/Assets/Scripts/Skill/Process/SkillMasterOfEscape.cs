@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using KXSGCodec;
 /// <summary>
 /// 逃命之道
 /// </summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using KXSGCodec;
 
 /// <summary>
 /// 套娃大法

@@ -1,4 +1,3 @@
-using KXSGCodec;
 public class SkillMelee : SkillProcess
 {
     public SkillMelee()

@@ -1,4 +1,3 @@
-using KXSGCodec;
 public class SkillMerryChristmas : SkillProcess
 {
     public SkillMerryChristmas()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using KXSGCodec;
 
 /// <summary>
 /// 镜像

@@ -1,4 +1,3 @@
-using UnicCommon;
 using UnityEngine;
 using UnityEngine.UI;
 using Image = UnityEngine.UI.Image;

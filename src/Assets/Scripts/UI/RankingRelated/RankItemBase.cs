@@ -1,7 +1,5 @@
-using Assets.Scripts.Lib;
 using UnityEngine.UI;
 using UnityEngine;
-using UnicCommon;
 using Image = UnityEngine.UI.Image;
 
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using com.prilalio.game.module.vip;
-using com.prilalio.game.module.vip.vo;
 using CombatEstimateResult;
 
 public class HeroDetailVO

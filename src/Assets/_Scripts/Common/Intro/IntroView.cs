@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using ScrollingHelper;
 using UnityEngine;
 using UnityEngine.UI;
 using UTween;
-using UWidgets;
 
 public class IntroView : MiddleDialog
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using ScrollingHelper;
-using UIModule;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using MessageSystem;
-using strange.extensions.mediation.impl;
 using superFunction;
 /// <summary>消息系统</summary>
 public class ChatViewModel : ViewModel

@@ -1,20 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Animation;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using chest;
 using DG.Tweening;
-using Facebook.MiniJSON;
 using game;
-using game.shop;
 using gameObjectFactory;
 using superFunction;
 using superTween;
-using superTween.easing;
-using SuperTweenExtension;
 using UnityEngine.EventSystems;
 
 public class OpenReelectChestView : Dialog

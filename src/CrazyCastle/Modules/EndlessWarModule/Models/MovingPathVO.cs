@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DranoLixSDK.Common;
 
 //目标移动路线信息
 public class MovingPathVO

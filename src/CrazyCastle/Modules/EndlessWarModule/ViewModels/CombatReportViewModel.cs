@@ -1,4 +1,3 @@
-using DranoLixSDK.GameManager;
 
 public class CombatReportViewModel : ViewModel {
     private ActorEndlessDashboard _dashboard;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System;
-using DranoLixSDK.GameManager;
 using System.Linq;
-using DranoLixSDK.Common;
 
 using UnityEngine.SceneManagement;
 using UnityEngine;

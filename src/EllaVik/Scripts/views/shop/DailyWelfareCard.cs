@@ -7,9 +7,7 @@ using UnityEngine.UI;
 
 using DG.Tweening;
 
-using frame8.Logic.Misc.Other.Extensions;
 
-using game.services.task;
 using game.views.customComponent;
 
 /// <summary>

@@ -1,10 +1,8 @@
-using Framework.Dispatcher;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using XEntity;
 
 public class EffectController : IStateMachineBehaviour
 {

@@ -1,4 +1,3 @@
-using Nova.Net;
 
 public class Goods : CModel
 {

@@ -1,4 +1,3 @@
-using Nova.Net;
 using UnityEngine;
 
 public class Guide : CModel

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SA.Common.Util;
 using DG.Tweening;
 
 public class SubscriptionView : MiddleDialog

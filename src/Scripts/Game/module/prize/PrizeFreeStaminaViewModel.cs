@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnicLang;
 
 /**
  * 免费能力获取视图模型

@@ -1,4 +1,3 @@
-using Sound;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Assets.Scripts.Chat;
 
 public class PrizeMainView : BaseView
 {

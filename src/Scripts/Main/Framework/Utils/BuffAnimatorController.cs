@@ -1,5 +1,3 @@
-using Entity;
-using FrameWork.ResourceManager;
 using UnityEngine;
 
 public class BuffAnimatorController : MonoBehaviour

@@ -1,12 +1,9 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Logic;
-using UI;
 using superFunction;
 using superTween;
 using gameObjectFactory;
-using superTask;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,4 +1,3 @@
-using superBoardGame;
 using UnityEngine;
 
 public class LadderSeasonAwardView : AwardView

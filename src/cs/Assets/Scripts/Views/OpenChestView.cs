@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnicLib;
 using superTween;
 using superFunction;
 using gameObjectFactory;

@@ -1,4 +1,3 @@
-using com.lorvatix.unicframework.logic.application;
 
 public class SkillFaerieTrick : SkillProcess
 {

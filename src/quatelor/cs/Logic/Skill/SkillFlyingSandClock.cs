@@ -1,4 +1,3 @@
-using com.lorvatix.unicframework.logic.application;
 using System.Collections.Generic;
 using UnityEngine;
 

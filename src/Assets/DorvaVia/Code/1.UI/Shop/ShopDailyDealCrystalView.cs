@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using StaticalAPI.GData;
 
 public class ShopDailyDealCrystalView : MiddleDialog
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using gameObjectFactory;
-using StaticalAPI.GData;
 using superFunction;
 
 public class ShopDailyDealHeroDetailView : MiddleDialog

@@ -1,6 +1,4 @@
 using System;
-using GameLogic;
-using superCore;
 using superFunction;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Data.Protocol;
 
 
 public class TrainItem : MonoBehaviour

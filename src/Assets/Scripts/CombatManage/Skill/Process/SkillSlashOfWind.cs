@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using UnicEngine;
 using DG.Tweening;
 
 public class SkillSlashOfWind : SkillProcess

@@ -1,7 +1,6 @@
 /*
  * 吐刺
 */
-using UnicEngine;
 using DG.Tweening;
 
 public class SkillSpikedShell : SkillProcess

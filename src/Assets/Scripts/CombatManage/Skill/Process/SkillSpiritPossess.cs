@@ -1,7 +1,6 @@
 /*
  * 	附体之魂
 */
-using UnicEngine;
 using DG.Tweening;
 
 public class SkillSpiritPossess : SkillProcess

@@ -1,7 +1,6 @@
 /*
  * 替嫁
  */
-using UnicEngine;
 using DG.Tweening;
 
 public class SkillSubstitute : SkillProcess

@@ -1,7 +1,6 @@
 /*
  * 棺材板压身，趁热打铁
 */
-using UnicEngine;
 using DG.Tweening;
 
 public class SkillSuddenDeath : SkillProcess

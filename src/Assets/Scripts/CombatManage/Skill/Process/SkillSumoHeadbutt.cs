@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using UnicEngine;
 
 public class SkillSumoHeadbutt : SkillProcess
 {

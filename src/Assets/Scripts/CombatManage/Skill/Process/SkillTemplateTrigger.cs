@@ -1,4 +1,3 @@
-using UnicEngine;
 using DG.Tweening;
 
 public class SkillTemplateTrigger : SkillProcess

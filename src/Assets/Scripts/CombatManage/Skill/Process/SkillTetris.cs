@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnicEngine;
 using DG.Tweening;
 
 public class SkillTetris : SkillProcess

@@ -1,7 +1,6 @@
 /*
  * 时间护盾
  */
-using UnicEngine;
 using DG.Tweening;
 
 public class SkillTimeShield : SkillProcess

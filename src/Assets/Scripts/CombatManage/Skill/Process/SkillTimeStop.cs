@@ -1,7 +1,6 @@
 /*
  * 	时空涡流
 */
-using UnicEngine;
 using DG.Tweening;
 
 public class SkillTimeStop : SkillProcess

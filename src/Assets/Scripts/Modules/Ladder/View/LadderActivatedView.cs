@@ -3,15 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 using System;
-using superGUIView;
 using gameObjectFactory;
 using superFunction;
 using superTween;
-using superUI;
-using gameUI;
-using Tweens;
 using DG.Tweening;
-using hotfixScripts.GooglePlayPoints;
 
 public class LadderActivatedView : FullScreenWindowView
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.game.services.res;
 using Assets.Scripts.game.views.vo;
 using UnityEngine;
 using UnityEngine.UI;

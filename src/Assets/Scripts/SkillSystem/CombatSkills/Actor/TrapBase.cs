@@ -3,7 +3,6 @@ using System;
 using superFunction;
 using gameObjectFactory;
 using UnityEngine.Events;
-using digEvent;
 
 /// <summary>
 /// 角色表现相关的所有东西

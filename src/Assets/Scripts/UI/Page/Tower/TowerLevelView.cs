@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using SDS;
 using UnityEngine.UI;
-using UnicCommon;
 using UnityEngine.Events;
 using Random = System.Random;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SDS;
 using UnityEngine.UI;
-using UnicCommon;
 using UnityEngine.Events;
 
 public class TowerCell : MonoBehaviour

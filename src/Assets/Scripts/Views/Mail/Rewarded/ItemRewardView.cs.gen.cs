@@ -1,4 +1,3 @@
-using MezzanineShared;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;

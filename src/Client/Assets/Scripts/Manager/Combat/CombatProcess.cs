@@ -1,4 +1,3 @@
-using com.calvomex.code;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;

@@ -1,5 +1,4 @@
 using FullSerializer;
-using Service;
 using superFunction;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using superFunction;
-using ChannelSDK;
 using System.Resources;
 
 public class ArenaReportView : Dialog

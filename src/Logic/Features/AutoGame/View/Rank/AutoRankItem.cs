@@ -1,5 +1,3 @@
-using Cyrivan;
-using Cyrivan.Backend;
 
 public class AutoRankItem : RankItemBase
 {

@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using UNICSharp.LOGGING;
 using System.Collections;
 
 public class GuildExpeditionRewardView : BigDialog{

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnitySDK.Util;
 
 public class ChatCell : TableViewCell {
 	ChatHead myHead;

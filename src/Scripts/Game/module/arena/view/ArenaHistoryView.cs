@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnicLang;
 
 /**
  * desc: 竞技场历史视图

@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using DG.Tweening;
-using Config;
-using Proto;
 
 public sealed class RoleBase : MonoBehaviour,IAnimationEvent, IEffectEvent, IStateMachineBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Spine;
 
 public class OpenChestViewModel : ViewModel
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UniRx;
 
 
 /// <summary>可组合查询结果</summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
-using AssemblyCSharp;
 
 public class BossSeason : CModel
 {

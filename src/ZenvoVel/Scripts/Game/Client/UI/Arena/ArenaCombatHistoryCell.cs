@@ -1,10 +1,6 @@
 using System;
-using Spine;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleJSON;
-using AssemblyCSharp;
 
 public class ArenaCombatHistoryCell : TableViewCell
 {

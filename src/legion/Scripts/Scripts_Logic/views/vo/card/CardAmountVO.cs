@@ -1,4 +1,3 @@
-using Assets.Scripts.game.manager;
 
 namespace Assets.Scripts.game.views.vo
 {

@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MiscData = Config.MiscData;
 using StringUtils = Logic.StringUtils;
-using Model = Beebyte.Obfuscator.Model;
-using UI;
 
 public class ShopMonthlyCardView : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 using superFunction;
 
 public class WeChatShareCallback : MonoBehaviour {

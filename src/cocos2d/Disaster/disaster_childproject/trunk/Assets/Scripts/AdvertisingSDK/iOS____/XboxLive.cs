@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using EasyMobile;
 
 public class XboxLive : HTSDK
 {

@@ -1,5 +1,4 @@
 using System;
-using game.services.protos;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
-using game.services.protos;
 
 public class MineListView : BigDialog, ITableViewDataSource
 {

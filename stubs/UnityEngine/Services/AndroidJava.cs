@@ -1,0 +1,65 @@
+// Stand-in for UnityEngine: AndroidJavaObject / AndroidJavaClass, plain stand-ins (there is no Java here: calls return default values or blank objects).
+using System;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        private readonly string m_ClassName;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            m_ClassName = className;
+        }
+
+        public override string ToString()
+        {
+            return "AndroidJavaObject(" + m_ClassName + ")";
+        }
+
+        public void Call(string methodName, params object[] args)
+        {
+        }
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            return Blank<T>();
+        }
+
+        public void Dispose()
+        {
+        }
+
+        // What a Java call answers here: a new blank object when a Java object is asked for, else the default value.
+        internal static T Blank<T>()
+        {
+            if (typeof(T) == typeof(AndroidJavaObject))
+            {
+                return (T)(object)new AndroidJavaObject("java.lang.Object");
+            }
+            if (typeof(T) == typeof(AndroidJavaClass))
+            {
+                return (T)(object)new AndroidJavaClass("java.lang.Class");
+            }
+            return default(T);
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className)
+            : base(className)
+        {
+        }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            return Blank<T>();
+        }
+
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            return Blank<T>();
+        }
+    }
+}
