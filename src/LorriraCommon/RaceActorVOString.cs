@@ -1,5 +1,3 @@
-namespace CombatEstimateResult
-{
     using System.Collections.Generic;
 
     public class RaceActorVOString
@@ -92,4 +90,3 @@ namespace CombatEstimateResult
             };
         }
     }
-}

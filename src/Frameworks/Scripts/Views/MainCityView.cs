@@ -5,7 +5,6 @@ using System.Linq;
 using DG.Tweening;
 using superTween;
 using superFunction;
-using TimeUtil = UnicSDK.TimeUtil;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

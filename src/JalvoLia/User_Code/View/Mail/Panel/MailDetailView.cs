@@ -234,7 +234,7 @@ public class MailDetailView : MiddleDialog
 
                     if (mailAttachment.targetId == 7)//称号
                     {
-                        TitleVO titleValue = DataHelper.GetTitle((int)(mailAttachment.amount));
+                        Title titleValue = DataHelper.GetTitle((int)(mailAttachment.amount));
                         component2.texts[0].text = titleValue.name;
                     }
                     else//头像

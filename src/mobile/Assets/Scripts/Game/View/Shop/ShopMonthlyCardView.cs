@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using MiscData = Config.MiscData;
-using StringUtils = Logic.StringUtils;
 
 public class ShopMonthlyCardView : MonoBehaviour
 {

@@ -1,0 +1,7 @@
+/// <summary>
+/// The canvas a view is put under.
+/// </summary>
+public enum ViewContainerType
+{
+    FRONTUICANVAS
+}
