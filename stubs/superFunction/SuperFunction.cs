@@ -13,6 +13,7 @@ namespace superFunction
         public delegate void SuperFunctionCallBack1<T>(int index, T arg0);
         public delegate void SuperFunctionCallBackRef1<T>(int index, ref T arg0);
         public delegate void SuperFunctionCallBack2<T, U>(int index, T arg0, U arg1);
+        public delegate void SuperFunctionCallBackRef2<T, U>(int index, ref T arg0, U arg1);
         public delegate void SuperFunctionCallBackRef3<T, U, V>(int index, ref T arg0, U arg1, V arg2);
 
         private sealed class Listener
@@ -65,6 +66,11 @@ namespace superFunction
         }
 
         // The listener may change the first argument; the dispatcher gets the changed value back.
+        public void AddEventListener<T, U>(GameObject target, string eventName, SuperFunctionCallBackRef2<T, U> callBack)
+        {
+            Add(target, eventName, callBack, false);
+        }
+
         public void AddEventListener<T, U, V>(GameObject target, string eventName, SuperFunctionCallBackRef3<T, U, V> callBack)
         {
             Add(target, eventName, callBack, false);
@@ -137,6 +143,20 @@ namespace superFunction
         }
 
         // Each listener sees the first argument as the listeners before it left it; so does the caller afterwards.
+        public void DispatchEvent<T>(GameObject target, string eventName, ref T arg0)
+        {
+            object[] args = new object[] { arg0 };
+            Dispatch(target, eventName, args);
+            arg0 = (T)args[0];
+        }
+
+        public void DispatchEvent<T, U>(GameObject target, string eventName, ref T arg0, U arg1)
+        {
+            object[] args = new object[] { arg0, arg1 };
+            Dispatch(target, eventName, args);
+            arg0 = (T)args[0];
+        }
+
         public void DispatchEvent<T, U, V>(GameObject target, string eventName, ref T arg0, U arg1, V arg2)
         {
             object[] args = new object[] { arg0, arg1, arg2 };

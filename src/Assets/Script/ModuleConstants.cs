@@ -641,4 +641,31 @@ public class ModuleConstants {
 		TowerModule_show,
 		TowerModule_hide
 	};
+
+	public const string HeroBornModule = "HeroBornModule";
+	public const string HeroBornModule_show = "HeroBornModule_show";
+	public const string HeroBornModule_hide = "HeroBornModule_hide";
+	public static readonly string[]
+		HeroBornModule_events = {
+		HeroBornModule_show,
+		HeroBornModule_hide
+	};
+
+	public const string BasicTeachingModule = "BasicTeachingModule";
+	public const string BasicTeachingModule_show = "BasicTeachingModule_show";
+	public const string BasicTeachingModule_hide = "BasicTeachingModule_hide";
+	public static readonly string[]
+		BasicTeachingModule_events = {
+		BasicTeachingModule_show,
+		BasicTeachingModule_hide
+	};
+
+	public const string CombatBasicTeachingModule = "CombatBasicTeachingModule";
+	public const string CombatBasicTeachingModule_show = "CombatBasicTeachingModule_show";
+	public const string CombatBasicTeachingModule_hide = "CombatBasicTeachingModule_hide";
+	public static readonly string[]
+		CombatBasicTeachingModule_events = {
+		CombatBasicTeachingModule_show,
+		CombatBasicTeachingModule_hide
+	};
 }

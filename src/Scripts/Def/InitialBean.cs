@@ -107,7 +107,7 @@ return mercenaryVo;
 /// 选取服务器Url
 /// </summary>
 /// <param name="callback">回调</param>
-public void SelectUrls(Action callback)
+public void SelectUrls(Action callback = null)
 {
 if (Utils.IsEmpty(urls))
 return;

@@ -67,7 +67,8 @@ namespace UnityEngine
                 string file = FindFile(path);
                 if (file != null)
                 {
-                    result = new TextAsset(File.ReadAllBytes(file), Path.GetFileNameWithoutExtension(file));
+                    byte[] bytes = file.EndsWith(".sql", StringComparison.OrdinalIgnoreCase) ? BuildDatabase(file) : File.ReadAllBytes(file);
+                    result = new TextAsset(bytes, Path.GetFileNameWithoutExtension(file));
                 }
             }
             if (result == null && type != typeof(TextAsset))
@@ -79,6 +80,32 @@ namespace UnityEngine
                 s_Loaded[key] = result;
             }
             return result;
+        }
+
+        // A .sql file (the text source of a data file, used where no .bytes file of that name is) loads as the
+        // SQLite database its script builds: the script runs on a new temporary database file, whose bytes are the asset.
+        private static byte[] BuildDatabase(string sqlFile)
+        {
+            string script = File.ReadAllText(sqlFile, Encoding.UTF8);
+            string dbFile = Path.Combine(Path.GetTempPath(), "resources-" + Guid.NewGuid().ToString("N") + ".db");
+            try
+            {
+                using (SQLite.SQLiteConnection connection = new SQLite.SQLiteConnection(dbFile))
+                {
+                    string error;
+                    int code = SQLitePCL.raw.sqlite3_exec(connection.Handle, "BEGIN;\n" + script + "\nCOMMIT;", out error);
+                    if (code != SQLitePCL.raw.SQLITE_OK)
+                    {
+                        throw new InvalidDataException("Building the database from " + sqlFile + " failed: " + error);
+                    }
+                }
+                return File.ReadAllBytes(dbFile);
+            }
+            finally
+            {
+                File.Delete(dbFile);
+                File.Delete(dbFile + "-journal");
+            }
         }
 
         // Resources/<path>.<ext> (or the exact file); names match regardless of case, an exact match first.

@@ -55,3 +55,11 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine.UI
+{
+    // The canvas's raycaster: the game hands it to its click simulation; nothing is hit headless.
+    public class GraphicRaycaster : UnityEngine.EventSystems.UIBehaviour
+    {
+    }
+}

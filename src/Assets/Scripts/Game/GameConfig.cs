@@ -2063,6 +2063,15 @@ public static class GameConfig
 			if (ret == null)
             {
 				ret = delphiGLBa01;
+                // GAME_SERVER_URL (e.g. http://127.0.0.1:5080) puts every server of the channel under it.
+                string serverUrl = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+                if (!string.IsNullOrEmpty(serverUrl))
+                {
+                    ret.mainServer = serverUrl + "/master";
+                    ret.userServer = serverUrl + "/user";
+                    ret.announceServer = serverUrl + "/announce";
+                    ret.resourceServer = serverUrl + "/resource";
+                }
             }
 
             _channel = ret;

@@ -50,7 +50,7 @@ public class DailyWelfareCard : MiddleDialog
     public override void Init()
     {
         base.Init();
-        _viewModel = EllaVik.viewModelManager.shopViewModel;
+        _viewModel = APIGame.viewModelManager.shopViewModel;
         InitCompnent();
     }
 
@@ -70,7 +70,7 @@ public class DailyWelfareCard : MiddleDialog
 
         _costText = cardUIComponent.texts[4] as IconText;
         _costText.SetStyle( UITextStyleType.BUTTON_8);
-        _costText.text = EllaVik.LOC_TEXT("BUTTON_015");
+        _costText.text = APIGame.LOC_TEXT("BUTTON_015");
         _amountText = cardUIComponent.texts[5] as UIText;
 
         // condition award
@@ -156,22 +156,22 @@ public class DailyWelfareCard : MiddleDialog
         if (mercenary.rarity == 1)
         {
             _rarityText.StyleType = UITextStyleType.WINDOW_COMMON1;
-            _rarityText.text = EllaVik.LOC_TEXT("HERO_DETAIL_VIEW_004");
+            _rarityText.text = APIGame.LOC_TEXT("HERO_DETAIL_VIEW_004");
         }
         else if (mercenary.rarity == 2)
         {
             _rarityText.StyleType = UITextStyleType.WINDOW_COMMON2;
-            _rarityText.text = EllaVik.LOC_TEXT("HERO_DETAIL_VIEW_005");
+            _rarityText.text = APIGame.LOC_TEXT("HERO_DETAIL_VIEW_005");
         }
         else if (mercenary.rarity == 3)
         {
             _rarityText.StyleType = UITextStyleType.WINDOW_COMMON7;
-            _rarityText.text = EllaVik.LOC_TEXT("HERO_DETAIL_VIEW_006");
+            _rarityText.text = APIGame.LOC_TEXT("HERO_DETAIL_VIEW_006");
         }
         else if (mercenary.rarity == 4)
         {
             _rarityText.StyleType = UITextStyleType.WINDOW_COMMON5;
-            _rarityText.text = EllaVik.LOC_TEXT("HERO_DETAIL_VIEW_007");
+            _rarityText.text = APIGame.LOC_TEXT("HERO_DETAIL_VIEW_007");
         }
     }
 
@@ -235,10 +235,10 @@ public class DailyWelfareCard : MiddleDialog
             };
             // ---------
             // 加上外部移除事件
-            superFunction.SuperFunction.Instance.AddOnceEventListener(EllaVik.Instance().gameObject, "eventClose"
+            superFunction.SuperFunction.Instance.AddOnceEventListener(APIGame.Instance().gameObject, "eventClose"
                         , (superFunction.SuperFunction.SuperFunctionCallBack0)_eventOpernCallBack);
 
-            EllaVik.viewManager.ShowView<SummonHeroView>(StaticalCardVO.Initialize(DataHelper.GetMercenary(bonusMercenaryId)));
+            APIGame.viewManager.ShowView<SummonHeroView>(StaticalCardVO.Initialize(DataHelper.GetMercenary(bonusMercenaryId)));
         }
         else
         {

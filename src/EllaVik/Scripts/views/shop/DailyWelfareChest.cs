@@ -26,7 +26,7 @@ public class DailyWelfareChest : MiddleDialog
     public override void Init()
     {
         base.Init();
-        _viewModel = EllaVik.viewModelManager.shopViewModel;
+        _viewModel = APIGame.viewModelManager.shopViewModel;
         InitCompnent();
     }
 
@@ -78,7 +78,7 @@ public class DailyWelfareChest : MiddleDialog
 
     void UpdateCostLabel()
     {
-        this._costLabel.text = EllaVik.LOC_TEXT("BUTTON_015");
+        this._costLabel.text = APIGame.LOC_TEXT("BUTTON_015");
         this._costLabel.StyleType = UITextStyleType.BUTTON_1;
     }
     void InitCompnent()
@@ -122,7 +122,7 @@ public class DailyWelfareChest : MiddleDialog
         chestVo.Update(_topupRewardDetailVO.config.reward.chest.resource.animation, acquisitions);
 
         // 显示结果视图
-        EllaVik.moduleManager.DispaterEventToModule("OpenChestModule", "OpenChestModule_show", chestVo);
+        APIGame.moduleManager.DispaterEventToModule("OpenChestModule", "OpenChestModule_show", chestVo);
     }
 
 

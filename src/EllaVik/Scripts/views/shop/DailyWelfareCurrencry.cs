@@ -25,7 +25,7 @@ public class DailyWelfareCurrencry : MiddleDialog
     public override void Init()
     {
         base.Init();
-        _viewModel = EllaVik.viewModelManager.shopViewModel;
+        _viewModel = APIGame.viewModelManager.shopViewModel;
         InitCompnent();
         InitStaticalLabel();
     }
@@ -116,8 +116,8 @@ public class DailyWelfareCurrencry : MiddleDialog
 
     protected void InitStaticalLabel()
     {
-        this._titleText.text = EllaVik.LOC_TEXT("SHOP_TEXT_62");
-        this._claimBtnText.text = EllaVik.LOC_TEXT("BUTTON_015");
+        this._titleText.text = APIGame.LOC_TEXT("SHOP_TEXT_62");
+        this._claimBtnText.text = APIGame.LOC_TEXT("BUTTON_015");
     }
 
 }

@@ -26,6 +26,37 @@ public class AssetBundleManager : SingleBase
     private AssetBundleProgress _assetBundleProgress;
     string[] m_variants = new string[] { };
 
+    private static AssetBundleManager _instance;
+
+    public static AssetBundleManager Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new AssetBundleManager();
+            }
+            return _instance;
+        }
+    }
+
+    // Loads the bundle once (kept until Unload) and hands it to the callback.
+    public void Load(string abName, Action<AssetBundle> callBack = null)
+    {
+        AssetBundle bundle = GetAssetBundle(abName);
+        if (bundle == null)
+        {
+            bundle = LoadFromFile(abName);
+            _bundles[abName] = bundle;
+        }
+        if (callBack != null) callBack(bundle);
+    }
+
+    public void Unload(string abName)
+    {
+        _bundles.Remove(abName);
+    }
+
     public AssetBundle LoadFromFile(string abName)
     {
         AssetBundle bundle = AssetBundle.LoadFromFile(GetStreamingAssetPathForDisc() + abName);

@@ -1,0 +1,84 @@
+// Stand-in for the game's servers: the one player's state (account, actor, dashboards, sessions), seeded from data/ and kept in memory.
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    internal class PlayerState
+    {
+        // data/account.json: the master server's game user, player and game server; the user server's site user.
+        public JObject Account;
+
+        // data/actor.json: the actor the game server sends in initialCall.
+        public JObject Actor;
+
+        // data/initial.json: the rest of the initialCall answer (dashboards, events, auth status …).
+        public JObject Initial;
+
+        // data/dashboards.json: what getPostInitialData and the later dashboard reads answer.
+        public JObject Dashboards;
+
+        // data/announce.json: the current announcement (an empty channel means none).
+        public JObject Announce;
+
+        // data/resources.json: the store version and the resource packages on offer.
+        public JObject Resources;
+
+        // Sessions, made by the logins of this run: master session id, user-server session, game-server token.
+        public string MasterSession;
+        public string UserSession;
+        public string GameToken;
+
+        public long ActorId
+        {
+            get { return (long)Actor["id"]; }
+        }
+
+        public JObject GameUser
+        {
+            get { return (JObject)Account["gameUser"]; }
+        }
+
+        public string UserId
+        {
+            get { return (string)GameUser["userId"]; }
+        }
+
+        public static PlayerState Load(string folder, long now)
+        {
+            var state = new PlayerState();
+            state.Account = ReadObject(folder, "account.json");
+            state.Actor = ReadObject(folder, "actor.json");
+            state.Initial = ReadObject(folder, "initial.json");
+            state.Dashboards = ReadObject(folder, "dashboards.json");
+            state.Announce = ReadObject(folder, "announce.json");
+            state.Resources = ReadObject(folder, "resources.json");
+
+            // A seed time of 0 means "when this server started": the player is created with the server.
+            StampIfZero(state.Actor, "createTime", now);
+            StampIfZero(state.GameUser, "createTime", now);
+            StampIfZero((JObject)state.Account["player"], "createTime", now);
+            return state;
+        }
+
+        public static string NewSession()
+        {
+            return Guid.NewGuid().ToString("N");
+        }
+
+        private static JObject ReadObject(string folder, string name)
+        {
+            return JObject.Parse(File.ReadAllText(Path.Combine(folder, name)));
+        }
+
+        private static void StampIfZero(JObject obj, string key, long now)
+        {
+            JToken value = obj[key];
+            if (value == null || value.Type == JTokenType.Null || (long)value == 0)
+            {
+                obj[key] = now;
+            }
+        }
+    }
+}
