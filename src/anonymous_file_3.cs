@@ -50,7 +50,7 @@ using Random = UnityEngine.Random;
             UIEventTriggerInScrollRect.Get(this).onClick = delegate(GameObject go) {
                 if (_compariShopPromotion != null && !_compariShopPromotion.purchasable)
                 {
-                    global::tip.Toast.Show(APIGame.LOC_TEXT("SHOP_TEXT_51"), 0.8f, UITextStyleType.Button1);
+                    global::Toast.Show(APIGame.LOC_TEXT("SHOP_TEXT_51"), 0.8f, UITextStyleType.Button1);
                     return;
                 }
                 if (clickCallback != null && _compariShopPromotion != null && _compariShopPromotion.purchasable)

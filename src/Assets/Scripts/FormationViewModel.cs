@@ -90,6 +90,27 @@ public class FormationViewModel : ViewModel {
         }
     }
 
+    /// <summary>
+    /// 禁用对手的卡牌: the server bans the card; the callback follows when it did.
+    /// </summary>
+    public void SendDisableCardRequest(int mercenaryId, Action callback) {
+        GameService.DisableLadderCard(LadderUtils.GAME_ID, mercenaryId, (ServiceResponse response) => {
+            if (GameUtil.CheckResponse(response) && callback != null) callback();
+        });
+    }
+
+    /// <summary>
+    /// 禁卡结束: the ban view closes and the team of the match is formed against the rival.
+    /// </summary>
+    public void SendBeginFormationRequest(MatchedVO matchedVo) {
+        GameService.BeginLadderFormation(LadderUtils.GAME_ID, (ServiceResponse response) => {
+            if (!GameUtil.CheckResponse(response)) return;
+            int siteId = (response.message as Result<int>).result;
+            APIGame.viewManager.HideView<FormationBanView>();
+            APIGame.moduleManager.DispaterEventToModule("FormationModule", "FormationModule_show", FormationVO.InitializeLadderFormation(CombatConstant.COMBAT_TYPE_PVP_LADDER_BASIC, siteId, matchedVo.raceActorVo, null, FormationVO.FormType.Attack));
+        });
+    }
+
     public override string[] InterestedNotifications() {
         return new string[] { "ACTOR_MERCENARY_LEVEL_CHANGED", "MERCENARY_CHANGED" };
     }

@@ -110,6 +110,10 @@ public class Constant
 
     public static int ROLE_TAG_FLY_ID = 4;
 
+    public static int ATTACK_ANIMATION_TYPE_POINT = 1;//hit point
+    public static int ATTACK_ANIMATION_TYPE_START = 2;//attack start
+    public static int ATTACK_ANIMATION_TYPE_END = 3;//attack end
+
     public static string ULT_EFFECT_01 = "ult_effect_01";
     public static string ULT_EFFECT_ASSETS_01 = "common_effect_ult_prepare_attachment_01";
 

@@ -16,7 +16,7 @@ public class Loom : MonoBehaviour
     public static void RunAsync(Action action)
     {
         Initialize();
-        Task.Run(() =>
+        System.Threading.Tasks.Task.Run(() =>
         {
             try
             {

@@ -12,7 +12,7 @@ public static class TickUtil
     private static readonly List<long> _ids = new List<long>();
     private static long _nextId = 1;
     private static readonly List<Action> _running = new List<Action>();
-    private static bool _hooked;
+    private static Runner _runner;
     private static float _elapsed;
     private static int _lastFrame;
 
@@ -26,10 +26,9 @@ public static class TickUtil
             return 0L;
         }
         CheckEngineReset();
-        if (!_hooked)
+        if (_runner == null)
         {
-            Engine.FrameUpdated += OnFrame;
-            _hooked = true;
+            _runner = new GameObject("TickUtil").AddComponent<Runner>();
         }
         if (_actions.Count == 0)
         {
@@ -101,5 +100,14 @@ public static class TickUtil
             }
         }
         _running.Clear();
+    }
+
+    // Calls OnFrame once a frame from a hidden object of the scene.
+    private class Runner : MonoBehaviour
+    {
+        private void Update()
+        {
+            OnFrame(Time.deltaTime);
+        }
     }
 }

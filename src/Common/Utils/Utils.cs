@@ -29,7 +29,7 @@ public static class Utils
     private static readonly Dictionary<long, Timer> _timers = new Dictionary<long, Timer>();
     private static readonly List<Timer> _running = new List<Timer>();
     private static long _nextTimerId = 1;
-    private static bool _hooked;
+    private static Runner _runner;
     private static int _lastFrame;
 
     /// <summary>
@@ -62,10 +62,9 @@ public static class Utils
     private static long AddTimer(Action action, float delay, bool repeat, bool ignoreTimeScale)
     {
         CheckEngineReset();
-        if (!_hooked)
+        if (_runner == null)
         {
-            Engine.FrameUpdated += OnFrame;
-            _hooked = true;
+            _runner = new GameObject("Utils").AddComponent<Runner>();
         }
         Timer timer = new Timer();
         timer.id = _nextTimerId++;
@@ -521,4 +520,13 @@ public static class Utils
     }
 
     #endregion
+
+    // Calls OnFrame once a frame from a hidden object of the scene.
+    private class Runner : MonoBehaviour
+    {
+        private void Update()
+        {
+            OnFrame(Time.deltaTime);
+        }
+    }
 }

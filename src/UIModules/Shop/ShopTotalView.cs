@@ -1452,6 +1452,19 @@ public class ShopTotalView : FullScreenWindowView
        UpdatePromotionPackAndCard();
     }
 
+    // Buys what the monthly card info view shows: 1 the membership, 2 the monthly card.
+    public void BuyMonthlyCard(int monthlyCardType)
+    {
+        if (monthlyCardType == 1)
+        {
+            _viewModel.BuyMembership();
+        }
+        else if (monthlyCardType == 2)
+        {
+            _viewModel.BuyMonthlyCard();
+        }
+    }
+
     public void MonthlyCardChange()
     {
         UpdateMonthlyCard();

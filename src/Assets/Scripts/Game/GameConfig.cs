@@ -2106,6 +2106,12 @@ public static class GameConfig
         BONUS = 1,
     }
 
+    // The crystal card styles as the shop's cells name them: NORMAL shows a crystal's amount alone.
+    public static class SHOP_CRYSTAL_STYLE
+    {
+        public const ShopCrystalStyle NORMAL = ShopCrystalStyle.UNIC;
+    }
+
     public enum Source
     {
         UNIC = 1,

@@ -8,7 +8,7 @@ using FullSerializer;
 /// The game's server calls: each member is a form POST with its "cmd" (the member name in lowerCamel), one field
 /// per argument, and the session's actorId and token; the answer is handed over as a ServiceResponse.
 /// </summary>
-public static class GameService
+public static partial class GameService
 {
     private const int TIME_OUT = 15;
     private const int POLL_TIME_OUT = 90;

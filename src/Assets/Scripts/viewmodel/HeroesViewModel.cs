@@ -55,7 +55,7 @@ public class HeroesViewModel : ViewModel
     private List<HeroCardVO> GetCollectedMercenaries()
     {
         IntJsonMap<ActorMercenary> mercenaries = GameData.actor.mercenaries;
-        List<HeroCardVO> list = mercenaries.Map(am => {
+        List<HeroCardVO> list = mercenaries.Values.Map(am => {
             HeroCardVO vo = HeroCardVO.TransformActorMercenary(am);
             vo.isNew = GameData.actor.newMercenaries.Contains(am.mercenaryId);
             return vo;

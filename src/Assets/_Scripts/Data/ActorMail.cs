@@ -102,6 +102,24 @@ public class MailAttachment : Acquisition
 
 public class ActorMail
 {
+	/// <summary>
+	/// 邮件状态 (status): unread, read.
+	/// </summary>
+	public static class Status
+	{
+		public const int NEW = 0;
+		public const int READ = 1;
+	}
+
+	/// <summary>
+	/// 附件状态 (attachmentStatus): no attachment, attachment to collect, attachment collected.
+	/// </summary>
+	public static class AttachmentStatus
+	{
+		public const int NONE = 0;
+		public const int HAS = 1;
+		public const int RECEIVED = 2;
+	}
 
 	public long id { get; set; }
 

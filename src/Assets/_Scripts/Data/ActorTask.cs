@@ -12,6 +12,11 @@ public class ActorTask
 	
 	public int status { get; set; }
 
+	public int taskId
+	{
+	    get { return task.id; }
+	}
+
 	public int tasksn
 	{
 	    get { return task.task.sn; }

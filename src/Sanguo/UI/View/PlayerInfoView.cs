@@ -637,7 +637,7 @@ public class PlayerProfileView : BigDialog
 
         UIEventTriggerInScrollRect.Get(this.uiComponents.images[1]).onLongClick = (go) =>
         {
-            Toast.Show(GameData.currentServer.id + GameData.currentServer.name, duration:2f, styleType: UITextStyleType.HIGHLIGHT_BLUE);
+            Toast.Show(GameData.currentServer.id + GameData.currentServer.name, duration:2f, textStyle: UITextStyleType.HIGHLIGHT_BLUE);
         };
         
         UIEventTriggerInScrollRect.Get(this._userLogoBtn).onClick = OnUserLogoButtonClick;

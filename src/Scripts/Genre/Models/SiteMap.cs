@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataHelper = global::DataHelper;
 using Vector2 = UnityEngine.Vector2;
 
 [JsonFx.Json.JsonOptIn]

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataHelper = global::DataHelper;
 
 public class SurrenderData
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataHelper = global::DataHelper;
 
 [JsonFx.Json.JsonOptIn]
 public class Task : IdName

@@ -1,4 +1,3 @@
-using DataHelper = global::DataHelper;
 
 [JsonFx.Json.JsonOptIn]
 public class TaskVO
@@ -18,6 +17,18 @@ public class TaskVO
 	public Task task { 
 		get {
 			return DataHelper.GetTask (id);
+		}
+	}
+
+	public string description {
+		get {
+			return task.description;
+		}
+	}
+
+	public string progressTemplate {
+		get {
+			return task.progressTemplate;
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using DataHelper = global::DataHelper;
 
 [JsonFx.Json.JsonOptIn]
 public class Trial : CModel

@@ -279,7 +279,7 @@ public class RaidFinishedView : Dialog
                         UIUtils.ShowFitnessNotEnoughTipWindow();
                         return;
                 }
-                _viewModel.SendRaidCombatRequest(1);
+                _viewModel.SendRaidCombatRequest(1, false);
         }
 
         private void RaidCombatCallback(RaidVO raidVo)

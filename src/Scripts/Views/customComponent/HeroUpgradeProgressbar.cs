@@ -61,7 +61,7 @@ public class HeroUpgradeProgressbar : CustormComponent
             }
     }
 
-    public void AmoundChanged(UpgradeVO vo,int addAmount,float time){
+    public void AmoundChanged(UpgradeVO vo,int addAmount,float time = 1f){
         DOTween.To(()=>vo.amount,x=>{
             vo.amount = x;
             if(vo.upgradeEnable){

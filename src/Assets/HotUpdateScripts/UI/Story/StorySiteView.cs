@@ -277,7 +277,7 @@ public class StorySiteView : BaseView
     }
     
     private string TypeIdTinyIconText(int targetType, int targetId, float scale = 1f) {
-        Resource resource = Acquisition.GetResource(targetType, targetId);
+        Resource resource = Acquisition.GetResource(targetType, targetId, null);
         return resource == null ? string.Empty : string.Format("<img src={0} scale={1} />", (object) resource.tinyIcon, (object) scale);
     }
 

@@ -383,4 +383,15 @@ public static class Payment
 		});
 		return oRet;
 	}
+
+	// iap_membership.membership_id of the membership levels.
+	public enum MembershipID {
+		Mambership = 1,
+		HigherMambership = 2
+	}
+
+	// TopupOption.type of a store subscription (TopupOption.IsSubscription).
+	public enum SubscribeType {
+		Appstore = 1
+	}
 }

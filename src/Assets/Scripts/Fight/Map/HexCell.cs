@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using animatorFactoty;
 using materialFactory;
+using Tools.Hexagon;
 using UnityEngine;
 
 public enum HexCellShowType

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using gameObjectFactory;
+using Tools.Hexagon;
 using UnityEngine;
 
 using UnityEngine.EventSystems;

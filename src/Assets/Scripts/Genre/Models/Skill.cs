@@ -1,5 +1,4 @@
 using FullSerializer;
-using DataHelper = global::DataHelper;
 
 [JsonFx.Json.JsonOptIn]
 [JsonFx.Json.JsonName("parameters", Ignore = true)]

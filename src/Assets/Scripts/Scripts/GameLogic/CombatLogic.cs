@@ -7,6 +7,7 @@ using assetManager;
 using DG.Tweening;
 using gameObjectFactory;
 using textureFactory;
+using Tools.Hexagon;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

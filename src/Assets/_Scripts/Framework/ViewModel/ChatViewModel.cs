@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using static MessageSystem;
 using superFunction;
 /// <summary>消息系统</summary>
 public class ChatViewModel : ViewModel

@@ -221,7 +221,7 @@ public class AutoChessMapView : BigDialog, ITableViewDataSource
     {
         _screenWidth = ((RectTransform)BaseView.FrontUiCanvas.GetComponent<RectTransform>()).GetWidth();
 
-        this._closeBtn = this.uiComponents.buttons[0];
+        this._closeBtn = this.uiComponents.buttons[0] as UIButton;
 
 
         this._tagObjs = this.uiComponents.objs[0].GetComponent<UIComponents>().objs;
@@ -260,13 +260,13 @@ public class AutoChessMapView : BigDialog, ITableViewDataSource
     {
 
         UIComponents heroDetailComps = _heroDetailRoot.GetComponent<UIComponents>();
-        _closeHeroDetailBtn = heroDetailComps.buttons[0];
+        _closeHeroDetailBtn = heroDetailComps.buttons[0] as UIButton;
 
-        _leftBtn = heroDetailComps.buttons[1];
-        _rightBtn = heroDetailComps.buttons[2];
+        _leftBtn = heroDetailComps.buttons[1] as UIButton;
+        _rightBtn = heroDetailComps.buttons[2] as UIButton;
 
-        _downBtn = heroDetailComps.buttons[3];
-        _topBtn = heroDetailComps.buttons[4];
+        _downBtn = heroDetailComps.buttons[3] as UIButton;
+        _topBtn = heroDetailComps.buttons[4] as UIButton;
 
         this._attributeContent = heroDetailComps.objs[0];
 
@@ -277,8 +277,8 @@ public class AutoChessMapView : BigDialog, ITableViewDataSource
         _cardObj = heroDetailComps.objs[4];
 
         UIComponents cardComps = _cardObj.GetComponent<UIComponents>();
-        _pokeNumText = cardComps.texts[0];
-        _nameText = cardComps.texts[1];
+        _pokeNumText = cardComps.texts[0] as UIText;
+        _nameText = cardComps.texts[1] as UIText;
         _headImg = cardComps.images[0];
         _frameImg = cardComps.images[1];
         _levelImg = cardComps.images[2];
@@ -286,22 +286,22 @@ public class AutoChessMapView : BigDialog, ITableViewDataSource
         _formulaScrollRect = heroDetailComps.scrollRects[0];
         _formulaCell = heroDetailComps.objs[5];
         _formulaCell.SetActive(false);
-        _formulaTitleText = heroDetailComps.texts[0];
-        _formulaTipText = heroDetailComps.texts[1];
+        _formulaTitleText = heroDetailComps.texts[0] as UIText;
+        _formulaTipText = heroDetailComps.texts[1] as UIText;
     }
 
     private void InitCommentsDetailKing()
     {
         UIComponents heroDetailComps = _heroDetailKingRoot.GetComponent<UIComponents>();
-        _closeHeroDetailKingBtn = heroDetailComps.buttons[0];
+        _closeHeroDetailKingBtn = heroDetailComps.buttons[0] as UIButton;
         
-        _titleText = heroDetailComps.texts[0];
-        _descText = heroDetailComps.texts[1];
-        _caseText = heroDetailComps.texts[2];
-        _tipText = heroDetailComps.texts[3];
-        _getTitleText = heroDetailComps.texts[4];
-        _getTipText = heroDetailComps.texts[5];
-        _cardnameText = heroDetailComps.texts[6];
+        _titleText = heroDetailComps.texts[0] as UIText;
+        _descText = heroDetailComps.texts[1] as UIText;
+        _caseText = heroDetailComps.texts[2] as UIText;
+        _tipText = heroDetailComps.texts[3] as UIText;
+        _getTitleText = heroDetailComps.texts[4] as UIText;
+        _getTipText = heroDetailComps.texts[5] as UIText;
+        _cardnameText = heroDetailComps.texts[6] as UIText;
         _cardImg = heroDetailComps.images[0];
         _caseImg = heroDetailComps.images[1];
     }
@@ -350,7 +350,7 @@ public class AutoChessMapView : BigDialog, ITableViewDataSource
     /// </summary>
     private void SetHeroAttribute(int monsterId)
     {
-        MonsterVO monsterVO = DataHelper.GetMonster(monsterId);
+        Monster monsterVO = DataHelper.GetMonster(monsterId);
 
         this._attributes = monsterVO.GetAttributes();
 
@@ -386,7 +386,7 @@ public class AutoChessMapView : BigDialog, ITableViewDataSource
     private void SetHeroSkill(int monsterId)
     {
         _skillIcons.Clear();
-        MonsterVO monsterVO = DataHelper.GetMonster(monsterId);
+        Monster monsterVO = DataHelper.GetMonster(monsterId);
 
         Dictionary<int, Skill> skillDic = monsterVO.GetSkillDic();
 

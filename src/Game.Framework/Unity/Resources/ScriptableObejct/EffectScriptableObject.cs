@@ -88,4 +88,9 @@ public class EffectScriptableObject : ScriptableObject
     /// 特效类型
     /// </summary>
     public EffectType EffectType = EffectType.FightEffect_role;
+
+    /// <summary>
+    /// The way the role must face for the effect to show
+    /// </summary>
+    public EffectDirection effectDirection;
 }

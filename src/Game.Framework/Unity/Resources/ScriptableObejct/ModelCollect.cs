@@ -9,4 +9,6 @@ public class ModelCollect : MonoBehaviour
     public EffectScriptableObject[] effectScriptableObjects;
 
     public AnimationClip[] animationClips;
+
+    public MeshRenderer shadowRenderer;
 }

@@ -12,6 +12,18 @@ public class CombatModule : Module
     {
         switch (type)
         {
+            case ModuleConstants.CombatModule_show:
+                APIGame.viewManager.ShowView<CombatView>(data);
+                break;
+            case ModuleConstants.CombatModule_hide:
+                APIGame.viewManager.HideView<CombatView>();
+                break;
+            case ModuleConstants.CombatModule_Seting_show:
+                APIGame.viewManager.ShowView<CombatSetingView>(data);
+                break;
+            case ModuleConstants.CombatModule_Seting_hide:
+                APIGame.viewManager.HideView<CombatSetingView>();
+                break;
             case ModuleConstants.CombatModule_Report_show:
                 APIGame.viewManager.ShowView<CombatReportView>(data);
                 break;
@@ -52,10 +64,6 @@ public class CombatModule : Module
                 APIGame.viewManager.HideView<GuildExpeditionReportView>();
                 break;
         }
-        // Left out until their views exist (the issue that adds a view maps its events here):
-        // CombatModule_show / CombatModule_hide: CombatView is not in src/ yet.
-        // CombatModule_Seting_show / CombatModule_Seting_hide: CombatSetingView is not in src/ yet.
-
         base.HandleEvents(type, data);
     }
 }

@@ -32,9 +32,13 @@ public class EndlessWarModule : Module
             case ModuleConstants.EndlessWarUnlockDegreeModule_hide:
                 APIGame.viewManager.HideView<EndlessUnlockView>();
                 break;
+            case ModuleConstants.EndlessWarRuleModule_show:
+                APIGame.viewManager.ShowView<EndlessWarRuleView>(data);
+                break;
+            case ModuleConstants.EndlessWarRuleModule_hide:
+                APIGame.viewManager.HideView<EndlessWarRuleView>();
+                break;
         }
-        // Left out until their views exist (the issue that adds a view maps its events here):
-        // EndlessWarRuleModule_show / EndlessWarRuleModule_hide: the endless-war rule view (a subclass of EndlessRuleBaseView) is not in src/ yet.
 
         base.HandleEvents(type, data);
     }

@@ -12,9 +12,13 @@ public class FormationModule : Module
     {
         switch (type)
         {
+            case ModuleConstants.FormationModule_show:
+                APIGame.viewManager.ShowView<FormationView>(data);
+                break;
+            case ModuleConstants.FormationModule_hide:
+                APIGame.viewManager.HideView<FormationView>();
+                break;
         }
-        // Left out until their views exist (the issue that adds a view maps its events here):
-        // FormationModule_show / FormationModule_hide: FormationView is not in src/ yet.
 
         base.HandleEvents(type, data);
     }

@@ -54,9 +54,13 @@ public class HeroesModule : Module
             case ModuleConstants.HeroLevelUpGuildPointView_hide:
                 APIGame.viewManager.HideView<HeroLevelUpGuildPointView>();
                 break;
+            case ModuleConstants.ExchangeHero_show:
+                APIGame.viewManager.ShowView<ExchangeHeroView>(data);
+                break;
+            case ModuleConstants.ExchangeHero_hide:
+                APIGame.viewManager.HideView<ExchangeHeroView>();
+                break;
         }
-        // Left out until their views exist (the issue that adds a view maps its events here):
-        // ExchangeHero_show / ExchangeHero_hide: ExchangeHeroView is not in src/ yet.
 
         base.HandleEvents(type, data);
     }

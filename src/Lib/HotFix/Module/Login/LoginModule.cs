@@ -54,14 +54,43 @@ public class LoginModule : Module
             case ModuleConstants.ActivityChallengeView_hide:
                 APIGame.viewManager.HideView<ActivityChallengeView>();
                 break;
+            case ModuleConstants.ActorLevelUp_show:
+                APIGame.viewManager.ShowView<ActorLevelUpView>(data);
+                break;
+            case ModuleConstants.ActorLevelUp_hide:
+                APIGame.viewManager.HideView<ActorLevelUpView>();
+                break;
+            case ModuleConstants.ChooseUserLogo_show:
+                APIGame.viewManager.ShowView<ChooseUserLogoView>(data);
+                break;
+            case ModuleConstants.ChooseUserLogo_hide:
+                APIGame.viewManager.HideView<ChooseUserLogoView>();
+                break;
+            case ModuleConstants.AdvanceMenuView_show:
+                APIGame.viewManager.ShowView<AdvanceMenuView>(data);
+                break;
+            case ModuleConstants.AdvanceMenuView_hide:
+                APIGame.viewManager.HideView<AdvanceMenuView>();
+                break;
+            case ModuleConstants.GameProduceView_show:
+                APIGame.viewManager.ShowView<GameProduceView>(data);
+                break;
+            case ModuleConstants.GameProduceView_hide:
+                APIGame.viewManager.HideView<GameProduceView>();
+                break;
+            case ModuleConstants.ActivityView_show:
+                APIGame.viewManager.ShowView<ActivityView>(data);
+                break;
+            case ModuleConstants.ActivityView_hide:
+                APIGame.viewManager.HideView<ActivityView>();
+                break;
+            case ModuleConstants.ActivityClassicChallengeView_show:
+                APIGame.viewManager.ShowView<ActivityClassicChallengeView>(data);
+                break;
+            case ModuleConstants.ActivityClassicChallengeView_hide:
+                APIGame.viewManager.HideView<ActivityClassicChallengeView>();
+                break;
         }
-        // Left out until their views exist (the issue that adds a view maps its events here):
-        // ActorLevelUp_show / ActorLevelUp_hide: ActorLevelUpView is not in src/ yet.
-        // ChooseUserLogo_show / ChooseUserLogo_hide: ChooseUserLogoView is not in src/ yet.
-        // ActivityView_show / ActivityView_hide: ActivityView is not in src/ yet.
-        // AdvanceMenuView_show / AdvanceMenuView_hide: AdvanceMenuView is not in src/ yet.
-        // GameProduceView_show / GameProduceView_hide: GameProduceView is not in src/ yet.
-        // ActivityClassicChallengeView_show / ActivityClassicChallengeView_hide: ActivityClassicChallengeView is not in src/ yet.
 
         base.HandleEvents(type, data);
     }

@@ -54,9 +54,14 @@ public class PlayerInfoModule : Module
             case ModuleConstants.ChooseTitleGetNew_hide:
                 APIGame.viewManager.HideView<ChooseTitleGetNewView>();
                 break;
+            case ModuleConstants.ChooseTitle_show:
+                APIGame.viewManager.ShowView<ChooseTitleView>(data);
+                break;
+            case ModuleConstants.ChooseTitle_hide:
+                APIGame.viewManager.HideView<ChooseTitleView>();
+                break;
         }
         // Left out until their views exist (the issue that adds a view maps its events here):
-        // ChooseTitle_show / ChooseTitle_hide: ChooseTitleView is not in src/ yet.
         // GuildRankList_show / GuildRankList_hide: there is no GuildRankListView (the guild rank list opens through Rank_show).
 
         base.HandleEvents(type, data);

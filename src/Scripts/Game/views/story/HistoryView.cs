@@ -98,7 +98,7 @@ public class HistoryView : MiddleDialog, ITableViewDataSource
             cell.transform.localScale = Vector3.one;
         }
         cell.UpdatePrefab(_historyVos[row]);
-        cell.ShareCallback = ShareCombatHistory;
+        cell.ShareCallback = history => ShareCombatHistory(cell.transform.position);
         cell.gameObject.SetActive(true);
         return cell;
     }

@@ -43,6 +43,18 @@ public class PlayerHeadCard : StaticalCard
         }
     }
 
+    // The head of a player who may have no level or flag (a race rival): what is missing stays blank.
+    public void UpdatePrefab2(ChallengerHeadVO headVo)
+    {
+        UIUtils.SetSprite(heroImage, headVo.headerImage);
+        UIUtils.SetSprite(flagImage, headVo.flagImage);
+        levelText.text = headVo.level != 0 ? headVo.level.ToString() : string.Empty;
+        if (frameImage != null && !string.IsNullOrEmpty(headVo.borderImage))
+        {
+            UIUtils.SetSprite(frameImage, headVo.borderImage);
+        }
+    }
+
     public void UpdatePrefab(RivalVO rivalVo)
     {
         UIUtils.SetSprite(heroImage, rivalVo.headerImage);

@@ -50,7 +50,7 @@ public class TasksMainView : BigDialog, ITableViewDataSource
     public override void RefreshData(object data)
     {
         base.RefreshData(data);
-        _actorTaskList = _viewModel.SortActorTaskList(data);
+        _actorTaskList = _viewModel.SortActorTaskList(data as IntJsonMap<IntJsonMap<ActorTask>>);
     }
 
     public override void OnEnterComplete()

@@ -13,18 +13,18 @@ public class MineArenaViewModel : ViewModel
 	public ActorSegPvpCombatHistoriesVO mineHisTory { get; set; }
 
 	//雇佣兵升级通知
-	public  event Action OnMercenaryLevelUpChanged;
+	public  Action OnMercenaryLevelUpChanged;
 
 	//保存成功
-	public event Action FormationClickSave;
+	public Action FormationClickSave;
 
 	//战报关闭
-	public event Action OnMineCombatReportClose;
+	public Action OnMineCombatReportClose;
 
-	public event Action OnMineChestReceive;
+	public Action OnMineChestReceive;
 
 	//包月角色
-	public event Action OnMembershipChange;
+	public Action OnMembershipChange;
 
 	public override string[] InterestedNotifications ()
 	{

@@ -444,7 +444,7 @@ public class LadderActivatedView : FullScreenWindowView
             _scoreSlider.minValue = ladderGrade.score;
         }
         _scoreSlider.maxValue = nextLadderGrade.score;
-        _scoreSlider.value = _ladderVo.score;
+        _scoreSlider.value = (float)_ladderVo.score;
 
         _lineObjs.ForEach(x => x.SetActive(false));
 

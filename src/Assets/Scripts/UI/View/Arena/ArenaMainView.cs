@@ -377,7 +377,7 @@ public class ArenaMainView : BaseView
         }
         else
         {
-            UIUtils.ShowCrystalNotEnoughTipWindow(null);
+            UIUtils.ShowCrystalNotEnoughTipWindow(cds);
         }
     }
 
@@ -441,7 +441,7 @@ public class ArenaMainView : BaseView
         bool enough = _viewModel.GetTicketCost(buyCount + 1, out crystal);
         if (!enough)
         {
-            UIUtils.ShowCrystalNotEnoughTipWindow(null);
+            UIUtils.ShowCrystalNotEnoughTipWindow(crystal);
             return;
         }
 
@@ -459,7 +459,7 @@ public class ArenaMainView : BaseView
             if (status != AlertDialog.OK) return;
             if (!enough)
             {
-                UIUtils.ShowCrystalNotEnoughTipWindow(null);
+                UIUtils.ShowCrystalNotEnoughTipWindow(crystal);
             }
             else
             {

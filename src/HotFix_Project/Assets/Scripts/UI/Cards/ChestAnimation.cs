@@ -22,7 +22,7 @@ public class ChestAnimation : CustormComponent
         _rtCamera.cullingMask = (int)Math.Pow(2, LayerMask.NameToLayer("FontUI"));
     }
 
-    public void UpdateAnimation(string animationName,Action _cb)
+    public void UpdateAnimation(string animationName,Action _cb = null)
     {
         if (_chestAC != null)
         {

@@ -17,6 +17,11 @@ public class UIEventTrigger : EventTrigger
     public const int EventUp = 32;
     public const int AllEvents = EventClick | EventBeginDrag | EventDragging | EventEndDrag | EventDown | EventUp;
 
+    // The event bits by the names the guide (GuideManager) uses, in the same order: its drag step enables
+    // DoubleClick | Press | Release, that is begin drag, dragging and end drag without the click.
+    [System.Flags]
+    public enum TriggerEvent { Click = EventClick, DoubleClick = EventBeginDrag, Press = EventDragging, Release = EventEndDrag, Drag = EventDown, Scroll = EventUp }
+
     public VoidDelegate onClick;
     public VoidDelegate onLongClick;
     private float _longClickTime = 1.0f;

@@ -59,23 +59,23 @@ public class ShareGameView : Dialog
 
     private void InitComments()
     {
-        _wechatBtn = uiComponents.buttons[0];
-        _wechateFriendBtn = uiComponents.buttons[1];
-        _facebookBtn = uiComponents.buttons[2];
-        _webBtn = uiComponents.buttons[3];
-        _saveImgBtn = uiComponents.buttons[4];
-        _backBtn = uiComponents.buttons[5];
-        _titleText = uiComponents.texts[0];
+        _wechatBtn = uiComponents.buttons[0] as UIButton;
+        _wechateFriendBtn = uiComponents.buttons[1] as UIButton;
+        _facebookBtn = uiComponents.buttons[2] as UIButton;
+        _webBtn = uiComponents.buttons[3] as UIButton;
+        _saveImgBtn = uiComponents.buttons[4] as UIButton;
+        _backBtn = uiComponents.buttons[5] as UIButton;
+        _titleText = uiComponents.texts[0] as UIText;
         _shareImg = uiComponents.images[0];
         _disposeObj = uiComponents.objs[0];
         var dUIComponents = _disposeObj.GetComponent<UIComponents>();
         _bgImg = dUIComponents.images[1];
         _logoImg = dUIComponents.images[0];
-        _anaText = dUIComponents.texts[0];
+        _anaText = dUIComponents.texts[0] as UIText;
         var headUIComponents = dUIComponents.objs[0].GetComponent<UIComponents>();
         _headImg = headUIComponents.images[0];
         _headFrameImg = headUIComponents.images[1];
-        _playNameText = headUIComponents.texts[0];
+        _playNameText = headUIComponents.texts[0] as UIText;
         _bgRectTransform = _bgImg.GetComponent<RectTransform>();
     }
 

@@ -155,7 +155,7 @@ public class EffectTestView : BaseView
         {
             RoleBase roleBase = _combatLogic.SafeGetRoleById(int.Parse(args[1]));
             RoleBase tRoleBase = _combatLogic.SafeGetRoleById(2);
-            roleBase.CreateArrow("sharpshooter_arrow", roleBase, tRoleBase, 10, 30, "attackpoint", "middle_center_point", false);
+            roleBase.CreateArrow("sharpshooter_arrow", roleBase, tRoleBase, 10, 30, "attackpoint", "middle_center_point", false, null);
         }
     }
 }

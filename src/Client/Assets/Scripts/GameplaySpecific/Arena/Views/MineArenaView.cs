@@ -306,7 +306,7 @@ public class MineArenaView : FullScreenWindowView
 
 	private void OnMembershipChange()
 	{
-		UIUtils.SetButtonGray(_addButton, disabled: false);
+		UIUtils.SetButtonGray(_addButton, false);
 		_viewModel.RefreshDashBoard();
 	}
 
@@ -407,7 +407,7 @@ public class MineArenaView : FullScreenWindowView
 	{
 		_redPoint.SetActive(value: false);
 		HUDView.Show();
-		_viewModel.OpenMineHisTory(open: true);
+		_viewModel.OpenMineHisTory(true);
 		APIGame.ddnaManager.SendUserAction("mine", "replayList", _viewModel.dashboard.actorState.level.ToString());
 	}
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
+using game.views.endless.custom_component;
 
 public class EndlessWarChooseHeroView : BigDialog, ITableViewDataSource
 {

@@ -94,6 +94,21 @@ public class ArenaCombatHistoryCell : TableViewCell
         playerHeadCard.UpdatePrefab (RivalVO.Initialize (opponent));
     }
 
+    public void UpdatePrefab (CombatHistoryVO historyVo)
+    {
+        _historyVo = null;
+        _nameText.text = historyVo.name;
+        _guildNameText.text = historyVo.guildName;
+        _guildIcon.gameObject.SetActive (false);
+        UpdateVictoryText (historyVo.victory ? 1 : 2, GameData.actor.id, 0);
+        _timeText.text = TimeUtil.Format (TimeUtil.ServerMilliseconds - historyVo.time);
+        UpdateRankChangesText (historyVo.rankingChanges);
+
+        PlayerHeadCard playerHeadCard = _playerHeader.GetComponent<PlayerHeadCard>() ?? _playerHeader.AddComponent<PlayerHeadCard>();
+        playerHeadCard.Initialize ();
+        playerHeadCard.UpdatePrefab (historyVo.challengerHeadVo);
+    }
+
     public void UpdateVictoryText (int status, long attackerId, long defederId)
     {
         if ((attackerId == GameData.actor.id && status==1) || (defederId == GameData.actor.id && status==2)) {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using game.views.race.ui.things.boss_race.custom_component;
 
 public class ChooseCountryView : MiddleDialog, ITableViewDataSource
 {

@@ -481,7 +481,7 @@ public class SkillProcess : BaseProcess {
     /// <summary>
     /// 创建弓箭打击特效
     /// </summary>
-    public virtual void CreateArrow(string arrowName, int arrowType, float speed, float arrowAngle, int beginRoleId, int endRoleId, string beginPoint, string endPoint, bool isSkill, object sPoint = null) {
+    public virtual void CreateArrow(string arrowName, int arrowType, float speed, float arrowAngle, int beginRoleId, int endRoleId, string beginPoint, string endPoint, bool isSkill = false, object sPoint = null) {
         if (arrowType == Constant.FLY_ARROW_TYPE_BY_POINT) {
             PlayArrowEnd();
         } else if (arrowType == Constant.FLY_ARROW_TYPE_TO_BEZIER) {                      // 通过贝塞尔曲线移动
@@ -513,7 +513,7 @@ public class SkillProcess : BaseProcess {
     /// <summary>
     /// 创建弓箭打击特效
     /// </summary>
-    public virtual void CreateArrow(string arrowName, float speed, string beginPoint, float duration, bool isSkill, object sPoint = null) {
+    public virtual void CreateArrow(string arrowName, float speed, string beginPoint, float duration, bool isSkill = false, object sPoint = null) {
         combatDelegate.CreateArrowWithPath(arrowName, attack, target, speed, beginPoint, duration, isSkill, this, attackRole.arrowShapeType);
     }
 

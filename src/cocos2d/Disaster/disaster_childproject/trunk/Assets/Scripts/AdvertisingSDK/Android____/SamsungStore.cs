@@ -177,7 +177,7 @@ public class SamsungStore : HTSDK
 
     private void Recall(SamsungPurchase consumePurchase, Action<SDKResult> callback)
     {
-        Log.Debug("Samsung recall:", consumePurchase.Encode());
+        Log.Debug("Samsung recall:", JSON.Encode(consumePurchase));
         GameService.RecallBySamsung(consumePurchase.mPassThroughParam, consumePurchase.purchaseId, delegate(ServiceResponse response)
                                     {
                                         if (GameUtil.CheckResponse(response))

@@ -1,0 +1,41 @@
+using System;
+using System.Threading;
+using UnityEngine;
+
+// The host's part of the game, as the boot scene and the Unity player do it: the scene objects that the code finds
+// by name, APIGame added to its object, and the frames of the player loop. The example and the tests both use it.
+public static class Host
+{
+    public const float FrameTime = 1f / 30f;
+
+    // Builds the boot scene and adds APIGame, whose Awake and Start begin the program.
+    public static APIGame Boot()
+    {
+        Camera frontCamera = new GameObject("FrontUICamera").AddComponent<Camera>();
+        new GameObject("BackUICamera").AddComponent<Camera>();
+        new GameObject("BackSceneCamera").AddComponent<Camera>();
+        Canvas front = new GameObject("FrontUICanvas", typeof(RectTransform)).AddComponent<Canvas>();
+        front.worldCamera = frontCamera;
+        front.gameObject.AddComponent<UnityEngine.UI.GraphicRaycaster>();
+        new GameObject("BackUICanvas", typeof(RectTransform)).AddComponent<Canvas>();
+        new GameObject("GameNotificationContainer", typeof(RectTransform));
+        new GameObject("FightContainer").AddComponent<HexMap>();
+        new GameObject("FightCamera").AddComponent<Camera>();
+        return new GameObject("APIGame").AddComponent<APIGame>();
+    }
+
+    // Runs frames until done() holds or maxFrames have run; the network answers arrive between frames.
+    public static bool RunUntil(Func<bool> done, int maxFrames = 3000)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (done())
+            {
+                return true;
+            }
+            Engine.RunFrame(FrameTime);
+            Thread.Sleep(1);
+        }
+        return done();
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of a shop item (ShopSupportVO.type).
+/// </summary>
+public enum ShopType
+{
+    support
+}
