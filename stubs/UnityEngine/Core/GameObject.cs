@@ -214,14 +214,34 @@ namespace UnityEngine
             Component c = FindComponent(type);
             if (c == null && m_Placeholder && !m_Destroyed && Placeholders.CanAdd(type))
             {
-                c = AddComponentInternal(type);
+                c = AddComponentInternal(Placeholders.BlankType(type));
             }
             return c;
         }
 
+        // What the game asks of a placeholder is filled afresh, however deep it lies: the fields of a component
+        // reached at the depth limit are filled when the game code asks for it.
+        internal Component GetOrAddOnDemand(Type type)
+        {
+            if (m_Placeholder && !m_Destroyed)
+            {
+                Component existing = FindComponent(type);
+                if (existing == null || !existing.m_FieldsFilled)
+                {
+                    m_PlaceholderDepth = 0;
+                }
+                if (existing != null)
+                {
+                    Placeholders.FillFields(existing);
+                    return existing;
+                }
+            }
+            return GetOrAddForPlaceholder(type);
+        }
+
         public T GetComponent<T>()
         {
-            Component c = GetOrAddForPlaceholder(typeof(T));
+            Component c = GetOrAddOnDemand(typeof(T));
             if (c is T found)
             {
                 return found;
@@ -262,7 +282,8 @@ namespace UnityEngine
             Component c = FindInChildren(typeof(T), false);
             if (c == null && m_Placeholder && !m_Destroyed && Placeholders.CanAdd(typeof(T)))
             {
-                c = AddComponentInternal(typeof(T));
+                m_PlaceholderDepth = 0;
+                c = AddComponentInternal(Placeholders.BlankType(typeof(T)));
             }
             if (c is T found)
             {

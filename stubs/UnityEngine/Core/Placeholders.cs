@@ -17,6 +17,61 @@ namespace UnityEngine
         internal const int ArraySize = 64;
         internal const int MaxDepth = 2;
 
+        private static readonly Dictionary<Type, Type> s_BlankTypes = new Dictionary<Type, Type>();
+
+        // The component a blank prefab holds where an engine widget is asked for: the game's own subclass of it
+        // when the game derives it along one line (UIText : Text, UIButton : Button …), else the widget itself.
+        internal static Type BlankType(Type t)
+        {
+            if (t.Assembly != typeof(Placeholders).Assembly)
+            {
+                return t;
+            }
+            lock (s_BlankTypes)
+            {
+                Type found;
+                if (s_BlankTypes.TryGetValue(t, out found))
+                {
+                    return found;
+                }
+                found = t;
+                while (true)
+                {
+                    List<Type> subs = new List<Type>();
+                    foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                    {
+                        if (a == typeof(Placeholders).Assembly || a.IsDynamic)
+                        {
+                            continue;
+                        }
+                        Type[] types;
+                        try
+                        {
+                            types = a.GetTypes();
+                        }
+                        catch (ReflectionTypeLoadException e)
+                        {
+                            types = e.Types;
+                        }
+                        foreach (Type candidate in types)
+                        {
+                            if (candidate != null && candidate.BaseType == found)
+                            {
+                                subs.Add(candidate);
+                            }
+                        }
+                    }
+                    if (subs.Count != 1 || !CanAdd(subs[0]))
+                    {
+                        break;
+                    }
+                    found = subs[0];
+                }
+                s_BlankTypes[t] = found;
+                return found;
+            }
+        }
+
         internal static bool CanAdd(Type t)
         {
             return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface

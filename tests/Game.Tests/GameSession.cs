@@ -1,0 +1,51 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// One program for the whole test run, as a player has one: the server stand-in, then the boot that example/ does,
+// run until the main city is open. The tests drive the booted program from there.
+public sealed class BootedGame : IDisposable
+{
+    public readonly GameServer.Server Server = GameServer.Server.Start(0);
+    public readonly bool InMainCity;
+
+    public BootedGame()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+        Host.Boot();
+        InMainCity = GameSession.RunUntilMainCity();
+    }
+
+    public void Dispose()
+    {
+        Server.Stop();
+    }
+}
+
+[CollectionDefinition("game")]
+public class GameCollection : ICollectionFixture<BootedGame>
+{
+}
+
+public static class GameSession
+{
+    // Runs frames until the main city and its header are shown (and until, when given).
+    public static bool RunUntilMainCity(Func<bool> until = null)
+    {
+        return Host.RunUntil(() => Shown<MainCityView>() && Shown<HeaderView>() && (until == null || until()), 6000);
+    }
+
+    public static bool Shown<T>() where T : BaseView
+    {
+        T view = APIGame.viewManager == null ? null : APIGame.viewManager.GetView<T>();
+        return view != null && view.gameObject.activeInHierarchy;
+    }
+
+    public static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 1-3: the start, the login chain and the main city with its header.
+[Collection("game")]
+public class StartTests
+{
+    private readonly BootedGame _game;
+
+    public StartTests(BootedGame game)
+    {
+        _game = game;
+    }
+
+    [Fact]
+    public void TheStartEndsInTheMainCityWithTheSeededPlayer()
+    {
+        Assert.True(_game.InMainCity);
+        Assert.Equal("Tester", GameData.actor.name);
+        HeaderView header = APIGame.viewManager.GetView<HeaderView>();
+        Assert.Equal("5000", GameSession.Field<Text>(header, "_goldLabel").text);
+        Assert.Equal("300", GameSession.Field<Text>(header, "_crystalLabel").text);
+        Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("game_token")));
+    }
+
+    [Fact]
+    public void ASavedLoginOfAnUnknownActorIsRefusedAndTheMasterLoginRunsAgain()
+    {
+        Assert.True(_game.InMainCity);
+        PlayerPrefs.SetString("game_actorId", "99999");
+
+        GameUtil.BackToMainLoading(true);
+
+        Assert.True(GameSession.RunUntilMainCity(() => PlayerPrefs.GetString("game_actorId") == "10001"));
+        Assert.Equal(10001, GameData.actor.id);
+    }
+}
