@@ -17,7 +17,19 @@ namespace GameServer
         }
     }
 
-    internal class Commands
+    // Marks a method of Commands (in any of its files) as the game server's answer to one cmd.
+    [AttributeUsage(AttributeTargets.Method)]
+    internal class GameCommandAttribute : Attribute
+    {
+        public readonly string Cmd;
+
+        public GameCommandAttribute(string cmd)
+        {
+            Cmd = cmd;
+        }
+    }
+
+    internal partial class Commands
     {
         // The codes LoginAsync checks: 1000/1008 log out at the master server, 9014 logs out at the game server,
         // 9988 re-enters from the master server. Any other code is shown as an error.
@@ -68,6 +80,13 @@ namespace GameServer
                     ["syncActorData"] = SyncActorData,
                 },
             };
+            foreach (System.Reflection.MethodInfo m in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+            {
+                foreach (GameCommandAttribute a in m.GetCustomAttributes(typeof(GameCommandAttribute), false))
+                {
+                    _servers["game"][a.Cmd] = (Func<NameValueCollection, JToken>)m.CreateDelegate(typeof(Func<NameValueCollection, JToken>), this);
+                }
+            }
         }
 
         // Answers one request to the server named: the body of the reply (an error is thrown as ServerError).

@@ -1,11 +1,12 @@
 // Stand-in for the game's servers: the one player's state (account, actor, dashboards, sessions), seeded from data/ and kept in memory.
 using System;
 using System.IO;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
-    internal class PlayerState
+    internal partial class PlayerState
     {
         // data/account.json: the master server's game user, player and game server; the user server's site user.
         public JObject Account;
@@ -55,6 +56,16 @@ namespace GameServer
             state.Announce = ReadObject(folder, "announce.json");
             state.Resources = ReadObject(folder, "resources.json");
 
+            // data/seed.<feature>.json: each feature's seed, merged into the actor, the initialCall answer and the
+            // dashboards ({"actor": {…}, "initial": {…}, "dashboards": {…}}).
+            foreach (string seed in Directory.GetFiles(folder, "seed.*.json"))
+            {
+                JObject parts = JObject.Parse(File.ReadAllText(seed));
+                Merge(state.Actor, parts["actor"]);
+                Merge(state.Initial, parts["initial"]);
+                Merge(state.Dashboards, parts["dashboards"]);
+            }
+
             // A seed time of 0 means "when this server started": the player is created with the server.
             StampIfZero(state.Actor, "createTime", now);
             StampIfZero(state.GameUser, "createTime", now);
@@ -70,6 +81,14 @@ namespace GameServer
         private static JObject ReadObject(string folder, string name)
         {
             return JObject.Parse(File.ReadAllText(Path.Combine(folder, name)));
+        }
+
+        private static void Merge(JObject into, JToken part)
+        {
+            if (part is JObject obj)
+            {
+                into.Merge(obj, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Union });
+            }
         }
 
         private static void StampIfZero(JObject obj, string key, long now)
