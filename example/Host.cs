@@ -11,15 +11,20 @@ public static class Host
     // Builds the boot scene and adds APIGame, whose Awake and Start begin the program.
     public static APIGame Boot()
     {
+        // The site icons of the story map carry no SiteObj: StoryView adds and initializes one on each.
+        Engine.PrefabsLack(typeof(SiteObj));
         Camera frontCamera = new GameObject("FrontUICamera").AddComponent<Camera>();
         new GameObject("BackUICamera").AddComponent<Camera>();
         new GameObject("BackSceneCamera").AddComponent<Camera>();
         Canvas front = new GameObject("FrontUICanvas", typeof(RectTransform)).AddComponent<Canvas>();
         front.worldCamera = frontCamera;
         front.gameObject.AddComponent<UnityEngine.UI.GraphicRaycaster>();
+        front.gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();
+        new GameObject("ClickMask", typeof(RectTransform)).AddComponent<ClickMask>();
         new GameObject("BackUICanvas", typeof(RectTransform)).AddComponent<Canvas>();
         new GameObject("GameNotificationContainer", typeof(RectTransform));
-        new GameObject("FightContainer").AddComponent<HexMap>();
+        HexMap fight = new GameObject("FightContainer").AddComponent<HexMap>();
+        new GameObject("FightMap").transform.SetParent(fight.transform, false);
         new GameObject("FightCamera").AddComponent<Camera>();
         return new GameObject("APIGame").AddComponent<APIGame>();
     }

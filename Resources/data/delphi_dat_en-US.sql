@@ -539,7 +539,8 @@ CREATE TABLE site (
 INSERT INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
     (101, 1, 1, 1, 'Forest Edge', 'Goblins have been seen at the edge of the woods.', 1, 0, 3, 10101, 2, 1, 0, 20, 10, 'SITE_101', '', '', 0, '', 'bgm_battle_1'),
     (102, 1, 2, 1, 'Mossy Path', 'The goblins retreat along the old path.', 1, 0, 3, 10201, 3, 1, 0, 20, 10, 'SITE_102', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_1'),
-    (103, 1, 3, 2, 'Goblin Camp', 'Defeat the goblin chief in his camp.', 2, 0, 4, 10301, 3, 1, 0, 25, 12, 'SITE_103', 'PREV_SITE_COMPLETED', '', 0, 'task', 'bgm_battle_boss');
+    (103, 1, 3, 2, 'Goblin Camp', 'Defeat the goblin chief in his camp.', 2, 0, 4, 10301, 3, 1, 0, 25, 12, 'SITE_103', 'PREV_SITE_COMPLETED', '', 0, 'task', 'bgm_battle_boss'),
+    (104, 1, 4, 2, 'Chief''s Tent', 'The goblin chief waits in his tent.', 2, 0, 4, 10301, 3, 1, 0, 25, 12, 'SITE_103', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_boss');
 
 -- attacker_base / defender_base: JSON lists of hex cells {"x","y"}; block: JSON list of {"x","y","resourceCode"}.
 CREATE TABLE site_map (
@@ -1150,3 +1151,386 @@ CREATE TABLE mahjong_formula_matrix (
     sn INTEGER,
     material_id INTEGER
 );
+
+-- f
+-- Story chapters are of type 1 (StoryViewModel, CombatReportView read GetChapters(1) / GetActorChapter(1, …)).
+UPDATE chapter SET type = 1 WHERE id = 1;
+-- chapter type: 1 story, 2 training grounds, 3 trial tower, 4 endless war, 7 advanced training.
+INSERT OR IGNORE INTO chapter (id, type, sn, name, required_level, resource_code, hint_type) VALUES
+    (2, 1, 2, 'Goblin Hills', 3, 'chapter_2', 0),
+    (21, 2, 1, 'First Drills', 1, 'training_1', 0),
+    (31, 3, 1, 'Tower Floor 1', 6, 'trial_1', 0),
+    (32, 3, 2, 'Tower Floor 2', 6, 'trial_2', 0),
+    (41, 4, 1, 'Endless War: Normal', 7, 'endless_1', 0),
+    (42, 4, 2, 'Endless War: Hard', 7, 'endless_2', 0);
+INSERT OR IGNORE INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
+    (201, 2, 1, 1, 'Hill Road', 'Goblin scouts watch the road.', 3, 0, 3, 10201, 3, 1, 0, 20, 10, 'SITE_101', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_1'),
+    (202, 2, 2, 1, 'Rocky Pass', 'The pass is full of goblins.', 3, 0, 3, 10201, 3, 1, 0, 20, 10, 'SITE_102', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_1'),
+    (203, 2, 3, 2, 'Hill Fort', 'The goblin chief holds the fort.', 4, 0, 4, 10301, 3, 1, 0, 25, 12, 'SITE_103', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_boss'),
+    (2101, 21, 1, 1, 'Drill: Two Goblins', 'Beat two goblins with the heroes given.', 1, 10101, 3, 10101, 2, 1, 0, 20, 10, 'SITE_101', '', '', 0, '', 'bgm_battle_1'),
+    (2102, 21, 2, 1, 'Drill: Three Goblins', 'Beat three goblins with the heroes given.', 1, 10201, 3, 10201, 3, 1, 0, 20, 10, 'SITE_102', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_1'),
+    (3101, 31, 1, 1, 'Floor 1, Room 1', 'The tower guards.', 6, 0, 3, 10101, 2, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_1'),
+    (3102, 31, 2, 1, 'Floor 1, Room 2', 'The tower guards.', 6, 0, 3, 10201, 3, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_1'),
+    (3201, 32, 1, 1, 'Floor 2, Room 1', 'The tower guards.', 6, 0, 3, 10201, 3, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_1'),
+    (3202, 32, 2, 1, 'Floor 2, Room 2', 'The tower guards.', 6, 0, 3, 10301, 3, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_1'),
+    (4101, 41, 1, 2, 'Endless Camp', 'Goblins without end.', 7, 0, 4, 10301, 3, 1, 0, 30, 30, '', '', '', 0, '', 'bgm_battle_boss'),
+    (4201, 42, 1, 2, 'Endless Fort', 'Stronger goblins without end.', 7, 0, 4, 10301, 3, 1, 0, 30, 30, '', '', '', 0, '', 'bgm_battle_boss');
+INSERT OR IGNORE INTO campaign_chest (chapter_id, sn, required_star, chest_code) VALUES
+    (1, 3, 9, 'WOODEN_CHEST'),
+    (2, 1, 3, 'WOODEN_CHEST'),
+    (2, 2, 6, 'WOODEN_CHEST'),
+    (2, 3, 9, 'WOODEN_CHEST');
+INSERT OR IGNORE INTO trial (chapter_id, level, monster_level, rarity_limit, site_amount, chest_code) VALUES
+    (31, 1, 1, 4, 2, 'WOODEN_CHEST'),
+    (32, 2, 2, 4, 2, 'WOODEN_CHEST');
+INSERT OR IGNORE INTO endless_chest (chapter_id, boss_slain, chest_code) VALUES
+    (41, 1, 'WOODEN_CHEST'),
+    (41, 3, 'WOODEN_CHEST'),
+    (42, 1, 'WOODEN_CHEST');
+INSERT OR IGNORE INTO resource (code, icon, tiny_icon, portrait, image, animation, script, movieclip) VALUES
+    ('chapter_2', 'chapter_2_icon', '', '', 'chapter_2_bg', '', '', ''),
+    ('training_1', 'training_1_icon', '', '', 'training_1_bg', '', '', ''),
+    ('trial_1', 'trial_1_icon', '', '', 'trial_1_bg', '', '', ''),
+    ('trial_2', 'trial_2_icon', '', '', 'trial_2_bg', '', '', ''),
+    ('endless_1', 'endless_1_icon', '', '', 'endless_1_bg', '', '', ''),
+    ('endless_2', 'endless_2_icon', '', '', 'endless_2_bg', '', '', '');
+INSERT OR IGNORE INTO entrust_task_name (sn, name) VALUES
+    (1, 'Escort the merchants'),
+    (2, 'Clear the old mine'),
+    (3, 'Scout the goblin hills');
+-- client_config.value holds text, as its readers take it: SiteDetailVO parses MULTI_RAID_TIMES from a string, the
+-- others convert (ConfigValue.ValueTransform, Convert.To…). The NUMERIC column stored '10' as a number.
+ALTER TABLE client_config RENAME TO client_config_numeric;
+CREATE TABLE client_config (
+    "key" TEXT PRIMARY KEY,
+    value TEXT
+);
+INSERT INTO client_config ("key", value) SELECT "key", CAST(value AS TEXT) FROM client_config_numeric;
+DROP TABLE client_config_numeric;
+INSERT OR IGNORE INTO client_config ("key", value) VALUES
+    ('TRIAL_DAILY_CHALLENGE_CHANCE', '3'),
+    ('MULTI_RAID_TIMES', '10');
+
+-- h
+-- Daily tasks (type 4 = random daily): their credit fills the daily credit chest.
+INSERT INTO task (id, type, sn, name, icon, description, min_level, path, award_code, credit, progress_template, progress_requirement, alternative_award_code) VALUES
+    (101, 4, 101, 'Daily Battles', 'task_icon_1', 'Win 3 battles today.', 1, 'openSite', 'TASK_DAILY_101', '10', '{0}/3', 3, ''),
+    (102, 4, 102, 'Daily Upgrade', 'task_icon_1', 'Upgrade a hero today.', 1, 'showTip', 'TASK_DAILY_102', '10', '{0}/1', 1, '');
+INSERT INTO award (code, sn, target_type, target_id, target_code, amount) VALUES
+    ('TASK_DAILY_101', 1, 4, 91, '', 30),
+    ('TASK_DAILY_102', 1, 4, 91, '', 40);
+INSERT INTO local ("key", text) VALUES
+    ('TASK_TEXT_002', 'Claim'),
+    ('TASK_TEXT_004', 'Finish daily tasks to fill the chest.'),
+    ('TASK_TEXT_006', 'New task in {0}'),
+    ('TASK_TEXT_007', 'Replace this task with another?'),
+    ('BUTTON_011', 'OK'),
+    ('SHOP_TEXT_12', 'Rewards'),
+    ('GIFTCODE_VIEW_001', 'Gift Code'),
+    ('GIFTCODE_VIEW_002', 'Enter your gift code'),
+    ('GIFTCODE_VIEW_003', 'Please enter a gift code.'),
+    ('GIFTCODE_VIEW_005', 'This gift code is not valid.'),
+    ('GIFTCODE_VIEW_006', 'This gift code has already been used.'),
+    ('CHANGE_NAME_001', 'Change Name'),
+    ('CHANGE_NAME_002', 'Enter a new name'),
+    ('CHANGE_NAME_003', 'A name has 4 to 14 letters.'),
+    ('CHANGE_NAME_004', 'Free for the first time'),
+    ('CHANGE_NAME_005', 'Change'),
+    ('CHANGE_NAME_006', 'Change'),
+    ('BIND_GUEST_TIP', 'You are playing as a guest. Bind your account to keep your progress safe?');
+
+-- kl
+-- Auto-chess: the mahjong cards (type 1 hero, 2 joker; 102/103 the black and red jokers AutoChessViewModel names), the
+-- formulas (three Goblins make a Goblin of two stars, two Goblin Chiefs one of two stars) and their materials.
+INSERT INTO resource (code, icon, tiny_icon, portrait, image, animation, script, movieclip) VALUES
+    ('mahjong_joker_black', 'mahjong_joker_black_icon', '', '', '', '', '', ''),
+    ('mahjong_joker_red', 'mahjong_joker_red_icon', '', '', '', '', '', '');
+INSERT INTO mahjong_card (id, type, name, rarity, star, hidden, poke_number, monster_id, resource_code) VALUES
+    (201, 1, 'Goblin', 1, 1, 0, 'A', 1001, 'monster_1001'),
+    (202, 1, 'Goblin', 1, 2, 0, '2', 1001, 'monster_1001'),
+    (203, 1, 'Goblin Chief', 2, 1, 0, 'J', 1002, 'monster_1002'),
+    (204, 1, 'Goblin Chief', 2, 2, 0, 'Q', 1002, 'monster_1002'),
+    (102, 2, 'Black Joker', 0, 2, 0, '', 0, 'mahjong_joker_black'),
+    (103, 2, 'Red Joker', 0, 3, 0, '', 0, 'mahjong_joker_red');
+INSERT INTO mahjong_formula (id, product_id) VALUES
+    (1, 202),
+    (2, 204);
+INSERT INTO mahjong_formula_matrix (id, sn, material_id) VALUES
+    (1, 1, 201),
+    (1, 2, 201),
+    (1, 3, 201),
+    (2, 1, 203),
+    (2, 2, 203);
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('AUTOCHESS_02', 'Match'),
+    ('AUTOCHESS_04', 'Matching'),
+    ('AUTOCHESS_21', 'Round {0}'),
+    ('AUTOCHESS_36', 'Auto Chess'),
+    ('AUTOCHESS_39', 'Auto Chess is closed now.'),
+    ('GUILD_EXPEDITION_006', 'Score: {0}'),
+    ('ACTIVITY_VIEW_007', '{0} wins'),
+    ('ACTIVITY_VIEW_018', 'Ended');
+
+-- g
+-- The membership's accumulated-days chest (90 days a member).
+INSERT INTO membership_accumulate_chest (accumulate_days, reward_code) VALUES
+    (90, 'MEMBERSHIP_90_DAYS');
+-- The rest of the 30-day check-in calendar: the three awards of days 1-3 in turn.
+INSERT INTO check_in (day, sn, award_code, rare) VALUES
+    (4, 4, 'CHECK_IN_1', 0),
+    (5, 5, 'CHECK_IN_2', 0),
+    (6, 6, 'CHECK_IN_3', 1),
+    (7, 7, 'CHECK_IN_1', 0),
+    (8, 8, 'CHECK_IN_2', 0),
+    (9, 9, 'CHECK_IN_3', 1),
+    (10, 10, 'CHECK_IN_1', 0),
+    (11, 11, 'CHECK_IN_2', 0),
+    (12, 12, 'CHECK_IN_3', 1),
+    (13, 13, 'CHECK_IN_1', 0),
+    (14, 14, 'CHECK_IN_2', 0),
+    (15, 15, 'CHECK_IN_3', 1),
+    (16, 16, 'CHECK_IN_1', 0),
+    (17, 17, 'CHECK_IN_2', 0),
+    (18, 18, 'CHECK_IN_3', 1),
+    (19, 19, 'CHECK_IN_1', 0),
+    (20, 20, 'CHECK_IN_2', 0),
+    (21, 21, 'CHECK_IN_3', 1),
+    (22, 22, 'CHECK_IN_1', 0),
+    (23, 23, 'CHECK_IN_2', 0),
+    (24, 24, 'CHECK_IN_3', 1),
+    (25, 25, 'CHECK_IN_1', 0),
+    (26, 26, 'CHECK_IN_2', 0),
+    (27, 27, 'CHECK_IN_3', 1),
+    (28, 28, 'CHECK_IN_1', 0),
+    (29, 29, 'CHECK_IN_2', 0),
+    (30, 30, 'CHECK_IN_3', 1);
+INSERT INTO local ("key", text) VALUES
+    ('GOOGLE_PLAY_ERROR_1005', 'The purchase was cancelled.'),
+    ('SHOP_PURCHASE_FAILED', 'The purchase failed.'),
+    ('SHOP_PURCHASE_DISABLED', 'Purchases are not available now.'),
+    ('SHOP_TEXT_20', 'A purchase of this item is in progress.'),
+    ('UNKNOWN_ERROR', 'Unknown error.');
+INSERT INTO local ("key", text) VALUES
+    ('PLAYERINFO_001', 'ID'),
+    ('PLAYERINFO_002', 'EXP'),
+    ('PLAYERINFO_010', 'Server time'),
+    ('PLAYERINFO_011', 'Server'),
+    ('PLAYERINFO_024', 'Highest hero level: {0}');
+
+-- e
+-- The hero screens' texts and the refusals of the hero commands (OR IGNORE: a shared key such as BUTTON_001 may come
+-- from another block too).
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('HEADER_TEXT_001', 'Heroes'),
+    ('HEROES_VIEW_003', 'MAX'),
+    ('HEROES_VIEW_004', 'Collected'),
+    ('HEROES_VIEW_005', 'Not collected'),
+    ('HEROES_VIEW_006', 'Lv.'),
+    ('HEROES_VIEW_007', 'Find this hero in chests.'),
+    ('HEROES_VIEW_008', 'Unlocks at'),
+    ('HEROES_VIEW_009', 'Level {0}'),
+    ('HEROES_VIEW_010', 'Unlocks at player level {0}.'),
+    ('HEROES_VIEW_FILTRATE_01', 'All'),
+    ('HEROES_VIEW_FILTRATE_02', 'Warriors'),
+    ('HEROES_VIEW_FILTRATE_03', 'Rangers'),
+    ('HEROES_VIEW_FILTRATE_04', 'Casters'),
+    ('HEROES_VIEW_FILTRATE_05', 'Not casters'),
+    ('SITE_TEXT_22', 'Tap a hero to see and upgrade it.'),
+    ('SITE_TEXT_23', 'Win these heroes from chests and the shop.'),
+    ('SITE_TEXT_24', 'Coming soon'),
+    ('HERO_DETAIL_VIEW_001', 'Skills'),
+    ('HERO_DETAIL_VIEW_002', 'This hero is at its highest level.'),
+    ('HERO_DETAIL_VIEW_003', 'Not available yet.'),
+    ('HERO_DETAIL_VIEW_004', 'Common'),
+    ('HERO_DETAIL_VIEW_005', 'Rare'),
+    ('HERO_DETAIL_VIEW_006', 'Epic'),
+    ('HERO_DETAIL_VIEW_007', 'Legendary'),
+    ('HERO_DETAIL_VIEW_008', 'Melee'),
+    ('HERO_DETAIL_VIEW_009', 'Ranged'),
+    ('HERO_DETAIL_VIEW_010', 'Physical'),
+    ('HERO_DETAIL_VIEW_011', 'Magic'),
+    ('HERO_DETAIL_VIEW_012', 'Rarity'),
+    ('HERO_DETAIL_VIEW_017', 'Lv.{0} {1}'),
+    ('HERO_DETAIL_VIEW_018', 'Active'),
+    ('HERO_DETAIL_VIEW_019', 'Passive'),
+    ('HERO_DETAIL_VIEW_020', 'Costs {0} AP'),
+    ('HERO_DETAIL_VIEW_021', 'Lv.{0} {1} (max)'),
+    ('HERO_DETAIL_VIEW_022', 'Change form'),
+    ('BUTTON_001', 'Upgrade'),
+    ('HERO_NEXT_LEVEL_INFORMATION_001', 'Next level'),
+    ('HERO_NEXT_LEVEL_INFORMATION_002', 'New skills'),
+    ('HERO_NEXT_LEVEL_INFORMATION_003', 'Level $<1>'),
+    ('HERO_NEXT_LEVEL_INFORMATION_004', 'Not enough cards or guild points to upgrade.'),
+    ('HERO_NEXT_LEVEL_INFORMATION_006', 'Player exp'),
+    ('HERO_NEXT_LEVEL_INFORMATION_007', 'Level {0}'),
+    ('HERO_NEXT_LEVEL_INFORMATION_008', 'Guild points buy the cards a hero lacks.'),
+    ('HERO_NEXT_LEVEL_INFORMATION_009', 'Cost'),
+    ('HERO_NEXT_LEVEL_INFORMATION_010', 'Raise your player level to upgrade this hero further.'),
+    ('HERO_NEXT_LEVEL_INFORMATION_011', 'Upgrades are closed in this test.'),
+    ('HERO_NEXT_LEVEL_INFORMATION_012', 'Use {0} guild points for the missing cards?'),
+    ('HERO_LEVEL_HANDBOOK_001', 'Level handbook'),
+    ('HERO_LEVEL_HANDBOOK_002', 'Based on'),
+    ('HERO_LEVEL_HANDBOOK_003', 'Health'),
+    ('HERO_LEVEL_HANDBOOK_004', 'Damage'),
+    ('HERO_LEVEL_HANDBOOK_005', 'Special'),
+    ('HERO_LEVEL_HANDBOOK_006', 'Lv.{0}'),
+    ('HERO_LEVEL_HANDBOOK_007', 'Health at each level.'),
+    ('HERO_LEVEL_HANDBOOK_008', 'Damage at each level.'),
+    ('MERCENARYDETAIL_TEXT_001', 'Skills'),
+    ('MERCENARYDETAIL_TEXT_002', 'Attributes'),
+    ('NEW_SUMMON_HERO', 'New hero!');
+-- The heroes' resource script names the RoleObject class the hero screens create (HeroDetailView, ShareNewHeroView);
+-- 'hero_10x' named none. The plain RoleObject is also what the combat uses when a script names none.
+UPDATE resource SET script = 'RoleObject' WHERE code IN ('hero_101', 'hero_102', 'hero_103', 'hero_104', 'hero_105');
+-- Each hero attribute's icon (the hero screens read the attribute's resource; '' named none).
+INSERT INTO resource (code, icon, tiny_icon, portrait, image, animation, script, movieclip) VALUES
+    ('attr_hp', 'icon_attr_hp', 'tiny_attr_hp', '', '', '', '', ''),
+    ('attr_dmg', 'icon_attr_dmg', 'tiny_attr_dmg', '', '', '', '', ''),
+    ('attr_def_phy', 'icon_attr_def_phy', 'tiny_attr_def_phy', '', '', '', '', ''),
+    ('attr_def_mag', 'icon_attr_def_mag', 'tiny_attr_def_mag', '', '', '', '', ''),
+    ('attr_speed', 'icon_attr_speed', 'tiny_attr_speed', '', '', '', '', ''),
+    ('attr_move', 'icon_attr_move', 'tiny_attr_move', '', '', '', '', ''),
+    ('attr_ap_init', 'icon_attr_ap_init', 'tiny_attr_ap_init', '', '', '', '', ''),
+    ('attr_crit', 'icon_attr_crit', 'tiny_attr_crit', '', '', '', '', ''),
+    ('attr_dodge', 'icon_attr_dodge', 'tiny_attr_dodge', '', '', '', '', ''),
+    ('attr_hit', 'icon_attr_hit', 'tiny_attr_hit', '', '', '', '', ''),
+    ('attr_pierce_def', 'icon_attr_pierce_def', 'tiny_attr_pierce_def', '', '', '', '', '');
+UPDATE mercenary_attribute SET resource_code = 'attr_' || lower(code) WHERE resource_code = '';
+-- Selene's next level (the seed gives her at level 3, her rarity's first).
+INSERT INTO mercenary_level (mercenary_id, level, skills, hp, dmg, def_phy, def_mag, speed, move, ap_init, crit, dodge, hit, pierce_def, special_upgrade) VALUES
+    (104, 4, '4', 240, 80, 9, 19, 9, 2, 2, 8, 5, 100, 0, '');
+INSERT INTO error_message (code, message) VALUES
+    (2110, 'You do not have this hero.'),
+    (2111, 'This hero cannot reach that level now.'),
+    (2112, 'Not enough guild points.'),
+    (2113, 'This hero has no cards to exchange.');
+
+-- j
+INSERT INTO resource (code, icon, tiny_icon, portrait, image, animation, script, movieclip) VALUES
+    ('mine_1', 'icon_mine_1', 'tiny_mine_1', '', 'image_mine_1', '', '', ''),
+    ('mine_2', 'icon_mine_2', 'tiny_mine_2', '', 'image_mine_2', '', '', '');
+INSERT INTO mine (chapter_id, name, level, actor_level_requirement, demote_limit, promote_limit, chest_code, resource_code, duration) VALUES
+    (1, 'Copper Mine', 1, 10, 100, 1000, 'WOODEN_CHEST', 'mine_1', 86400000),
+    (1, 'Silver Mine', 2, 15, 500, 3000, 'WOODEN_CHEST', 'mine_2', 86400000);
+INSERT INTO mine_layer (level, layer, production_per_minute) VALUES
+    (1, 1, 8), (1, 2, 6), (1, 3, 5), (2, 1, 12), (2, 2, 10), (2, 3, 8);
+INSERT INTO local ("key", text) VALUES
+    ('ARENA_TEXT_06', 'Challenges left: {0}'),
+    ('ARENA_TEXT_52', 'No challenges left today.'),
+    ('MINE_ARENA_001', 'Mine'),
+    ('PVP_MENU_002', 'Ladder'),
+    ('PVP_MENU_003', 'Duel'),
+    ('TVWALL_09', 'Replay uploaded.');
+
+-- i
+INSERT OR IGNORE INTO resource (code, icon, tiny_icon, portrait, image, animation, script, movieclip) VALUES
+    ('guild_icon_1', 'icon_guild_1', 'icon_guild_1', '', '', '', '', ''),
+    ('guild_icon_2', 'icon_guild_2', 'icon_guild_2', '', '', '', '', ''),
+    ('guild_icon_3', 'icon_guild_3', 'icon_guild_3', '', '', '', '', '');
+INSERT INTO guild_icon (id, resource_code) VALUES
+    (1, 'guild_icon_1'),
+    (2, 'guild_icon_2'),
+    (3, 'guild_icon_3');
+INSERT INTO guild_role (id, name, level, change_guild_settings, dismiss_guild, promote_level_limit, demote_level_limit, add_member, kick_member, quit_member, guild_mail) VALUES
+    (1, 'Member', 1, 0, 0, 3, 0, 0, 0, 1, 0),
+    (2, 'Elder', 2, 0, 0, 3, 3, 1, 0, 1, 0),
+    (3, 'Co-leader', 3, 1, 0, 4, 4, 1, 1, 1, 1),
+    (4, 'Leader', 4, 1, 1, 0, 0, 1, 1, 1, 1);
+INSERT INTO guild_chest (chest_level, chest_code, requirement) VALUES
+    (1, 'WOODEN_CHEST', 100),
+    (2, 'WOODEN_CHEST', 300),
+    (3, 'WOODEN_CHEST', 600);
+INSERT INTO donation_card_config (rarity, exp, money, credit_reward) VALUES
+    (1, 0, '91|5', 1),
+    (2, 0, '91|50', 5),
+    (3, 0, '91|500', 50),
+    (4, 0, '91|5000', 500);
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('GUILD_CREATE', 'Create'),
+    ('GUILD_MAIN_SEARCH', 'Search'),
+    ('GUILD_SEARCH_NOT_FIND', 'No guild found.'),
+    ('GUILD_MAIN_RECOMMEND', 'Recommended'),
+    ('GUILD_MAIN_GUILDID', 'Guild ID'),
+    ('GUILD_MAIN_MEMBER2', 'Members'),
+    ('GUILD_MAIN_DONATION', 'Donations'),
+    ('GUILD_MAIN_INFO', 'Info'),
+    ('GUILD_MAIN_REQUEST_CARD', 'Request cards'),
+    ('GUILD_NO_CARD_REQUEST', 'No card requests.'),
+    ('GUILD_DONATION_DONATE', 'Donate'),
+    ('GUILD_CREATE_GUILD', 'Create a guild'),
+    ('CHAT_009', 'Guild'),
+    ('CHAT_010', 'Send'),
+    ('COMMON_FRIENDLY_BATTLE', 'Friendly battle');
+INSERT INTO guild_boss_info (boss_frame_id, boss_title, boss_name, boss_info, resource_code, tips) VALUES
+    (1, 'The Goblin King', 'Goblin King', 'The goblins crowned a king: the whole guild fights him in turn.', 'hero_105', '1');
+INSERT INTO guild_boss_difficulty (difficulty, name, resource_code) VALUES
+    (1, 'Normal', 'hero_105'),
+    (2, 'Hard', 'hero_105'),
+    (3, 'Nightmare', 'hero_105');
+INSERT INTO guild_boss_reward (guild_boss_reward_level, level_up_requirement, name, resource_code) VALUES
+    (0, 0, 'No chest yet', 'chest_wooden'),
+    (1, 100, 'Wooden chest', 'chest_wooden'),
+    (2, 500, 'Big wooden chest', 'chest_wooden');
+-- j: the ladder screen reads the limit of every rarity (1-4); the row above names only 3 and 4.
+INSERT OR REPLACE INTO client_config ("key", value) VALUES
+    ('PVP_RARITY_LIMIT', '1|3;2|3;3|2;4|1');
+-- f: the adventure screens' texts.
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('HEADER_TEXT_002', 'Adventure'),
+    ('HEADER_TEXT_010', 'Training Grounds'),
+    ('SITE_TEXT_09', 'This stage is not open yet.'),
+    ('SITE_TEXT_15', 'Chapter'),
+    ('SITE_TEXT_17', 'The next chapter is not open yet.'),
+    ('SITE_TEXT_18', 'Clear this chapter first.'),
+    ('SITE_TEXT_19', 'First win prize'),
+    ('SITE_TEXT_20', 'Stage'),
+    ('SITE_TEXT_21', 'Won'),
+    ('BUTTON_016', 'Challenge'),
+    ('STORY_CHAPTER_CHEST_001', 'Earn {0} stars to open this chest.'),
+    ('TRIAL_001', 'Trial Tower'),
+    ('TRIAL_002', 'Challenges left: {0}');
+-- The task views read a task's credit as a number (int.Parse): none is 0.
+UPDATE task SET credit = '0' WHERE credit = '';
+
+-- d
+-- The board of an 8 x 6 site map has the cells HexMap makes (x 0-8, y 1-6; (0,3) and (7,1) are not on it): the
+-- bases and the goblins stand on cells of the board.
+UPDATE site_map SET attacker_base = '[{"x":0,"y":1},{"x":0,"y":2},{"x":1,"y":2},{"x":1,"y":3}]',
+    defender_base = '[{"x":7,"y":2},{"x":7,"y":3},{"x":7,"y":4},{"x":6,"y":3}]' WHERE id = 1;
+UPDATE combat_team_member SET y = y + 1 WHERE x = 7;
+-- The rocks of the map are its blocked cells: shown from block (by their resource), kept off the board by the combat
+-- script from data (a JSON list of cells).
+UPDATE site_map SET block = '[{"x":4,"y":5,"resourceCode":"block_rock"},{"x":3,"y":1,"resourceCode":"block_rock"}]',
+    data = '[{"x":4,"y":5},{"x":3,"y":1}]' WHERE id = 1;
+-- The buffs of the combat script (its code names the buff's script) and the map's rock.
+INSERT OR IGNORE INTO resource (code, icon, tiny_icon, portrait, image, animation, script, movieclip) VALUES
+    ('BuffStunned', 'buff_stunned', '', '', '', 'fx_buff_stunned', 'BuffStunned', ''),
+    ('BuffDefending', 'buff_defending', '', '', '', 'fx_buff_defending', '', ''),
+    ('block_rock', 'block_rock', '', '', '', 'block_rock', '', '');
+-- The reasons the combat script gives when the rules refuse an operation.
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('COMBAT_HINT_CANNOT_REACH', 'Cannot move there'),
+    ('COMBAT_HINT_NOT_ENOUGH_AP', 'Not enough AP'),
+    ('COMBAT_HINT_NO_TARGET', 'No enemy there'),
+    ('COMBAT_HINT_OUT_OF_RANGE', 'Out of range'),
+    ('COMBAT_HINT_CANNOT_WAIT', 'Cannot wait again'),
+    ('COMBAT_HINT_UNKNOWN_OPERATION', 'Not allowed');
+
+-- kl
+-- The tutorial of a new player (guideIndex 0): a talk, then an intro, each ended by a tap on its screen (click_type 0:
+-- the target found by path); the first step saves step 1, the last ends the guide (guideIndex -1).
+INSERT INTO new_guide (id, server_id, update_server_id, check_dispatch_event, skip, click_type, click_ui_target, click_map_x, click_map_y, dispatch_event_name, dispatch_event_data, show_mask_delay, mask_rotation) VALUES
+    (1, 0, 1, '', 0, 0, 'TalkPanel/images0', 0, 0, 'talk', 1, 0, 0),
+    (2, 1, 0, '', 0, 0, 'IntroPanel/buttons0', 0, 0, 'intro', 1, 0, 0);
+INSERT INTO talk (id, is_left, icon, text, next, background_alpha) VALUES
+    (1, 1, 'hero_101', 'Welcome, commander! Goblins are raiding the forest.', 0, 0.6);
+INSERT INTO intro (id, title, image, text, background_alpha) VALUES
+    (1, 'GUIDE_INTRO_TITLE', 'intro_heroes', 'GUIDE_INTRO_TEXT', 0.6);
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('GUIDE_INTRO_TITLE', 'Your heroes'),
+    ('GUIDE_INTRO_TEXT', 'Heroes fight for you. Level them up to win harder battles.');
+-- d: the tips of the report of a lost story battle (two of the category are shown).
+INSERT INTO combat_fail_tip (category, sn, text, resource_code) VALUES
+    ('adventure', 1, 'Upgrade your heroes to make them stronger.', 'fail_tip_upgrade'),
+    ('adventure', 2, 'Put your sturdiest hero in front.', 'fail_tip_formation'),
+    ('adventure', 3, 'Save AP for the ult of your heroes.', 'fail_tip_ult');

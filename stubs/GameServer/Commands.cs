@@ -277,6 +277,7 @@ namespace GameServer
             bean["systemTime"] = Now();
             bean["nextServerRefreshTime"] = NextUtcMidnight();
             bean["urls"] = Urls();
+            bean["guildDashboard"] = InitialGuildDashboard();
             return bean;
         }
 

@@ -110,6 +110,12 @@ namespace GameServer
                     return;
                 }
                 NameValueCollection fields = ReadFields(request);
+                if (server == "mbroker")
+                {
+                    // the message broker's long poll waits for messages: answered outside the lock
+                    Reply(context, 200, "application/json", _commands.PollMessages(path, fields).ToString(Formatting.None));
+                    return;
+                }
                 JToken body;
                 string outcome;
                 lock (_lock)
@@ -160,6 +166,10 @@ namespace GameServer
                     return "auth";
                 case "":
                     return null;
+            }
+            if (path.StartsWith("/mbroker/", StringComparison.Ordinal))
+            {
+                return "mbroker";
             }
             if (path == "/resource" || path.StartsWith("/resource/", StringComparison.Ordinal))
             {

@@ -12,7 +12,7 @@ public interface ITableViewDataSource
 
 public class TableView : MonoBehaviour
 {
-    // Rows built at most when the viewport's height is unknown (0).
+    // Rows built at most when the viewport's height or the rows' heights are unknown (0).
     private const int MaxRowsWithoutViewport = 64;
 
     private ITableViewDataSource _dataSource;
@@ -27,7 +27,7 @@ public class TableView : MonoBehaviour
     private float[] _rowHeights = new float[0];
     private float[] _rowTops = new float[0];
     private float _contentHeight;
-    private float _scrollY;
+    private float m_scrollY; // named as the game reflects it (UIUtils.SetTabelViewScrollY)
     private float _lastContentY;
 
     private readonly Dictionary<int, TableViewCell> _visibleCells = new Dictionary<int, TableViewCell>();
@@ -47,17 +47,17 @@ public class TableView : MonoBehaviour
     // How far the content is scrolled down from its top, in pixels.
     public float scrollY
     {
-        get { return _scrollY; }
+        get { return m_scrollY; }
         set
         {
             EnsureParts();
-            _scrollY = ClampScrollY(value);
+            m_scrollY = ClampScrollY(value);
             if (_content != null)
             {
                 Vector2 position = _content.anchoredPosition;
-                position.y = _scrollY;
+                position.y = m_scrollY;
                 _content.anchoredPosition = position;
-                _lastContentY = _scrollY;
+                _lastContentY = m_scrollY;
             }
             RefreshVisibleRows();
         }
@@ -109,7 +109,7 @@ public class TableView : MonoBehaviour
             _rowHeights[row] = _dataSource.GetHeightForRowInTableView(this, row);
         }
         UpdateLayout();
-        _scrollY = ClampScrollY(_scrollY);
+        m_scrollY = ClampScrollY(m_scrollY);
         RefreshVisibleRows();
     }
 
@@ -179,7 +179,7 @@ public class TableView : MonoBehaviour
         if (_content != null && _content != transform && _content.anchoredPosition.y != _lastContentY)
         {
             _lastContentY = _content.anchoredPosition.y;
-            _scrollY = ClampScrollY(_lastContentY);
+            m_scrollY = ClampScrollY(_lastContentY);
             _requiresRefresh = true;
         }
         if (_requiresRefresh)
@@ -223,7 +223,7 @@ public class TableView : MonoBehaviour
         if (_content != null)
         {
             _lastContentY = _content.anchoredPosition.y;
-            _scrollY = ClampScrollY(_lastContentY);
+            m_scrollY = ClampScrollY(_lastContentY);
         }
         RefreshVisibleRows();
     }
@@ -346,16 +346,16 @@ public class TableView : MonoBehaviour
             return;
         }
         float height = ViewportHeight();
-        if (height <= 0f)
+        if (height <= 0f || _contentHeight <= 0f)
         {
             last = System.Math.Min(rows, MaxRowsWithoutViewport) - 1;
             return;
         }
-        float bottom = _scrollY + height;
+        float bottom = m_scrollY + height;
         first = rows - 1;
         for (int row = 0; row < rows; row++)
         {
-            if (_rowTops[row] + _rowHeights[row] > _scrollY)
+            if (_rowTops[row] + _rowHeights[row] > m_scrollY)
             {
                 first = row;
                 break;

@@ -11,12 +11,20 @@ public sealed class BootedGame : IDisposable
 {
     public readonly GameServer.Server Server = GameServer.Server.Start(0);
     public readonly bool InMainCity;
+    public readonly string GoldShownAtStart;
+    public readonly string CrystalShownAtStart;
 
     public BootedGame()
     {
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
         Host.Boot();
         InMainCity = GameSession.RunUntilMainCity();
+        if (InMainCity)
+        {
+            HeaderView header = APIGame.viewManager.GetView<HeaderView>();
+            GoldShownAtStart = GameSession.Field<UnityEngine.UI.Text>(header, "_goldLabel").text;
+            CrystalShownAtStart = GameSession.Field<UnityEngine.UI.Text>(header, "_crystalLabel").text;
+        }
     }
 
     public void Dispose()

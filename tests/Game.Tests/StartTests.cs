@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Jobs 1-3: the start, the login chain and the main city with its header.
@@ -18,9 +17,8 @@ public class StartTests
     {
         Assert.True(_game.InMainCity);
         Assert.Equal("Tester", GameData.actor.name);
-        HeaderView header = APIGame.viewManager.GetView<HeaderView>();
-        Assert.Equal("5000", GameSession.Field<Text>(header, "_goldLabel").text);
-        Assert.Equal("300", GameSession.Field<Text>(header, "_crystalLabel").text);
+        Assert.Equal("5000", _game.GoldShownAtStart);
+        Assert.Equal("300", _game.CrystalShownAtStart);
         Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("game_token")));
     }
 

@@ -198,7 +198,7 @@ public class MainLoadingView : BaseView
         GameService.GetPostInitialData(GetInitData);
         if (GameData.initialBean.pvpDashboard != null)
         {
-            APIGame.viewModelManager.rankListViewModel.GetGroupRankList(GameData.initialBean.pvpDashboard.actorSeason.id);
+            APIGame.viewModelManager.rankListViewModel.GetGroupRankList(GameData.initialBean.pvpDashboard.actorSeason.id, false, false);
         }
         Trigger.Init();
         CommandFactory.Init();

@@ -47,6 +47,12 @@ namespace UnityEngine
         // GameObject (or Object) a placeholder prefab asset named name; for a component type the
         // placeholder prefab's component of that type; for other engine objects (Sprite, Material,
         // ScriptableObject …) a blank instance. Instantiate a prefab to put it in the scene.
+        // The host names the scripts its prefabs do not carry: a blank prefab then answers GetComponent with none.
+        public static void PrefabsLack(Type script)
+        {
+            Placeholders.NotOnPrefabs.Add(script);
+        }
+
         public static Object CreatePlaceholder(Type type, string name)
         {
             return Placeholders.CreateBlankAsset(type, name);

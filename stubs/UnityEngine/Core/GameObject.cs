@@ -329,6 +329,12 @@ namespace UnityEngine
             {
                 CollectInChildren(result, includeInactive);
             }
+            // A blank model stands for its absent mesh: asked for its renderers, it has one blank renderer.
+            if (result.Count == 0 && m_Placeholder && !m_Destroyed && typeof(Renderer).IsAssignableFrom(typeof(T)) && Placeholders.CanAdd(typeof(T)))
+            {
+                m_PlaceholderDepth = 0;
+                result.Add((T)(object)AddComponentInternal(Placeholders.BlankType(typeof(T))));
+            }
             return result.ToArray();
         }
 

@@ -72,10 +72,15 @@ namespace UnityEngine
             }
         }
 
+        // Scripts that the host's prefabs do not carry (Engine.PrefabsLack): GetComponent finds none on a blank prefab,
+        // and the game adds them itself.
+        internal static readonly HashSet<Type> NotOnPrefabs = new HashSet<Type>();
+
         internal static bool CanAdd(Type t)
         {
             return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface
-                && !t.ContainsGenericParameters && !typeof(Transform).IsAssignableFrom(t);
+                && !t.ContainsGenericParameters && !typeof(Transform).IsAssignableFrom(t)
+                && !NotOnPrefabs.Contains(t);
         }
 
         // A placeholder prefab asset (out of the scene: its scripts do not run until it is instantiated).

@@ -30,6 +30,11 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
+            // A placeholder (blank prefab) has the children its code asks for, as Find makes them.
+            while (index >= m_Children.Count && index >= 0 && m_GameObject != null && m_GameObject.m_Placeholder)
+            {
+                Placeholders.CreateChild(this, "Child" + m_Children.Count, m_GameObject.m_PlaceholderDepth);
+            }
             if (index < 0 || index >= m_Children.Count)
             {
                 throw new ArgumentOutOfRangeException(nameof(index), "Transform child out of bounds");

@@ -1,11 +1,12 @@
-// Stand-in for UnityEngine: AndroidJavaObject / AndroidJavaClass, plain stand-ins (there is no Java here: calls return default values or blank objects).
+// Stand-in for UnityEngine: AndroidJavaObject / AndroidJavaClass, plain stand-ins (there is no Java here: calls return default values or blank objects;
+// the Unity player's activity is UnityPlayerActivity, which answers the native store plugin's calls).
 using System;
 
 namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        private readonly string m_ClassName;
+        internal readonly string m_ClassName;
 
         public AndroidJavaObject(string className, params object[] args)
         {
@@ -17,7 +18,7 @@ namespace UnityEngine
             return "AndroidJavaObject(" + m_ClassName + ")";
         }
 
-        public void Call(string methodName, params object[] args)
+        public virtual void Call(string methodName, params object[] args)
         {
         }
 
@@ -54,6 +55,10 @@ namespace UnityEngine
 
         public T GetStatic<T>(string fieldName)
         {
+            if (m_ClassName == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject))
+            {
+                return (T)(object)new UnityPlayerActivity();
+            }
             return Blank<T>();
         }
 

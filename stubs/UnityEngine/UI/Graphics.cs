@@ -117,7 +117,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         private string _text = "";
-        private Font _font;
+        [SerializeField] private Font _font;
         private int _fontSize = 14;
         private FontStyle _fontStyle;
 

@@ -1,0 +1,330 @@
+// Stand-in for the game's servers: the economy's commands (shop, chests, real-money orders, membership, check-in and prizes).
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    internal partial class Commands
+    {
+        // The economy's refusals.
+        public const int ECO_NOT_ENOUGH_MONEY = 2001;
+        public const int ECO_NOT_FOR_SALE = 2002;
+        public const int ECO_ORDER_NOT_VALID = 2003;
+        public const int ECO_ALREADY_CHECKED_IN = 2004;
+        public const int ECO_ALREADY_COLLECTED = 2005;
+
+        private const int ECO_GOLD = 91;
+        private const int ECO_CRYSTAL = 92;
+        private const int ECO_MERCENARY = 1;
+        private const int ECO_CURRENCY = 4;
+
+        private const int ECO_ORDER_INITIATED = 1;
+        private const int ECO_ORDER_COMPLETED = 2;
+
+        // ---- real money ----
+
+        // cmd=topupOptions: the store options (TopupOptionBoard) of the asked payment gateway.
+        [GameCommand("topupOptions")]
+        private JToken TopupOptions(NameValueCollection f)
+        {
+            var options = new JObject();
+            foreach (KeyValuePair<string, JToken> method in (JObject)_state.Dashboards["topupOptions"])
+            {
+                var list = new JArray();
+                foreach (JToken option in method.Value)
+                {
+                    if ((string)option["paymentGateway"] == f["paymentGateway"])
+                    {
+                        list.Add(option.DeepClone());
+                    }
+                }
+                options[method.Key] = list;
+            }
+            return new JObject { ["status"] = 0, ["note"] = string.Empty, ["options"] = options };
+        }
+
+        // cmd=addOrder: opens an order (TopupOrder, INITIATED) for one of the store options; nothing is granted yet.
+        [GameCommand("addOrder")]
+        private JToken AddOrder(NameValueCollection f)
+        {
+            JObject option = FindTopupOption(EcoInt(f, "optionId"));
+            if (option == null || EcoLong(f, "actorId") != _state.ActorId)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no such topup option " + f["optionId"]);
+            }
+            JArray orders = (JArray)_state.Dashboards["orders"];
+            var order = new JObject
+            {
+                ["id"] = 70001 + orders.Count,
+                ["type"] = ECO_ORDER_INITIATED,
+                ["userId"] = EcoLong(f, "userId"),
+                ["gameId"] = option["gameId"],
+                ["serverId"] = EcoInt(f, "serverId"),
+                ["playerId"] = _state.ActorId,
+                ["amount"] = option["amount"],
+                ["currency"] = option["currency"],
+                ["gameMoney"] = option["money"],
+                ["optionId"] = option["id"],
+                ["orderTime"] = Now(),
+                ["paymentGateway"] = option["paymentGateway"],
+                ["paymentMethod"] = option["paymentMethod"],
+                ["orderStatus"] = 0,
+            };
+            orders.Add(order);
+            return order.DeepClone();
+        }
+
+        // cmd=recallByGooglePlay: the store's receipt of a paid order. Only an INITIATED order whose receipt names its
+        // product is completed, and only then are its diamonds granted.
+        [GameCommand("recallByGooglePlay")]
+        private JToken RecallByGooglePlay(NameValueCollection f)
+        {
+            JObject order = FindOrder(EcoLong(f, "orderId"));
+            JObject receipt = string.IsNullOrEmpty(f["originalJson"]) ? null : JObject.Parse(f["originalJson"]);
+            JObject option = order == null ? null : FindTopupOption((int)order["optionId"]);
+            if (order == null || (int)order["type"] != ECO_ORDER_INITIATED || receipt == null || string.IsNullOrEmpty(f["signature"])
+                || option == null || (string)receipt["productId"] != (string)option["productId"])
+            {
+                throw new ServerError(ECO_ORDER_NOT_VALID, "order not valid " + f["orderId"]);
+            }
+            order["type"] = ECO_ORDER_COMPLETED;
+            order["transactionId"] = receipt["orderId"];
+            order["transactionTime"] = Now();
+            var acquisitions = new JArray();
+            EcoAddMoney(ECO_CRYSTAL, (int)option["money"], acquisitions);
+            return EcoChanged(true, acquisitions, ECO_CRYSTAL);
+        }
+
+        // cmd=syncSubscription: the store's subscription the client saw; kept with the actor.
+        [GameCommand("syncSubscription")]
+        private JToken SyncSubscription(NameValueCollection f)
+        {
+            return Result(true);
+        }
+
+        private JObject FindTopupOption(int id)
+        {
+            foreach (KeyValuePair<string, JToken> method in (JObject)_state.Dashboards["topupOptions"])
+            {
+                foreach (JToken option in method.Value)
+                {
+                    if ((int)option["id"] == id)
+                    {
+                        return (JObject)option;
+                    }
+                }
+            }
+            return null;
+        }
+
+        private JObject FindOrder(long id)
+        {
+            foreach (JToken order in _state.Dashboards["orders"])
+            {
+                if ((long)order["id"] == id)
+                {
+                    return (JObject)order;
+                }
+            }
+            return null;
+        }
+
+        // ---- shop ----
+
+        // cmd=buyCoins: gold for diamonds (the shop's money slot). Answers Result<bool> with the money changes.
+        [GameCommand("buyCoins")]
+        private JToken BuyCoins(NameValueCollection f)
+        {
+            JToken slot = _state.Dashboards["shopMoney"][f["slot"] ?? string.Empty];
+            if (slot == null)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no money slot " + f["slot"]);
+            }
+            var acquisitions = new JArray();
+            EcoSpend(slot["price"], acquisitions);
+            EcoAddMoney((int)slot["reward"]["currency"], (int)slot["reward"]["amount"], acquisitions);
+            return EcoChanged(true, acquisitions, ECO_GOLD, ECO_CRYSTAL);
+        }
+
+        // cmd=buyFitness: stamina for diamonds, once more today. Answers Result<ActorDailyValue>.
+        [GameCommand("buyFitness")]
+        private JToken BuyFitness(NameValueCollection f)
+        {
+            JToken price = _state.Dashboards["fitnessPrice"];
+            var acquisitions = new JArray();
+            EcoSpend(price, acquisitions);
+            JObject fitness = (JObject)_state.Actor["fitness"];
+            fitness["value"] = (int)fitness["value"] + (int)price["fitness"];
+            JObject daily = (JObject)_state.Actor["dailyValue"];
+            daily["fitnessPurchaseCount"] = (int)daily["fitnessPurchaseCount"] + 1;
+            JObject answer = EcoChanged(daily.DeepClone(), acquisitions, ECO_CRYSTAL);
+            answer["changes"]["timeAttributes"] = new JObject { ["FITNESS"] = fitness.DeepClone() };
+            return answer;
+        }
+
+        // cmd=buyChest: a chest of the shop's chest slot for diamonds, opened at once: its gold and cards are the
+        // actor's. Answers Result<ActorChest>.
+        [GameCommand("buyChest")]
+        private JToken BuyChest(NameValueCollection f)
+        {
+            JToken slot = _state.Dashboards["shopChests"][f["slot"] ?? string.Empty];
+            if (slot == null)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no chest slot " + f["slot"]);
+            }
+            var acquisitions = new JArray();
+            EcoSpend(slot["price"], acquisitions);
+            EcoAddMoney(ECO_GOLD, (int)slot["gold"], acquisitions);
+            var mercenaries = new JObject();
+            foreach (KeyValuePair<string, JToken> card in (JObject)slot["cards"])
+            {
+                JObject owned = (JObject)_state.Actor["mercenaries"][card.Key];
+                owned["amount"] = (int)owned["amount"] + (int)card.Value;
+                mercenaries[card.Key] = owned.DeepClone();
+                acquisitions.Add(EcoAcquisition(ECO_MERCENARY, int.Parse(card.Key), (int)card.Value));
+            }
+            var chest = new JObject
+            {
+                ["chestCode"] = slot["chestCode"],
+                ["moneys"] = new JObject { [ECO_GOLD.ToString()] = slot["gold"] },
+                ["mercenaries"] = slot["cards"].DeepClone(),
+            };
+            JObject answer = EcoChanged(chest, acquisitions, ECO_GOLD, ECO_CRYSTAL);
+            answer["changes"]["mercenaries"] = mercenaries;
+            return answer;
+        }
+
+        // ---- check-in and prizes ----
+
+        // cmd=prizeDashboard: Result<ActorPrizeDashboard>; the check-in time is the actor's.
+        [GameCommand("prizeDashboard")]
+        private JToken PrizeDashboard(NameValueCollection f)
+        {
+            JObject dashboard = (JObject)_state.Dashboards["prizeDashboard"].DeepClone();
+            dashboard["checkInTime"] = _state.Actor["checkInRecord"]["time"];
+            return Result(dashboard);
+        }
+
+        // cmd=checkIn: the next day's check-in (value), once a day: its reward is granted and the record moves to
+        // the next day. Answers Result<ActorTimeAttribute>.
+        [GameCommand("checkIn")]
+        private JToken CheckIn(NameValueCollection f)
+        {
+            JObject record = (JObject)_state.Actor["checkInRecord"];
+            if ((long)record["time"] > Now())
+            {
+                throw new ServerError(ECO_ALREADY_CHECKED_IN, "already checked in today");
+            }
+            int day = (int)record["value"] + 1;
+            if (EcoInt(f, "value") != day || day > 30)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no check-in of day " + f["value"]);
+            }
+            // The calendar's awards (check_in.award_code) are the seed's rewards in turn.
+            JArray rewards = (JArray)_state.Dashboards["checkInRewards"];
+            JToken reward = rewards[(day - 1) % rewards.Count];
+            record["value"] = day;
+            record["time"] = NextUtcMidnight();
+            record["absoluteTime"] = Now();
+            var acquisitions = new JArray();
+            JObject answer;
+            if ((int)reward["targetType"] == ECO_MERCENARY)
+            {
+                JObject owned = (JObject)_state.Actor["mercenaries"][reward["targetId"].ToString()];
+                owned["amount"] = (int)owned["amount"] + (int)reward["amount"];
+                acquisitions.Add(EcoAcquisition(ECO_MERCENARY, (int)reward["targetId"], (int)reward["amount"]));
+                answer = EcoChanged(record.DeepClone(), acquisitions);
+                answer["changes"]["mercenaries"] = new JObject { [reward["targetId"].ToString()] = owned.DeepClone() };
+            }
+            else
+            {
+                EcoAddMoney((int)reward["targetId"], (int)reward["amount"], acquisitions);
+                answer = EcoChanged(record.DeepClone(), acquisitions, (int)reward["targetId"]);
+            }
+            answer["changes"]["timeAttributes"] = new JObject { ["CHECK_IN"] = record.DeepClone() };
+            return answer;
+        }
+
+        // cmd=freeFitness: the free stamina of the current period, once. Answers Result<TimeValueBean>.
+        [GameCommand("freeFitness")]
+        private JToken FreeFitness(NameValueCollection f)
+        {
+            JObject taken = (JObject)_state.Dashboards["prizeDashboard"]["freeFitness"];
+            string sn = null;
+            foreach (KeyValuePair<string, JToken> period in taken)
+            {
+                if (!(bool)period.Value)
+                {
+                    sn = period.Key;
+                    break;
+                }
+            }
+            if (sn == null)
+            {
+                throw new ServerError(ECO_ALREADY_COLLECTED, "free stamina already taken");
+            }
+            taken[sn] = true;
+            JObject fitness = (JObject)_state.Actor["fitness"];
+            fitness["value"] = (int)fitness["value"] + (int)_state.Dashboards["freeFitness"][sn];
+            JObject answer = EcoChanged(new JObject { ["id"] = int.Parse(sn), ["value"] = fitness["value"] }, new JArray());
+            answer["changes"]["timeAttributes"] = new JObject { ["FITNESS"] = fitness.DeepClone() };
+            return answer;
+        }
+
+        // ---- helpers ----
+
+        private void EcoSpend(JToken price, JArray acquisitions)
+        {
+            int currency = (int)price["currency"];
+            int amount = (int)price["amount"];
+            JObject money = (JObject)_state.Actor["money"];
+            if ((long)money[currency.ToString()] < amount)
+            {
+                throw new ServerError(ECO_NOT_ENOUGH_MONEY, "not enough money " + currency);
+            }
+            EcoAddMoney(currency, -amount, acquisitions);
+        }
+
+        private void EcoAddMoney(int currency, int amount, JArray acquisitions)
+        {
+            JObject money = (JObject)_state.Actor["money"];
+            string key = currency.ToString();
+            money[key] = (money[key] == null ? 0 : (long)money[key]) + amount;
+            acquisitions.Add(EcoAcquisition(ECO_CURRENCY, currency, amount));
+        }
+
+        private static JObject EcoAcquisition(int targetType, int targetId, long amount)
+        {
+            return new JObject { ["id"] = 0, ["targetType"] = targetType, ["targetId"] = targetId, ["amount"] = amount };
+        }
+
+        // {"result":…,"changes":{acquisitions, money of the named currencies}}.
+        private JObject EcoChanged(JToken result, JArray acquisitions, params int[] currencies)
+        {
+            var money = new JObject();
+            foreach (int currency in currencies)
+            {
+                money[currency.ToString()] = _state.Actor["money"][currency.ToString()];
+            }
+            return new JObject
+            {
+                ["result"] = result,
+                ["changes"] = new JObject { ["acquisitions"] = acquisitions, ["money"] = money },
+            };
+        }
+
+        private static int EcoInt(NameValueCollection f, string name)
+        {
+            int value;
+            return int.TryParse(f[name], out value) ? value : 0;
+        }
+
+        private static long EcoLong(NameValueCollection f, string name)
+        {
+            long value;
+            return long.TryParse(f[name], out value) ? value : 0;
+        }
+    }
+}

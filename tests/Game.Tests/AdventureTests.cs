@@ -1,0 +1,232 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 6, 14, 23, 24, 25: the story campaign, expeditions, endless war, tower and trial, training grounds.
+[Collection("game")]
+public class AdventureTests
+{
+    private readonly BootedGame _game;
+
+    public AdventureTests(BootedGame game)
+    {
+        _game = game;
+    }
+
+    private static MainCityView City
+    {
+        get { return APIGame.viewManager.GetView<MainCityView>(); }
+    }
+
+    private static void Click(Component c)
+    {
+        UIEventTrigger.Get(c).onClick(c.gameObject);
+    }
+
+    private static void Click(GameObject go)
+    {
+        UIEventTrigger.Get(go).onClick(go);
+    }
+
+    private static void BackToCity()
+    {
+        APIGame.viewManager.PopViewUntil<MainCityView>();
+        Assert.True(GameSession.RunUntilMainCity());
+    }
+
+    // The story's current chapter page: its title texts and its site icons.
+    private static UIComponents ChapterPage(StoryView view)
+    {
+        return GameSession.Field<GameObject>(view, "CurrentChapter").GetComponent<UIComponents>();
+    }
+
+    [Fact]
+    public void TheStoryShowsTheChapterItsSitesAndAStarChestOpensThroughTheServer()
+    {
+        Assert.True(_game.InMainCity);
+        Click(GameSession.Field<UIButton>(City, "_adventure"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<StoryView>(), 100));
+        StoryView story = APIGame.viewManager.GetView<StoryView>();
+        UIComponents page = ChapterPage(story);
+        Assert.Equal("Chapter", page.texts[0].text);
+        Assert.Equal("1", page.texts[1].text);
+        int[] sites = { 101, 102, 103, 104 };
+        int stars = sites.Sum(id => Math.Max(0, GameData.actor.GetActorSite(id).status));
+        Assert.StartsWith(stars + "/", GameSession.Field<UIText>(story, "_currentStarNumText").text);
+
+        Click(page.objs[0]);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<StorySiteInfoView>(), 100));
+        StorySiteInfoView info = APIGame.viewManager.GetView<StorySiteInfoView>();
+        Assert.Equal("Stage 1-1", GameSession.Field<UIText>(info, "_stageText").text);
+        Click(GameSession.Field<UIButton>(info, "_closeButton"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<StorySiteInfoView>(), 100));
+
+        long gold = GameData.actor.money[91].amount;
+        Click(GameSession.Field<ChapterChest>(story, "_chapterChestObj1"));
+        Assert.True(Host.RunUntil(() => GameData.actor.money[91].amount > gold, 300));
+        Assert.False(GameData.actor.GetActorChapter(1, 1).campaignChests.ContainsKey(1));
+        BackToCity();
+    }
+
+    [Fact]
+    public void ASiteThatIsNotOpenYetIsRefused()
+    {
+        Assert.True(_game.InMainCity);
+        Click(GameSession.Field<UIButton>(City, "_adventure"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<StoryView>(), 100));
+        StoryView story = APIGame.viewManager.GetView<StoryView>();
+        int locked = new[] { 101, 102, 103, 104 }.First(id => GameData.actor.GetActorSite(id).status == -1);
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<Toast>(), 300));
+
+        Click(ChapterPage(story).objs[locked - 101]);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>()
+            && GameSession.Field<UIText>(APIGame.viewManager.GetView<Toast>(), "_text").text == "This stage is not open yet.", 100));
+        Assert.False(GameSession.Shown<StorySiteInfoView>());
+        BackToCity();
+    }
+
+    // Stands in for the combat module while a test starts a battle: keeps what CombatModule_show is given (the battle
+    // itself is the combat core's job), then puts the combat module back and the menus out of the stash.
+    private sealed class CombatStart : Module, IDisposable
+    {
+        private readonly System.Collections.Generic.Dictionary<string, Module> _modules;
+        private readonly Module _combat;
+        public object Payload;
+
+        public CombatStart()
+        {
+            _modules = GameSession.Field<System.Collections.Generic.Dictionary<string, Module>>(APIGame.moduleManager, "_modules");
+            _combat = _modules["CombatModule"];
+            _modules["CombatModule"] = this;
+        }
+
+        public override string[] InterestEvents()
+        {
+            return _combat.InterestEvents();
+        }
+
+        public override void HandleEvents(string type, object data)
+        {
+            if (type == "CombatModule_show")
+            {
+                Payload = data;
+            }
+        }
+
+        public void Dispose()
+        {
+            _modules["CombatModule"] = _combat;
+            LoadingView loading = APIGame.viewManager.GetView<LoadingView>();
+            if (loading != null && loading.gameObject.activeSelf)
+            {
+                loading.Remove();
+                Host.RunUntil(() => !loading.gameObject.activeSelf, 300);
+            }
+            if (Payload != null)
+            {
+                APIGame.viewManager.StashPop();
+            }
+        }
+    }
+
+    // The formation screen the battle buttons open: the first hero of its list joins the team and the start button
+    // hands the formation on.
+    private static void StartFromFormation()
+    {
+        Assert.True(Host.RunUntil(() => GameSession.Shown<FormationView>(), 100));
+        FormationView formation = APIGame.viewManager.GetView<FormationView>();
+        FormationHeroItem hero = null;
+        Assert.True(Host.RunUntil(() => (hero = Array.Find(formation.GetComponentsInChildren<FormationHeroItem>(), h => h.heroCardVo != null)) != null, 100));
+        UIEventTriggerInScrollRect.Get(hero.gameObject).onClick(hero.gameObject);
+        Click(GameSession.Field<UIButton>(formation, "_startButton"));
+    }
+
+    [Fact]
+    public void ExpeditionsListTheTasksAndACompletedOneIsCollected()
+    {
+        Assert.True(_game.InMainCity);
+        Click(GameSession.Field<Button>(City, "_entrustButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionsView>(), 300));
+        ExpeditionsView view = APIGame.viewManager.GetView<ExpeditionsView>();
+        Assert.Equal("1/3", GameSession.Field<UIText>(view, "_bottomTextWorkers").text);
+        Assert.Equal(2, GameData.actorEntrustTaskDashboard.tasks[2].status);
+
+        ExpeditionCell done = null;
+        Assert.True(Host.RunUntil(() => (done = Array.Find(view.GetComponentsInChildren<ExpeditionCell>(true), c => c.taskVo != null && c.taskVo.slot == 2)) != null, 100));
+        long gold = GameData.actor.money[91].amount;
+        GameSession.Field<Button>(done, "_claimButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionRewardView>(), 300));
+        Assert.Equal(gold + 150, GameData.actor.money[91].amount);
+        Assert.Equal(0, GameData.actorEntrustTaskDashboard.tasks[2].status);
+        Assert.Equal(3, GameData.actorEntrustTaskDashboard.tasks[2].task.sn);
+        BackToCity();
+    }
+
+    [Fact]
+    public void TheEndlessWarShowsItsDashboard()
+    {
+        Assert.True(_game.InMainCity);
+        City.OpenEndlessWar(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarMainView>(), 300));
+        EndlessWarModel model = APIGame.viewModelManager.endlessWarModel;
+        Assert.Equal(0, model.currentStatus);
+        System.Collections.Generic.List<DegreeVO> degrees = model.GetDegreeVos();
+        Assert.Equal(2, degrees.Count);
+        Assert.False(degrees[0].locked);
+        Assert.True(degrees[1].locked);
+        Assert.Equal(3, model.GetSelectedEndlessChapterVo(41).bosses.Count);
+        BackToCity();
+    }
+
+    [Fact]
+    public void TheTowerShowsItsFloorsAndATrialBattleIsStarted()
+    {
+        Assert.True(_game.InMainCity);
+        Click(GameSession.Field<UIButton>(City, "_testTowerButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerView>(), 300));
+        TowerView tower = APIGame.viewManager.GetView<TowerView>();
+        Assert.Equal("Challenges left: 3", GameSession.Field<Text>(tower, "challengeNum").text);
+
+        TowerCell floor = GameSession.Field<TowerCell[]>(tower, "gos")[2];
+        GameObject floorButton = GameSession.Field<GameObject>(floor, "clickBg");
+        UIEventTriggerInScrollRect.Get(floorButton).onClick(floorButton);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>(), 100));
+        TowerLevelCellView room = Array.Find(APIGame.viewManager.GetView<TowerLevelView>().GetComponentsInChildren<TowerLevelCellView>(true),
+            c => GameSession.Field<ActorTrialChapterVO>(c, "vo") != null && GameSession.Field<int>(c, "index") == 0);
+        using (CombatStart combat = new CombatStart())
+        {
+            Click(GameSession.Field<Image>(room, "img"));
+            StartFromFormation();
+            Assert.True(Host.RunUntil(() => combat.Payload != null, 300));
+            CombatStartData start = (CombatStartData)combat.Payload;
+            Assert.Equal(3101, start.site.id);
+            Assert.Equal(CombatConstant.COMBAT_MODE_TRIAL, start.combatInitData.mode);
+            Assert.Equal(2, start.combatInitData.initTeamDefense.members.Count);
+        }
+        BackToCity();
+    }
+
+    [Fact]
+    public void TrainingGroundsShowTheQuestsAndATrainingBattleIsStarted()
+    {
+        Assert.True(_game.InMainCity);
+        Click(GameSession.Field<UIButton>(City, "_trainingGrounds"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TrainingGroundsView>(), 100));
+        TrainingGroundsView view = APIGame.viewManager.GetView<TrainingGroundsView>();
+        Assert.Equal(1, view.GetNumberOfRowsForTableView(view.tableView));
+
+        TrainItem quest = null;
+        Assert.True(Host.RunUntil(() => (quest = Array.Find(view.GetComponentsInChildren<TrainItem>(true), t => t.actorSite != null && t.actorSite.siteId == 2101)) != null, 100));
+        UIEventTriggerInScrollRect.Get(quest.gameObject).onClick(quest.gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TrainingGroundsHeroQuestView>(), 100));
+        using (CombatStart combat = new CombatStart())
+        {
+            Click(GameSession.Field<Button>(APIGame.viewManager.GetView<TrainingGroundsHeroQuestView>(), "_challengeButton"));
+            Assert.True(Host.RunUntil(() => combat.Payload != null, 300));
+            Assert.Equal(2101, ((CombatStartData)combat.Payload).site.id);
+        }
+        BackToCity();
+    }
+}

@@ -1,0 +1,241 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 26, 27 and 31: auto-chess, events and tournaments, the tutorial.
+[Collection("game")]
+public class ChessEventTests
+{
+    private readonly BootedGame _game;
+
+    public ChessEventTests(BootedGame game)
+    {
+        _game = game;
+        // The boot scene's click mask, which the auto-chess fight screen finds by name (see the report: Host.Boot).
+        if (GameObject.Find("ClickMask") == null)
+        {
+            new GameObject("ClickMask", typeof(RectTransform)).AddComponent<ClickMask>();
+        }
+        // The front canvas's scaler, whose reference size the fight screen sets (see the report: Host.Boot).
+        if (BaseView.FrontUiCanvas.GetComponent<UnityEngine.UI.CanvasScaler>() == null)
+        {
+            BaseView.FrontUiCanvas.gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();
+        }
+    }
+
+    private static AutoChessViewModel Chess
+    {
+        get { return APIGame.viewModelManager.autoChessViewModel; }
+    }
+
+    private static AutoChessStatusVO ChessStatus
+    {
+        get { return Chess.autoChessStatusVo; }
+    }
+
+    private static void BackToMainCity()
+    {
+        APIGame.viewManager.PopViewUntil<MainCityView>();
+        Assert.True(GameSession.RunUntilMainCity());
+    }
+
+    // Opens the mode and starts the training match: robots fill the room, the battle starts in its preparing phase.
+    private static void StartRobotBattle()
+    {
+        Chess.OpenAutoChess();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessMainView>()));
+        AutoChessMainView main = APIGame.viewManager.GetView<AutoChessMainView>();
+        UIEventTrigger.Get(GameSession.Field<UIButton>(main, "_trainingBtn")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessFightView>()));
+        Assert.Equal(AutoChessStatus.BATTLE, ChessStatus.status);
+        Assert.Equal(BattleStatus.PREPARING, ChessStatus.battle.status);
+    }
+
+    [Fact]
+    public void AutoChessMatchesCombinesAndEndsWithTheTotals()
+    {
+        Assert.True(_game.InMainCity);
+        Chess.OpenAutoChess();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessMainView>()));
+        AutoChessMainView main = APIGame.viewManager.GetView<AutoChessMainView>();
+        Assert.Equal("Score: 0", GameSession.Field<UIText>(main, "_levelScoreText").text);
+
+        // Matching: the room fills with the polls, then the battle starts.
+        UIEventTrigger.Get(GameSession.Field<UIButton>(main, "_matchBtn")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessFightView>()));
+        Assert.Equal(4, ChessStatus.battle.players.Count);
+        Assert.Equal(1, ChessStatus.battle.round);
+        BattlePlayerVO me = ChessStatus.mySelfBattlePlayerVo;
+        Assert.Equal(new[] { 201, 201, 201 }, me.handCards.Select(c => c.prototypeId).ToArray());
+
+        // The three Goblins make a Goblin of two stars; it goes onto the board.
+        CombinableInfo info = AutoChessViewModel.CalculateCombinableInfo(me.handCards.ToArray(), new BattleCardVO[0]);
+        Assert.Equal(3, info.combinable.Count);
+        var combine = new CombineCard { actorId = GameData.actorId.ToString(), formulaId = 1, materialIds = me.handCards.Select(c => c.id).ToList() };
+        Chess.AutoChessCombineCard(combine);
+        Assert.True(Host.RunUntil(() => ChessStatus.mySelfBattlePlayerVo.handCards.Count == 1));
+        BattleCardVO goblin = ChessStatus.mySelfBattlePlayerVo.handCards[0];
+        Assert.Equal(202, goblin.prototypeId);
+        Chess.AutoChessMoveCard(MoveCard.Initialize(GameData.actorId, goblin.id, new Vector2(0, 1)));
+        Assert.True(Host.RunUntil(() => ChessStatus.mySelfBattlePlayerVo.formation.Count == 1));
+
+        // Ready: the robots are too, the fight is started (the fight itself is job 7's).
+        AutoChessFightView fight = APIGame.viewManager.GetView<AutoChessFightView>();
+        GameUtil.OpenAutoChessReadyWarning(false);
+        UIEventTrigger.Get(GameSession.Field<UIButton>(fight, "_readyBtn")).onClick(null);
+        Assert.True(Host.RunUntil(() => ChessStatus.battle.status != BattleStatus.PREPARING));
+        Assert.NotNull(ChessStatus.lastCombatResult);
+
+        // Surrender: the battle is over and the totals show the player's rank.
+        Chess.AutoChessSurrender();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessTotalReport>()));
+        Assert.Equal(BattleStatus.OVER, ChessStatus.battle.status);
+        Assert.Equal(4, ChessStatus.mySelfBattlePlayerVo.finalRank);
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void AutoChessPreparingTimesOutAndTheServerReadiesThePlayer()
+    {
+        Assert.True(_game.InMainCity);
+        StartRobotBattle();
+        Assert.False(ChessStatus.mySelfBattlePlayerVo.handsOff);
+
+        // The player does nothing: when the preparing time is out the server makes him ready and the fight starts.
+        Assert.True(Host.RunUntil(() => ChessStatus.battle.status != BattleStatus.PREPARING, 100000));
+        Assert.True(ChessStatus.mySelfBattlePlayerVo.handsOff);
+        Assert.Empty(ChessStatus.mySelfBattlePlayerVo.formation);
+        Assert.False(ChessStatus.lastCombatResult.combatStatus.win);
+
+        Chess.AutoChessSurrender();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessTotalReport>()));
+        BackToMainCity();
+    }
+
+    private static ActivityChallengeView OpenEvents()
+    {
+        MainCityView city = APIGame.viewManager.GetView<MainCityView>();
+        UIEventTrigger.Get(GameSession.Field<UIButton>(city, "_weeklyActivityButton")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ActivityChallengeView>()));
+        return APIGame.viewManager.GetView<ActivityChallengeView>();
+    }
+
+    // A tap on a row of the event list (sorted newest first: 1 Classic Challenge, 2 Champions Cup, 3 Goblin Week).
+    private static void TapEvent(ActivityChallengeView view, int row)
+    {
+        TableViewCell cell = view.GetCellForRowInTableView(GameSession.Field<TableView>(view, "_tableView"), row);
+        UIEventTrigger.Get(cell.gameObject).onClick(cell.gameObject);
+    }
+
+    private static ActorPvpEventVO Event(int id)
+    {
+        return GameData.initialBean.pvpEventDashboard.record.events[id];
+    }
+
+    [Fact]
+    public void EventsListAChallengeIsEnteredItsChestOpensAndTheHistoryShows()
+    {
+        Assert.True(_game.InMainCity);
+        ActivityChallengeView list = OpenEvents();
+        Assert.Equal(3, GameSession.Field<int>(list, "_rowNum"));
+
+        // The classic challenge is entered with the free chance: its screen shows the lives.
+        TapEvent(list, 0);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ActivityChallengeDetailView>()));
+        ActivityChallengeDetailView detail = APIGame.viewManager.GetView<ActivityChallengeDetailView>();
+        Assert.Equal("Classic Challenge", GameSession.Field<UIText>(detail, "_titleText").text);
+        UIEventTrigger.Get(GameSession.Field<UIButton>(detail, "_joinButton")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ActivityClassicChallengeView>()));
+        ActivityClassicChallengeView challenge = APIGame.viewManager.GetView<ActivityClassicChallengeView>();
+        Assert.Equal("3/3", GameSession.Field<UIText>(challenge, "_lifeText").text);
+        Assert.Equal(1, Event(1).ticketStatus);
+        APIGame.viewManager.PopViewUntil<ActivityChallengeView>();
+
+        // Last week's event ended with a chest: opened, its gold is the player's.
+        long gold = GameData.actor.GetMoney(91).amount;
+        TapEvent(list, 2);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ActivityClassicChallengeView>()));
+        challenge = APIGame.viewManager.GetView<ActivityClassicChallengeView>();
+        UIEventTrigger.Get(GameSession.Field<UIButton>(challenge, "_chestBtn")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ActivityChestView>()));
+        UIEventTrigger.Get(GameSession.Field<Image>(APIGame.viewManager.GetView<ActivityChestView>(), "_chestBg")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(91).amount == gold + 150 && GameSession.Shown<ActivityChallengeView>()));
+        Assert.Null(Event(3).chest);
+
+        // The event combats of the player.
+        list = APIGame.viewManager.GetView<ActivityChallengeView>();
+        UIEventTrigger.Get(GameSession.Field<UIButton>(list, "_historyButton")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ActivityEventHistoryView>()));
+
+        // The Twitch tournaments: the access code opens their list.
+        APIGame.viewManager.PopViewUntil<ActivityChallengeView>();
+        GameSession.Field<InputField>(list, "_inputCodeField").text = "TWITCH";
+        UIEventTrigger.Get(GameSession.Field<UIButton>(list, "_enterBtn")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Field<GameObject>(list, "_turnamentListObj").activeSelf));
+        UIEventTrigger.Get(GameSession.Field<UIButton>(list, "_tournamentBtn")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TournamentListView>()));
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void ALockedEventCannotBeEntered()
+    {
+        Assert.True(_game.InMainCity);
+        ActivityChallengeView list = OpenEvents();
+        TapEvent(list, 1);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ActivityChallengeDetailView>()));
+        ActivityChallengeDetailView detail = APIGame.viewManager.GetView<ActivityChallengeDetailView>();
+        UIButton join = GameSession.Field<UIButton>(detail, "_joinButton");
+        Assert.False(join.interactable);
+        Assert.Equal("Reach level 20 to enter.", GameSession.Field<UIText>(detail, "_bottomText").text);
+
+        // The tap asks nothing; the server refuses the entry too.
+        UIEventTrigger.Get(join).onClick(null);
+        bool joined = false;
+        APIGame.viewModelManager.activityChallengeViewModel.JoinPvpEvent(Event(2), true, vo => joined = true);
+        Host.RunUntil(() => false, 60);
+        Assert.False(joined);
+        Assert.Equal(0, Event(2).ticketStatus);
+        BackToMainCity();
+    }
+
+    // A tap as the event system gives it: every click handler of the object (the guide marks its target first).
+    private static void Tap(GameObject go)
+    {
+        foreach (IPointerClickHandler handler in go.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == go).OfType<IPointerClickHandler>().ToList())
+        {
+            handler.OnPointerClick(new PointerEventData(null));
+        }
+    }
+
+    [Fact]
+    public void TheTutorialOfANewPlayerRunsItsStepsAndSavesItsProgress()
+    {
+        Assert.True(_game.InMainCity);
+        // As for a new player: the guide starts at its first step.
+        GameData.actor.actorStatus.guideIndex = 0;
+        GuideManager.CheckGameGuide();
+
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TalkView>()));
+        GameObject talk = GameObject.Find("TalkPanel/images0");
+        Assert.True(Host.RunUntil(() => talk.tag == GuideManager.CLICK_TAG));
+        Tap(talk);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<IntroView>()));
+        Assert.Equal(1, GameData.actor.actorStatus.guideIndex);
+        Assert.Equal("Your heroes", GameSession.Field<Text>(APIGame.viewManager.GetView<IntroView>(), "title").text);
+
+        GameObject button = GameObject.Find("IntroPanel/buttons0");
+        Assert.True(Host.RunUntil(() => button.tag == GuideManager.CLICK_TAG));
+        Tap(button);
+        Assert.True(Host.RunUntil(() => GuideManager.guideIndexIsOver && !GameSession.Shown<IntroView>()));
+
+        // The progress is the server's: the actor it sends back has finished the guide.
+        Actor synced = null;
+        GameService.SyncActorData(response => synced = (response.message as Result<Actor>).result);
+        Assert.True(Host.RunUntil(() => synced != null));
+        Assert.Equal(-1, synced.actorStatus.guideIndex);
+        BackToMainCity();
+    }
+}

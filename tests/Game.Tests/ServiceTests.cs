@@ -1,0 +1,246 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 3, 13, 15, 29, 30, 32, 33: the player services, each started from the main city as the player starts it.
+[Collection("game")]
+public class ServiceTests
+{
+    private readonly BootedGame _game;
+
+    public ServiceTests(BootedGame game)
+    {
+        _game = game;
+        Assert.True(_game.InMainCity);
+        CloseEntryPopups();
+    }
+
+    // The post-entry queue (the producer notice, the bind-guest prompt) is closed as the player closes it.
+    private static void CloseEntryPopups()
+    {
+        Host.RunUntil(() => !GameSession.Shown<HUDView>(), 300);
+        APIGame.viewManager.PopViewUntil<MainCityView>();
+        Host.RunUntil(() => false, 5);
+    }
+
+    private static void Click(Component button)
+    {
+        UIEventTrigger.Get(button.gameObject).onClick(button.gameObject);
+    }
+
+    private static void ClickInScroll(Component button)
+    {
+        UIEventTriggerInScrollRect.Get(button.gameObject).onClick(button.gameObject);
+    }
+
+    // The text of the toast shown after the action, once any earlier toast has gone.
+    private static string ToastAfter(System.Action action)
+    {
+        Host.RunUntil(() => !GameSession.Shown<Toast>(), 300);
+        action();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>(), 300));
+        return GameSession.Field<UIText>(APIGame.viewManager.GetView<Toast>(), "_text").text;
+    }
+
+    private static UIComponents Parts(BaseView view)
+    {
+        return (UIComponents)typeof(BaseView).GetField("_uiComponents", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view);
+    }
+
+    // A tab button of the rank list: its button table holds them by name.
+    private static Component TabButton(RankListView view, string table, string name)
+    {
+        foreach (System.Collections.DictionaryEntry entry in GameSession.Field<System.Collections.IDictionary>(view, table))
+        {
+            if (entry.Key.ToString() == name)
+            {
+                return GameSession.Field<Component>(entry.Value, "btn");
+            }
+        }
+        return null;
+    }
+
+    private static long Money(int currency)
+    {
+        return GameData.actor.GetMoney(currency).amount;
+    }
+
+    private static void BackToMainCity()
+    {
+        Host.RunUntil(() => !GameSession.Shown<HUDView>(), 300);
+        APIGame.viewManager.PopViewUntil<MainCityView>();
+        Assert.True(GameSession.RunUntilMainCity());
+    }
+
+    [Fact]
+    public void TheDailyTasksListAndACompletedTasksRewardIsPicked()
+    {
+        long gold = Money(91);
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<HeaderView>(), "_taskButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<DailyTaskView>()));
+        DailyTaskView view = APIGame.viewManager.GetView<DailyTaskView>();
+        List<TaskItem> items = GameSession.Field<List<TaskItem>>(view, "_taskItemList");
+        Assert.Equal(3, items.FindAll(i => i.gameObject.activeSelf).Count);
+        Assert.Equal("0/30", GameSession.Field<UIText>(view, "_sliderText").text);
+
+        // The completed task comes first; its reward is shown, then claimed.
+        UIEventTriggerInScrollRect.Get(items[0].gameObject).onClick(items[0].gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TaskRewardView>()));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<TaskRewardView>(), "_claimButton"));
+        Assert.True(Host.RunUntil(() => Money(91) == gold + 50));
+        Assert.True(Host.RunUntil(() => APIGame.viewModelManager.taskViewModel.actorTaskDashboard.tasks[1][1].status == GameConstant.TASK_STATUS_AWARDED));
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void AGiftCodeIsClaimedAndAnEmptyOneIsRefused()
+    {
+        APIGame.moduleManager.DispaterEventToModule("TaskModule", "TaskModule_GiftCodeView_show", null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<GiftCodeView>()));
+        GiftCodeView view = APIGame.viewManager.GetView<GiftCodeView>();
+        InputField input = GameSession.Field<InputField>(view, "_giftCodeInput");
+        UIButton ok = GameSession.Field<UIButton>(view, "_okButton");
+
+        input.text = "   ";
+        Assert.Equal("Please enter a gift code.", ToastAfter(() => Click(ok)));
+        Assert.True(GameSession.Shown<GiftCodeView>());
+
+        long crystals = Money(92);
+        input.text = "welcome2024";
+        Click(ok);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<GiftCodeRewardView>()));
+        Assert.Equal(crystals + 20, Money(92));
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void MailListsItsAttachmentsAreCollectedAndReadMailIsDeleted()
+    {
+        long gold = Money(91);
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_mailButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MailMainView>()));
+        MailMainView view = APIGame.viewManager.GetView<MailMainView>();
+        Assert.Equal(2, GameSession.Field<List<ActorMail>>(view, "_actorMailList").Count);
+        Assert.False(GameSession.Field<UIText>(view, "_text_receive_no_mail").gameObject.activeSelf);
+
+        Click(GameSession.Field<Button>(view, "_openAll"));
+        Assert.True(Host.RunUntil(() => Money(91) == gold + 200));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MailDetailView>()));
+        APIGame.viewManager.HideView<MailDetailView>();
+
+        Click(GameSession.Field<Button>(view, "_deleteAll"));
+        Assert.True(Host.RunUntil(() => GameSession.Field<UIText>(view, "_text_receive_no_mail").gameObject.activeSelf));
+        Assert.Empty(GameSession.Field<List<ActorMail>>(view, "_actorMailList"));
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void TheLadderLeaderboardFillsFromTheServer()
+    {
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_pvpRankButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<RankListView>()));
+
+        // The global tab asks the server for the season's ladder: the seeded rivals and the player, by score.
+        RankListView view = APIGame.viewManager.GetView<RankListView>();
+        Assert.True(Host.RunUntil(() => GameSession.Field<List<RankPlayerVO>>(view, "_currentData") != null));
+        Assert.Single(GameSession.Field<List<RankPlayerVO>>(view, "_currentData"));
+        ClickInScroll(TabButton(view, "TopBtnDicts", "GlobalTipBtn"));
+        Assert.True(Host.RunUntil(() => APIGame.viewModelManager.rankListViewModel.myLadderScore == 1200d));
+        Assert.Equal(2L, APIGame.viewModelManager.rankListViewModel.myGlobalRank);
+        List<RankPlayerVO> shown = GameSession.Field<List<RankPlayerVO>>(view, "_currentData");
+        Assert.Equal(3, shown.Count);
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void TheProfileRenamesThePlayerAndRefusesAnEmptyName()
+    {
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_heroInfo"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<PlayerInfoView>()));
+        PlayerInfoView info = APIGame.viewManager.GetView<PlayerInfoView>();
+        ClickInScroll(GameSession.Field<Component>(info, "bt_rename"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChangeNameView>()));
+        ChangeNameView rename = APIGame.viewManager.GetView<ChangeNameView>();
+        UIComponents parts = Parts(rename);
+
+        parts.inputs[0].text = string.Empty;
+        Assert.Equal("A name has 4 to 14 letters.", ToastAfter(() => Click(parts.buttons[1])));
+        Assert.Equal("Tester", GameData.actor.name);
+
+        parts.inputs[0].text = "Sir Tester";
+        Click(parts.buttons[1]);
+        Assert.True(Host.RunUntil(() => GameData.actor.name == "Sir Tester"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<ChangeNameView>()));
+        Assert.Equal("Sir Tester", Parts(info).texts[3].text);
+        Assert.False(GameData.actor.freeNameChange);
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void TheEntryShowsTheProducerNoticeThenTheBindGuestPromptOnce()
+    {
+        // A first entry of this player (the prompt is asked once per player): back to loading and in again.
+        PlayerPrefs.DeleteKey("PREFS_KEY_BIND_GUEST_ASKED_" + GameData.actor.id);
+        GameUtil.BackToMainLoading(true);
+        Assert.True(GameSession.RunUntilMainCity(() => GameSession.Shown<SmallWindowView>()));
+
+        List<BaseView> stack = APIGame.viewManager.GetStackViews();
+        Assert.IsType<GameProduceView>(stack[stack.Count - 2]);
+        SmallWindowView prompt = Assert.IsType<SmallWindowView>(stack[stack.Count - 1]);
+        Assert.Equal("You are playing as a guest. Bind your account to keep your progress safe?", GameSession.Field<IconText>(prompt, "_content").text);
+
+        // Declined, it closes and leaves the guest as it is; the notice's own button closes it.
+        Click(GameSession.Field<Button>(prompt, "_cancelBtn"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<SmallWindowView>()));
+        Assert.True(GameData.msInitData.gameUser.guest);
+        Click(Parts(APIGame.viewManager.GetView<GameProduceView>()).buttons[0]);
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<GameProduceView>()));
+
+        // Not asked again at the next entry.
+        GameUtil.BackToMainLoading(true);
+        Assert.True(GameSession.RunUntilMainCity(() => GameSession.Shown<GameProduceView>()));
+        Host.RunUntil(() => false, 30);
+        Assert.False(GameSession.Shown<SmallWindowView>());
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void HelpIsAskedOfTheHelpDeskFromTheProfile()
+    {
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_heroInfo"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<PlayerInfoView>()));
+        ClickInScroll(GameSession.Field<Component>(APIGame.viewManager.GetView<PlayerInfoView>(), "_helpButton"));
+        Assert.Equal("onShowFAQsClick", HelpshiftExampleScript.Instance.LastCall);
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void GoingToTheBackgroundSchedulesRemindersAndAResumeLinkOpensItsScreen()
+    {
+        LocalNotificationManager notifications = LocalNotificationManager.eventGo.GetComponent<LocalNotificationManager>();
+        Engine.Pause(true);
+        Assert.NotEmpty(notifications.scheduledNotifications);
+        List<string> links = new List<string>();
+        foreach (LocalNotificationManager.LocalNotificationData reminder in notifications.scheduledNotifications)
+        {
+            Assert.True(reminder.time > System.DateTime.Now);
+            if (!string.IsNullOrEmpty(reminder.resume))
+            {
+                string openId, activity;
+                GameUtil.DecodeResumeData(reminder.resume, out openId, out activity);
+                Assert.Equal(GameData.actor.id.ToString(), openId);
+                links.Add(activity);
+            }
+        }
+        Assert.Contains("arena", links);
+        Assert.Contains(notifications.scheduledNotifications, reminder => reminder.id == 2);
+        Engine.Pause(false);
+        Assert.Empty(notifications.scheduledNotifications);
+
+        // The expedition reminder, tapped: the game comes back and opens the expeditions.
+        SDKResultHandler.Resume(GameUtil.EncodeResumeData(GameData.actor.id.ToString(), "entrust"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionsView>()));
+        BackToMainCity();
+    }
+}
