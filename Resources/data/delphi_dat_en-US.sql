@@ -623,6 +623,11 @@ CREATE TABLE combat_team_member (
     y INTEGER
 );
 INSERT INTO combat_team_member (team_id, instance_id, monster_id, x, y) VALUES
+    (21001, 11, 1001, 1, 1),
+    (21001, 12, 1001, 1, 3),
+    (21002, 11, 1001, 1, 1),
+    (21002, 12, 1001, 1, 2),
+    (21002, 13, 1001, 1, 3),
     (10101, 1, 1001, 7, 1),
     (10101, 2, 1001, 7, 3),
     (10201, 1, 1001, 7, 1),
@@ -1167,8 +1172,8 @@ INSERT OR IGNORE INTO site (id, chapter_id, sn, type, name, description, require
     (201, 2, 1, 1, 'Hill Road', 'Goblin scouts watch the road.', 3, 0, 3, 10201, 3, 1, 0, 20, 10, 'SITE_101', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_1'),
     (202, 2, 2, 1, 'Rocky Pass', 'The pass is full of goblins.', 3, 0, 3, 10201, 3, 1, 0, 20, 10, 'SITE_102', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_1'),
     (203, 2, 3, 2, 'Hill Fort', 'The goblin chief holds the fort.', 4, 0, 4, 10301, 3, 1, 0, 25, 12, 'SITE_103', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_boss'),
-    (2101, 21, 1, 1, 'Drill: Two Goblins', 'Beat two goblins with the heroes given.', 1, 10101, 3, 10101, 2, 1, 0, 20, 10, 'SITE_101', '', '', 0, '', 'bgm_battle_1'),
-    (2102, 21, 2, 1, 'Drill: Three Goblins', 'Beat three goblins with the heroes given.', 1, 10201, 3, 10201, 3, 1, 0, 20, 10, 'SITE_102', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_1'),
+    (2101, 21, 1, 1, 'Drill: Two Goblins', 'Beat two goblins with the heroes given.', 1, 21001, 3, 10101, 2, 1, 0, 20, 10, 'SITE_101', '', '', 0, '', 'bgm_battle_1'),
+    (2102, 21, 2, 1, 'Drill: Three Goblins', 'Beat three goblins with the heroes given.', 1, 21002, 3, 10201, 3, 1, 0, 20, 10, 'SITE_102', 'PREV_SITE_COMPLETED', '', 0, '', 'bgm_battle_1'),
     (3101, 31, 1, 1, 'Floor 1, Room 1', 'The tower guards.', 6, 0, 3, 10101, 2, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_1'),
     (3102, 31, 2, 1, 'Floor 1, Room 2', 'The tower guards.', 6, 0, 3, 10201, 3, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_1'),
     (3201, 32, 1, 1, 'Floor 2, Room 1', 'The tower guards.', 6, 0, 3, 10201, 3, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_1'),
@@ -1534,3 +1539,55 @@ INSERT INTO combat_fail_tip (category, sn, text, resource_code) VALUES
     ('adventure', 1, 'Upgrade your heroes to make them stronger.', 'fail_tip_upgrade'),
     ('adventure', 2, 'Put your sturdiest hero in front.', 'fail_tip_formation'),
     ('adventure', 3, 'Save AP for the ult of your heroes.', 'fail_tip_ult');
+-- i
+-- The guild expedition's boss fights on sites of its own chapter (type 11: CombatManager reports them to
+-- finishGuildExpeditionCombat); one site a difficulty, the Goblin King's camp team defending.
+INSERT OR IGNORE INTO chapter (id, type, sn, name, required_level, resource_code, hint_type) VALUES
+    (111, 11, 1, 'The Goblin King', 1, 'chapter_1', 0);
+INSERT OR IGNORE INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
+    (1101, 111, 1, 2, 'Goblin King: Normal', 'The Goblin King and his guards.', 1, 0, 3, 10301, 3, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_boss'),
+    (1102, 111, 2, 2, 'Goblin King: Hard', 'The Goblin King and his guards.', 1, 0, 3, 10301, 3, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_boss'),
+    (1103, 111, 3, 2, 'Goblin King: Nightmare', 'The Goblin King and his guards.', 1, 0, 3, 10301, 3, 1, 0, 20, 10, '', '', '', 0, '', 'bgm_battle_boss');
+-- kl2: the monsters' resource script names the RoleObject class the auto-chess screens create (AutoChessFightView,
+-- AutoChessTotalReport); 'monster_100x' named no class. The plain RoleObject is the combat's own fallback too.
+UPDATE resource SET script = 'RoleObject' WHERE code IN ('monster_1001', 'monster_1002');
+-- h2
+-- The language choice of the profile: the current language, and the confirmation that restarts the game in another.
+INSERT INTO local ("key", text) VALUES
+    ('CHOOSE_LANGUAGE_001', 'Language'),
+    ('CHOOSE_LANGUAGE_002', 'Change the language? The game restarts in it.'),
+    ('CHOOSE_LANGUAGE_003', 'OK'),
+    ('CHOOSE_LANGUAGE_004', 'Cancel');
+-- The main city's ad task (type 3 = daily, ids 3001-3020): a rewarded video watched earns its gold.
+INSERT INTO task (id, type, sn, name, icon, description, min_level, path, award_code, credit, progress_template, progress_requirement, alternative_award_code) VALUES
+    (3001, 3, 3001, 'Video Reward', 'task_icon_1', 'Watch a video.', 1, '', 'TASK_AD_3001', '0', '{0}/1', 1, '');
+INSERT INTO award (code, sn, target_type, target_id, target_code, amount) VALUES
+    ('TASK_AD_3001', 1, 4, 91, '', 20);
+
+-- f2
+-- The endless war's daily chest before any boss of the day is slain (the screen shows it on open).
+INSERT OR IGNORE INTO endless_chest (chapter_id, boss_slain, chest_code) VALUES
+    (41, 0, 'WOODEN_CHEST'),
+    (42, 0, 'WOODEN_CHEST');
+-- g2
+-- The membership levels (1 low, 2 advanced, 3 super, each including the one below): a member's daily reward of
+-- 200 diamonds, the weekly one on its weekday.
+INSERT OR IGNORE INTO membership_config (membership_id, daily_reward, weekly_reward, weekday, endless_raid, guild_donation, rumble_tower, entrust_task_worker, segpvp_free_chance, pvp_event_free_chance, donate_number_code, includes, guild_boss_free_chance, gold_task) VALUES
+    (1, '92|200', '91|5000', 1, 1, 0, 0, 1, 0, 0, 0, 0, 0, 0),
+    (2, '92|200', '91|5000', 1, 1, 1, 1, 1, 1, 1, 0, 1, 1, 1),
+    (3, '92|200', '91|5000', 1, 1, 1, 1, 1, 1, 1, 0, 2, 1, 1);
+-- The member centre and the main city's member button.
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('WELFARE_01', 'Member Centre'),
+    ('WELFARE_04', 'Guild tickets'),
+    ('WELFARE_05', 'Member rewards'),
+    ('WELFARE_08', 'Daily member reward: {0} diamonds'),
+    ('WELFARE_09', 'Weekly member chest'),
+    ('WELFARE_11', 'Member rewards'),
+    ('WELFARE_12', 'Become a member'),
+    ('WELFARE_13', 'Upgrade membership'),
+    ('WELFARE_14', 'Daily advanced member reward: {0} diamonds'),
+    ('WELFARE_15', 'Weekly advanced member chest'),
+    ('BUTTON_042', 'Collect all'),
+    ('BUTTON_043', 'Exchange'),
+    ('MINE_ARENA_012', 'Next in {0}');

@@ -14,6 +14,7 @@ namespace GameServer
         public const int ECO_ORDER_NOT_VALID = 2003;
         public const int ECO_ALREADY_CHECKED_IN = 2004;
         public const int ECO_ALREADY_COLLECTED = 2005;
+        public const int ECO_NOT_A_MEMBER = 2006;
 
         private const int ECO_GOLD = 91;
         private const int ECO_CRYSTAL = 92;
@@ -271,6 +272,76 @@ namespace GameServer
             JObject answer = EcoChanged(new JObject { ["id"] = int.Parse(sn), ["value"] = fitness["value"] }, new JArray());
             answer["changes"]["timeAttributes"] = new JObject { ["FITNESS"] = fitness.DeepClone() };
             return answer;
+        }
+
+        // ---- membership ----
+
+        // cmd=membershipDashboard: Result<MembershipDashboard> from the player's membership, guild gifts and points.
+        [GameCommand("membershipDashboard")]
+        private JToken EcoMembershipDashboard(NameValueCollection f)
+        {
+            return Result(EcoMembershipBoard());
+        }
+
+        // cmd=collectMembershipRewards: the member's daily reward (rewardType 1) once a day, or the weekly one
+        // (rewardType 2) in its day. Answers Result<ActorMembership> with the reward in the changes.
+        [GameCommand("collectMembershipRewards")]
+        private JToken CollectMembershipRewards(NameValueCollection f)
+        {
+            JObject membership = _state.Actor["membership"] as JObject;
+            if (membership == null || (long)membership["subscription"]["expireTime"] < Now())
+            {
+                throw new ServerError(ECO_NOT_A_MEMBER, "not a member");
+            }
+            int rewardType = EcoInt(f, "rewardType");
+            JToken reward = _state.Dashboards["membershipRewards"][rewardType.ToString()];
+            var acquisitions = new JArray();
+            if (rewardType == 1)
+            {
+                if ((long)membership["nextDailyClaimTime"] > Now())
+                {
+                    throw new ServerError(ECO_ALREADY_COLLECTED, "daily reward already collected");
+                }
+                membership["nextDailyClaimTime"] = NextUtcMidnight();
+            }
+            else if (rewardType == 2)
+            {
+                JObject weekly = membership["nextWeeklyClaimTimes"] as JObject;
+                string level = null;
+                if (weekly != null)
+                {
+                    foreach (KeyValuePair<string, JToken> time in weekly)
+                    {
+                        if (Now() >= (long)time.Value && Now() < (long)time.Value + 86400000L)
+                        {
+                            level = time.Key;
+                        }
+                    }
+                }
+                if (level == null)
+                {
+                    throw new ServerError(ECO_ALREADY_COLLECTED, "no weekly reward today");
+                }
+                weekly[level] = (long)weekly[level] + 7 * 86400000L;
+            }
+            else
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no membership reward " + rewardType);
+            }
+            EcoAddMoney((int)reward["currency"], (int)reward["amount"], acquisitions);
+            _state.Dashboards["membershipDashboard"]["membership"] = membership.DeepClone();
+            return EcoChanged(membership.DeepClone(), acquisitions, (int)reward["currency"]);
+        }
+
+        private JObject EcoMembershipBoard()
+        {
+            JObject board = (JObject)_state.Dashboards["membershipDashboard"].DeepClone();
+            board["membership"] = _state.Actor["membership"] == null ? null : _state.Actor["membership"].DeepClone();
+            if (_state.Actor["membershipTime"] != null)
+            {
+                board["membershipTime"] = _state.Actor["membershipTime"].DeepClone();
+            }
+            return board;
         }
 
         // ---- helpers ----

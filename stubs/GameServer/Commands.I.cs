@@ -840,6 +840,77 @@ namespace GameServer
             });
         }
 
+        // cmd=finishGuildExpeditionCombat (combatId, report): the report of a boss battle opened by startCombat on one of the
+        // season's boss sites. A battle spends a ticket; its credit (the difficulty when won, the damage dealt, the rounds
+        // left and the heroes alive) joins the player's season credit and the guild's points; a win marks the difficulty
+        // passed. Result<FinishGuildExpeditionCombatResult>: the statistic and the new dashboard.
+        [GameCommand("finishGuildExpeditionCombat")]
+        private JToken FinishGuildExpeditionCombat(NameValueCollection f)
+        {
+            JObject guild = RequireMyGuildState();
+            long combatId;
+            int siteId;
+            if (!long.TryParse(f["combatId"], out combatId) || !_openCombats.TryGetValue(combatId, out siteId))
+            {
+                throw new ServerError(NO_SUCH_COMBAT, "no battle " + f["combatId"]);
+            }
+            JProperty difficulty = ((JObject)ExpeditionState["season"]["bosses"]).Properties()
+                .SelectMany(b => ((JObject)b.Value["sites"]).Properties()).FirstOrDefault(s => (int)s.Value == siteId);
+            if (difficulty == null)
+            {
+                throw new ServerError(NO_SUCH_COMBAT, "battle " + combatId + " is not a boss battle");
+            }
+            JObject record = (JObject)ExpeditionState["record"];
+            if ((int)record["combatCount"] >= (int)record["bonusChance"])
+            {
+                throw new ServerError(GUILD_REQUEST_NOT_VALID, "no ticket left");
+            }
+            JObject status;
+            try
+            {
+                status = JObject.Parse(f["report"] ?? string.Empty)["combatStatus"] as JObject;
+            }
+            catch (JsonException)
+            {
+                throw new ServerError(BAD_REPORT, "the report is not JSON");
+            }
+            if (status == null || !(bool)status["over"])
+            {
+                throw new ServerError(BAD_REPORT, "the battle of the report is not over");
+            }
+            _openCombats.Remove(combatId);
+
+            bool won = (int)status["status"] == 1;
+            int level = int.Parse(difficulty.Name);
+            int damage = ((JArray)status["defenseTeam"]).Sum(r => Math.Max(0, (int)r["maxHp"] - (int)r["hp"]));
+            int alive = ((JArray)status["attackTeam"]).Count(r => (int)r["hp"] > 0);
+            var statistic = new JObject
+            {
+                ["difficultyCredit"] = won ? level * 50 : 0,
+                ["damageCredit"] = damage / 10,
+                ["roundCredit"] = won ? Math.Max(0, 20 - (int)status["roundUsed"]) * 5 : 0,
+                ["survivalCredit"] = won ? alive * 20 : 0,
+            };
+            int total = statistic.Properties().Sum(p => (int)p.Value);
+            statistic["totalCredit"] = total;
+            statistic["guildExpeditionPoints"] = total;
+
+            record["combatCount"] = (int)record["combatCount"] + 1;
+            record["credit"] = (int)record["credit"] + total;
+            if (won)
+            {
+                record["passedDifficulty"] = Math.Max((int)record["passedDifficulty"], level);
+            }
+            string guildId = guild["guild"]["id"].ToString();
+            ExpeditionState["guildPoints"][guildId] = ((int?)ExpeditionState["guildPoints"][guildId] ?? 0) + total;
+            return Result(new JObject
+            {
+                ["code"] = 0,
+                ["dashboard"] = GetGuildExpeditionDashboard(f)["result"],
+                ["statistic"] = statistic,
+            });
+        }
+
         // ---- friendly battles between the guild's members ----
 
         private JObject FriendlyState
@@ -1069,6 +1140,27 @@ namespace GameServer
                 ["formation"] = string.Join(";", places),
                 ["reserveMembers"] = new JArray(),
             }.ToString(Formatting.None);
+        }
+
+        // The start of an accepted friendly game's battle: the client sends it as cmd=ladderCombatStartLow (initData with the
+        // gameId), part J's command, which hands the friendly games here. CombatPvpClientDataVO of a game the player plays
+        // in, or null when the game is no friendly game of his.
+        private JObject FriendlyCombatStart(string gameId)
+        {
+            JObject game = gameId == null || GuildState["friendly"] == null ? null : FriendlyState["games"][gameId] as JObject;
+            if (game == null || ((string)game["attacker"]["id"] != _state.ActorId.ToString() && (string)game["defender"]["id"] != _state.ActorId.ToString()))
+            {
+                return null;
+            }
+            return new JObject
+            {
+                ["attackerThinkTimeLeft"] = 60000,
+                ["defenderThinkTimeLeft"] = 60000,
+                ["currentExecutorThinkTime"] = 20000,
+                ["attackerAfk"] = false,
+                ["defenderAfk"] = false,
+                ["deduceData"] = null,
+            };
         }
 
         // cmd=finishGuildFriendlyCombat (subtype, activityId, gameId): the game ends; it joins the guild's finished battles.

@@ -366,13 +366,16 @@ namespace GameServer
         }
 
         // cmd=startMineCombat (defenderId, form, costAmount): a free challenge (or the cost) for a battle with the defender.
-        // Result<ActorSegPvpFigntResultVO>, code 1 when the battle may start.
+        // The battle is decided here and applied at once: the stronger team (the sum of its heroes' levels) wins; a winning
+        // attacker takes the defender's floor (the defender gets the attacker's) and robs what the defender's mine can lose.
+        // Result<ActorSegPvpFigntResultVO>, code 1 when the battle may start, its summary the result the report shows.
         [GameCommand("startMineCombat")]
         private JToken StartMineCombat(NameValueCollection f)
         {
             JObject state = (JObject)MineState["actorState"];
             JToken defender = MineState["opponents"].FirstOrDefault(o => (string)o["actor"]["id"] == f["defenderId"]);
-            if (defender == null || PvpFormUnits(f["form"]).Count == 0)
+            JArray units = PvpFormUnits(f["form"]);
+            if (defender == null || units.Count == 0)
             {
                 return Result(new JObject { ["code"] = 2, ["dashboard"] = MineState.DeepClone() });
             }
@@ -385,8 +388,40 @@ namespace GameServer
             {
                 PvpSpend(PVP_GOLD, long.TryParse(f["costAmount"], out long cost) ? cost : 0);
             }
+            int attackPower = PvpTeam(_state.ActorId, (string)_state.Actor["name"], units)["members"].Sum(m => (int)m["level"]);
+            string defenceTeam = (string)defender["team"];
+            int defencePower = string.IsNullOrEmpty(defenceTeam) ? 0 : JObject.Parse(defenceTeam)["members"].Sum(m => (int)m["level"]);
+            bool won = attackPower > defencePower;
+            int preFloor = (int)state["floor"];
+            int postFloor = preFloor;
+            int robbed = 0;
+            if (won)
+            {
+                robbed = Math.Min((int)defender["canRobResource"], (int)defender["resource"]);
+                defender["resource"] = (int)defender["resource"] - robbed;
+                state["resource"] = (int)state["resource"] + robbed;
+                if ((int)defender["floor"] < preFloor)
+                {
+                    postFloor = (int)defender["floor"];
+                    defender["floor"] = preFloor;
+                    state["floor"] = postFloor;
+                }
+            }
             var rands = new JArray(Enumerable.Range(1, 20).Select(i => (JToken)Math.Round(i / 21.0, 4)));
-            string gameId = (_nextGameId++).ToString();
+            JObject game = new JObject
+            {
+                ["gameId"] = (_nextGameId++).ToString(),
+                ["attacker"] = state["actor"].DeepClone(),
+                ["defender"] = defender["actor"].DeepClone(),
+                ["winnerId"] = won ? (string)state["actor"]["id"] : (string)defender["actor"]["id"],
+                ["time"] = Now(),
+                ["level"] = state["level"],
+                ["preFloor"] = preFloor,
+                ["postFloor"] = postFloor,
+                ["robResource"] = robbed,
+                ["randomNumbers"] = rands,
+            };
+            ((JArray)_state.Dashboards["mineCombatHistories"]["combatRecords"]).Insert(0, game.DeepClone());
             return new JObject
             {
                 ["result"] = new JObject
@@ -394,19 +429,7 @@ namespace GameServer
                     ["code"] = 1,
                     ["combat"] = null,
                     ["dashboard"] = MineState.DeepClone(),
-                    ["game"] = new JObject
-                    {
-                        ["gameId"] = gameId,
-                        ["attacker"] = state["actor"].DeepClone(),
-                        ["defender"] = defender["actor"].DeepClone(),
-                        ["winnerId"] = "0",
-                        ["time"] = Now(),
-                        ["level"] = state["level"],
-                        ["preFloor"] = state["floor"],
-                        ["postFloor"] = state["floor"],
-                        ["robResource"] = 0,
-                        ["randomNumbers"] = rands,
-                    },
+                    ["game"] = game,
                 },
                 ["changes"] = new JObject
                 {

@@ -532,13 +532,14 @@ namespace GameServer
             }
         }
 
-        // The robot puts its best cards on its slots.
+        // The robot puts its best hero cards on its slots.
         private void PlaceRobotHand(JObject robot)
         {
             JArray hand = (JArray)robot["handCards"];
             JArray formation = (JArray)robot["formation"];
             List<JToken> slots = ChessBase().Where(s => !formation.Any(c => (int)c["x"] == (int)s["x"] && (int)c["y"] == (int)s["y"])).ToList();
-            foreach (JObject card in hand.Cast<JObject>().OrderByDescending(c => CardPower(c)).ToList())
+            // Jokers only stand in for a material when combining: they have no monster to stand on the board.
+            foreach (JObject card in hand.Cast<JObject>().Where(c => (int)ChessCard((int)c["prototypeId"])["type"] != 2).OrderByDescending(c => CardPower(c)).ToList())
             {
                 if (slots.Count == 0)
                 {

@@ -177,6 +177,14 @@ public class AdventureTests
         Assert.False(degrees[0].locked);
         Assert.True(degrees[1].locked);
         Assert.Equal(3, model.GetSelectedEndlessChapterVo(41).bosses.Count);
+
+        // The screen fills in on its first open: the degrees, the chosen difficulty and its bosses.
+        EndlessWarMainView view = APIGame.viewManager.GetView<EndlessWarMainView>();
+        Assert.True(Host.RunUntil(() => GameSession.Field<DegreeVO>(view, "_selectedDegreeVO") != null, 300));
+        Assert.Equal(2, GameSession.Field<ScrollRect>(view, "_degreeScrollRect").content.childCount);
+        Assert.StartsWith(APIGame.LOC_TEXT("ENDLESSWAR_TEXT_01") + " ", GameSession.Field<UIText>(view, "_difficultyText").text);
+        Transform bossList = GameSession.Field<GameObject>(view, "_bossList").transform;
+        Assert.Equal(3, Enumerable.Range(0, bossList.childCount).Count(i => bossList.GetChild(i).gameObject.activeSelf));
         BackToCity();
     }
 
@@ -209,7 +217,7 @@ public class AdventureTests
     }
 
     [Fact]
-    public void TrainingGroundsShowTheQuestsAndATrainingBattleIsStarted()
+    public void TrainingGroundsShowTheQuestsAndATrainingBattleIsFoughtToItsResult()
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<UIButton>(City, "_trainingGrounds"));
@@ -221,12 +229,43 @@ public class AdventureTests
         Assert.True(Host.RunUntil(() => (quest = Array.Find(view.GetComponentsInChildren<TrainItem>(true), t => t.actorSite != null && t.actorSite.siteId == 2101)) != null, 100));
         UIEventTriggerInScrollRect.Get(quest.gameObject).onClick(quest.gameObject);
         Assert.True(Host.RunUntil(() => GameSession.Shown<TrainingGroundsHeroQuestView>(), 100));
-        using (CombatStart combat = new CombatStart())
-        {
-            Click(GameSession.Field<Button>(APIGame.viewManager.GetView<TrainingGroundsHeroQuestView>(), "_challengeButton"));
-            Assert.True(Host.RunUntil(() => combat.Payload != null, 300));
-            Assert.Equal(2101, ((CombatStartData)combat.Payload).site.id);
-        }
+        int starsBefore = GameData.actor.GetActorSite(2101).status;
+        EnsureBoard();
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<TrainingGroundsHeroQuestView>(), "_challengeButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && Process != null, 600));
+        Process.SetAutoCombat(true);
+
+        // The battle runs to its end, the server takes the report and the report screen shows the result it answered.
+        System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject> reports = GameSession.Field<System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject>>(
+            GameSession.Field<object>(_game.Server, "_commands"), "CombatReports");
+        int reportsBefore = reports.Count;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 20000));
+        Assert.Equal(reportsBefore + 1, reports.Count);
+        CombatResultVO result = APIGame.viewManager.GetView<CombatReportView>().CombatResult;
+        Assert.Equal(result.star > 0 ? 1 : 2, (int)reports[reports.Count - 1]["combatStatus"]["status"]);
+        Assert.Equal(Math.Max(starsBefore, result.star), GameData.actor.GetActorSite(2101).status);
+        CombatReportView report = APIGame.viewManager.GetView<CombatReportView>();
+        UIEventTrigger.Get(GameSession.Field<Button>(report, "_endButton").gameObject).onClick(null);
+        Host.RunUntil(() => !GameSession.Shown<CombatView>(), 300);
         BackToCity();
+    }
+
+    private static CombatProcess Process
+    {
+        get
+        {
+            CombatManager manager = GameSession.Field<CombatManager>(SingletonBase<CombatLogic>.GetInstance(), "_combatManager");
+            return manager == null ? null : GameSession.Field<CombatProcess>(manager, "_combatProcess");
+        }
+    }
+
+    // The battle board of the scene: HexMap lays its cells in its "FightMap" child, which the boot scene lacks.
+    private static void EnsureBoard()
+    {
+        GameObject container = GameObject.Find("FightContainer");
+        if (container.transform.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(container.transform, false);
+        }
     }
 }

@@ -23,6 +23,7 @@ public class BattleTests
         System.Action<object> onFinish = data => handed = data as FormationVO;
         APIGame.eventManager.Register(EventNotifyType.COMBAT_FORM_FINISH, onFinish);
         FormationVO formation = new FormationVO { siteId = 102, buttonType = FormationVO.ButtonType.Save };
+        PlayerPrefs.DeleteKey("PREFS_KEY_FORMATION_" + GameData.actorId + "_1_0");
 
         APIGame.moduleManager.DispaterEventToModule("FormationModule", "FormationModule_show", formation);
         FormationView view = null;

@@ -87,6 +87,9 @@ public class ChessEventTests
         UIEventTrigger.Get(GameSession.Field<UIButton>(fight, "_readyBtn")).onClick(null);
         Assert.True(Host.RunUntil(() => ChessStatus.battle.status != BattleStatus.PREPARING));
         Assert.NotNull(ChessStatus.lastCombatResult);
+        // The fight shows the two formations' monsters: the Goblin of the player among them.
+        var roles = GameSession.Field<System.Collections.Generic.Dictionary<int, RoleBase>>(fight, "_roleBasesDic");
+        Assert.True(Host.RunUntil(() => roles.ContainsKey(goblin.id)));
 
         // Surrender: the battle is over and the totals show the player's rank.
         Chess.AutoChessSurrender();

@@ -128,6 +128,37 @@ public class EconomyTests
         BackToMainCity();
     }
 
+    [Fact]
+    public void TheMemberCentreShowsTheDailyRewardAndItIsCollectedFromTheServer()
+    {
+        Assert.True(_game.InMainCity);
+        ActorMembership membership = GameData.actor.membership;
+        Assert.True(membership.subscription.expireTime > TimeUtil.ServerMilliseconds);
+        Assert.True(membership.nextDailyClaimTime < TimeUtil.ServerMilliseconds);
+        MainCityMonthlyCardView card = GameSession.Field<MainCityMonthlyCardView>(APIGame.viewManager.GetView<MainCityView>(), "monthlyCardView");
+        // The game's own refresh of the main city's member button (sent when the membership changes).
+        Game.DispatchEvent("MEMBERSHIP_SYNC");
+        Assert.True(Host.RunUntil(() => GameSession.Field<GameObject>(card, "_redPointEffectObj").activeSelf, 300));
+        long crystal0 = GameData.actor.GetMoney(92).amount;
+
+        Click(GameSession.Field<UIButton>(card, "_selfBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MemberCentreView>(), 300));
+        Host.RunUntil(() => false, 10);
+        Assert.Equal("Member Centre", GameSession.Field<UIText>(APIGame.viewManager.GetView<MemberCentreView>(), "_titleText").text);
+        MemberItem daily = APIGame.viewManager.GetView<MemberCentreView>().GetComponentsInChildren<MemberItem>(true)
+            .First(i => i.gameObject.activeSelf && GameSession.Field<MemberItem.RewardType>(i, "_rewardType") == MemberItem.RewardType.DAILY_REWARD_ITEM);
+        Assert.Equal("x200", GameSession.Field<UIText>(daily, "_amountText").text);
+        Click(GameSession.Field<UIButton>(daily, "_getBtn"));
+
+        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 + 200, 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MailRewardView>(), 300));
+        MemberCentreView centre = APIGame.viewManager.GetView<MemberCentreView>();
+        Assert.True(Host.RunUntil(() => GameSession.Field<MembershipDashboard>(centre, "_guildCentreDashboard").membership.nextDailyClaimTime > TimeUtil.ServerMilliseconds, 300));
+        Assert.False(daily.gameObject.activeSelf);
+        Assert.False(GameSession.Field<UIButton>(centre, "_getAllBtn").interactable);
+        BackToMainCity();
+    }
+
     private ShopTotalView OpenShop()
     {
         Assert.True(_game.InMainCity);

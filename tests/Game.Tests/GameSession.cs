@@ -11,6 +11,7 @@ public sealed class BootedGame : IDisposable
 {
     public readonly GameServer.Server Server = GameServer.Server.Start(0);
     public readonly bool InMainCity;
+    public readonly string PlayerAtStart;
     public readonly string GoldShownAtStart;
     public readonly string CrystalShownAtStart;
 
@@ -21,6 +22,7 @@ public sealed class BootedGame : IDisposable
         InMainCity = GameSession.RunUntilMainCity();
         if (InMainCity)
         {
+            PlayerAtStart = GameData.actor.name;
             HeaderView header = APIGame.viewManager.GetView<HeaderView>();
             GoldShownAtStart = GameSession.Field<UnityEngine.UI.Text>(header, "_goldLabel").text;
             CrystalShownAtStart = GameSession.Field<UnityEngine.UI.Text>(header, "_crystalLabel").text;

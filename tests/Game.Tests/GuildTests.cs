@@ -211,17 +211,88 @@ public class GuildTests
 
         Assert.Equal("Goblin King", GameSession.Field<UIText>(view, "_bossNameText").text);
         Assert.Equal("Normal", GameSession.Field<UIText>(view, "_descText").text);
-        Assert.Equal("3", GameSession.Field<UIText>(view, "_ticketsCountText").text);
-        Assert.Equal("120/500", GameSession.Field<UIText>(view, "_progressNumText").text);
-        Assert.Equal(new[] { "Ally", "Bob", GameData.actor.name }, guild.GetRankList().Select(r => r.actor.name).ToArray());
+        // The tickets, points and credits are read from the dashboard: a boss battle of another test may have spent some.
+        Assert.Equal(guild.GetPlayerExpeditionTickets().ToString(), GameSession.Field<UIText>(view, "_ticketsCountText").text);
+        Assert.StartsWith(guild.actorGuildExpeditionDashboard.currentSeason.points + "/", GameSession.Field<UIText>(view, "_progressNumText").text);
+        System.Collections.Generic.List<GuildExpeditionActorRanking> ranks = guild.GetRankList();
+        Assert.Equal(new[] { "Ally", "Bob", GameData.actor.name }.OrderBy(n => n), ranks.Select(r => r.actor.name).OrderBy(n => n));
+        Assert.Equal(ranks.Select(r => r.credit).OrderByDescending(c => c).ToArray(), ranks.Select(r => r.credit).ToArray());
         TableView ranking = GameSession.Field<TableView>(view, "_tableView");
         Assert.Equal(3, ranking.dataSource.GetNumberOfRowsForTableView(ranking));
 
         // A challenge opens the team for the boss's first site; the battle itself starts from there.
         Click(GameSession.Field<UIButton>(view, "_challengeBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<FormationView>()));
-        Assert.Equal(101, GameSession.Field<FormationVO>(APIGame.viewManager.GetView<FormationView>(), "_formationVO").siteId);
+        Assert.Equal(1101, GameSession.Field<FormationVO>(APIGame.viewManager.GetView<FormationView>(), "_formationVO").siteId);
         BackToMainCity();
+    }
+
+    [Fact]
+    public void AGuildBattleIsFoughtAgainstTheBossAndItsCreditCounts()
+    {
+        GuildViewModel guild = APIGame.viewModelManager.guildViewModel;
+        GuildMainView main = OpenGuild();
+        Assert.True(Host.RunUntil(() => guild.IsShowExpeditionUI()));
+        main.RefreshData(null);
+        Click(GameSession.Field<Button>(main, "_endBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionView>()));
+        ActorGuildExpeditionRecord before = guild.actorGuildExpeditionDashboard.actorSeason;
+        int tickets = guild.GetPlayerExpeditionTickets();
+        int credit = before.credit;
+        int points = guild.actorGuildExpeditionDashboard.currentSeason.points;
+        Assert.True(tickets > 0);
+        // The team is remembered per chapter type: the one set here is forgotten at the end, as other tests expect none.
+        string[] keys = { "PREFS_KEY_FORMATION_" + GameData.actorId + "_1_0", "PREFS_KEY_FORMATION_" + GameData.actorId + "_11_0" };
+        string[] saved = keys.Select(k => PlayerPrefs.HasKey(k) ? PlayerPrefs.GetString(k) : null).ToArray();
+
+        // The board of the scene (HexMap lays its cells in "FightMap", which the boot scene lacks).
+        GameObject container = GameObject.Find("FightContainer");
+        if (container.transform.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(container.transform, false);
+        }
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<GuildExpeditionView>(), "_challengeBtn"));
+        StartWithTeam();
+        CombatProcess process = null;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
+        process.SetAutoCombat(true);
+
+        // Fought to its end: the report goes to finishGuildExpeditionCombat, whose credit the report screen shows.
+        Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionReportView>(), 20000));
+        GuildExpeditionReportView report = APIGame.viewManager.GetView<GuildExpeditionReportView>();
+        CombatResult result = GameSession.Field<CombatResult>(report, "_combatResult");
+        Assert.NotNull(result.serverResult);
+        GuildExpeditionCombatStatistic statistic = result.serverResult.statistic;
+        Assert.Equal(statistic.difficultyCredit + statistic.damageCredit + statistic.roundCredit + statistic.survivalCredit, statistic.totalCredit);
+        Assert.True(statistic.damageCredit > 0 || result.combatReport.combatStatus.status != CombatConstant.COMBAT_OVER_ATTACKER_WIN);
+        Assert.Equal(APIGame.LOC_TEXT("MINE_ARENA_017", statistic.totalCredit), GameSession.Field<UIText>(report, "_sumNumText").text);
+        ActorGuildExpeditionRecord after = guild.actorGuildExpeditionDashboard.actorSeason;
+        Assert.Equal(credit + statistic.totalCredit, after.credit);
+        Assert.Equal(points + statistic.totalCredit, guild.actorGuildExpeditionDashboard.currentSeason.points);
+        Assert.Equal(tickets - 1, guild.GetPlayerExpeditionTickets());
+
+        // The end button leaves the battle for the expedition, which shows the ticket spent.
+        Click(GameSession.Field<UIButton>(report, "_overBtn"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>() && !GameSession.Shown<GuildExpeditionReportView>(), 300));
+        Assert.Equal((tickets - 1).ToString(), GameSession.Field<UIText>(APIGame.viewManager.GetView<GuildExpeditionView>(), "_ticketsCountText").text);
+        for (int i = 0; i < keys.Length; i++)
+        {
+            if (saved[i] == null)
+            {
+                PlayerPrefs.DeleteKey(keys[i]);
+            }
+            else
+            {
+                PlayerPrefs.SetString(keys[i], saved[i]);
+            }
+        }
+        BackToMainCity();
+    }
+
+    private static CombatProcess BattleProcess()
+    {
+        CombatManager manager = GameSession.Field<CombatManager>(SingletonBase<CombatLogic>.GetInstance(), "_combatManager");
+        return manager == null ? null : GameSession.Field<CombatProcess>(manager, "_combatProcess");
     }
 
     [Fact]

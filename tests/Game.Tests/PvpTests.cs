@@ -134,7 +134,7 @@ public class PvpTests
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_mineMainButton"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<MineArenaView>()));
         Assert.True(Host.RunUntil(() => APIGame.viewModelManager.mineArenaViewModel.dashboard != null));
-        Assert.Equal(3, APIGame.viewModelManager.mineArenaViewModel.dashboard.actorState.floor);
+        Assert.InRange(APIGame.viewModelManager.mineArenaViewModel.dashboard.actorState.floor, 1, 3);
         MineArenaView mine = APIGame.viewManager.GetView<MineArenaView>();
 
         Click(GameSession.Field<UIButton>(mine, "_lookMineListButton"));
@@ -143,8 +143,70 @@ public class PvpTests
 
         Click(GameSession.Field<UIButton>(mine, "_historyButton"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<MineHistoryView>()));
-        Assert.Single(APIGame.viewModelManager.mineArenaViewModel.mineHisTory.combatRecords);
+        Assert.Contains(APIGame.viewModelManager.mineArenaViewModel.mineHisTory.combatRecords, r => r.gameId == "9001" && r.winnerId == "20004");
         BackToMainCity();
+    }
+
+    // The mine battle runs on the player's device with the server's random numbers, as a story battle does; the server's
+    // summary (winner, floors, what was robbed) is what the report shows.
+    [Fact]
+    public void AMineBattleIsFoughtToItsEndAndItsResultShown()
+    {
+        // The mine's formation is kept under the story's key (site 101): the story's saved team is put back at the end.
+        string formationKey = "PREFS_KEY_FORMATION_" + GameData.actorId + "_1_0";
+        string savedFormation = PlayerPrefs.HasKey(formationKey) ? PlayerPrefs.GetString(formationKey) : null;
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_mineMainButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MineArenaView>()));
+        MineArenaViewModel model = APIGame.viewModelManager.mineArenaViewModel;
+        Assert.True(Host.RunUntil(() => model.dashboard != null));
+        ActorSegPvpStateVO me = model.dashboard.actorState;
+        int floor = me.floor;
+        int resource = me.resource;
+        int free = me.freeChallengeRemains;
+        MineArenaView mine = APIGame.viewManager.GetView<MineArenaView>();
+        PlunderItem digger = null;
+        Assert.True(Host.RunUntil(() => (digger = mine.GetComponentsInChildren<PlunderItem>().FirstOrDefault(i => GameSession.Field<ActorSegPvpStateVO>(i, "opponentstateVo") != null)) != null));
+        ActorSegPvpStateVO defender = GameSession.Field<ActorSegPvpStateVO>(digger, "opponentstateVo");
+
+        Click(GameSession.Field<UIButton>(digger, "_plunderButton"));
+        if (free == 0)
+        {
+            Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>()));
+            Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
+        }
+        GameObject container = GameObject.Find("FightContainer");
+        if (container.transform.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(container.transform, false);
+        }
+        PlaceHeroesAndStart(3);
+
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>(), 600));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+        MineCombatStartData battle = APIGame.viewManager.GetView<ArenaReportView>().mineCombatStartData;
+        Assert.Equal(defender.actor.id, battle.summaryVo.defender.id);
+        Assert.Equal(GameData.actor.id.ToString(), battle.summaryVo.winnerId);
+        Assert.Equal(floor, battle.summaryVo.preFloor);
+        Assert.Equal(System.Math.Min(floor, defender.floor), battle.summaryVo.postFloor);
+        IconText up = GameSession.Field<IconText>(APIGame.viewManager.GetView<ArenaReportView>(), "_playerUpRank");
+        Assert.True(up.gameObject.activeSelf);
+        Assert.EndsWith("\n" + (floor - battle.summaryVo.postFloor), up.text);
+
+        // The report's end button goes back to the mine, whose state is the server's after the battle.
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MineArenaView>() && !GameSession.Shown<CombatView>(), 600));
+        Assert.True(Host.RunUntil(() => model.dashboard.actorState.floor == battle.summaryVo.postFloor
+            && model.dashboard.actorState.resource >= resource + battle.summaryVo.robResource));
+        Assert.Equal(System.Math.Max(free - 1, 0), model.dashboard.actorState.freeChallengeRemains);
+        BackToMainCity();
+        if (savedFormation == null)
+        {
+            PlayerPrefs.DeleteKey(formationKey);
+        }
+        else
+        {
+            PlayerPrefs.SetString(formationKey, savedFormation);
+        }
     }
 
     [Fact]

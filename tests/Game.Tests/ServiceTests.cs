@@ -178,6 +178,99 @@ public class ServiceTests
     }
 
     [Fact]
+    public void TheProfileSetsMusicSoundTitleCountryAndLanguageAndShowsTheFaces()
+    {
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_heroInfo"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<PlayerInfoView>()));
+        PlayerInfoView info = APIGame.viewManager.GetView<PlayerInfoView>();
+
+        // Music and sound: each toggle switched off, then on again, through the audio manager.
+        AudioSource music = GameSession.Field<AudioSource>(APIGame.audioManager, "_bgmSource");
+        foreach (string name in new[] { "_musicBgToggle", "_musicEffectToggle" })
+        {
+            Toggle toggle = GameSession.Field<Toggle>(info, name);
+            Assert.True(toggle.isOn);
+            toggle.isOn = false;
+            ClickInScroll(toggle);
+            Assert.False(name == "_musicBgToggle" ? APIGame.audioManager.isBGMOpen : APIGame.audioManager.isSoundFxOpen);
+            Assert.Equal(name == "_musicBgToggle", music.mute);
+            toggle.isOn = true;
+            ClickInScroll(toggle);
+        }
+        Assert.True(APIGame.audioManager.isBGMOpen && APIGame.audioManager.isSoundFxOpen && !music.mute);
+
+        // A collected title not worn is put on.
+        ClickInScroll(GameSession.Field<Component>(info, "_changeTitleButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChooseTitleView>()));
+        ChooseTitleView titles = APIGame.viewManager.GetView<ChooseTitleView>();
+        List<PlayerTitleVO> titleList = GameSession.Field<List<PlayerTitleVO>>(titles, "_titles");
+        int chosen = titleList.FindIndex(t => !t.isLock && !t.isEquip);
+        int titleId = titleList[chosen].id;
+        Assert.Contains(titleList, t => t.isEquip && t.id == GameData.actor.title.id);
+        GameObject titleItem = GameSession.Field<List<GameObject>>(titles, "_titleItems")[chosen];
+        UIEventTrigger.Get(titleItem).onClick(titleItem);
+        Assert.True(Host.RunUntil(() => GameData.actor.title.id == titleId));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<ChooseTitleView>()));
+
+        // The faces: the unlocked ones and the locked one.
+        ClickInScroll(GameSession.Field<Component>(info, "_userLogoBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChooseUserLogoView>()));
+        ChooseUserLogoView faces = APIGame.viewManager.GetView<ChooseUserLogoView>();
+        Assert.Contains(GameData.actor.face.id, GameSession.Field<List<int>>(faces, "_faceIds"));
+        Assert.Single(GameSession.Field<HashSet<int>>(faces, "_lockedIds"));
+        Click(GameSession.Field<Button>(faces, "_closeButton"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<ChooseUserLogoView>()));
+
+        // Another country's flag is chosen.
+        ClickInScroll(GameSession.Field<Component>(info, "_countryBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChooseCountryView>()));
+        CountryItem flag = null;
+        Assert.True(Host.RunUntil(() => (flag = System.Array.Find(APIGame.viewManager.GetView<ChooseCountryView>().GetComponentsInChildren<CountryItem>(), c => c.country != null && c.country.belongTo != GameData.actor.country)) != null));
+        string country = flag.country.belongTo;
+        ClickInScroll(flag);
+        Assert.True(Host.RunUntil(() => GameData.actor.country == country));
+        Assert.False(GameSession.Shown<ChooseCountryView>());
+
+        // Another language, confirmed, is kept for the next start and named on the profile; then the first again.
+        string language = APIGame.languageManager.language;
+        ClickInScroll(GameSession.Field<Component>(info, "bt_choose_language"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChooseLanguageView>()));
+        ChooseLanguageCell[] cells = null;
+        Assert.True(Host.RunUntil(() => (cells = APIGame.viewManager.GetView<ChooseLanguageView>().GetComponentsInChildren<ChooseLanguageCell>()).Length > 1));
+        int current = APIGame.languageManager.config.languages.FindIndex(l => l.language == language);
+        foreach (int index in new[] { current == 0 ? 1 : 0, current })
+        {
+            ClickInScroll(System.Array.Find(cells, c => GameSession.Field<int>(c, "index") == index));
+            Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>()));
+            Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
+            Assert.True(Host.RunUntil(() => APIGame.languageManager.language == APIGame.languageManager.config.languages[index].language));
+            Assert.Equal(APIGame.languageManager.config.languages[index].name, Parts(info).texts[9].text);
+            Assert.Equal(APIGame.languageManager.language, PlayerPrefs.GetString("PREFS_KEY_LANGUAGE"));
+        }
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void TheMainCitysAdOfferWaitsForAnAdThatNeverLoads()
+    {
+        // The daily ad task is open and the player has not topped up, but the ad network has no ad loaded.
+        Assert.Equal(GameConstant.TASK_STATUS_ACCEPT, GameData.actor.tasks[GameConstant.TASK_TYPE_DAILY][3001].status);
+        Assert.True(GameData.actor.topupPoints < 100);
+        Assert.False(APIGame.adManager.IsReady());
+
+        // Back in the main city: no ad offer is shown; the city waits for an ad instead of counting to tomorrow.
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_heroInfo"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<PlayerInfoView>()));
+        BackToMainCity();
+        MainCityView city = APIGame.viewManager.GetView<MainCityView>();
+        Host.RunUntil(() => false, 5);
+        Assert.False(GameSession.Field<Button>(city, "adButton").gameObject.activeSelf);
+        Assert.True(GameSession.Field<bool>(city, "isWaitingForAd"));
+        Assert.False(GameSession.Field<bool>(city, "adCountDown"));
+        Assert.Equal(GameConstant.TASK_STATUS_ACCEPT, GameData.actor.tasks[GameConstant.TASK_TYPE_DAILY][3001].status);
+    }
+
+    [Fact]
     public void TheEntryShowsTheProducerNoticeThenTheBindGuestPromptOnce()
     {
         // A first entry of this player (the prompt is asked once per player): back to loading and in again.

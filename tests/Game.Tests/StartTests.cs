@@ -16,7 +16,7 @@ public class StartTests
     public void TheStartEndsInTheMainCityWithTheSeededPlayer()
     {
         Assert.True(_game.InMainCity);
-        Assert.Equal("Tester", GameData.actor.name);
+        Assert.Equal("Tester", _game.PlayerAtStart);
         Assert.Equal("5000", _game.GoldShownAtStart);
         Assert.Equal("300", _game.CrystalShownAtStart);
         Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("game_token")));

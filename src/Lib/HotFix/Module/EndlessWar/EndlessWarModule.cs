@@ -16,6 +16,11 @@ public class EndlessWarModule : Module
         {
             case ModuleConstants.EndlessWarMainModule_show:
                 APIGame.viewManager.ShowView<EndlessWarMainView>(data);
+                // the dashboard may have arrived before the screen listened to its model: let it read the model now
+                if (APIGame.viewModelManager.endlessWarModel.ChangeHandler != null)
+                {
+                    APIGame.viewModelManager.endlessWarModel.ChangeHandler();
+                }
                 break;
             case ModuleConstants.EndlessWarMainModule_hide:
                 APIGame.viewManager.HideView<EndlessWarMainView>();
