@@ -1160,12 +1160,12 @@ CREATE TABLE mahjong_formula_matrix (
 -- f
 -- Story chapters are of type 1 (StoryViewModel, CombatReportView read GetChapters(1) / GetActorChapter(1, …)).
 UPDATE chapter SET type = 1 WHERE id = 1;
--- chapter type: 1 story, 2 training grounds, 3 trial tower, 4 endless war, 7 advanced training.
+-- chapter type: 1 story, 2 training grounds, 4 endless war, 6 trial tower, 7 advanced training.
 INSERT OR IGNORE INTO chapter (id, type, sn, name, required_level, resource_code, hint_type) VALUES
     (2, 1, 2, 'Goblin Hills', 3, 'chapter_2', 0),
     (21, 2, 1, 'First Drills', 1, 'training_1', 0),
-    (31, 3, 1, 'Tower Floor 1', 6, 'trial_1', 0),
-    (32, 3, 2, 'Tower Floor 2', 6, 'trial_2', 0),
+    (31, 6, 1, 'Tower Floor 1', 6, 'trial_1', 0),
+    (32, 6, 2, 'Tower Floor 2', 6, 'trial_2', 0),
     (41, 4, 1, 'Endless War: Normal', 7, 'endless_1', 0),
     (42, 4, 2, 'Endless War: Hard', 7, 'endless_2', 0);
 INSERT OR IGNORE INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
@@ -1523,10 +1523,10 @@ INSERT OR IGNORE INTO local ("key", text) VALUES
 
 -- kl
 -- The tutorial of a new player (guideIndex 0): a talk, then an intro, each ended by a tap on its screen (click_type 0:
--- the target found by path); the first step saves step 1, the last ends the guide (guideIndex -1).
+-- the target found by path); the first step saves step 1, the intro step 2 (the guided battle follows, below).
 INSERT INTO new_guide (id, server_id, update_server_id, check_dispatch_event, skip, click_type, click_ui_target, click_map_x, click_map_y, dispatch_event_name, dispatch_event_data, show_mask_delay, mask_rotation) VALUES
     (1, 0, 1, '', 0, 0, 'TalkPanel/images0', 0, 0, 'talk', 1, 0, 0),
-    (2, 1, 0, '', 0, 0, 'IntroPanel/buttons0', 0, 0, 'intro', 1, 0, 0);
+    (2, 1, 2, '', 0, 0, 'IntroPanel/buttons0', 0, 0, 'intro', 1, 0, 0);
 INSERT INTO talk (id, is_left, icon, text, next, background_alpha) VALUES
     (1, 1, 'hero_101', 'Welcome, commander! Goblins are raiding the forest.', 0, 0.6);
 INSERT INTO intro (id, title, image, text, background_alpha) VALUES
@@ -1566,9 +1566,13 @@ INSERT INTO award (code, sn, target_type, target_id, target_code, amount) VALUES
 
 -- f2
 -- The endless war's daily chest before any boss of the day is slain (the screen shows it on open).
+-- The endless war's chest of each number of bosses slain (ten bosses a chapter; the screens read one for each).
 INSERT OR IGNORE INTO endless_chest (chapter_id, boss_slain, chest_code) VALUES
-    (41, 0, 'WOODEN_CHEST'),
-    (42, 0, 'WOODEN_CHEST');
+    (41, 0, 'WOODEN_CHEST'), (41, 2, 'WOODEN_CHEST'), (41, 4, 'WOODEN_CHEST'), (41, 5, 'WOODEN_CHEST'),
+    (41, 6, 'WOODEN_CHEST'), (41, 7, 'WOODEN_CHEST'), (41, 8, 'WOODEN_CHEST'), (41, 9, 'WOODEN_CHEST'),
+    (41, 10, 'WOODEN_CHEST'), (42, 0, 'WOODEN_CHEST'), (42, 2, 'WOODEN_CHEST'), (42, 3, 'WOODEN_CHEST'),
+    (42, 4, 'WOODEN_CHEST'), (42, 5, 'WOODEN_CHEST'), (42, 6, 'WOODEN_CHEST'), (42, 7, 'WOODEN_CHEST'),
+    (42, 8, 'WOODEN_CHEST'), (42, 9, 'WOODEN_CHEST'), (42, 10, 'WOODEN_CHEST');
 -- g2
 -- The membership levels (1 low, 2 advanced, 3 super, each including the one below): a member's daily reward of
 -- 200 diamonds, the weekly one on its weekday.
@@ -1591,3 +1595,50 @@ INSERT OR IGNORE INTO local ("key", text) VALUES
     ('BUTTON_042', 'Collect all'),
     ('BUTTON_043', 'Exchange'),
     ('MINE_ARENA_012', 'Next in {0}');
+-- g3
+-- The shop's chests of slots 2 and 3: one whose cards may be replaced (type 2, params = the replacements) and one
+-- whose card is chosen of two (type 3).
+INSERT OR IGNORE INTO chest (code, type, name, params, money_min, money_max, bonus_min, bonus_max, total_mercenary_amount, special_mercenary, resource_code, bonus_chance, legendary_chance) VALUES
+    ('REPLACE_CHEST', 2, 'Lightning Chest', 1, '91|20', '91|20', '92|0', '92|0', 4, 0, 'chest_wooden', 0, 0),
+    ('ONE_OF_TWO_CHEST', 3, 'Twin Chest', 1, '91|0', '91|0', '92|0', '92|0', 3, 0, 'chest_wooden', 0, 0);
+INSERT OR IGNORE INTO chest_config (chest_code, mercenary_rarity, amount_base) VALUES
+    ('REPLACE_CHEST', 1, 4),
+    ('ONE_OF_TWO_CHEST', 1, 3);
+INSERT OR IGNORE INTO shop_chest (slot, grade, chest_code, price) VALUES
+    (2, 0, 'REPLACE_CHEST', '92|30'),
+    (3, 0, 'ONE_OF_TWO_CHEST', '92|30');
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('SHOP_TEXT_80', 'Tap a card to replace it'),
+    ('SHOP_TEXT_81', 'Replacements left: {0}/{1}'),
+    ('SHOP_TEXT_85', 'You got'),
+    ('SHOP_TEXT_89', 'Choose one card');
+-- kl3
+-- The tutorial's guided battle (step 2): the guide starts the recorded battle and waits for the player's turn (click_type
+-- 2: an event), the player taps the goblin (click_type 1: the map cell), the recorded attack wins and the guide waits
+-- for the battle's end, which saves step 3; a last talk ends the guide.
+INSERT INTO new_guide (id, server_id, update_server_id, check_dispatch_event, skip, click_type, click_ui_target, click_map_x, click_map_y, dispatch_event_name, dispatch_event_data, show_mask_delay, mask_rotation) VALUES
+    (3, 2, 0, '', 0, 2, '', 0, 0, 'combat', 1, -1, 0),
+    (4, 2, 0, '', 0, 1, '', 3, 3, '', 0, 0, 0),
+    (5, 2, 3, '', 0, 2, '', 0, 0, '', 0, -1, 0),
+    (6, 3, 0, '', 0, 0, 'TalkPanel/images0', 0, 0, 'talk', 2, 0, 0);
+INSERT INTO talk (id, is_left, icon, text, next, background_alpha) VALUES
+    (2, 1, 'hero_101', 'Well fought! More goblins wait on the road ahead.', 0, 0.6);
+-- The recorded battle (GuideCombat.report, a CombatReportVO): the init data the combat script computes it from (the
+-- hero of the player beside a weak goblin on the map of Forest Edge) and the player's one operation, an attack.
+INSERT INTO new_guide_combat (id, data, report) VALUES
+    (1, '', '{"userOperations":["{\"sn\":0,\"decision\":{\"action\":1,\"moveX\":2,\"moveY\":3,\"targetX\":3,\"targetY\":3,\"useUlt\":false,\"reserveId\":0}}"],"combatInitData":"{\"mode\":0,\"needTrap\":false,\"initTeamAttack\":{\"id\":1,\"displayName\":\"\",\"useAIDecider\":false,\"members\":[{\"id\":1000101,\"roleType\":4,\"prototypeId\":101,\"level\":1,\"rarity\":1,\"dmgType\":1,\"hp\":320,\"ap\":0,\"maxHp\":320,\"dmg\":40,\"defPhy\":20,\"defMag\":10,\"speed\":8,\"move\":2,\"apInit\":1,\"crit\":5,\"dodge\":5,\"hit\":100,\"pierceDef\":0,\"skills\":[{\"id\":1,\"script\":\"\",\"type\":1,\"apCost\":0,\"skillParams\":{\"rate\":100}},{\"id\":2,\"script\":\"\",\"type\":2,\"apCost\":2,\"skillParams\":{\"turns\":1}}],\"tags\":[{\"id\":1,\"script\":\"\"}],\"backToBack\":false,\"x\":2,\"y\":3}],\"reserveMembers\":null,\"maxMember\":0,\"formationArea\":[{\"x\":0,\"y\":1},{\"x\":0,\"y\":2},{\"x\":1,\"y\":2},{\"x\":1,\"y\":3}]},\"initTeamDefense\":{\"id\":10101,\"displayName\":\"Goblin Scout\",\"useAIDecider\":true,\"members\":[{\"id\":1,\"roleType\":1,\"prototypeId\":1001,\"level\":1,\"rarity\":1,\"dmgType\":1,\"hp\":30,\"ap\":0,\"maxHp\":30,\"dmg\":25,\"defPhy\":5,\"defMag\":5,\"speed\":5,\"move\":2,\"apInit\":1,\"crit\":5,\"dodge\":5,\"hit\":90,\"pierceDef\":0,\"skills\":[{\"id\":1,\"script\":\"\",\"type\":1,\"apCost\":0,\"skillParams\":{\"rate\":100}}],\"tags\":[{\"id\":1,\"script\":\"\"}],\"backToBack\":false,\"x\":3,\"y\":3}],\"reserveMembers\":null,\"maxMember\":0,\"formationArea\":[{\"x\":7,\"y\":2},{\"x\":7,\"y\":3},{\"x\":7,\"y\":4},{\"x\":6,\"y\":3}]},\"initMap\":{\"id\":1,\"siteId\":101,\"name\":\"Forest Clearing\",\"width\":8,\"height\":6,\"data\":\"[{\\\"x\\\":4,\\\"y\\\":5},{\\\"x\\\":3,\\\"y\\\":1}]\",\"trapData\":\"\"},\"randomNumberList\":[0.5],\"roundLimit\":1,\"paramsJSON\":\"\"}"}');
+-- The auto-chess guide (server_id 10, GuideManager.CheckAutoChessGuide on the first entry of the mode): it waits for the
+-- mode's main screen (its entry gives the guide's event), then a talk ended by a tap; its end saves the guide as passed.
+INSERT INTO new_guide (id, server_id, update_server_id, check_dispatch_event, skip, click_type, click_ui_target, click_map_x, click_map_y, dispatch_event_name, dispatch_event_data, show_mask_delay, mask_rotation) VALUES
+    (101, 10, 0, '', 0, 2, '', 0, 0, '', 0, -1, 0),
+    (102, 10, 0, '', 0, 0, 'TalkPanel/images0', 0, 0, 'talk', 3, 0, 0);
+INSERT INTO talk (id, is_left, icon, text, next, background_alpha) VALUES
+    (3, 1, 'hero_101', 'Welcome to auto-chess! Combine three equal cards into a stronger one, then set them on the board.', 0, 0.6);
+
+-- socket
+-- The battlefield of the ladder's and the guild's friendly games: a site of a chapter of type 5 (player against player,
+-- which CombatProcess plays as a real-time match), on the map of Forest Clearing, 9 rounds.
+INSERT INTO chapter (id, type, sn, name, required_level, resource_code, hint_type) VALUES
+    (5, 5, 1, 'Arena of Champions', 1, 'chapter_5', 0);
+INSERT INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
+    (501, 5, 1, 5, 'Champions'' Ring', 'Two teams meet in the ring.', 1, 0, 3, 0, 3, 1, 0, 9, 9, '', '', '', 0, '', 'bgm_battle_1');

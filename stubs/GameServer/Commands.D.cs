@@ -94,6 +94,10 @@ namespace GameServer
             }
             JObject answer = Result(stars);
             JObject chapter = stars > 0 ? MarkSite(siteId, stars) : null;
+            if (stars > 0)
+            {
+                AdvTrialRoomWon(siteId);
+            }
             if (chapter != null)
             {
                 answer["changes"] = new JObject { ["chapters"] = new JArray(chapter.DeepClone()) };

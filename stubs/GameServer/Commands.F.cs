@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the adventures (story raids and chapter chests, expeditions, endless war, trial tower).
 using System;
 using System.Collections.Specialized;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -160,36 +161,63 @@ namespace GameServer
             return Result(_state.Initial["endlessDashboard"].DeepClone());
         }
 
-        // cmd=startEndlessCombat (chapterId, form): starts the chapter's endless battle (the dashboard's status becomes 1).
-        // Answers Result<EndlessCombatStartResult>.
+        // cmd=startEndlessCombat (chapterId, form): starts the chapter's endless battle while the day's challenge is
+        // open (the dashboard's status becomes 1). Answers Result<EndlessCombatStartResult>.
         [GameCommand("startEndlessCombat")]
         private JToken StartEndlessCombat(NameValueCollection f)
         {
-            JObject dashboard = (JObject)_state.Initial["endlessDashboard"];
+            JObject dashboard = AdvEndlessChallenge();
             JObject chapter = AdvEndlessChapter(dashboard, f["chapterId"]);
             dashboard["status"] = 1;
-            dashboard["combat"] = new JObject { ["siteId"] = chapter["siteId"], ["combatStatus"] = string.Empty, ["bosses"] = new JArray() };
+            dashboard["combat"] = new JObject { ["siteId"] = chapter["siteId"], ["combatStatus"] = string.Empty, ["bosses"] = "[]" };
             return Result(new JObject { ["combatId"] = ++_advLastCombatId, ["randomValues"] = AdvRandomValues() });
         }
 
-        // cmd=endlessRaid (chapterId): sweeps an open endless chapter once a day; its first boss chest becomes the
-        // dashboard's chest. Answers Result<ActorEndlessDashboard>.
+        // cmd=endlessRaid (chapterId): sweeps a passed endless chapter instead of the day's challenge; its boss chest
+        // waits (status 2). Answers Result<ActorEndlessDashboard>.
         [GameCommand("endlessRaid")]
         private JToken EndlessRaid(NameValueCollection f)
         {
-            JObject dashboard = (JObject)_state.Initial["endlessDashboard"];
+            JObject dashboard = AdvEndlessChallenge();
             AdvEndlessChapter(dashboard, f["chapterId"]);
-            if (dashboard["chest"] != null && dashboard["chest"].Type == JTokenType.Object)
+            if ((int)AdvActorChapter(AdvInt(f, "chapterId"))["status"] != 1)
             {
-                throw new ServerError(ADV_CHEST_TAKEN, "the boss chest is not opened yet");
+                throw new ServerError(ADV_SITE_NOT_OPEN, "only a passed chapter can be swept");
             }
-            string chestCode = (string)_state.Dashboards["endlessChests"][f["chapterId"]];
-            dashboard["chest"] = AdvChest(chestCode, AdvChestGold(chestCode));
-            return Result(dashboard.DeepClone());
+            return AdvEndlessChest(dashboard, f["chapterId"]);
         }
 
-        // cmd=openEndlessBossSlainChest: opens the dashboard's boss chest: its gold goes to the player. Answers
-        // Result<ActorEndlessDashboard> with the money.
+        // cmd=endlessCombatOperation (operation): an operation of the battle under way. Answers Result<bool>.
+        [GameCommand("endlessCombatOperation")]
+        private JToken EndlessCombatOperation(NameValueCollection f)
+        {
+            if ((int)_state.Initial["endlessDashboard"]["status"] != 1)
+            {
+                throw new ServerError(NO_SUCH_COMBAT, "no endless battle under way");
+            }
+            return Result(true);
+        }
+
+        // cmd=finishEndlessCombat (report): takes the report of the battle under way; the bosses' final state is kept
+        // and the chapter's boss chest waits (status 2). Answers Result<ActorEndlessDashboard>.
+        [GameCommand("finishEndlessCombat")]
+        private JToken FinishEndlessCombat(NameValueCollection f)
+        {
+            JObject dashboard = (JObject)_state.Initial["endlessDashboard"];
+            JObject report = JObject.Parse(f["report"] ?? "{}");
+            if ((int)dashboard["status"] != 1 || report["combatStatus"] == null || !(bool)report["combatStatus"]["over"])
+            {
+                throw new ServerError(NO_SUCH_COMBAT, "no endless battle under way is over");
+            }
+            CombatReports.Add(report);
+            dashboard["combat"]["bosses"] = report["combatStatus"]["defenseTeam"].ToString(Newtonsoft.Json.Formatting.None);
+            JProperty chapter = ((JObject)dashboard["chapters"]).Properties().First(c => (int)c.Value["siteId"] == (int)dashboard["combat"]["siteId"]);
+            return AdvEndlessChest(dashboard, chapter.Name);
+        }
+
+        // cmd=openEndlessBossSlainChest: opens the dashboard's boss chest: its gold goes to the player; the day's
+        // challenge is over (status 3) unless a bonus chance gives one more (status 0). Answers
+        // Result<ActorEndlessDashboard> with the chest opened and the money.
         [GameCommand("openEndlessBossSlainChest")]
         private JToken OpenEndlessBossSlainChest(NameValueCollection f)
         {
@@ -199,8 +227,10 @@ namespace GameServer
             {
                 throw new ServerError(ADV_CHEST_TAKEN, "no boss chest");
             }
-            dashboard["chest"] = null;
+            dashboard["status"] = (bool)dashboard["bonusChance"] ? 0 : 3;
             JObject answer = Result(dashboard.DeepClone());
+            dashboard["chest"] = null;
+            dashboard["bonusChance"] = false;
             answer["changes"] = AdvMoneyChanges(ADV_GOLD, (int)chest["moneys"][ADV_GOLD.ToString()]);
             return answer;
         }
@@ -240,7 +270,8 @@ namespace GameServer
                 dashboard["dailyChallengeCount"] = (int)dashboard["dailyChallengeCount"] + 1;
                 dashboard["battleChapterId"] = AdvInt(f, "chapterId");
             }
-            return Result(new JObject { ["combatId"] = ++_advLastCombatId, ["randomValues"] = new JArray(AdvRandomValues()) });
+            _openCombats[++_advLastCombatId] = AdvInt(f, "siteId");
+            return Result(new JObject { ["combatId"] = _advLastCombatId, ["randomValues"] = new JArray(AdvRandomValues()) });
         }
 
         // cmd=cancelTrialChallenge (chapterId): gives up the floor under way; its rooms are closed again but the first.
@@ -369,6 +400,52 @@ namespace GameServer
                 throw new ServerError(ADV_SITE_NOT_OPEN, "the endless chapter is not open yet");
             }
             return chapter;
+        }
+
+        // The endless dashboard while the day's challenge is open (status 0).
+        private JObject AdvEndlessChallenge()
+        {
+            JObject dashboard = (JObject)_state.Initial["endlessDashboard"];
+            if ((int)dashboard["status"] != 0)
+            {
+                throw new ServerError(ADV_NO_CHALLENGE, "the endless war is done today");
+            }
+            return dashboard;
+        }
+
+        // The chapter's boss chest waits on the dashboard (status 2); answers the dashboard.
+        private JToken AdvEndlessChest(JObject dashboard, string chapterId)
+        {
+            string chestCode = (string)_state.Dashboards["endlessChests"][chapterId];
+            dashboard["chest"] = AdvChest(chestCode, AdvChestGold(chestCode));
+            dashboard["status"] = 2;
+            return Result(dashboard.DeepClone());
+        }
+
+        // A trial room won (finishCombat): it is finished and the floor's next room opens; the last room won gives the
+        // floor's chest.
+        private void AdvTrialRoomWon(int siteId)
+        {
+            JObject dashboard = (JObject)_state.Initial["trialDashboard"];
+            foreach (JProperty chapter in ((JObject)dashboard["chapters"]).Properties())
+            {
+                JObject sites = (JObject)chapter.Value["sites"];
+                JObject site = sites[(siteId % 100).ToString()] as JObject;
+                if (site != null && (int)site["siteId"] == siteId)
+                {
+                    site["status"] = 1;
+                    JObject next = sites[(siteId % 100 + 1).ToString()] as JObject;
+                    if (next != null)
+                    {
+                        next["status"] = 0;
+                    }
+                    else
+                    {
+                        string chestCode = (string)_state.Dashboards["trialChests"][chapter.Name];
+                        dashboard["chest"] = AdvChest(chestCode, AdvChestGold(chestCode));
+                    }
+                }
+            }
         }
 
         private static JObject AdvTrialSite(JObject dashboard, string chapterId, string sn)

@@ -166,7 +166,8 @@ namespace GameServer
         }
 
         // cmd=buyChest: a chest of the shop's chest slot for diamonds, opened at once: its gold and cards are the
-        // actor's. Answers Result<ActorChest>.
+        // actor's. A slot with a "chest" (ActorStatefulChestVO) sells a chest whose cards are replaced or chosen
+        // first: it is the actor's stateful chest (changes.statefulChest) until accepted. Answers Result<ActorChest>.
         [GameCommand("buyChest")]
         private JToken BuyChest(NameValueCollection f)
         {
@@ -177,15 +178,15 @@ namespace GameServer
             }
             var acquisitions = new JArray();
             EcoSpend(slot["price"], acquisitions);
-            EcoAddMoney(ECO_GOLD, (int)slot["gold"], acquisitions);
-            var mercenaries = new JObject();
-            foreach (KeyValuePair<string, JToken> card in (JObject)slot["cards"])
+            if (slot["chest"] != null)
             {
-                JObject owned = (JObject)_state.Actor["mercenaries"][card.Key];
-                owned["amount"] = (int)owned["amount"] + (int)card.Value;
-                mercenaries[card.Key] = owned.DeepClone();
-                acquisitions.Add(EcoAcquisition(ECO_MERCENARY, int.Parse(card.Key), (int)card.Value));
+                _state.Actor["statefulChest"] = slot["chest"].DeepClone();
+                JObject bought = EcoChanged(slot["chest"].DeepClone(), acquisitions, ECO_CRYSTAL);
+                bought["changes"]["statefulChest"] = slot["chest"].DeepClone();
+                return bought;
             }
+            EcoAddMoney(ECO_GOLD, (int)slot["gold"], acquisitions);
+            JObject mercenaries = EcoAddCards((JObject)slot["cards"], acquisitions);
             var chest = new JObject
             {
                 ["chestCode"] = slot["chestCode"],
@@ -195,6 +196,139 @@ namespace GameServer
             JObject answer = EcoChanged(chest, acquisitions, ECO_GOLD, ECO_CRYSTAL);
             answer["changes"]["mercenaries"] = mercenaries;
             return answer;
+        }
+
+        // cmd=replaceChestCards: one card of the actor's replaceable chest (cards=[id]) is swapped for the chest's next
+        // replacement (seeded by chest code), a step a swap, one step a replacement. Answers Result<ActorStatefulChestVO>.
+        [GameCommand("replaceChestCards")]
+        private JToken ReplaceChestCards(NameValueCollection f)
+        {
+            JObject chest = EcoStatefulChest();
+            JObject cards = (JObject)chest["mercenaries"];
+            JObject steps = (JObject)chest["steps"];
+            JArray replacements = _state.Dashboards["chestReplacements"][(string)chest["chestCode"]] as JArray;
+            JArray asked = JArray.Parse(string.IsNullOrEmpty(f["cards"]) ? "[]" : f["cards"]);
+            int sn = steps.Count + 1;
+            if (replacements == null || sn > replacements.Count || asked.Count != 1 || cards[asked[0].ToString()] == null)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no card to replace " + f["cards"]);
+            }
+            JArray initial = EcoIdValues(cards);
+            JToken amount = cards[asked[0].ToString()];
+            cards.Remove(asked[0].ToString());
+            cards[replacements[sn - 1].ToString()] = amount;
+            steps[sn.ToString()] = new JObject
+            {
+                ["stepSn"] = sn,
+                ["initialMercenaries"] = initial,
+                ["finalMercenaries"] = EcoIdValues(cards),
+                ["actionTime"] = Now(),
+            };
+            return EcoStatefulAnswer(chest);
+        }
+
+        // cmd=acceptChestCards: the actor's stateful chest is accepted: its money and cards are the actor's.
+        // Answers Result<ActorStatefulChestVO> with the acquisitions.
+        [GameCommand("acceptChestCards")]
+        private JToken AcceptChestCards(NameValueCollection f)
+        {
+            JObject chest = EcoStatefulChest();
+            return EcoGrantChest(chest, (JObject)chest["mercenaries"]);
+        }
+
+        // cmd=selectChestCard: one of the two cards of a step (sn) of the actor's one-of-two chest is chosen; when
+        // every step is chosen, the chest's money and the chosen cards are the actor's. Answers Result<ActorStatefulChestVO>.
+        [GameCommand("selectChestCard")]
+        private JToken SelectChestCard(NameValueCollection f)
+        {
+            JObject chest = EcoStatefulChest();
+            JToken step = chest["steps"][f["sn"] ?? string.Empty];
+            JToken choice = null;
+            if (step != null && (long)step["actionTime"] <= 0)
+            {
+                foreach (JToken card in step["initialMercenaries"])
+                {
+                    if ((int)card["id"] == EcoInt(f, "mercenaryId"))
+                    {
+                        choice = card;
+                    }
+                }
+            }
+            if (choice == null)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no card to choose " + f["mercenaryId"]);
+            }
+            step["finalMercenaries"] = new JArray(choice.DeepClone());
+            step["actionTime"] = Now();
+            var chosen = new JObject();
+            foreach (KeyValuePair<string, JToken> done in (JObject)chest["steps"])
+            {
+                if ((long)done.Value["actionTime"] <= 0)
+                {
+                    return EcoStatefulAnswer(chest);
+                }
+                JToken card = done.Value["finalMercenaries"][0];
+                string id = card["id"].ToString();
+                chosen[id] = (int)card["value"] + (chosen[id] == null ? 0 : (int)chosen[id]);
+            }
+            return EcoGrantChest(chest, chosen);
+        }
+
+        private JObject EcoStatefulChest()
+        {
+            JObject chest = _state.Actor["statefulChest"] as JObject;
+            if (chest == null)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no chest being opened");
+            }
+            return chest;
+        }
+
+        private static JObject EcoStatefulAnswer(JObject chest)
+        {
+            JObject answer = Result(chest.DeepClone());
+            answer["changes"] = new JObject { ["statefulChest"] = chest.DeepClone() };
+            return answer;
+        }
+
+        // The stateful chest's money and the given cards are the actor's; the chest is done.
+        private JObject EcoGrantChest(JObject chest, JObject cards)
+        {
+            var acquisitions = new JArray();
+            var currencies = new List<int>();
+            foreach (KeyValuePair<string, JToken> money in (JObject)chest["moneys"])
+            {
+                currencies.Add(int.Parse(money.Key));
+                EcoAddMoney(int.Parse(money.Key), (int)money.Value, acquisitions);
+            }
+            JObject mercenaries = EcoAddCards(cards, acquisitions);
+            _state.Actor["statefulChest"] = null;
+            JObject answer = EcoChanged(chest, acquisitions, currencies.ToArray());
+            answer["changes"]["mercenaries"] = mercenaries;
+            return answer;
+        }
+
+        private JObject EcoAddCards(JObject cards, JArray acquisitions)
+        {
+            var mercenaries = new JObject();
+            foreach (KeyValuePair<string, JToken> card in cards)
+            {
+                JObject owned = (JObject)_state.Actor["mercenaries"][card.Key];
+                owned["amount"] = (int)owned["amount"] + (int)card.Value;
+                mercenaries[card.Key] = owned.DeepClone();
+                acquisitions.Add(EcoAcquisition(ECO_MERCENARY, int.Parse(card.Key), (int)card.Value));
+            }
+            return mercenaries;
+        }
+
+        private static JArray EcoIdValues(JObject cards)
+        {
+            var list = new JArray();
+            foreach (KeyValuePair<string, JToken> card in cards)
+            {
+                list.Add(new JObject { ["id"] = int.Parse(card.Key), ["value"] = card.Value });
+            }
+            return list;
         }
 
         // ---- check-in and prizes ----

@@ -692,7 +692,7 @@ namespace GameServer
             string topic = path.Substring(path.LastIndexOf('/') + 1);
             if (f["uid"] != _state.ActorId.ToString())
             {
-                return new JObject { ["error"] = new JObject { ["errorCode"] = BAD_TOKEN, ["errorMessage"] = "unknown poller " + f["uid"] } };
+                return new JObject { ["error"] = new JObject { ["errorCode"] = GUILD_NOT_IN, ["errorMessage"] = "unknown poller " + f["uid"] } };
             }
             long since = long.TryParse(f["time"], out since) ? since : 0;
             DateTime until = DateTime.UtcNow.AddMilliseconds(MBROKER_POLL_WAIT_MS);

@@ -87,50 +87,6 @@ public class AdventureTests
         BackToCity();
     }
 
-    // Stands in for the combat module while a test starts a battle: keeps what CombatModule_show is given (the battle
-    // itself is the combat core's job), then puts the combat module back and the menus out of the stash.
-    private sealed class CombatStart : Module, IDisposable
-    {
-        private readonly System.Collections.Generic.Dictionary<string, Module> _modules;
-        private readonly Module _combat;
-        public object Payload;
-
-        public CombatStart()
-        {
-            _modules = GameSession.Field<System.Collections.Generic.Dictionary<string, Module>>(APIGame.moduleManager, "_modules");
-            _combat = _modules["CombatModule"];
-            _modules["CombatModule"] = this;
-        }
-
-        public override string[] InterestEvents()
-        {
-            return _combat.InterestEvents();
-        }
-
-        public override void HandleEvents(string type, object data)
-        {
-            if (type == "CombatModule_show")
-            {
-                Payload = data;
-            }
-        }
-
-        public void Dispose()
-        {
-            _modules["CombatModule"] = _combat;
-            LoadingView loading = APIGame.viewManager.GetView<LoadingView>();
-            if (loading != null && loading.gameObject.activeSelf)
-            {
-                loading.Remove();
-                Host.RunUntil(() => !loading.gameObject.activeSelf, 300);
-            }
-            if (Payload != null)
-            {
-                APIGame.viewManager.StashPop();
-            }
-        }
-    }
-
     // The formation screen the battle buttons open: the first hero of its list joins the team and the start button
     // hands the formation on.
     private static void StartFromFormation()
@@ -165,7 +121,7 @@ public class AdventureTests
     }
 
     [Fact]
-    public void TheEndlessWarShowsItsDashboard()
+    public void TheEndlessWarShowsItsDashboardABattleItsBossChestAndARaid()
     {
         Assert.True(_game.InMainCity);
         City.OpenEndlessWar(null);
@@ -176,7 +132,7 @@ public class AdventureTests
         Assert.Equal(2, degrees.Count);
         Assert.False(degrees[0].locked);
         Assert.True(degrees[1].locked);
-        Assert.Equal(3, model.GetSelectedEndlessChapterVo(41).bosses.Count);
+        Assert.Equal(10, model.GetSelectedEndlessChapterVo(41).bosses.Count);
 
         // The screen fills in on its first open: the degrees, the chosen difficulty and its bosses.
         EndlessWarMainView view = APIGame.viewManager.GetView<EndlessWarMainView>();
@@ -184,12 +140,40 @@ public class AdventureTests
         Assert.Equal(2, GameSession.Field<ScrollRect>(view, "_degreeScrollRect").content.childCount);
         Assert.StartsWith(APIGame.LOC_TEXT("ENDLESSWAR_TEXT_01") + " ", GameSession.Field<UIText>(view, "_difficultyText").text);
         Transform bossList = GameSession.Field<GameObject>(view, "_bossList").transform;
-        Assert.Equal(3, Enumerable.Range(0, bossList.childCount).Count(i => bossList.GetChild(i).gameObject.activeSelf));
+        Assert.Equal(10, Enumerable.Range(0, bossList.childCount).Count(i => bossList.GetChild(i).gameObject.activeSelf));
+
+        // The first boss is fought to the end; the server takes the report and the boss chest waits.
+        int reportsBefore = Reports.Count;
+        CombatProcess before = Process;
+        EnsureBoard();
+        Click(GameSession.Field<Button>(view, "_battleBtn"));
+        StartFromFormation();
+        FightOnAuto(before);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarCombatReportView>(), 20000));
+        Assert.Equal(reportsBefore + 1, Reports.Count);
+        Assert.Equal((int)ChestStatus.NOT_FINISH_CLEAR, model.currentStatus);
+        APIGame.viewManager.GetView<EndlessWarCombatReportView>().Close();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarMainView>() && !GameSession.Shown<CombatView>(), 300));
+
+        // The chest's gold goes to the player; the bonus chance opens the day's challenge again,
+        // which a raid of the passed chapter takes.
+        long gold = GameData.actor.money[91].amount;
+        Button claim = GameSession.Field<Button>(view, "_claimBtn");
+        Assert.True(Host.RunUntil(() => claim.gameObject.activeSelf, 300));
+        Click(claim);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 300));
+        Assert.True(GameData.actor.money[91].amount >= gold + 20);
+        APIGame.viewManager.GetView<OpenChestView>().Close();
+        Assert.True(Host.RunUntil(() => !claim.gameObject.activeSelf, 300));
+        Assert.Equal(0, model.currentStatus);
+        // The raid button is the member's (the game reads the level from the store's membership options, none here).
+        model.MoppingUpEndless(41);
+        Assert.True(Host.RunUntil(() => model.currentStatus == (int)ChestStatus.NOT_FINISH_CLEAR && claim.gameObject.activeSelf, 300));
         BackToCity();
     }
 
     [Fact]
-    public void TheTowerShowsItsFloorsAndATrialBattleIsStarted()
+    public void TheTowerShowsItsFloorsATrialBattleIsFoughtAndItsChestOpens()
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<UIButton>(City, "_testTowerButton"));
@@ -201,18 +185,35 @@ public class AdventureTests
         GameObject floorButton = GameSession.Field<GameObject>(floor, "clickBg");
         UIEventTriggerInScrollRect.Get(floorButton).onClick(floorButton);
         Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>(), 100));
-        TowerLevelCellView room = Array.Find(APIGame.viewManager.GetView<TowerLevelView>().GetComponentsInChildren<TowerLevelCellView>(true),
+        TowerLevelView level = APIGame.viewManager.GetView<TowerLevelView>();
+        TowerLevelCellView room = Array.Find(level.GetComponentsInChildren<TowerLevelCellView>(true),
             c => GameSession.Field<ActorTrialChapterVO>(c, "vo") != null && GameSession.Field<int>(c, "index") == 0);
-        using (CombatStart combat = new CombatStart())
-        {
-            Click(GameSession.Field<Image>(room, "img"));
-            StartFromFormation();
-            Assert.True(Host.RunUntil(() => combat.Payload != null, 300));
-            CombatStartData start = (CombatStartData)combat.Payload;
-            Assert.Equal(3101, start.site.id);
-            Assert.Equal(CombatConstant.COMBAT_MODE_TRIAL, start.combatInitData.mode);
-            Assert.Equal(2, start.combatInitData.initTeamDefense.members.Count);
-        }
+
+        // The first room's battle is fought to its end and reported; the report screen shows the stars answered.
+        int reportsBefore = Reports.Count;
+        CombatProcess before = Process;
+        EnsureBoard();
+        Click(GameSession.Field<Image>(room, "img"));
+        StartFromFormation();
+        FightOnAuto(before);
+        Assert.Equal(CombatConstant.COMBAT_MODE_TRIAL, Process.GetInitData().mode);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 20000));
+        Assert.Equal(reportsBefore + 1, Reports.Count);
+        CombatResultVO result = APIGame.viewManager.GetView<CombatReportView>().CombatResult;
+        Assert.Equal(3101, result.site.id);
+        Assert.Equal(result.star > 0 ? 1 : 2, (int)Reports[Reports.Count - 1]["combatStatus"]["status"]);
+        UIEventTrigger.Get(GameSession.Field<Button>(APIGame.viewManager.GetView<CombatReportView>(), "_endButton").gameObject).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>() && !GameSession.Shown<CombatView>(), 300));
+
+        // The tower's chest won opens through the server: its gold goes to the player, the tower takes the new dashboard.
+        long gold = GameData.actor.money[91].amount;
+        Click(GameSession.Field<GameObject>(level, "chestClick"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 300));
+        Assert.Equal(gold + 30, GameData.actor.money[91].amount);
+        APIGame.viewManager.GetView<OpenChestView>().Close();
+        TrialViewModel trial = APIGame.viewModelManager.trialViewModel;
+        Assert.True(Host.RunUntil(() => trial.dashboard.chest == null, 300));
+        Assert.Equal(result.star > 0 ? 1 : 0, trial.dashboard.chapters[31].sites[1].status);
         BackToCity();
     }
 
@@ -230,14 +231,13 @@ public class AdventureTests
         UIEventTriggerInScrollRect.Get(quest.gameObject).onClick(quest.gameObject);
         Assert.True(Host.RunUntil(() => GameSession.Shown<TrainingGroundsHeroQuestView>(), 100));
         int starsBefore = GameData.actor.GetActorSite(2101).status;
+        CombatProcess before = Process;
         EnsureBoard();
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<TrainingGroundsHeroQuestView>(), "_challengeButton"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && Process != null, 600));
-        Process.SetAutoCombat(true);
+        FightOnAuto(before);
 
         // The battle runs to its end, the server takes the report and the report screen shows the result it answered.
-        System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject> reports = GameSession.Field<System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject>>(
-            GameSession.Field<object>(_game.Server, "_commands"), "CombatReports");
+        System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject> reports = Reports;
         int reportsBefore = reports.Count;
         Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 20000));
         Assert.Equal(reportsBefore + 1, reports.Count);
@@ -250,6 +250,12 @@ public class AdventureTests
         BackToCity();
     }
 
+    // The battle reports the server stand-in took, the last one last.
+    private System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject> Reports
+    {
+        get { return GameSession.Field<System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject>>(GameSession.Field<object>(_game.Server, "_commands"), "CombatReports"); }
+    }
+
     private static CombatProcess Process
     {
         get
@@ -257,6 +263,13 @@ public class AdventureTests
             CombatManager manager = GameSession.Field<CombatManager>(SingletonBase<CombatLogic>.GetInstance(), "_combatManager");
             return manager == null ? null : GameSession.Field<CombatProcess>(manager, "_combatProcess");
         }
+    }
+
+    // The battle just started (not one left from before) is fought on auto.
+    private static void FightOnAuto(CombatProcess before)
+    {
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && Process != null && Process != before, 600));
+        Process.SetAutoCombat(true);
     }
 
     // The battle board of the scene: HexMap lays its cells in its "FightMap" child, which the boot scene lacks.

@@ -57,8 +57,17 @@ public class ChessEventTests
     public void AutoChessMatchesCombinesAndEndsWithTheTotals()
     {
         Assert.True(_game.InMainCity);
+        // A new player's first entry: the guide of the mode talks on its screen; the tap ends it, and its end is saved.
+        GameData.actor.actorStatus.hasPassedAutoChessGuide = false;
         Chess.OpenAutoChess();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessMainView>()));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessMainView>() && GameSession.Shown<TalkView>()));
+        Assert.True(AutoChessViewModel.GUIDE_TAG);
+        GameObject talk = GameObject.Find("TalkPanel/images0");
+        Assert.True(Host.RunUntil(() => talk.tag == GuideManager.CLICK_TAG));
+        Tap(talk);
+        Assert.True(Host.RunUntil(() => !AutoChessViewModel.GUIDE_TAG && !GameSession.Shown<TalkView>()));
+        Assert.True(SyncedStatus().hasPassedAutoChessGuide);
+
         AutoChessMainView main = APIGame.viewManager.GetView<AutoChessMainView>();
         Assert.Equal("Score: 0", GameSession.Field<UIText>(main, "_levelScoreText").text);
 
@@ -217,6 +226,12 @@ public class ChessEventTests
     public void TheTutorialOfANewPlayerRunsItsStepsAndSavesItsProgress()
     {
         Assert.True(_game.InMainCity);
+        // The battle board of the scene, which the boot scene lacks (as BattleTests.EnsureBoard).
+        Transform fight = GameObject.Find("FightContainer").transform;
+        if (fight.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(fight, false);
+        }
         // As for a new player: the guide starts at its first step.
         GameData.actor.actorStatus.guideIndex = 0;
         GuideManager.CheckGameGuide();
@@ -232,13 +247,45 @@ public class ChessEventTests
         GameObject button = GameObject.Find("IntroPanel/buttons0");
         Assert.True(Host.RunUntil(() => button.tag == GuideManager.CLICK_TAG));
         Tap(button);
-        Assert.True(Host.RunUntil(() => GuideManager.guideIndexIsOver && !GameSession.Shown<IntroView>()));
+
+        // The guided battle: on the player's turn the guide points at the goblin; the tap plays the recorded attack.
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && GameData.actor.actorStatus.guideIndex == 2, 600));
+        CombatLogic logic = CombatLogic.GetInstance();
+        Assert.True(Host.RunUntil(() => GameSession.Field<GameObject>(GuideManager.eventGo.GetComponent<GuideManager>(), "mask").activeSelf, 3000));
+        CombatManager manager = GameSession.Field<CombatManager>(logic, "_combatManager");
+        // A tap on another cell (a step of the hero) is kept from the battle: the player still decides.
+        TapCell(logic, 1, 2);
+        Host.RunUntil(() => false, 30);
+        Assert.True(manager.touchUIEnabled);
+        TapCell(logic, 3, 3);
+        // The battle is won and left; the guide saves its step and goes on with a talk, whose tap ends it.
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TalkView>() && !GameSession.Shown<CombatView>(), 3000));
+        Assert.Equal(3, GameData.actor.actorStatus.guideIndex);
+        Assert.Equal(CombatConstant.COMBAT_OVER_ATTACKER_WIN, GameSession.Field<CombatActionCombatOverVO>(manager, "_combatOverVO").status);
+        talk = GameObject.Find("TalkPanel/images0");
+        Assert.True(Host.RunUntil(() => talk.tag == GuideManager.CLICK_TAG));
+        Tap(talk);
+        Assert.True(Host.RunUntil(() => GuideManager.guideIndexIsOver && !GameSession.Shown<TalkView>()));
 
         // The progress is the server's: the actor it sends back has finished the guide.
+        Assert.Equal(-1, SyncedStatus().guideIndex);
+        BackToMainCity();
+    }
+
+    // A touch of the battle board on the cell, as the fight camera's touch gives it.
+    private static void TapCell(CombatLogic logic, int x, int y)
+    {
+        Vector3 position = logic.CombatMap.fightCellContainer.TransformPoint(logic.GetHexPos(x, y));
+        logic.ClickCombatView(position, TouchType.Touch_begin);
+        logic.ClickCombatView(position, TouchType.Touch_end);
+    }
+
+    // The actor's status as the server keeps it.
+    private static ActorStatus SyncedStatus()
+    {
         Actor synced = null;
         GameService.SyncActorData(response => synced = (response.message as Result<Actor>).result);
         Assert.True(Host.RunUntil(() => synced != null));
-        Assert.Equal(-1, synced.actorStatus.guideIndex);
-        BackToMainCity();
+        return synced.actorStatus;
     }
 }

@@ -74,6 +74,58 @@ public class EconomyTests
     }
 
     [Fact]
+    public void AReplaceableChestsCardIsReplacedThroughTheServerAndItsCardsAreAccepted()
+    {
+        BuyChest(2);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenReelectChestView>()
+            && GameSession.Field<ChestAnimationController>(APIGame.viewManager.GetView<OpenReelectChestView>(), "_chestAC") != null, 300));
+        OpenReelectChestView open = APIGame.viewManager.GetView<OpenReelectChestView>();
+        List<ReelectCard> cards = GameSession.Field<List<ReelectCard>>(open, "_cardReelectCards");
+        Assert.Equal("Replacements left: 1/1", GameSession.Field<UIText>(open, "_reelectText").text);
+        Assert.Equal(new[] { 101, 102 }, cards.Take(2).Select(c => c.cardVo.id));
+        int[] cards0 = { Cards(101), Cards(102), Cards(103) };
+        long gold0 = GameData.actor.GetMoney(91).amount;
+
+        UIEventTrigger.Get(cards[0]).onClick(cards[0].gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Field<ActorStatefulChestVO>(open, "_actorStatefulChestVO").steps.Count == 1, 300));
+        // The replaced card's clip ends (its animation event): the last replacement accepts the chest's cards.
+        superFunction.SuperFunction.Instance.DispatchEvent(GameSession.Field<ChestCard>(open, "_chestCard").gameObject, "move_end");
+
+        Assert.True(Host.RunUntil(() => Cards(103) == cards0[2] + 2, 300));
+        Assert.Equal(new[] { cards0[0], cards0[1] + 2 }, new[] { Cards(101), Cards(102) });
+        Assert.Equal(gold0 + 20, GameData.actor.GetMoney(91).amount);
+        Assert.Equal("Replacements left: 0/1", GameSession.Field<UIText>(open, "_reelectText").text);
+        Assert.True(GameSession.Field<GameObject>(open, "_gotList").activeSelf);
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void AOneOfTwoChestsCardIsChosenThroughTheServer()
+    {
+        BuyChest(3);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenOneOfTwoChestView>()
+            && GameSession.Field<ChestAnimationController>(APIGame.viewManager.GetView<OpenOneOfTwoChestView>(), "_chestAC") != null, 300));
+        OpenOneOfTwoChestView open = APIGame.viewManager.GetView<OpenOneOfTwoChestView>();
+        OneOfTwoChestCard right = GameSession.Field<OneOfTwoChestCard>(open, "_chestCardRight");
+        int[] cards0 = { Cards(101), Cards(102) };
+
+        // The chest's and the cards' opening clips end (their animation events): the two cards are offered.
+        GameSession.Field<ChestAnimationController>(open, "_chestAC").OpenChest();
+        superFunction.SuperFunction.Instance.DispatchEvent(right.gameObject, "show_card");
+        superFunction.SuperFunction.Instance.DispatchEvent(right.gameObject, "open_end");
+        Assert.Equal("Aldric", right.chestCardVO.name);
+        Assert.Equal("Lyra", GameSession.Field<OneOfTwoChestCard>(open, "_chestCardLeft").chestCardVO.name);
+        Assert.True(GameSession.Field<UIText>(open, "_chooseTest").gameObject.activeSelf);
+
+        UIEventTrigger.Get(right).onClick(right.gameObject);
+        Assert.True(Host.RunUntil(() => Cards(101) == cards0[0] + 3, 300));
+        Assert.Equal(cards0[1], Cards(102));
+        superFunction.SuperFunction.Instance.DispatchEvent(right.gameObject, "win_end");
+        Assert.True(GameSession.Field<GameObject>(open, "_gotList").activeSelf);
+        BackToMainCity();
+    }
+
+    [Fact]
     public void ABuyOfDiamondsIsLeftUnpaidByTheStoreGrantsNothingAndThePlayerIsTold()
     {
         ShopTotalView shop = OpenShop();
@@ -166,6 +218,22 @@ public class EconomyTests
         Assert.True(Host.RunUntil(() => GameSession.Shown<ShopTotalView>(), 900));
         Host.RunUntil(() => false, 10);
         return APIGame.viewManager.GetView<ShopTotalView>();
+    }
+
+    // Buys the chest of the shop's chest slot as a player does: its card, then the buy button of its detail.
+    private void BuyChest(int slot)
+    {
+        ShopTotalView shop = OpenShop();
+        ShopChestCard chest = shop.GetComponentsInChildren<ShopChestCard>(true).First(c => c.gameObject.activeSelf && GameSession.Field<int>(c, "_slot") == slot);
+        long crystal0 = GameData.actor.GetMoney(92).amount;
+        UIEventTriggerInScrollRect.Get(chest).onClick(chest.gameObject);
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopLightingChestView>(), "_buyBtn"));
+        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 - 30, 300));
+    }
+
+    private static int Cards(int mercenaryId)
+    {
+        return GameData.actor.GetActorMercenary(mercenaryId).amount;
     }
 
     private static void Click(Component button)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -334,6 +335,61 @@ public class ServiceTests
         // The expedition reminder, tapped: the game comes back and opens the expeditions.
         SDKResultHandler.Resume(GameUtil.EncodeResumeData(GameData.actor.id.ToString(), "entrust"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionsView>()));
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void TheAdvanceMenuRefusesTheLockedMineUntilAHeroUpgradeRaisesThePlayersLevel()
+    {
+        // The stand-in's player a level lower, its exp at the level's: in again, the mine (level 10) is locked.
+        object state = GameSession.Field<object>(GameSession.Field<object>(_game.Server, "_commands"), "_state");
+        JObject actor = GameSession.Field<JObject>(state, "Actor");
+        JToken exp = actor["exp"];
+        int level = GameData.actor.level, heroLevel = GameData.actor.GetActorMercenary(103).level;
+        actor["level"] = level - 1;
+        actor["exp"] = GameSession.Field<JObject>(state, "Dashboards")["heroRules"]["actorLevels"][level.ToString()]["exp"];
+        GameUtil.BackToMainLoading(true);
+        Assert.True(GameSession.RunUntilMainCity(() => GameData.actor.level == level - 1));
+        CloseEntryPopups();
+
+        // The main city's advance menu names the mine's lock; chosen, the mine shows its unlock tip.
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<MainCityView>(), "_advanceButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AdvanceMenuView>()));
+        UIComponents menu = Parts(APIGame.viewManager.GetView<AdvanceMenuView>());
+        Assert.Equal("The mine unlocks at level 10.", menu.texts[3].text);
+        Click(menu.buttons[4]);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<SiteTipView>()));
+        Assert.Equal("The mine unlocks at level 10.", APIGame.viewManager.GetView<SiteTipView>().GetComponent<UIComponents>().texts[0].text);
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SiteTipView>(), "btClose"));
+
+        // A hero's upgrade brings the player to the level: the level-up screen names the mine it opened.
+        APIGame.moduleManager.DispaterEventToModule("HeroesModule", "HeroDetailModule_show", 103, false);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<HeroDetailView>()));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<HeroDetailView>(), "_upgradeButton"));
+        HeroNextLevelInformationView next = null;
+        Assert.True(Host.RunUntil(() => GameSession.Field<List<BaseView>>(APIGame.viewManager, "_openViews").Contains(next = APIGame.viewManager.GetView<HeroNextLevelInformationView>())));
+        Click(GameSession.Field<Button>(next, "_upgrade"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ActorLevelUpView>()));
+        ActorLevelUpView levelUp = APIGame.viewManager.GetView<ActorLevelUpView>();
+        Assert.Equal(level.ToString(), GameSession.Field<UIText>(levelUp, "_levelText").text);
+        List<GameObject> unlocked = GameSession.Field<List<GameObject>>(levelUp, "_functionItems");
+        Assert.Equal("The mine is unlocked!", Assert.Single(unlocked).GetComponent<UIComponents>().texts[0].text);
+        Click(GameSession.Field<GameObject>(levelUp, "_closeButton").transform);
+
+        // Now the menu's mine opens.
+        APIGame.viewManager.PopViewUntil<MainCityView>();
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<MainCityView>(), "_advanceButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AdvanceMenuView>()));
+        menu = Parts(APIGame.viewManager.GetView<AdvanceMenuView>());
+        Assert.Equal("Hold a mine and collect gold.", menu.texts[3].text);
+        Click(menu.buttons[4]);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MineArenaView>()));
+
+        // The stand-in's player as it was (the level is back; the exp and the hero's level), in again.
+        actor["exp"] = exp;
+        actor["mercenaries"]["103"]["level"] = heroLevel;
+        GameUtil.BackToMainLoading(true);
+        Assert.True(GameSession.RunUntilMainCity(() => GameData.actor.GetActorMercenary(103).level == heroLevel));
         BackToMainCity();
     }
 }

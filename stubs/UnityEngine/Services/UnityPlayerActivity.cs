@@ -61,6 +61,9 @@ namespace UnityEngine
                 case "onConsumeInventory":
                     Answer("consume", 0);
                     break;
+                case "onLogout":
+                    Answer("logout", 0);
+                    break;
             }
         }
 

@@ -169,6 +169,7 @@ public class AutoChessViewModel : ViewModel {
                 if (callback != null) {
                     callback();
                 }
+                GUIDE_TAG = GuideManager.CheckAutoChessGuide();
                 APIGame.viewManager.ShowView<AutoChessMainView>();
             }
         });
