@@ -167,7 +167,9 @@ CombatManager.prototype.setUp = function () {
     this.executor = null;
     this.randomIndex = 0;
     this.userOperations = [];
-    this.sn = 0;
+    // A real-time match (mode 1) numbers its operations from 1: 0 is CombatProcess.operationSn before the player's first,
+    // and an operation of the other player with that number would be taken for the player's own.
+    this.sn = init.mode === 1 ? 1 : 0;
     this.over = false;
     this.status = 0;
 };
@@ -615,7 +617,7 @@ CombatManager.prototype.execute = function (d) {
         }
     }
     if (d.action === DECISION_ATTACK) {
-        actions.push(this.useSkill(r, this.roleAt(d.targetX, d.targetY), d.useUlt ? r.ult : r.attack));
+        actions.push(this.useSkill(r, this.roleAt(d.targetX, d.targetY), d.useUlt ? r.ult : r.attack, d.useUlt));
     } else if (d.action === DECISION_DEFENSE) {
         r.defending = true;
         r.buffs[BUFF_DEFENDING] = true;
@@ -635,7 +637,7 @@ CombatManager.prototype.execute = function (d) {
 
 // A skill on a target: hit or miss by the role's accuracy against the target's dodge, a critical hit by the
 // role's crit; the ult costs its AP; a "turns" parameter stuns the target that many of its turns.
-CombatManager.prototype.useSkill = function (r, e, skill) {
+CombatManager.prototype.useSkill = function (r, e, skill, ult) {
     var data = [];
     var buffChanges = null;
     var hitChance = ((r.hit | 0) - (e.dodge | 0)) / 100;
@@ -657,7 +659,7 @@ CombatManager.prototype.useSkill = function (r, e, skill) {
             data.push({ type: EFFECT_DIE, value: 0 });
         }
     }
-    var apCost = skill === r.ult ? r.ult.apCost : 0;
+    var apCost = ult ? skill.apCost : 0;
     r.ap -= apCost;
     var effect = { takerId: e.id, takerPosition: { x: e.x, y: e.y }, data: data, skillTaker: true };
     if (buffChanges) {
@@ -818,7 +820,7 @@ CombatManager.prototype.estimateSkillResultJson = function (id, x, y, useUlt) {
         estimate.hpAfter = Math.max(0, e.hp - this.damage(r, e, skill, false));
         result[e.id] = estimate;
         var self = this.estimate(r);
-        self.apAfter = skill === r.ult ? r.ap - r.ult.apCost : Math.min(r.maxAp, r.ap + 1);
+        self.apAfter = useUlt && r.ult ? r.ap - r.ult.apCost : Math.min(r.maxAp, r.ap + 1);
         result[r.id] = self;
     }
     return JSON.stringify(result);

@@ -1087,7 +1087,7 @@ namespace GameServer
             match.Remove();
             int gameNumber = (int)FriendlyState["nextGameId"];
             FriendlyState["nextGameId"] = gameNumber + 1;
-            var game = new JObject { ["id"] = gameNumber.ToString(), ["type"] = 4, ["subtype"] = match["subtype"], ["activityId"] = match["activityId"] };
+            var game = new JObject { ["id"] = gameNumber.ToString(), ["type"] = 3, ["subtype"] = match["subtype"], ["activityId"] = match["activityId"] };
             JObject attacker = FriendlyRaceActor(_state.ActorId, guild);
             JObject defender = FriendlyRaceActor((long)match["actorId"], guild);
             long now = Now();
@@ -1122,14 +1122,15 @@ namespace GameServer
             });
         }
 
-        // CombatInitPvpTeamVO (as JSON text) of a side, from the CombatForm it sent: its heroes and "id|x|y;…" formation.
-        private static string FriendlyTeam(long actorId, JObject raceActor, string form)
+        // CombatInitPvpTeamVO (as JSON text) of a side, from the CombatForm it sent: its heroes (the player's at the levels he
+        // has) and "id|x|y;…" formation.
+        private string FriendlyTeam(long actorId, JObject raceActor, string form)
         {
             var members = new JArray();
             var places = new List<string>();
             foreach (JToken unit in (JArray)JObject.Parse(form)["form"])
             {
-                members.Add(new JObject { ["prototypeId"] = unit["mercenaryId"], ["level"] = unit["level"] });
+                members.Add(new JObject { ["prototypeId"] = unit["mercenaryId"], ["level"] = actorId == _state.ActorId ? _state.Actor["mercenaries"][unit["mercenaryId"].ToString()]["level"] : unit["level"] });
                 places.Add(unit["mercenaryId"] + "|" + unit["x"] + "|" + unit["y"]);
             }
             return new JObject
@@ -1176,6 +1177,7 @@ namespace GameServer
                 throw new ServerError(GUILD_REQUEST_NOT_VALID, "no game " + f["gameId"]);
             }
             games.Remove(f["gameId"]);
+            JObject summary = PvpSummary(f["gameId"]);
             ((JArray)FriendlyState["finished"]).Add(new JObject
             {
                 ["guildId"] = game["guildId"],
@@ -1187,7 +1189,10 @@ namespace GameServer
                     ["activityId"] = game["game"]["activityId"],
                     ["attacker"] = game["attacker"],
                     ["defender"] = game["defender"],
-                    ["winnerId"] = 0,
+                    ["winnerId"] = summary["winnerId"],
+                    ["attackerTeam"] = summary["attackerTeam"],
+                    ["defenderTeam"] = summary["defenderTeam"],
+                    ["combatStatistic"] = summary["combatStatistic"],
                 },
             });
             return Result(true);

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using Jint;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -133,10 +134,17 @@ namespace GameServer
         {
             JObject init = JObject.Parse(f["initData"] ?? "{}");
             JToken open = LadderState["combatGame"];
+            JObject friendly = FriendlyCombatStart((string)init["gameId"]);
+            if (friendly != null)
+            {
+                PvpBattleStart(init, (JObject)FriendlyState["games"][(string)init["gameId"]]["game"]);
+                return friendly;
+            }
             if (open == null || open.Type != JTokenType.Object || (string)open["game"]["id"] != (string)init["gameId"])
             {
                 throw new ServerError(PVP_MATCH_NOT_EXISTS, "no such game " + init["gameId"]);
             }
+            PvpBattleStart(init, (JObject)open["game"]);
             return new JObject
             {
                 ["attackerThinkTimeLeft"] = 60000,
@@ -588,6 +596,228 @@ namespace GameServer
                 ["moneys"] = new JObject { [PVP_GOLD.ToString()] = gold },
                 ["mercenaries"] = new JObject { ["101"] = 2 },
             };
+        }
+
+        // ---- the battle of a ladder or friendly game, fought over the real-time channel (Socket.cs) ----
+
+        // The server keeps each battle in the combat script the clients run (Resources/js/combat.src.js), from the same
+        // init data (the config database's heroes, skills and site map); the rival's turns are its automatic decisions.
+        private sealed class PvpBattle
+        {
+            public JObject Game;
+            public JToken Challenger;
+            public JToken Rivaler;
+            public long AttackerId;
+            public long DefenderId;
+            public Jint.Engine Js;
+            public readonly List<JObject> Sent = new List<JObject>();
+            public bool Finished;
+        }
+
+        private readonly Dictionary<string, PvpBattle> _pvpBattles = new Dictionary<string, PvpBattle>();
+        private SQLite.SQLiteConnection _config;
+
+        private static string ResourcesFolder()
+        {
+            string env = Environment.GetEnvironmentVariable("UNITY_RESOURCES");
+            for (var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory); string.IsNullOrEmpty(env) && dir != null; dir = dir.Parent)
+            {
+                if (System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "Game.csproj")))
+                {
+                    env = System.IO.Path.Combine(dir.FullName, "Resources");
+                }
+            }
+            return env;
+        }
+
+        private List<Dictionary<string, object>> ConfigRows(string sql, params object[] args)
+        {
+            if (_config == null)
+            {
+                _config = new SQLite.SQLiteConnection(":memory:");
+                SQLitePCL.raw.sqlite3_exec(_config.Handle, System.IO.File.ReadAllText(System.IO.Path.Combine(ResourcesFolder(), "data", "delphi_dat_en-US.sql")), out string _);
+            }
+            var rows = new List<Dictionary<string, object>>();
+            SQLitePCL.sqlite3_stmt statement = SQLite.SQLite3.Prepare2(_config.Handle, sql);
+            for (int i = 0; i < args.Length; i++)
+            {
+                SQLitePCL.raw.sqlite3_bind_int64(statement, i + 1, Convert.ToInt64(args[i]));
+            }
+            while (SQLitePCL.raw.sqlite3_step(statement) == SQLitePCL.raw.SQLITE_ROW)
+            {
+                var row = new Dictionary<string, object>();
+                for (int c = 0; c < SQLitePCL.raw.sqlite3_column_count(statement); c++)
+                {
+                    row[SQLitePCL.raw.sqlite3_column_name(statement, c).utf8_to_string()] = SQLitePCL.raw.sqlite3_column_type(statement, c) == SQLitePCL.raw.SQLITE_INTEGER
+                        ? (object)SQLitePCL.raw.sqlite3_column_int64(statement, c) : SQLitePCL.raw.sqlite3_column_text(statement, c).utf8_to_string();
+                }
+                rows.Add(row);
+            }
+            SQLitePCL.raw.sqlite3_finalize(statement);
+            return rows;
+        }
+
+        // CombatInitTeamVO of a side (CombatInitPvpTeamVO), as CombatInitTeamVO.CreateCombatTeam makes it.
+        private JObject PvpCombatTeam(JObject team, bool isAttacker)
+        {
+            var members = new JArray();
+            string[] places = ((string)team["formation"]).Split(';');
+            foreach (JToken unit in team["members"])
+            {
+                Dictionary<string, object> r = ConfigRows("SELECT m.rarity, m.damage_type, l.* FROM mercenary m JOIN mercenary_level l ON l.mercenary_id = m.id WHERE m.id = ? AND l.level = ?", (int)unit["prototypeId"], (int)unit["level"])[0];
+                var skills = new JArray();
+                foreach (string id in ((string)r["skills"]).Split(';', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    Dictionary<string, object> k = ConfigRows("SELECT id, type, ap_cost, params FROM skill WHERE id = ?", int.Parse(id))[0];
+                    skills.Add(new JObject { ["id"] = (long)k["id"], ["type"] = (long)k["type"], ["apCost"] = (long)k["ap_cost"], ["skillParams"] = string.IsNullOrEmpty(k["params"] as string) ? null : JToken.Parse((string)k["params"]) });
+                }
+                string[] place = places.Select(p => p.Split('|')).First(p => p[0] == unit["prototypeId"].ToString());
+                members.Add(new JObject
+                {
+                    ["id"] = (isAttacker ? 1000000 : 2000000) + (int)unit["prototypeId"], ["prototypeId"] = unit["prototypeId"], ["roleType"] = 4,
+                    ["level"] = unit["level"], ["rarity"] = (long)r["rarity"], ["dmgType"] = (long)r["damage_type"], ["maxHp"] = (long)r["hp"], ["hp"] = (long)r["hp"],
+                    ["apInit"] = (long)r["ap_init"], ["ap"] = 0, ["dmg"] = (long)r["dmg"], ["defPhy"] = (long)r["def_phy"], ["defMag"] = (long)r["def_mag"],
+                    ["speed"] = (long)r["speed"], ["move"] = (long)r["move"], ["crit"] = (long)r["crit"], ["dodge"] = (long)r["dodge"], ["hit"] = (long)r["hit"],
+                    ["pierceDef"] = (long)r["pierce_def"], ["skills"] = skills, ["x"] = int.Parse(place[1]), ["y"] = int.Parse(place[2]),
+                });
+            }
+            return new JObject { ["id"] = (int)(long)team["actorId"], ["displayName"] = team["displayName"], ["useAIDecider"] = false, ["members"] = members };
+        }
+
+        // cmd=ladderCombatStartLow's battle: the script starts it from the game's init data (CombatInitPvpDataVO).
+        private void PvpBattleStart(JObject init, JObject game)
+        {
+            Dictionary<string, object> site = ConfigRows("SELECT s.round_limit, m.id, m.width, m.height, m.data FROM site s JOIN site_map m ON m.id = s.map_id WHERE s.id = ?", (int)init["mapId"])[0];
+            var map = new JObject { ["id"] = (long)site["id"], ["siteId"] = init["mapId"], ["width"] = (long)site["width"], ["height"] = (long)site["height"], ["data"] = site["data"] as string };
+            var battle = new PvpBattle { Game = game, Challenger = init["match"]["attacker"], Rivaler = init["match"]["defender"], AttackerId = (long)init["attacker"]["actorId"], DefenderId = (long)init["defender"]["actorId"], Js = new Jint.Engine() };
+            battle.Js.Execute("var global = globalThis, module = { exports: {} }, exports = module.exports;");
+            battle.Js.Execute(System.IO.File.ReadAllText(System.IO.Path.Combine(ResourcesFolder(), "js", "combat.src.js")));
+            battle.Js.SetValue("a", PvpCombatTeam((JObject)init["attacker"], true).ToString(Newtonsoft.Json.Formatting.None));
+            battle.Js.SetValue("d", PvpCombatTeam((JObject)init["defender"], false).ToString(Newtonsoft.Json.Formatting.None));
+            battle.Js.SetValue("m", map.ToString(Newtonsoft.Json.Formatting.None));
+            battle.Js.SetValue("r", (init["randomNumbers"] ?? new JArray()).ToString(Newtonsoft.Json.Formatting.None));
+            battle.Js.Execute("var cm = new CombatManager(); cm.initCombatJson(a, d, m, r, " + (long)site["round_limit"] + ", 1, false, '', true);");
+            _pvpBattles[(string)init["gameId"]] = battle;
+            PvpRivalTurns(battle, null);
+        }
+
+        // While the rival's role is to act, the script decides for it; its operation goes to the player as "act".
+        private void PvpRivalTurns(PvpBattle battle, Action<JObject> push)
+        {
+            while (battle.Js.Evaluate("cm.over ? 0 : cm.executor.teamId").AsNumber() == (battle.AttackerId == _state.ActorId ? battle.DefenderId : battle.AttackerId))
+            {
+                string operation = battle.Js.Evaluate("cm.createAutoOperationJson()").AsString();
+                battle.Js.SetValue("op", operation);
+                JObject step = JObject.Parse(battle.Js.Evaluate("cm.executeUserOperationJson(op)").AsString());
+                JObject op = JObject.Parse(operation);
+                PvpSend(battle, "act", new JObject { ["sn"] = op["sn"], ["type"] = 2, ["operation"] = op, ["hash"] = step["statusHash"] }, push);
+            }
+        }
+
+        private static void PvpSend(PvpBattle battle, string eventName, JToken data, Action<JObject> push)
+        {
+            var message = new JObject { ["eventName"] = eventName, ["code"] = 0, ["message"] = string.Empty, ["data"] = data.ToString(Newtonsoft.Json.Formatting.None) };
+            battle.Sent.Add(message);
+            push?.Invoke(message);
+        }
+
+        // A "pvp" message of the channel (eventName poll, act, emotion, deduce, surrender): answers its acknowledgement and
+        // pushes the messages it causes.
+        public JToken PvpMessage(string channelEvent, JToken arg, Action<JObject> push)
+        {
+            JObject message = JObject.Parse((string)arg);
+            JObject args = JObject.Parse((string)message["params"] ?? "{}");
+            _pvpBattles.TryGetValue((string)message["gameId"] ?? string.Empty, out PvpBattle battle);
+            if (battle == null)
+            {
+                return null;
+            }
+            switch ((string)message["eventName"])
+            {
+                case "poll":
+                    battle.Sent.ForEach(push);
+                    break;
+                case "act":
+                    JObject action = JObject.Parse((string)args["action"]);
+                    if ((int)action["type"] == 2)
+                    {
+                        battle.Js.SetValue("op", action["operation"].ToString(Newtonsoft.Json.Formatting.None));
+                        battle.Js.Execute("cm.executeUserOperationJson(op)");
+                        PvpRivalTurns(battle, push);
+                    }
+                    else if (battle.Js.Evaluate("cm.over && cm.sn == " + (int)action["sn"]).AsBoolean() && !battle.Finished)
+                    {
+                        battle.Finished = true;
+                        PvpSend(battle, "finish", PvpFinish(battle), push);
+                        if ((int)battle.Game["type"] != COMBAT_TYPE_PVP_LADDER_BASIC)
+                        {
+                            // a friendly game's settlement goes to both players, who finish it (finishGuildFriendlyCombat)
+                            PvpSend(battle, "deduce", PvpDeduce(battle), push);
+                        }
+                    }
+                    break;
+                case "deduce":
+                    PvpSend(battle, "deduce", PvpDeduce(battle), push);
+                    break;
+            }
+            return (string)message["ack"];
+        }
+
+        // CombatPvPDeduceVO: where the battle stands (3 over, 4 going on, with the battle as the script's text to go on from).
+        private static JObject PvpDeduce(PvpBattle battle)
+        {
+            return new JObject
+            {
+                ["state"] = battle.Js.Evaluate("cm.over").AsBoolean() ? 3 : 4,
+                ["gameId"] = battle.Game["id"], ["subtype"] = battle.Game["subtype"], ["activityId"] = battle.Game["activityId"],
+                ["attacker"] = battle.Challenger, ["defender"] = battle.Rivaler,
+                ["combatPvpClientDataVo"] = new JObject { ["attackerThinkTimeLeft"] = 60000, ["defenderThinkTimeLeft"] = 60000, ["currentExecutorThinkTime"] = 20000,
+                    ["deduceData"] = battle.Js.Evaluate("CombatSerializer.encode(cm)").AsString() },
+            };
+        }
+
+        // A friendly game's battle for the guild's list (GuildFriendlyBattleResult): the winner, the teams, each side's kills.
+        private JObject PvpSummary(string gameId)
+        {
+            if (gameId == null || !_pvpBattles.TryGetValue(gameId, out PvpBattle battle) || !battle.Finished)
+            {
+                return new JObject { ["winnerId"] = 0 };
+            }
+            JObject init = JObject.Parse(battle.Js.Evaluate("JSON.stringify(cm.initData)").AsString());
+            Func<string, JObject> team = side => new JObject { ["startingMembers"] = new JArray(init[side]["members"].Select(m => new JObject { ["prototypeId"] = m["prototypeId"], ["level"] = m["level"] })) };
+            Func<int, long> dead = teamType => (long)battle.Js.Evaluate("cm.roles.filter(function (r) { return r.teamType === " + teamType + " && r.hp <= 0; }).length").AsNumber();
+            var statistic = new JObject
+            {
+                [battle.AttackerId.ToString()] = new JObject { ["kills"] = dead(2) },
+                [battle.DefenderId.ToString()] = new JObject { ["kills"] = dead(1) },
+            };
+            return new JObject
+            {
+                ["winnerId"] = PvpFinish(battle)["winnerId"], ["attackerTeam"] = team("initTeamAttack"), ["defenderTeam"] = team("initTeamDefense"),
+                ["combatStatistic"] = statistic.ToString(Newtonsoft.Json.Formatting.None),
+            };
+        }
+
+        // The end of the battle: a ladder game changes the score (+20 a win, -10 a loss); a friendly
+        // game only names its winner. PvpLadderCombatFinishResult / GuildFriendlyCombatFinishResult.
+        private JObject PvpFinish(PvpBattle battle)
+        {
+            long winnerId = battle.Js.Evaluate("cm.status").AsNumber() == 1 ? battle.AttackerId : battle.DefenderId;
+            var result = new JObject { ["winnerId"] = winnerId, ["challenger"] = battle.Challenger, ["rivaler"] = battle.Rivaler,
+                ["combatInitDataVo"] = JObject.Parse(battle.Js.Evaluate("JSON.stringify(cm.initData)").AsString()) };
+            if ((int)battle.Game["type"] != COMBAT_TYPE_PVP_LADDER_BASIC)
+            {
+                result["game"] = battle.Game.DeepClone();
+                return result;
+            }
+            JObject dashboard = LadderState;
+            int change = winnerId == _state.ActorId ? 20 : -10;
+            dashboard["score"] = (double)dashboard["score"] + change;
+            dashboard["combatGame"] = null;
+            result["scoreChange"] = change;
+            result["rewards"] = new JArray();
+            result["dashboard"] = dashboard.DeepClone();
+            return result;
         }
     }
 }

@@ -19,6 +19,7 @@ namespace GameServer
         private readonly Commands _commands;
         private readonly object _lock = new object();
         private readonly Task _loop;
+        private readonly System.Collections.Generic.List<PvpSocketConnection> _pvpSockets = new System.Collections.Generic.List<PvpSocketConnection>();
 
         // The base URL B of every server, e.g. http://127.0.0.1:5080 (no trailing slash).
         public string Url { get; private set; }
@@ -54,6 +55,15 @@ namespace GameServer
             }
             catch (AggregateException)
             {
+            }
+        }
+
+        // The real-time channel is lost: the server drops every open socket (the clients may connect again).
+        public void DropPvpSockets()
+        {
+            lock (_pvpSockets)
+            {
+                _pvpSockets.ForEach(socket => socket.Drop());
             }
         }
 
@@ -97,6 +107,11 @@ namespace GameServer
             string path = request.Url.AbsolutePath.TrimEnd('/');
             try
             {
+                if (request.IsWebSocketRequest)
+                {
+                    PvpSocketConnection.Run(context, _commands, _lock, _pvpSockets).Wait();
+                    return;
+                }
                 if (request.HttpMethod != "POST")
                 {
                     // URL speed probes and plain checks: the server is there.

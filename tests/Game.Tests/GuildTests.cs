@@ -296,7 +296,7 @@ public class GuildTests
     }
 
     [Fact]
-    public void AFriendlyBattleIsStartedAndCancelledAndAMembersMatchIsAcceptedUpToTheBattle()
+    public void AFriendlyBattleIsStartedAndCancelledAndAMembersMatchIsAcceptedFoughtAndFinished()
     {
         OpenGuild();
         BackToMainCity();
@@ -332,11 +332,38 @@ public class GuildTests
         Assert.True(Host.RunUntil(() => (waiting = container.GetComponentsInChildren<TableViewCell>().FirstOrDefault(c => c.GetType().Name == "FriendlyBattleWaitingCell")) != null));
         Click((Button)waiting.GetType().GetProperty("joinButton").GetValue(waiting));
         Confirm();
+        GameObject fightContainer = GameObject.Find("FightContainer");
+        if (fightContainer.transform.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(fightContainer.transform, false);
+        }
         StartWithTeam();
         Assert.True(Host.RunUntil(() => GameSession.Shown<LoadingView>(), 600));
         Assert.Equal("Ally", LadderUtils.defender.name);
         Assert.Equal(GameData.actor.id.ToString(), LadderUtils.attacker.id);
-        friendly.RefreshFriendlyBattleDashboard();
-        Assert.True(Host.RunUntil(() => friendly.dashboard.matches.Count == 0));
+
+        // Fought over the real-time channel (the player on auto, Ally's turns from the server) to its end: the server's
+        // result is shown, and its settlement finishes the game (finishGuildFriendlyCombat), which the guild's list keeps.
+        CombatProcess process = null;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
+        process.SetAutoCombat(true);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+        GuildFriendlyCombatFinishResult result = APIGame.viewManager.GetView<ArenaReportView>()._guildFriendlyCombatFinishResult;
+        Assert.Equal("Ally", result.rivaler.name);
+        Assert.True(Host.RunUntil(() => friendly.dashboard.finishedCombats.Any(c => c.gameId == result.game.id && c.winnerId == result.winnerId), 600));
+        Assert.Empty(friendly.dashboard.matches);
+
+        // The report's end button leaves the battle; the finished game's result view opens from the guild's list.
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>(), 600));
+        BackToMainCity();
+        APIGame.viewManager.ShowView<ChatView>();
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ChatView>(), "_friendlyBattleButton"));
+        Button detail = null;
+        Assert.True(Host.RunUntil(() => (detail = APIGame.viewManager.GetView<ChatView>().friendlyBattleContainer.GetComponentsInChildren<TableViewCell>()
+            .Where(c => c.GetType().Name == "FriendlyBattleHistoryCell").Select(c => (Button)c.GetType().GetProperty("detailButton").GetValue(c)).FirstOrDefault(b => b != null && UIEventTrigger.Get(b.gameObject).onClick != null)) != null));
+        Click(detail);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<FriendlyBattleResultView>()));
+        BackToMainCity();
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Jobs 20, 21, 22, 28: player against player (ranked ladder, arena, mine arena, replays and the video wall), each
-// started as the player starts it; the ladder up to the start of its battle (the battle itself is job 7's).
+// started as the player starts it; the ladder's battle is fought over the real-time channel.
 [Collection("game")]
 public class PvpTests
 {
@@ -53,20 +53,25 @@ public class PvpTests
     }
 
     [Fact]
-    public void TheLadderShowsItsDashboardAndAMatchIsMadeUpToTheBattle()
+    public void TheLadderShowsItsDashboardAndAMatchIsMadeAndFoughtOverTheRealTimeChannel()
     {
         Assert.True(GameData.actor.level >= 3);
         Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<MainCityView>(), "_arena"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<LadderActivatedView>()));
         LadderActivatedView ladder = APIGame.viewManager.GetView<LadderActivatedView>();
-        Assert.Equal(450, GameData.initialBean.pvpDashboard.score);
-        Assert.Equal("450", GameSession.Field<UIText>(ladder, "_scoreText").text);
+        double score = GameData.initialBean.pvpDashboard.score;
+        Assert.Equal(score.ToString(), GameSession.Field<UIText>(ladder, "_scoreText").text);
         Assert.EndsWith("12", GameSession.Field<UIText>(ladder, "_rankingText").text);
 
         // No saved ladder team of three: the battle button warns, then opens the formation; its start saves the team.
         Click(GameSession.Field<UIButton>(ladder, "_battleBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>()));
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
+        GameObject container = GameObject.Find("FightContainer");
+        if (container.transform.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(container.transform, false);
+        }
         PlaceHeroesAndStart(3);
         Assert.Equal(3, APIGame.viewModelManager.ladderActivatedViewModel.GetFormationData().Count);
 
@@ -76,11 +81,36 @@ public class PvpTests
         Assert.NotNull(LadderUtils.combatGame);
         Assert.Equal("Rival", LadderUtils.defender.name);
 
-        // The server starts the battle of the game (the battle itself is job 7's); the test leaves it at its start.
+        // The battle is fought over the real-time channel: the player's roles on auto, the rival's turns from the server,
+        // which keeps the battle too. Once the channel is lost midway: the game connects again and polls, and fights on.
         Assert.True(Host.RunUntil(() => LadderUtils.startCallBack));
-        APIGame.viewManager.HideView<CombatView>();
-        APIGame.viewManager.StashPop();
+        CombatProcess process = null;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
+        CombatManager manager = GameSession.Field<CombatManager>(SingletonBase<CombatLogic>.GetInstance(), "_combatManager");
+        Assert.True(Host.RunUntil(() => manager.IsMyRound && manager.touchUIEnabled, 6000));
+        CombatLadderMessage ladderMessage = GameSession.Field<CombatLadderMessage>(manager, "_ladderMessage");
+        PVPSocket channel = GameSession.Field<PVPSocket>(ladderMessage, "_pvpSocket");
+        _game.Server.DropPvpSockets();
+        // The game's answer: it connects again, giving the channel five seconds before it gives the match up.
+        Assert.True(Host.RunUntil(() => GameSession.Field<long>(ladderMessage, "disConnectTime") != 0, 6000));
+        Assert.True(Host.RunUntil(() => GameSession.Field<long>(ladderMessage, "disConnectTime") == 0, 20000));
+        Assert.True(channel.IsOpen);
+        process.SetAutoCombat(true);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+
+        // The server's result is shown; the report's end button gives the ladder the new score.
+        PvpLadderCombatFinishResult result = APIGame.viewManager.GetView<ArenaReportView>()._pvpLadderCombatFinishResult;
+        Assert.Same(process.pvpLadderCombatResunt, result);
+        Assert.Equal(result.winnerId == GameData.actor.id ? 20 : -10, result.scoreChange);
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
+        Assert.True(Host.RunUntil(() => GameData.initialBean.pvpDashboard.score == score + result.scoreChange && GameData.initialBean.pvpDashboard.combatGame == null, 600));
         BackToMainCity();
+    }
+
+    private static CombatProcess BattleProcess()
+    {
+        CombatManager manager = GameSession.Field<CombatManager>(SingletonBase<CombatLogic>.GetInstance(), "_combatManager");
+        return manager == null ? null : GameSession.Field<CombatProcess>(manager, "_combatProcess");
     }
 
     // The arena has no dashboard call of its own in this game: its dashboard comes with the notice its models send.

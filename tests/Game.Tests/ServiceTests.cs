@@ -349,7 +349,7 @@ public class ServiceTests
         actor["level"] = level - 1;
         actor["exp"] = GameSession.Field<JObject>(state, "Dashboards")["heroRules"]["actorLevels"][level.ToString()]["exp"];
         GameUtil.BackToMainLoading(true);
-        Assert.True(GameSession.RunUntilMainCity(() => GameData.actor.level == level - 1));
+        Assert.True(GameSession.RunUntilMainCity(() => GameSession.Shown<GameProduceView>() && GameData.actor.level == level - 1));
         CloseEntryPopups();
 
         // The main city's advance menu names the mine's lock; chosen, the mine shows its unlock tip.
@@ -389,7 +389,7 @@ public class ServiceTests
         actor["exp"] = exp;
         actor["mercenaries"]["103"]["level"] = heroLevel;
         GameUtil.BackToMainLoading(true);
-        Assert.True(GameSession.RunUntilMainCity(() => GameData.actor.GetActorMercenary(103).level == heroLevel));
-        BackToMainCity();
+        Assert.True(GameSession.RunUntilMainCity(() => GameSession.Shown<GameProduceView>() && GameData.actor.GetActorMercenary(103).level == heroLevel));
+        CloseEntryPopups();
     }
 }
