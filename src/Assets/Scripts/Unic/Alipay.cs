@@ -11,7 +11,9 @@ using UnityEngine;
 /// </summary>
 public class Alipay : HTSDK
 {
-    private const string SDK_NAME = "Alipay";
+    // The store's name towards the native side, and the name of its product list.
+    protected virtual string SDK_NAME { get { return "Alipay"; } }
+    protected virtual string PRODUCT_LIST_NAME { get { return "alipay"; } }
     private const float PRODUCT_LIST_TIMEOUT = 15f;
     private const float PAYMENT_TIMEOUT = 60f;
 
@@ -85,7 +87,7 @@ public class Alipay : HTSDK
         switch (result.type)
         {
             case TPSDKResult.QUERY_INVENTORY:
-                var productList = new ThirdPartyProductList("alipay");
+                var productList = new ThirdPartyProductList(PRODUCT_LIST_NAME);
                 productList.noData = false;
                 productList.productList = JSON.Decode<Dictionary<string, string>>(result.message.SafeGet(0));
                 _actionStatus[result.type] = Tuple.Create(CheckResult.SUCCESS, (object)productList);

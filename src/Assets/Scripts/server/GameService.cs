@@ -115,7 +115,8 @@ public static partial class GameService
 
     #region Sending
 
-    private static void PostResult<T>(string cmd, ServiceResponseHandler handler, params object[] fields)
+    // A game-server command answered as Result<T>; the view models that talk to the server themselves send through it too.
+    public static void PostResult<T>(string cmd, ServiceResponseHandler handler, params object[] fields)
     {
         Send(GAME_SERVER_URL, CreateForm(cmd, true, fields), TIME_OUT, handler, CreateResponseResult<T>);
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -19,7 +18,6 @@ public class LadderActivatedViewModel : PvpViewModel
     /// </summary>
     public const int LADDER_GRADE_CELL_AWARD_COUNT = 4;
 
-    private const int SERVER_TIME_OUT = 15;
     private const int WAIT_FACE_COUNT = 8;
 
     // 天梯的每日任务
@@ -335,7 +333,7 @@ public class LadderActivatedViewModel : PvpViewModel
     {
         ChestVO chestVo = ChestVO.Initialize(GameData.actor.mercenaries);
         HUDView.Show();
-        PostResult<ActorChest>("openDailyChest", response =>
+        GameService.PostResult<ActorChest>("openDailyChest", response =>
         {
             HUDView.Remove();
             if (!GameUtil.CheckResponse(response))
@@ -356,7 +354,7 @@ public class LadderActivatedViewModel : PvpViewModel
     {
         ChestVO chestVo = ChestVO.Initialize(GameData.actor.mercenaries);
         HUDView.Show();
-        PostResult<OpenPvpLadderSeasonChestResult>("openSeasonChest", response =>
+        GameService.PostResult<OpenPvpLadderSeasonChestResult>("openSeasonChest", response =>
         {
             HUDView.Remove();
             if (!GameUtil.CheckResponse(response))
@@ -391,7 +389,7 @@ public class LadderActivatedViewModel : PvpViewModel
     {
         ChestVO chestVo = ChestVO.Initialize(GameData.actor.mercenaries);
         HUDView.Show();
-        PostResult<ActorChest>("openPvpLadderGroupChest", response =>
+        GameService.PostResult<ActorChest>("openPvpLadderGroupChest", response =>
         {
             HUDView.Remove();
             if (!GameUtil.CheckResponse(response))
@@ -434,7 +432,7 @@ public class LadderActivatedViewModel : PvpViewModel
     public void SendLoadCombatHistoryRequest()
     {
         HUDView.Show();
-        PostResult<List<PvpLadderCombat>>("loadCombatHistory", response =>
+        GameService.PostResult<List<PvpLadderCombat>>("loadCombatHistory", response =>
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response))
@@ -702,7 +700,7 @@ public class LadderActivatedViewModel : PvpViewModel
         _matchResult = null;
         SaveFormation(formation);
         CombatForm form = CombatForm.TransformFromFormationVO(formation.attackForm ?? new List<FormationUnit>());
-        PostResult<PvpLadderMatchResult>("basicMatch", response =>
+        GameService.PostResult<PvpLadderMatchResult>("basicMatch", response =>
         {
             if (!GameUtil.CheckResponse(response))
             {
@@ -736,7 +734,7 @@ public class LadderActivatedViewModel : PvpViewModel
     /// </summary>
     public void CancelPvpEventMatch()
     {
-        PostResult<CancelPVPMatch>("cancelPvpLadderMatch", response =>
+        GameService.PostResult<CancelPVPMatch>("cancelPvpLadderMatch", response =>
         {
             if (!GameUtil.CheckResponse(response))
             {
@@ -811,7 +809,7 @@ public class LadderActivatedViewModel : PvpViewModel
     protected override void SendFinishMatch(CombatPvPDeduceVO combatPvPDeduceVo)
     {
         base.SendFinishMatch(combatPvPDeduceVo);
-        PostResult<PvpLadderCombatFinishResult>("finishPvpLadderMatch", response =>
+        GameService.PostResult<PvpLadderCombatFinishResult>("finishPvpLadderMatch", response =>
         {
             if (!GameUtil.CheckResponse(response))
             {
@@ -833,53 +831,6 @@ public class LadderActivatedViewModel : PvpViewModel
             LadderUtils.GAME_ID = Utils.CheckLong(combatPvPDeduceVo.gameId);
             APIGame.moduleManager.DispaterEventToModule(ModuleConstants.CombatModule, ModuleConstants.CombatModule_ArenaReport_show, finishResult);
         }, "gameId", combatPvPDeduceVo.gameId);
-    }
-
-    #endregion
-
-    #region 服务器
-
-    // 服务器命令：与 GameService 的约定相同（cmd、参数、actorId 和 token；回复为 Result<T>）
-    private static void PostResult<T>(string cmd, ServiceResponseHandler handler, params object[] fields)
-    {
-        Dictionary<string, string> form = new Dictionary<string, string>();
-        form["cmd"] = cmd;
-        for (int i = 0; i + 1 < fields.Length; i += 2)
-        {
-            form[(string)fields[i]] = ToFormValue(fields[i + 1]);
-        }
-        form["actorId"] = GameData.actorId.ToString();
-        form["token"] = LoginAsync.game_token;
-        string url = LoginAsync.GetGameUrl(GameData.actorId.ToString());
-        APIGame.httpManager.POST(url, form, delegate(ResponseResult result)
-        {
-            ServiceResponse response = GameService.CreateResponseResult<T>(result);
-            if (handler != null)
-            {
-                handler(response);
-            }
-        }, SERVER_TIME_OUT);
-    }
-
-    private static string ToFormValue(object value)
-    {
-        if (value == null)
-        {
-            return string.Empty;
-        }
-        if (value is string)
-        {
-            return (string)value;
-        }
-        if (value is bool)
-        {
-            return (bool)value ? "true" : "false";
-        }
-        if (value is IConvertible)
-        {
-            return Convert.ToString(value, CultureInfo.InvariantCulture);
-        }
-        return JSON.Encode(value);
     }
 
     #endregion

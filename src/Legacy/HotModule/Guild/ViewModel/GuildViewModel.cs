@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 /// <summary>
@@ -10,7 +9,6 @@ using System.Linq;
 /// </summary>
 public class GuildViewModel : ViewModel
 {
-    private const int TIME_OUT = 15;
 
     // 职位层级: 1 成员 … 会长为最高
     private const int ROLE_LEVEL_MEMBER = 1;
@@ -131,7 +129,7 @@ public class GuildViewModel : ViewModel
     /// </summary>
     public void RefreshDashboard(Action callback)
     {
-        Post<ActorGuildDashboard>("guildDashboard", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuildDashboard>("guildDashboard", delegate(ServiceResponse response)
         {
             if (GameUtil.CheckResponse(response, false))
             {
@@ -153,7 +151,7 @@ public class GuildViewModel : ViewModel
         {
             HUDView.Show();
         }
-        Post<ActorGuildDashboard>("guildDashboard", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuildDashboard>("guildDashboard", delegate(ServiceResponse response)
         {
             if (showView)
             {
@@ -205,7 +203,7 @@ public class GuildViewModel : ViewModel
     public void CreateGuild(string name, int iconId, Action callback)
     {
         HUDView.Show();
-        Post<ActorGuildDashboard>("createGuild", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuildDashboard>("createGuild", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true))
@@ -226,7 +224,7 @@ public class GuildViewModel : ViewModel
     public void ApplyGuild(int guildId, Action callback)
     {
         HUDView.Show();
-        Post<ApplyGuildResult>("applyGuild", delegate(ServiceResponse response)
+        GameService.PostResult<ApplyGuildResult>("applyGuild", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (!GameUtil.CheckResponse(response, true))
@@ -291,7 +289,7 @@ public class GuildViewModel : ViewModel
     public void GuildSearchById(string guildId, Action<object> callback)
     {
         HUDView.Show();
-        Post<Guild>("guildSearchById", delegate(ServiceResponse response)
+        GameService.PostResult<Guild>("guildSearchById", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true) && callback != null)
@@ -308,7 +306,7 @@ public class GuildViewModel : ViewModel
     public void GuildSearchByName(string name, string option, Action<object> callback)
     {
         HUDView.Show();
-        Post<GuildSearchResult>("guildSearchByName", delegate(ServiceResponse response)
+        GameService.PostResult<GuildSearchResult>("guildSearchByName", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true) && callback != null)
@@ -325,7 +323,7 @@ public class GuildViewModel : ViewModel
     public void GetGuildMembers(int guildId, Action<object> callback)
     {
         HUDView.Show();
-        Post<List<ActorGuildRecord>>("getGuildMembers", delegate(ServiceResponse response)
+        GameService.PostResult<List<ActorGuildRecord>>("getGuildMembers", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true) && callback != null)
@@ -354,7 +352,7 @@ public class GuildViewModel : ViewModel
     public void LeaveGuild(Action callback)
     {
         HUDView.Show();
-        Post<bool>("leaveGuild", delegate(ServiceResponse response)
+        GameService.PostResult<bool>("leaveGuild", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true))
@@ -374,7 +372,7 @@ public class GuildViewModel : ViewModel
     public void DisbandGuild(Action callback)
     {
         HUDView.Show();
-        Post<bool>("disbandGuild", delegate(ServiceResponse response)
+        GameService.PostResult<bool>("disbandGuild", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true))
@@ -580,7 +578,7 @@ public class GuildViewModel : ViewModel
     private void PostGuildChange(string cmd, long memberId, Action callback, EventNotifyType changed)
     {
         HUDView.Show();
-        Post<ActorGuild>(cmd, delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuild>(cmd, delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true))
@@ -626,7 +624,7 @@ public class GuildViewModel : ViewModel
     public void ProcessGuildApplicaton(long applicantId, bool accept, Action callback)
     {
         HUDView.Show();
-        Post<ActorGuild>("processGuildApplicaton", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuild>("processGuildApplicaton", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true))
@@ -646,7 +644,7 @@ public class GuildViewModel : ViewModel
     public void ProcessApplications(bool accept, Action callback)
     {
         HUDView.Show();
-        Post<ActorGuild>("processApplications", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuild>("processApplications", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true))
@@ -677,7 +675,7 @@ public class GuildViewModel : ViewModel
     public void SendGuildMail(string title, string content, Action callback)
     {
         HUDView.Show();
-        Post<bool>("sendGuildMail", delegate(ServiceResponse response)
+        GameService.PostResult<bool>("sendGuildMail", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true) && callback != null)
@@ -693,7 +691,7 @@ public class GuildViewModel : ViewModel
     public void SavePreference(string preference, Action callback)
     {
         HUDView.Show();
-        Post<bool>("savePreference", delegate(ServiceResponse response)
+        GameService.PostResult<bool>("savePreference", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true) && callback != null)
@@ -905,7 +903,7 @@ public class GuildViewModel : ViewModel
     public void RequestDonation(int mercenaryId)
     {
         HUDView.Show();
-        Post<ActorGuildDonationResult>("requestDonation", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuildDonationResult>("requestDonation", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response, true))
@@ -921,7 +919,7 @@ public class GuildViewModel : ViewModel
     /// </summary>
     public void DonateMercenary(string requesterId, int mercenaryId, int amount, Action callback)
     {
-        Post<ActorGuildDonationResult>("donateMercenary", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuildDonationResult>("donateMercenary", delegate(ServiceResponse response)
         {
             if (GameUtil.CheckResponse(response, true))
             {
@@ -1025,7 +1023,7 @@ public class GuildViewModel : ViewModel
     /// </summary>
     public void GetGuildChestDetail(Action callback)
     {
-        Post<GuildChestDetailVO>("getGuildChestDetail", delegate(ServiceResponse response)
+        GameService.PostResult<GuildChestDetailVO>("getGuildChestDetail", delegate(ServiceResponse response)
         {
             if (!GameUtil.CheckResponse(response, false))
             {
@@ -1094,7 +1092,7 @@ public class GuildViewModel : ViewModel
     public void OpenGuildChest(int guildId, long startTime, Action callback)
     {
         HUDView.Show();
-        Post<ActorGuildChestVO>("openGuildChest", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuildChestVO>("openGuildChest", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (!GameUtil.CheckResponse(response, true))
@@ -1150,7 +1148,7 @@ public class GuildViewModel : ViewModel
     /// </summary>
     public void GetGuildExpeditionDashboard(Action callback)
     {
-        Post<ActorGuildExpeditionDashboard>("getGuildExpeditionDashboard", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuildExpeditionDashboard>("getGuildExpeditionDashboard", delegate(ServiceResponse response)
         {
             if (GameUtil.CheckResponse(response, false))
             {
@@ -1408,7 +1406,7 @@ public class GuildViewModel : ViewModel
     public void PurchaseGuildExpeditionTicket(bool useCrystal, Action callback)
     {
         HUDView.Show();
-        Post<ActorGuildExpeditionDashboard>("purchaseGuildExpeditionTicket", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuildExpeditionDashboard>("purchaseGuildExpeditionTicket", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (!GameUtil.CheckResponse(response, true))
@@ -1439,7 +1437,7 @@ public class GuildViewModel : ViewModel
     public void ReceiveGuildExpeditionAward(Action callback)
     {
         HUDView.Show();
-        Post<ActorGuildExpeditionDashboard>("receiveGuildExpeditionAward", delegate(ServiceResponse response)
+        GameService.PostResult<ActorGuildExpeditionDashboard>("receiveGuildExpeditionAward", delegate(ServiceResponse response)
         {
             HUDView.Remove();
             if (!GameUtil.CheckResponse(response, true))
@@ -1551,41 +1549,4 @@ public class GuildViewModel : ViewModel
 
     #endregion
 
-    #region 服务器
-
-    // The game server's form POST, answered as Result<T> (GameService's convention).
-    private static void Post<T>(string cmd, ServiceResponseHandler handler, params object[] fields)
-    {
-        Dictionary<string, string> form = new Dictionary<string, string>();
-        form["cmd"] = cmd;
-        for (int i = 0; i + 1 < fields.Length; i += 2)
-        {
-            form[(string)fields[i]] = ToFormValue(fields[i + 1]);
-        }
-        form["actorId"] = GameData.actorId.ToString();
-        form["token"] = LoginAsync.game_token;
-        APIGame.httpManager.POST(LoginAsync.GetGameUrl(GameData.actorId.ToString()), form, delegate(ResponseResult result)
-        {
-            ServiceResponse response = GameService.CreateResponseResult<T>(result);
-            if (handler != null)
-            {
-                handler(response);
-            }
-        }, TIME_OUT);
-    }
-
-    private static string ToFormValue(object value)
-    {
-        if (value == null)
-        {
-            return string.Empty;
-        }
-        if (value is bool)
-        {
-            return (bool)value ? "true" : "false";
-        }
-        return Convert.ToString(value, CultureInfo.InvariantCulture);
-    }
-
-    #endregion
 }
