@@ -309,9 +309,34 @@ namespace GameServer
             record["todayChallengeCount"] = (int)record["todayChallengeCount"] + 1;
             record["cdTime"] = Now() + PVP_ARENA_CD_TIME;
             long combatId = _nextGameId++;
+            JToken info = rival["combatForm"]["actorInfo"];
+            JObject attacker = PvpTeam(_state.ActorId, (string)_state.Actor["name"], PvpFormUnits(f["form"]));
+            JObject defender = PvpTeam((long)info["id"], (string)info["name"], (JArray)rival["combatForm"]["form"]);
+            Jint.Engine js = PvpScript(attacker, defender, (int)ArenaState["siteId"], new JArray(Enumerable.Range(1, 20).Select(i => (JToken)Math.Round(i / 21.0, 4))));
+            // The battle is fought here on auto to its end, each side deciding for itself: the steps are its record.
+            var steps = new JArray();
+            for (Jint.Native.JsValue step = js.Evaluate("start"); !step.IsNull(); step = js.Evaluate("cm.nextStepJson(true)"))
+            {
+                steps.Add(JObject.Parse(step.AsString()));
+            }
+            bool won = js.Evaluate("cm.status").AsNumber() == 1;
+            int ranking = (int)record["currentRanking"];
+            int rivalRanking = (int)rival["currentRanking"];
+            if (won && rivalRanking < ranking)
+            {
+                record["currentRanking"] = rivalRanking;
+                record["highestRanking"] = Math.Min((int)record["highestRanking"], rivalRanking);
+                record["totalWinCount"] = (int)record["totalWinCount"] + 1;
+                JToken ranked = _state.Dashboards["arenaRivals"].First(r => r["combatForm"]["actorInfo"]["id"].ToString() == f["rivalId"]);
+                ranked["currentRanking"] = ranking;
+            }
+            ((JArray)_state.Dashboards["arenaHistory"]).Add(new JObject { ["challengeTime"] = Now(), ["rival"] = info.DeepClone(), ["combatId"] = combatId, ["victory"] = won, ["rankingChanges"] = ranking - (int)record["currentRanking"] });
+            JObject report = JObject.Parse(js.Evaluate("cm.getCombatReportJson(false, true)").AsString());
+            report["combatStepList"] = steps.ToString(Newtonsoft.Json.Formatting.None);
             return Result(new JObject
             {
-                ["combat"] = new JObject { ["id"] = combatId, ["type"] = COMBAT_TYPE_ARENA, ["siteId"] = ArenaState["siteId"] },
+                ["combat"] = new JObject { ["id"] = combatId, ["type"] = COMBAT_TYPE_ARENA, ["siteId"] = ArenaState["siteId"], ["attackerId"] = _state.ActorId,
+                    ["defenderId"] = info["id"], ["report"] = report.ToString(Newtonsoft.Json.Formatting.None) },
                 ["dashboard"] = ArenaState.DeepClone(),
                 ["rankingBonus"] = 0,
             });
@@ -687,18 +712,26 @@ namespace GameServer
         // cmd=ladderCombatStartLow's battle: the script starts it from the game's init data (CombatInitPvpDataVO).
         private void PvpBattleStart(JObject init, JObject game)
         {
-            Dictionary<string, object> site = ConfigRows("SELECT s.round_limit, m.id, m.width, m.height, m.data FROM site s JOIN site_map m ON m.id = s.map_id WHERE s.id = ?", (int)init["mapId"])[0];
-            var map = new JObject { ["id"] = (long)site["id"], ["siteId"] = init["mapId"], ["width"] = (long)site["width"], ["height"] = (long)site["height"], ["data"] = site["data"] as string };
-            var battle = new PvpBattle { Game = game, Challenger = init["match"]["attacker"], Rivaler = init["match"]["defender"], AttackerId = (long)init["attacker"]["actorId"], DefenderId = (long)init["defender"]["actorId"], Js = new Jint.Engine() };
-            battle.Js.Execute("var global = globalThis, module = { exports: {} }, exports = module.exports;");
-            battle.Js.Execute(System.IO.File.ReadAllText(System.IO.Path.Combine(ResourcesFolder(), "js", "combat.src.js")));
-            battle.Js.SetValue("a", PvpCombatTeam((JObject)init["attacker"], true).ToString(Newtonsoft.Json.Formatting.None));
-            battle.Js.SetValue("d", PvpCombatTeam((JObject)init["defender"], false).ToString(Newtonsoft.Json.Formatting.None));
-            battle.Js.SetValue("m", map.ToString(Newtonsoft.Json.Formatting.None));
-            battle.Js.SetValue("r", (init["randomNumbers"] ?? new JArray()).ToString(Newtonsoft.Json.Formatting.None));
-            battle.Js.Execute("var cm = new CombatManager(); cm.initCombatJson(a, d, m, r, " + (long)site["round_limit"] + ", 1, false, '', true);");
+            var battle = new PvpBattle { Game = game, Challenger = init["match"]["attacker"], Rivaler = init["match"]["defender"], AttackerId = (long)init["attacker"]["actorId"], DefenderId = (long)init["defender"]["actorId"] };
+            battle.Js = PvpScript((JObject)init["attacker"], (JObject)init["defender"], (int)init["mapId"], init["randomNumbers"] ?? new JArray());
             _pvpBattles[(string)init["gameId"]] = battle;
             PvpRivalTurns(battle, null);
+        }
+
+        // The combat script with a battle started from the two teams (CombatInitPvpTeamVO) on the site's map, as "cm".
+        private Jint.Engine PvpScript(JObject attacker, JObject defender, int siteId, JToken randomNumbers)
+        {
+            Dictionary<string, object> site = ConfigRows("SELECT s.round_limit, m.id, m.width, m.height, m.data FROM site s JOIN site_map m ON m.id = s.map_id WHERE s.id = ?", siteId)[0];
+            var map = new JObject { ["id"] = (long)site["id"], ["siteId"] = siteId, ["width"] = (long)site["width"], ["height"] = (long)site["height"], ["data"] = site["data"] as string };
+            var js = new Jint.Engine();
+            js.Execute("var global = globalThis, module = { exports: {} }, exports = module.exports;");
+            js.Execute(System.IO.File.ReadAllText(System.IO.Path.Combine(ResourcesFolder(), "js", "combat.src.js")));
+            js.SetValue("a", PvpCombatTeam(attacker, true).ToString(Newtonsoft.Json.Formatting.None));
+            js.SetValue("d", PvpCombatTeam(defender, false).ToString(Newtonsoft.Json.Formatting.None));
+            js.SetValue("m", map.ToString(Newtonsoft.Json.Formatting.None));
+            js.SetValue("r", randomNumbers.ToString(Newtonsoft.Json.Formatting.None));
+            js.Execute("var cm = new CombatManager(), start = cm.initCombatJson(a, d, m, r, " + (long)site["round_limit"] + ", 1, false, '', true);");
+            return js;
         }
 
         // While the rival's role is to act, the script decides for it; its operation goes to the player as "act".

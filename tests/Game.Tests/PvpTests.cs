@@ -150,10 +150,27 @@ public class PvpTests
         Assert.Equal(crystal - 10, GameData.actor.GetMoney(92).amount);
         Assert.Equal("Challenges left: 1", GameSession.Field<UIText>(view, "_challengesText").text);
 
-        // With a ticket the challenge opens the formation.
+        // With a ticket the challenge opens the formation; its start spends the ticket and the server's battle is played
+        // on to its end, then reported.
         Host.RunUntil(() => !GameSession.Shown<Toast>(), 300);
+        int rivalRanking = target._FormationVo.rivalVo.ranking;
         Click(GameSession.Field<Button>(target, "attackBtn"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<FormationView>()));
+        GameObject container = GameObject.Find("FightContainer");
+        if (container.transform.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(container.transform, false);
+        }
+        PlaceHeroesAndStart(3);
+        CombatProcess process = null;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
+        process.SetAutoCombat(true);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+        ArenaChallengeResult result = SingletonBase<CombatLogic>.GetInstance().GetArenaChallengeResult();
+        Assert.Equal(6, result.dashboard.record.todayChallengeCount);
+        // The battle fought here on auto ends as the server's did.
+        bool won = result.combat.ReportVo.combatStatus.status == 1;
+        Assert.Equal(result.combat.ReportVo.combatStatus.status, CombatBridge.GetInstance().GetCombatReport().combatStatus.status);
+        Assert.Equal(won ? rivalRanking : 40, result.dashboard.record.currentRanking);
         BackToMainCity();
     }
 

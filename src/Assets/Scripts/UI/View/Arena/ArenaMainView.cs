@@ -484,7 +484,7 @@ public class ArenaMainView : BaseView
             unityEvent.AddListener(()=> {
                 _viewModel.StartCombat(formation);
             });
-            var uiParam = Tuple.Create(3,unityEvent, _viewModel.GetChallengerVO(), formation.rivalVo);
+            var uiParam = new LoadingDataRivalVO { combatType = 3, unityEvent = unityEvent, challenger = _viewModel.GetChallengerVO(), rivaler = formation.rivalVo };
             APIGame.viewManager.ShowView<LoadingView>(uiParam);
         }
         else if(formation.formationType == FormationVO.FormType.Defense)

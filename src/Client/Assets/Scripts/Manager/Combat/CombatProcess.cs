@@ -176,6 +176,7 @@ public class CombatProcess
         ArenaResult = arenaChallengeResult;
         combatReport = JSON.Decode<CombatReportVO>(ArenaResult.combat.report);
         CombatInitDataVO combatInitDataVO = JSON.Decode<CombatInitDataVO>(combatReport.combatInitData);
+        CombatBridge.GetInstance().InitCombat(combatInitDataVO.initTeamAttack, combatInitDataVO.initTeamDefense, combatInitDataVO.initMap, combatInitDataVO.randomNumberList, combatInitDataVO.roundLimit, combatInitDataVO.mode, combatInitDataVO.needTrap, true, combatInitDataVO.paramsJSON);
         _attackerTeamId = combatInitDataVO.initTeamAttack.id;
         _defenderTeamId = combatInitDataVO.initTeamDefense.id;
         _stepDatas = JSON.Decode<List<CombatStepVO>>(combatReport.combatStepList);
