@@ -559,18 +559,16 @@ namespace GameServer
             return Result(true);
         }
 
-        // cmd=getCombatRecord (gameId, gameType): the record of a battle on the wall. Result<string>.
+        // cmd=getCombatRecord (gameId, gameType): the record of a battle on the wall (CombatReportVO): the init data the
+        // combat script computes the battle from and the operations of both sides, fought here on auto. Result<string>.
         [GameCommand("getCombatRecord")]
         private JToken GetCombatRecord(NameValueCollection f)
         {
             JObject replay = FindReplay(f["gameId"]);
-            return Result(new JObject
-            {
-                ["gameId"] = replay["id"],
-                ["gameType"] = f["gameType"],
-                ["attacker"] = replay["attackerTeam"]["actor"].DeepClone(),
-                ["defender"] = replay["defenderTeam"]["actor"].DeepClone(),
-            }.ToString(Newtonsoft.Json.Formatting.None));
+            Func<string, JObject> team = side => PvpTeam((long)replay[side]["actor"]["id"], (string)replay[side]["actor"]["name"], (JArray)replay[side]["form"]);
+            Jint.Engine js = PvpScript(team("attackerTeam"), team("defenderTeam"), (int)replay["siteId"], new JArray(Enumerable.Range(1, 20).Select(i => (JToken)Math.Round(i / 21.0, 4))));
+            js.Execute("while (!cm.over) { cm.executeUserOperationJson(cm.createAutoOperationJson()); }");
+            return Result(js.Evaluate("cm.getCombatReportJson(false, true)").AsString());
         }
 
         private JObject FindReplay(string combatId)

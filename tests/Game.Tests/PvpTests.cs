@@ -171,6 +171,8 @@ public class PvpTests
         bool won = result.combat.ReportVo.combatStatus.status == 1;
         Assert.Equal(result.combat.ReportVo.combatStatus.status, CombatBridge.GetInstance().GetCombatReport().combatStatus.status);
         Assert.Equal(won ? rivalRanking : 40, result.dashboard.record.currentRanking);
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>(), 600));
         BackToMainCity();
     }
 
@@ -271,6 +273,17 @@ public class PvpTests
         Click(GameSession.Field<Button>(item, "_leftBtn"));
         Assert.True(Host.RunUntil(() => rows().Any(i => GameSession.Field<UIText>(i, "_stateText").text == "4")));
         Assert.True(APIGame.viewModelManager.tvideoWallViewModel.GetReplayVo(5001).liked);
+
+        // The play button plays the recorded battle to its end from its record; the replay is marked seen.
+        Click(GameSession.Field<Button>(rows()[0], "_rightBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>(), 600));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+        CombatReportVO record = APIGame.viewManager.GetView<ArenaReportView>().replayCombatVO.reportVo;
+        Assert.True(record.combatStatus.over);
+        Assert.Equal(record.combatStatus.status, CombatBridge.GetInstance().GetCombatReport().combatStatus.status);
+        Assert.True(Host.RunUntil(() => APIGame.viewModelManager.tvideoWallViewModel.GetReplayVo(5001).replayed));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>(), 600));
         BackToMainCity();
     }
 }
