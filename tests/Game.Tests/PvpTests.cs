@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -173,6 +174,18 @@ public class PvpTests
         Assert.Equal(won ? rivalRanking : 40, result.dashboard.record.currentRanking);
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
         Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>(), 600));
+
+        // The day's chest, once its time has come, opens through the server; the history lists the challenge.
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaMainView>(), 300));
+        object commands = GameSession.Field<object>(_game.Server, "_commands");
+        ((Newtonsoft.Json.Linq.JObject)commands.GetType().GetProperty("ArenaState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(commands))["chest"]["availableTime"] = 0;
+        long gold = GameData.actor.GetMoney(91).amount;
+        Click(GameSession.Field<Button>(view, "_claimBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 300));
+        Assert.True(GameData.actor.GetMoney(91).amount > gold);
+        APIGame.viewManager.PopViewUntil<ArenaMainView>();
+        Click(GameSession.Field<Button>(view, "_historyBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaHistoryView>() && APIGame.viewManager.GetView<ArenaHistoryView>().GetComponentsInChildren<ArenaCombatHistoryCell>().Length > 0, 300));
         BackToMainCity();
     }
 
