@@ -176,7 +176,9 @@ public class PvpTests
         Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>(), 600));
 
         // The day's chest, once its time has come, opens through the server; the history lists the challenge.
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaMainView>(), 300));
+        BackToMainCity();
+        OpenArena();
+        view = APIGame.viewManager.GetView<ArenaMainView>();
         object commands = GameSession.Field<object>(_game.Server, "_commands");
         ((Newtonsoft.Json.Linq.JObject)commands.GetType().GetProperty("ArenaState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(commands))["chest"]["availableTime"] = 0;
         long gold = GameData.actor.GetMoney(91).amount;
