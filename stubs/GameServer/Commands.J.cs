@@ -263,7 +263,7 @@ namespace GameServer
             return new JObject
             {
                 ["result"] = new JObject { ["openedChest"] = opened, ["nextChest"] = chest.DeepClone() },
-                ["changes"] = new JObject { ["money"] = new JObject { [PVP_GOLD.ToString()] = _state.Actor["money"][PVP_GOLD.ToString()] } },
+                ["changes"] = PvpChestChanges(),
             };
         }
 
@@ -486,7 +486,7 @@ namespace GameServer
             return new JObject
             {
                 ["result"] = new JObject { ["chest"] = opened, ["dashboard"] = MineState.DeepClone() },
-                ["changes"] = new JObject { ["money"] = new JObject { [PVP_GOLD.ToString()] = _state.Actor["money"][PVP_GOLD.ToString()] } },
+                ["changes"] = PvpChestChanges(),
             };
         }
 
@@ -606,6 +606,16 @@ namespace GameServer
         }
 
         // An opened chest (ActorChest): its gold goes to the actor.
+        // The changes a chest of PvpOpenChest made: the gold and the hero's cards.
+        private JObject PvpChestChanges()
+        {
+            return new JObject
+            {
+                ["money"] = new JObject { [PVP_GOLD.ToString()] = _state.Actor["money"][PVP_GOLD.ToString()] },
+                ["mercenaries"] = new JObject { ["101"] = _state.Actor["mercenaries"]["101"].DeepClone() },
+            };
+        }
+
         private JObject PvpOpenChest(string chestCode)
         {
             const int gold = 30;

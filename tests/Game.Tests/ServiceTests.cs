@@ -157,6 +157,9 @@ public class ServiceTests
     [Fact]
     public void TheProfileRenamesThePlayerAndRefusesAnEmptyName()
     {
+        // A login another test started may still be on its way: it ends before the profile opens.
+        Host.RunUntil(() => false, 1500);
+        CloseEntryPopups();
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_heroInfo"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<PlayerInfoView>()));
         PlayerInfoView info = APIGame.viewManager.GetView<PlayerInfoView>();
