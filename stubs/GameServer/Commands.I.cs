@@ -1153,15 +1153,7 @@ namespace GameServer
             {
                 return null;
             }
-            return new JObject
-            {
-                ["attackerThinkTimeLeft"] = 60000,
-                ["defenderThinkTimeLeft"] = 60000,
-                ["currentExecutorThinkTime"] = 20000,
-                ["attackerAfk"] = false,
-                ["defenderAfk"] = false,
-                ["deduceData"] = null,
-            };
+            return PvpCombatClientData();
         }
 
         // cmd=finishGuildFriendlyCombat (subtype, activityId, gameId): the game ends; it joins the guild's finished battles.

@@ -145,6 +145,12 @@ namespace GameServer
                 throw new ServerError(PVP_MATCH_NOT_EXISTS, "no such game " + init["gameId"]);
             }
             PvpBattleStart(init, (JObject)open["game"]);
+            return PvpCombatClientData();
+        }
+
+        // CombatPvpClientDataVO of a battle's start: both players' full think times, nobody away, nothing deduced yet.
+        private static JObject PvpCombatClientData()
+        {
             return new JObject
             {
                 ["attackerThinkTimeLeft"] = 60000,

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -184,6 +185,12 @@ public class EconomyTests
     public void TheMemberCentreShowsTheDailyRewardAndItIsCollectedFromTheServer()
     {
         Assert.True(_game.InMainCity);
+        // The daily reward comes back at UTC midnight: a claim in its last seconds would be open again at once.
+        long toMidnight = 86400000L - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() % 86400000L;
+        if (toMidnight < 30000)
+        {
+            System.Threading.Thread.Sleep((int)toMidnight + 1000);
+        }
         ActorMembership membership = GameData.actor.membership;
         Assert.True(membership.subscription.expireTime > TimeUtil.ServerMilliseconds);
         Assert.True(membership.nextDailyClaimTime < TimeUtil.ServerMilliseconds);

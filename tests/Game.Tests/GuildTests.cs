@@ -35,6 +35,17 @@ public class GuildTests
         return APIGame.viewManager.GetView<GuildMainView>();
     }
 
+    // The guild's expedition, from its button on the guild's screen.
+    private static GuildExpeditionView OpenGuildExpedition()
+    {
+        GuildMainView main = OpenGuild();
+        Assert.True(Host.RunUntil(() => APIGame.viewModelManager.guildViewModel.IsShowExpeditionUI()));
+        main.RefreshData(null);
+        Click(GameSession.Field<Button>(main, "_endBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionView>()));
+        return APIGame.viewManager.GetView<GuildExpeditionView>();
+    }
+
     private static T Cell<T>(TableView table, System.Func<T, bool> match) where T : TableViewCell
     {
         T found = null;
@@ -202,12 +213,7 @@ public class GuildTests
     public void TheGuildExpeditionShowsTheBossTicketsAndRankingAndAChallengeOpensTheTeam()
     {
         GuildViewModel guild = APIGame.viewModelManager.guildViewModel;
-        GuildMainView main = OpenGuild();
-        Assert.True(Host.RunUntil(() => guild.IsShowExpeditionUI()));
-        main.RefreshData(null);
-        Click(GameSession.Field<Button>(main, "_endBtn"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionView>()));
-        GuildExpeditionView view = APIGame.viewManager.GetView<GuildExpeditionView>();
+        GuildExpeditionView view = OpenGuildExpedition();
 
         Assert.Equal("Goblin King", GameSession.Field<UIText>(view, "_bossNameText").text);
         Assert.Equal("Normal", GameSession.Field<UIText>(view, "_descText").text);
@@ -231,11 +237,7 @@ public class GuildTests
     public void AGuildBattleIsFoughtAgainstTheBossAndItsCreditCounts()
     {
         GuildViewModel guild = APIGame.viewModelManager.guildViewModel;
-        GuildMainView main = OpenGuild();
-        Assert.True(Host.RunUntil(() => guild.IsShowExpeditionUI()));
-        main.RefreshData(null);
-        Click(GameSession.Field<Button>(main, "_endBtn"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionView>()));
+        OpenGuildExpedition();
         ActorGuildExpeditionRecord before = guild.actorGuildExpeditionDashboard.actorSeason;
         int tickets = guild.GetPlayerExpeditionTickets();
         int credit = before.credit;
