@@ -1573,6 +1573,12 @@ INSERT OR IGNORE INTO endless_chest (chapter_id, boss_slain, chest_code) VALUES
     (41, 10, 'WOODEN_CHEST'), (42, 0, 'WOODEN_CHEST'), (42, 2, 'WOODEN_CHEST'), (42, 3, 'WOODEN_CHEST'),
     (42, 4, 'WOODEN_CHEST'), (42, 5, 'WOODEN_CHEST'), (42, 6, 'WOODEN_CHEST'), (42, 7, 'WOODEN_CHEST'),
     (42, 8, 'WOODEN_CHEST'), (42, 9, 'WOODEN_CHEST'), (42, 10, 'WOODEN_CHEST');
+-- The seeded member's subscription (iap 601) is of the plain membership (level 1), which grants the endless raid; the
+-- raid's end is told in an alert.
+INSERT OR IGNORE INTO iap_membership (id, sn, name, duration, membership_id, vip_value) VALUES
+    (601, 1, 'Membership', 30, 1, 0);
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('ENDLESSWAR_TEXT_17', 'Raid complete: the chapter''s chest waits.');
 -- g2
 -- The membership levels (1 low, 2 advanced, 3 super, each including the one below): a member's daily reward of
 -- 200 diamonds, the weekly one on its weekday.

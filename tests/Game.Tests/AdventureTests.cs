@@ -166,8 +166,8 @@ public class AdventureTests
         APIGame.viewManager.GetView<OpenChestView>().Close();
         Assert.True(Host.RunUntil(() => !claim.gameObject.activeSelf, 300));
         Assert.Equal(0, model.currentStatus);
-        // The raid button is the member's (the game reads the level from the store's membership options, none here).
-        model.MoppingUpEndless(41);
+        // The seeded member's raid button takes the passed chapter.
+        Click(GameSession.Field<Button>(view, "_moppingUpBtn"));
         Assert.True(Host.RunUntil(() => model.currentStatus == (int)ChestStatus.NOT_FINISH_CLEAR && claim.gameObject.activeSelf, 300));
         BackToCity();
     }

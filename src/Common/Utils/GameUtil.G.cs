@@ -13,16 +13,18 @@ public static partial class GameUtil
     #region Membership
 
     /// <summary>
-    /// True when the actor's membership (its current subscription level) grants the benefit; LOW, ADVANCE and
-    /// SUPER_ADVANCE ask for that level or a higher one.
+    /// True when the actor's membership (the level of its subscription's iap_membership row, known before the store's
+    /// options are loaded) grants the benefit; LOW, ADVANCE and SUPER_ADVANCE ask for that level or a higher one.
     /// </summary>
     public static bool CheckMemberShip(MembershipParams membershipParams)
     {
-        if (GameData.actor == null)
+        ActorMembership membership = GameData.actor != null ? GameData.actor.membership : null;
+        if (membership == null || membership.subscription.expireTime < TimeUtil.ServerMilliseconds)
         {
             return false;
         }
-        int level = GameData.actor.GetCurSubscriptionLevel();
+        IapMembership iapMembership = DataHelper.GetIapMembership(membership.subscription.iapId);
+        int level = iapMembership != null ? iapMembership.membershipId : 0;
         if (level <= 0)
         {
             return false;
