@@ -18,8 +18,11 @@ public sealed class BootedGame : IDisposable
     public BootedGame()
     {
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
-        Host.Boot();
-        InMainCity = GameSession.RunUntilMainCity();
+        InMainCity = GameSession.RunLogin(() =>
+        {
+            Host.Boot();
+            Host.RunUntil(() => LoginAsync.authOverCallBack != null);
+        });
         if (InMainCity)
         {
             PlayerAtStart = GameData.actor.name;
@@ -46,6 +49,19 @@ public static class GameSession
     public static bool RunUntilMainCity(Func<bool> until = null)
     {
         return Host.RunUntil(() => Shown<MainCityView>() && Shown<HeaderView>() && (until == null || until()), 6000);
+    }
+
+    // Runs the login that start begins until the game's login chain has ended (its last step, after the entry and the
+    // account's check, calls LoginAsync.authOverCallBack) and the main city is shown (and until, when given).
+    public static bool RunLogin(Action start, Func<bool> until = null)
+    {
+        start();
+        Action over = LoginAsync.authOverCallBack;
+        bool ended = false;
+        LoginAsync.authOverCallBack = () => { ended = true; over(); };
+        bool done = RunUntilMainCity(() => ended && (until == null || until()));
+        LoginAsync.authOverCallBack = over;
+        return done;
     }
 
     public static bool Shown<T>() where T : BaseView

@@ -157,9 +157,6 @@ public class ServiceTests
     [Fact]
     public void TheProfileRenamesThePlayerAndRefusesAnEmptyName()
     {
-        // A login another test started may still be on its way: it ends before the profile opens.
-        Host.RunUntil(() => false, 1500);
-        CloseEntryPopups();
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_heroInfo"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<PlayerInfoView>()));
         PlayerInfoView info = APIGame.viewManager.GetView<PlayerInfoView>();
@@ -279,8 +276,7 @@ public class ServiceTests
     {
         // A first entry of this player (the prompt is asked once per player): back to loading and in again.
         PlayerPrefs.DeleteKey("PREFS_KEY_BIND_GUEST_ASKED_" + GameData.actor.id);
-        GameUtil.BackToMainLoading(true);
-        Assert.True(GameSession.RunUntilMainCity(() => GameSession.Shown<SmallWindowView>()));
+        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), () => GameSession.Shown<SmallWindowView>()));
 
         List<BaseView> stack = APIGame.viewManager.GetStackViews();
         Assert.IsType<GameProduceView>(stack[stack.Count - 2]);
@@ -295,8 +291,7 @@ public class ServiceTests
         Assert.True(Host.RunUntil(() => !GameSession.Shown<GameProduceView>()));
 
         // Not asked again at the next entry.
-        GameUtil.BackToMainLoading(true);
-        Assert.True(GameSession.RunUntilMainCity(() => GameSession.Shown<GameProduceView>()));
+        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), () => GameSession.Shown<GameProduceView>()));
         Host.RunUntil(() => false, 30);
         Assert.False(GameSession.Shown<SmallWindowView>());
         BackToMainCity();
@@ -351,8 +346,7 @@ public class ServiceTests
         int level = GameData.actor.level, heroLevel = GameData.actor.GetActorMercenary(103).level;
         actor["level"] = level - 1;
         actor["exp"] = GameSession.Field<JObject>(state, "Dashboards")["heroRules"]["actorLevels"][level.ToString()]["exp"];
-        GameUtil.BackToMainLoading(true);
-        Assert.True(GameSession.RunUntilMainCity(() => GameSession.Shown<GameProduceView>() && GameData.actor.level == level - 1));
+        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), () => GameSession.Shown<GameProduceView>() && GameData.actor.level == level - 1));
         CloseEntryPopups();
 
         // The main city's advance menu names the mine's lock; chosen, the mine shows its unlock tip.
@@ -391,8 +385,7 @@ public class ServiceTests
         // The stand-in's player as it was (the level is back; the exp and the hero's level), in again.
         actor["exp"] = exp;
         actor["mercenaries"]["103"]["level"] = heroLevel;
-        GameUtil.BackToMainLoading(true);
-        Assert.True(GameSession.RunUntilMainCity(() => GameSession.Shown<GameProduceView>() && GameData.actor.GetActorMercenary(103).level == heroLevel));
+        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), () => GameSession.Shown<GameProduceView>() && GameData.actor.GetActorMercenary(103).level == heroLevel));
         CloseEntryPopups();
     }
 }

@@ -29,9 +29,7 @@ public class StartTests
         Assert.True(_game.InMainCity);
         PlayerPrefs.SetString("game_actorId", "99999");
 
-        GameUtil.BackToMainLoading(true);
-
-        Assert.True(GameSession.RunUntilMainCity(() => PlayerPrefs.GetString("game_actorId") == "10001"));
+        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), () => PlayerPrefs.GetString("game_actorId") == "10001"));
         Assert.Equal(10001, GameData.actor.id);
     }
 
@@ -51,9 +49,11 @@ public class StartTests
         Assert.True(Host.RunUntil(() => GameSession.Shown<ChooseSignInView>()));
         Button guest = GameSession.Field<Button>(APIGame.viewManager.GetView<ChooseSignInView>(), "_guestBtn");
         Assert.False(GameSession.Shown<MainLoadingView>());
-        UIEventTrigger.Get(guest.gameObject).onClick(guest.gameObject);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<MainLoadingView>()));
-        Assert.True(GameSession.RunUntilMainCity(() => !GameSession.Shown<MainLoadingView>()));
+        Assert.True(GameSession.RunLogin(() =>
+        {
+            UIEventTrigger.Get(guest.gameObject).onClick(guest.gameObject);
+            Assert.True(Host.RunUntil(() => GameSession.Shown<MainLoadingView>()));
+        }, () => !GameSession.Shown<MainLoadingView>()));
         Assert.Equal(10001, GameData.actor.id);
         Assert.NotEqual(token, PlayerPrefs.GetString("game_token"));
         Host.RunUntil(() => !GameSession.Shown<HUDView>(), 300);
