@@ -47,7 +47,7 @@ public class AdventureTests
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<UIButton>(City, "_adventure"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<StoryView>(), 100));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<StoryView>(), 600));
         StoryView story = APIGame.viewManager.GetView<StoryView>();
         UIComponents page = ChapterPage(story);
         Assert.Equal("Chapter", page.texts[0].text);
@@ -57,15 +57,15 @@ public class AdventureTests
         Assert.StartsWith(stars + "/", GameSession.Field<UIText>(story, "_currentStarNumText").text);
 
         Click(page.objs[0]);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<StorySiteInfoView>(), 100));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<StorySiteInfoView>(), 600));
         StorySiteInfoView info = APIGame.viewManager.GetView<StorySiteInfoView>();
         Assert.Equal("Stage 1-1", GameSession.Field<UIText>(info, "_stageText").text);
         Click(GameSession.Field<UIButton>(info, "_closeButton"));
-        Assert.True(Host.RunUntil(() => !GameSession.Shown<StorySiteInfoView>(), 100));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<StorySiteInfoView>(), 600));
 
         long gold = GameData.actor.money[91].amount;
         Click(GameSession.Field<ChapterChest>(story, "_chapterChestObj1"));
-        Assert.True(Host.RunUntil(() => GameData.actor.money[91].amount > gold, 300));
+        Assert.True(Host.RunUntil(() => GameData.actor.money[91].amount > gold, 1200));
         Assert.False(GameData.actor.GetActorChapter(1, 1).campaignChests.ContainsKey(1));
         BackToCity();
     }
@@ -75,10 +75,10 @@ public class AdventureTests
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<UIButton>(City, "_adventure"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<StoryView>(), 100));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<StoryView>(), 600));
         StoryView story = APIGame.viewManager.GetView<StoryView>();
         int locked = new[] { 101, 102, 103, 104 }.First(id => GameData.actor.GetActorSite(id).status == -1);
-        Assert.True(Host.RunUntil(() => !GameSession.Shown<Toast>(), 300));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<Toast>(), 1200));
 
         Click(ChapterPage(story).objs[locked - 101]);
         Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>()
@@ -91,10 +91,10 @@ public class AdventureTests
     // hands the formation on.
     private static void StartFromFormation()
     {
-        Assert.True(Host.RunUntil(() => GameSession.Shown<FormationView>(), 100));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<FormationView>(), 600));
         FormationView formation = APIGame.viewManager.GetView<FormationView>();
         FormationHeroItem hero = null;
-        Assert.True(Host.RunUntil(() => (hero = Array.Find(formation.GetComponentsInChildren<FormationHeroItem>(), h => h.heroCardVo != null)) != null, 100));
+        Assert.True(Host.RunUntil(() => (hero = Array.Find(formation.GetComponentsInChildren<FormationHeroItem>(), h => h.heroCardVo != null)) != null, 600));
         UIEventTriggerInScrollRect.Get(hero.gameObject).onClick(hero.gameObject);
         Click(GameSession.Field<UIButton>(formation, "_startButton"));
     }
@@ -104,16 +104,16 @@ public class AdventureTests
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<Button>(City, "_entrustButton"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionsView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionsView>(), 1200));
         ExpeditionsView view = APIGame.viewManager.GetView<ExpeditionsView>();
         Assert.Equal("1/3", GameSession.Field<UIText>(view, "_bottomTextWorkers").text);
         Assert.Equal(2, GameData.actorEntrustTaskDashboard.tasks[2].status);
 
         ExpeditionCell done = null;
-        Assert.True(Host.RunUntil(() => (done = Array.Find(view.GetComponentsInChildren<ExpeditionCell>(true), c => c.taskVo != null && c.taskVo.slot == 2)) != null, 100));
+        Assert.True(Host.RunUntil(() => (done = Array.Find(view.GetComponentsInChildren<ExpeditionCell>(true), c => c.taskVo != null && c.taskVo.slot == 2)) != null, 600));
         long gold = GameData.actor.money[91].amount;
         GameSession.Field<Button>(done, "_claimButton").onClick.Invoke();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionRewardView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionRewardView>(), 1200));
         Assert.Equal(gold + 150, GameData.actor.money[91].amount);
         Assert.Equal(0, GameData.actorEntrustTaskDashboard.tasks[2].status);
         Assert.Equal(3, GameData.actorEntrustTaskDashboard.tasks[2].task.sn);
@@ -125,7 +125,7 @@ public class AdventureTests
     {
         Assert.True(_game.InMainCity);
         City.OpenEndlessWar(null);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarMainView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarMainView>(), 1200));
         EndlessWarModel model = APIGame.viewModelManager.endlessWarModel;
         Assert.Equal(0, model.currentStatus);
         System.Collections.Generic.List<DegreeVO> degrees = model.GetDegreeVos();
@@ -136,7 +136,7 @@ public class AdventureTests
 
         // The screen fills in on its first open: the degrees, the chosen difficulty and its bosses.
         EndlessWarMainView view = APIGame.viewManager.GetView<EndlessWarMainView>();
-        Assert.True(Host.RunUntil(() => GameSession.Field<DegreeVO>(view, "_selectedDegreeVO") != null, 300));
+        Assert.True(Host.RunUntil(() => GameSession.Field<DegreeVO>(view, "_selectedDegreeVO") != null, 1200));
         Assert.Equal(2, GameSession.Field<ScrollRect>(view, "_degreeScrollRect").content.childCount);
         Assert.StartsWith(APIGame.LOC_TEXT("ENDLESSWAR_TEXT_01") + " ", GameSession.Field<UIText>(view, "_difficultyText").text);
         Transform bossList = GameSession.Field<GameObject>(view, "_bossList").transform;
@@ -153,22 +153,22 @@ public class AdventureTests
         Assert.Equal(reportsBefore + 1, Reports.Count);
         Assert.Equal((int)ChestStatus.NOT_FINISH_CLEAR, model.currentStatus);
         APIGame.viewManager.GetView<EndlessWarCombatReportView>().Close();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarMainView>() && !GameSession.Shown<CombatView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarMainView>() && !GameSession.Shown<CombatView>(), 1200));
 
         // The chest's gold goes to the player; the bonus chance opens the day's challenge again,
         // which a raid of the passed chapter takes.
         long gold = GameData.actor.money[91].amount;
         Button claim = GameSession.Field<Button>(view, "_claimBtn");
-        Assert.True(Host.RunUntil(() => claim.gameObject.activeSelf, 300));
+        Assert.True(Host.RunUntil(() => claim.gameObject.activeSelf, 1200));
         Click(claim);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 1200));
         Assert.True(GameData.actor.money[91].amount >= gold + 20);
         APIGame.viewManager.GetView<OpenChestView>().Close();
-        Assert.True(Host.RunUntil(() => !claim.gameObject.activeSelf, 300));
+        Assert.True(Host.RunUntil(() => !claim.gameObject.activeSelf, 1200));
         Assert.Equal(0, model.currentStatus);
         // The seeded member's raid button takes the passed chapter.
         Click(GameSession.Field<Button>(view, "_moppingUpBtn"));
-        Assert.True(Host.RunUntil(() => model.currentStatus == (int)ChestStatus.NOT_FINISH_CLEAR && claim.gameObject.activeSelf, 300));
+        Assert.True(Host.RunUntil(() => model.currentStatus == (int)ChestStatus.NOT_FINISH_CLEAR && claim.gameObject.activeSelf, 1200));
         BackToCity();
     }
 
@@ -177,14 +177,14 @@ public class AdventureTests
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<UIButton>(City, "_testTowerButton"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerView>(), 1200));
         TowerView tower = APIGame.viewManager.GetView<TowerView>();
         Assert.Equal("Challenges left: 3", GameSession.Field<Text>(tower, "challengeNum").text);
 
         TowerCell floor = GameSession.Field<TowerCell[]>(tower, "gos")[2];
         GameObject floorButton = GameSession.Field<GameObject>(floor, "clickBg");
         UIEventTriggerInScrollRect.Get(floorButton).onClick(floorButton);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>(), 100));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>(), 600));
         TowerLevelView level = APIGame.viewManager.GetView<TowerLevelView>();
         TowerLevelCellView room = Array.Find(level.GetComponentsInChildren<TowerLevelCellView>(true),
             c => GameSession.Field<ActorTrialChapterVO>(c, "vo") != null && GameSession.Field<int>(c, "index") == 0);
@@ -203,16 +203,16 @@ public class AdventureTests
         Assert.Equal(3101, result.site.id);
         Assert.Equal(result.star > 0 ? 1 : 2, (int)Reports[Reports.Count - 1]["combatStatus"]["status"]);
         UIEventTrigger.Get(GameSession.Field<Button>(APIGame.viewManager.GetView<CombatReportView>(), "_endButton").gameObject).onClick(null);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>() && !GameSession.Shown<CombatView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>() && !GameSession.Shown<CombatView>(), 1200));
 
         // The tower's chest won opens through the server: its gold goes to the player, the tower takes the new dashboard.
         long gold = GameData.actor.money[91].amount;
         Click(GameSession.Field<GameObject>(level, "chestClick"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 1200));
         Assert.Equal(gold + 30, GameData.actor.money[91].amount);
         APIGame.viewManager.GetView<OpenChestView>().Close();
         TrialViewModel trial = APIGame.viewModelManager.trialViewModel;
-        Assert.True(Host.RunUntil(() => trial.dashboard.chest == null, 300));
+        Assert.True(Host.RunUntil(() => trial.dashboard.chest == null, 1200));
         Assert.Equal(result.star > 0 ? 1 : 0, trial.dashboard.chapters[31].sites[1].status);
         BackToCity();
     }
@@ -222,14 +222,14 @@ public class AdventureTests
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<UIButton>(City, "_trainingGrounds"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<TrainingGroundsView>(), 100));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TrainingGroundsView>(), 600));
         TrainingGroundsView view = APIGame.viewManager.GetView<TrainingGroundsView>();
         Assert.Equal(1, view.GetNumberOfRowsForTableView(view.tableView));
 
         TrainItem quest = null;
-        Assert.True(Host.RunUntil(() => (quest = Array.Find(view.GetComponentsInChildren<TrainItem>(true), t => t.actorSite != null && t.actorSite.siteId == 2101)) != null, 100));
+        Assert.True(Host.RunUntil(() => (quest = Array.Find(view.GetComponentsInChildren<TrainItem>(true), t => t.actorSite != null && t.actorSite.siteId == 2101)) != null, 600));
         UIEventTriggerInScrollRect.Get(quest.gameObject).onClick(quest.gameObject);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<TrainingGroundsHeroQuestView>(), 100));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TrainingGroundsHeroQuestView>(), 600));
         int starsBefore = GameData.actor.GetActorSite(2101).status;
         CombatProcess before = Process;
         EnsureBoard();

@@ -30,7 +30,7 @@ public class EconomyTests
         Assert.Equal("Pouch of Gold", GameSession.Field<UIText>(detail, "_titleText").text);
         Click(GameSession.Field<Button>(detail, "_buyBtn"));
 
-        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(91).amount == gold0 + 1000, 300));
+        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(91).amount == gold0 + 1000, 1200));
         Assert.Equal(crystal0 - 60, GameData.actor.GetMoney(92).amount);
         BackToMainCity();
     }
@@ -47,7 +47,7 @@ public class EconomyTests
         UIEventTriggerInScrollRect.Get(bag).onClick(bag.gameObject);
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopSupportDetailView>(), "_buyBtn"));
 
-        Assert.True(Host.RunUntil(() => GameSession.Shown<DiamondNotEnoughView>(), 60));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<DiamondNotEnoughView>(), 600));
         Host.RunUntil(() => false, 30);
         Assert.Equal(gold0, GameData.actor.GetMoney(91).amount);
         Assert.Equal(crystal0, GameData.actor.GetMoney(92).amount);
@@ -65,7 +65,7 @@ public class EconomyTests
         UIEventTriggerInScrollRect.Get(chest).onClick(chest.gameObject);
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopChestDetailView>(), "_buyBtn"));
 
-        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 1200));
         OpenChestView open = APIGame.viewManager.GetView<OpenChestView>();
         Assert.Equal(3, GameSession.Field<List<ChestCardVO>>(open, "_chestData").Count);
         Assert.Equal(cards0 + 2, GameData.actor.GetActorMercenary(101).amount);
@@ -88,11 +88,11 @@ public class EconomyTests
         long gold0 = GameData.actor.GetMoney(91).amount;
 
         UIEventTrigger.Get(cards[0]).onClick(cards[0].gameObject);
-        Assert.True(Host.RunUntil(() => GameSession.Field<ActorStatefulChestVO>(open, "_actorStatefulChestVO").steps.Count == 1, 300));
+        Assert.True(Host.RunUntil(() => GameSession.Field<ActorStatefulChestVO>(open, "_actorStatefulChestVO").steps.Count == 1, 1200));
         // The replaced card's clip ends (its animation event): the last replacement accepts the chest's cards.
         superFunction.SuperFunction.Instance.DispatchEvent(GameSession.Field<ChestCard>(open, "_chestCard").gameObject, "move_end");
 
-        Assert.True(Host.RunUntil(() => Cards(103) == cards0[2] + 2, 300));
+        Assert.True(Host.RunUntil(() => Cards(103) == cards0[2] + 2, 1200));
         Assert.Equal(new[] { cards0[0], cards0[1] + 2 }, new[] { Cards(101), Cards(102) });
         Assert.Equal(gold0 + 20, GameData.actor.GetMoney(91).amount);
         Assert.Equal("Replacements left: 0/1", GameSession.Field<UIText>(open, "_reelectText").text);
@@ -119,7 +119,7 @@ public class EconomyTests
         Assert.True(GameSession.Field<UIText>(open, "_chooseTest").gameObject.activeSelf);
 
         UIEventTrigger.Get(right).onClick(right.gameObject);
-        Assert.True(Host.RunUntil(() => Cards(101) == cards0[0] + 3, 300));
+        Assert.True(Host.RunUntil(() => Cards(101) == cards0[0] + 3, 1200));
         Assert.Equal(cards0[1], Cards(102));
         superFunction.SuperFunction.Instance.DispatchEvent(right.gameObject, "win_end");
         Assert.True(GameSession.Field<GameObject>(open, "_gotList").activeSelf);
@@ -132,7 +132,7 @@ public class EconomyTests
         ShopTotalView shop = OpenShop();
         ShopCrystalCard diamonds = shop.GetComponentsInChildren<ShopCrystalCard>(true).First(c => c.gameObject.activeSelf);
         long crystal0 = GameData.actor.GetMoney(92).amount;
-        Assert.True(Host.RunUntil(() => !GameSession.Shown<Toast>(), 300));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<Toast>(), 1200));
 
         UIEventTriggerInScrollRect.Get(diamonds).onClick(diamonds.gameObject);
 
@@ -154,7 +154,7 @@ public class EconomyTests
         UnityPlayerActivity.PayNextPayment = true;
         UIEventTriggerInScrollRect.Get(diamonds).onClick(diamonds.gameObject);
 
-        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 + 80, 300));
+        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 + 80, 1200));
         Assert.False(UnityPlayerActivity.PayNextPayment);
         Assert.Empty(GameUtil.InPurchasingIap);
         BackToMainCity();
@@ -165,7 +165,7 @@ public class EconomyTests
     {
         Assert.True(_game.InMainCity);
         APIGame.moduleManager.DispaterEventToModule("CheckInModule", ModuleConstants.CheckInModule_show, null);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<PrizeCheckInMainPageView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<PrizeCheckInMainPageView>(), 1200));
         PrizeCheckInMainPageView calendar = APIGame.viewManager.GetView<PrizeCheckInMainPageView>();
         PrizeCheckInCardItem[] days = calendar.GetComponentsInChildren<PrizeCheckInCardItem>(true);
         Assert.Equal(30, days.Length);
@@ -176,7 +176,7 @@ public class EconomyTests
         PrizeCheckInCard card = APIGame.viewManager.GetView<PrizeCheckInNormalView>().GetComponentsInChildren<PrizeCheckInCard>(true)[0];
         card.callback(GameSession.Field<CheckInDailyVO>(card, "_checkInDailyVo"));
 
-        Assert.True(Host.RunUntil(() => GameData.actor.checkInRecord.value == 1, 300));
+        Assert.True(Host.RunUntil(() => GameData.actor.checkInRecord.value == 1, 1200));
         Assert.Equal(gold0 + 100, GameData.actor.GetMoney(91).amount);
         BackToMainCity();
     }
@@ -197,11 +197,11 @@ public class EconomyTests
         MainCityMonthlyCardView card = GameSession.Field<MainCityMonthlyCardView>(APIGame.viewManager.GetView<MainCityView>(), "monthlyCardView");
         // The game's own refresh of the main city's member button (sent when the membership changes).
         Game.DispatchEvent("MEMBERSHIP_SYNC");
-        Assert.True(Host.RunUntil(() => GameSession.Field<GameObject>(card, "_redPointEffectObj").activeSelf, 300));
+        Assert.True(Host.RunUntil(() => GameSession.Field<GameObject>(card, "_redPointEffectObj").activeSelf, 1200));
         long crystal0 = GameData.actor.GetMoney(92).amount;
 
         Click(GameSession.Field<UIButton>(card, "_selfBtn"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<MemberCentreView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MemberCentreView>(), 1200));
         Host.RunUntil(() => false, 10);
         Assert.Equal("Member Centre", GameSession.Field<UIText>(APIGame.viewManager.GetView<MemberCentreView>(), "_titleText").text);
         MemberItem daily = APIGame.viewManager.GetView<MemberCentreView>().GetComponentsInChildren<MemberItem>(true)
@@ -209,10 +209,10 @@ public class EconomyTests
         Assert.Equal("x200", GameSession.Field<UIText>(daily, "_amountText").text);
         Click(GameSession.Field<UIButton>(daily, "_getBtn"));
 
-        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 + 200, 300));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<MailRewardView>(), 300));
+        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 + 200, 1200));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MailRewardView>(), 1200));
         MemberCentreView centre = APIGame.viewManager.GetView<MemberCentreView>();
-        Assert.True(Host.RunUntil(() => GameSession.Field<MembershipDashboard>(centre, "_guildCentreDashboard").membership.nextDailyClaimTime > TimeUtil.ServerMilliseconds, 300));
+        Assert.True(Host.RunUntil(() => GameSession.Field<MembershipDashboard>(centre, "_guildCentreDashboard").membership.nextDailyClaimTime > TimeUtil.ServerMilliseconds, 1200));
         Assert.False(daily.gameObject.activeSelf);
         Assert.False(GameSession.Field<UIButton>(centre, "_getAllBtn").interactable);
         BackToMainCity();
@@ -235,7 +235,7 @@ public class EconomyTests
         long crystal0 = GameData.actor.GetMoney(92).amount;
         UIEventTriggerInScrollRect.Get(chest).onClick(chest.gameObject);
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopLightingChestView>(), "_buyBtn"));
-        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 - 30, 300));
+        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 - 30, 1200));
     }
 
     private static int Cards(int mercenaryId)

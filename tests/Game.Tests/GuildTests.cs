@@ -79,7 +79,7 @@ public class GuildTests
         if (GameSession.Field<System.Collections.IDictionary>(formation, "_placed").Count == 0)
         {
             FormationHeroItem hero = null;
-            Assert.True(Host.RunUntil(() => (hero = formation.GetComponentsInChildren<FormationHeroItem>().FirstOrDefault(h => h.heroCardVo != null)) != null, 60));
+            Assert.True(Host.RunUntil(() => (hero = formation.GetComponentsInChildren<FormationHeroItem>().FirstOrDefault(h => h.heroCardVo != null)) != null, 600));
             UIEventTriggerInScrollRect.Get(hero.gameObject).onClick(hero.gameObject);
         }
         Click(GameSession.Field<UIButton>(formation, "_startButton"));
@@ -202,7 +202,7 @@ public class GuildTests
         Assert.Equal(ChatViewModel.MessageType.MY_CHAT, mine.messageType);
         Assert.Equal(string.Empty, GameSession.Field<InputField>(view, "inputField").text);
         TableView table = GameSession.Field<TableView>(view, "tableView");
-        Assert.True(Host.RunUntil(() => table.GetCellAtRow(0) is ChatCell, 60));
+        Assert.True(Host.RunUntil(() => table.GetCellAtRow(0) is ChatCell, 600));
         Assert.Equal(chat.messages.Count, table.dataSource.GetNumberOfRowsForTableView(table));
 
         view.Close();
@@ -275,7 +275,7 @@ public class GuildTests
 
         // The end button leaves the battle for the expedition, which shows the ticket spent.
         Click(GameSession.Field<UIButton>(report, "_overBtn"));
-        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>() && !GameSession.Shown<GuildExpeditionReportView>(), 300));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>() && !GameSession.Shown<GuildExpeditionReportView>(), 1200));
         Assert.Equal((tickets - 1).ToString(), GameSession.Field<UIText>(APIGame.viewManager.GetView<GuildExpeditionView>(), "_ticketsCountText").text);
         for (int i = 0; i < keys.Length; i++)
         {

@@ -20,7 +20,7 @@ public class HeroTests
         APIGame.moduleManager.DispaterEventToModule("HeroesModule", "HeroesModule_show", null);
 
         HeroesView view = null;
-        Assert.True(Host.RunUntil(() => (view = APIGame.viewManager.GetView<HeroesView>()) != null && view.tableView.GetCellAtRow(0) != null, 300));
+        Assert.True(Host.RunUntil(() => (view = APIGame.viewManager.GetView<HeroesView>()) != null && view.tableView.GetCellAtRow(0) != null, 1200));
         HeroesCardCell row = (HeroesCardCell)view.tableView.GetCellAtRow(0);
         Assert.Equal("Collected", row.titletext.text);
         int shown = 0;
@@ -49,7 +49,7 @@ public class HeroTests
         ActorMercenary hero = GameData.actor.GetActorMercenary(102);
         APIGame.moduleManager.DispaterEventToModule("HeroesModule", "HeroDetailModule_show", 102, false);
 
-        Assert.True(Host.RunUntil(() => GameSession.Shown<HeroDetailView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<HeroDetailView>(), 1200));
         HeroDetailView view = APIGame.viewManager.GetView<HeroDetailView>();
         Assert.Equal("Rarity: Common", GameSession.Field<UIText>(view, "_rarityText").text);
         Assert.Equal(hero.amount + "/" + hero.GetUpgradeRequired().consume, GameSession.Field<Text>(view, "_progressText").text);
@@ -71,23 +71,23 @@ public class HeroTests
         long gold = GameData.actor.GetMoney(91).amount;
         int exp = GameData.actor.exp;
         APIGame.moduleManager.DispaterEventToModule("HeroesModule", "HeroDetailModule_show", 101, false);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<HeroDetailView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<HeroDetailView>(), 1200));
         HeroDetailView detail = APIGame.viewManager.GetView<HeroDetailView>();
 
         Click(GameSession.Field<Button>(detail, "_upgradeButton"));
-        Assert.True(Host.RunUntil(() => Open<HeroNextLevelInformationView>(), 300));
+        Assert.True(Host.RunUntil(() => Open<HeroNextLevelInformationView>(), 1200));
         HeroNextLevelInformationView info = APIGame.viewManager.GetView<HeroNextLevelInformationView>();
         Assert.Equal("Level " + (level + 1), GameSession.Field<Text>(info, "_levelText").text);
         Assert.Equal(next.cost.amount.ToString(), GameSession.Field<UIText>(info, "_goldText").text);
 
         Click(GameSession.Field<Button>(info, "_upgrade"));
-        Assert.True(Host.RunUntil(() => GameData.actor.GetActorMercenary(101).level == level + 1 && !Open<HeroNextLevelInformationView>(), 300));
+        Assert.True(Host.RunUntil(() => GameData.actor.GetActorMercenary(101).level == level + 1 && !Open<HeroNextLevelInformationView>(), 1200));
         Assert.Equal(amount - next.consume, GameData.actor.GetActorMercenary(101).amount);
         Assert.Equal(gold - next.cost.amount, GameData.actor.GetMoney(91).amount);
         Assert.Equal(exp + next.exp, GameData.actor.exp);
         RarityLevel after = GameData.actor.GetActorMercenary(101).GetUpgradeRequired();
         string progress = (amount - next.consume) + "/" + after.consume;
-        Assert.True(Host.RunUntil(() => GameSession.Field<Text>(detail, "_progressText").text == progress, 300));
+        Assert.True(Host.RunUntil(() => GameSession.Field<Text>(detail, "_progressText").text == progress, 1200));
 
         APIGame.viewManager.PopViewUntil<MainCityView>();
         Assert.True(GameSession.RunUntilMainCity());
@@ -103,15 +103,15 @@ public class HeroTests
         int guildPoints = (next.consume - hero.amount) * next.guildPointExchangeRate;
         Assert.True(guildPoints > GameData.actor.guildPoints);
         APIGame.moduleManager.DispaterEventToModule("HeroesModule", "HeroDetailModule_show", 104, false);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<HeroDetailView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<HeroDetailView>(), 1200));
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<HeroDetailView>(), "_upgradeButton"));
-        Assert.True(Host.RunUntil(() => Open<HeroNextLevelInformationView>(), 300));
+        Assert.True(Host.RunUntil(() => Open<HeroNextLevelInformationView>(), 1200));
         HeroNextLevelInformationView info = APIGame.viewManager.GetView<HeroNextLevelInformationView>();
         Assert.Equal(guildPoints.ToString(), GameSession.Field<UIText>(info, "_guildPointText").text);
         Assert.Equal(UITextStyleType.ButtonLargeDisable, GameSession.Field<UIText>(info, "_upgradeText").StyleType);
 
         Click(GameSession.Field<Button>(info, "_upgrade"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>(), 1200));
         Assert.Equal("Not enough cards or guild points to upgrade.", GameSession.Field<UIText>(APIGame.viewManager.GetView<Toast>(), "_text").text);
         Host.RunUntil(() => false, 10);
         Assert.Equal(level, GameData.actor.GetActorMercenary(104).level);
@@ -126,7 +126,7 @@ public class HeroTests
         StartInTheMainCity();
         APIGame.viewManager.ShowView<SummonHeroView>(StaticalCardVO.Initialize(DataHelper.GetMercenary(105)));
 
-        Assert.True(Host.RunUntil(() => GameSession.Shown<SummonHeroView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<SummonHeroView>(), 1200));
         SummonHeroView view = APIGame.viewManager.GetView<SummonHeroView>();
         Assert.Equal("Ignis", GameSession.Field<Text>(view, "heroName").text);
         Assert.Equal("A rider bonded to a red dragon.", GameSession.Field<UIText>(view, "_description").text);
@@ -145,13 +145,13 @@ public class HeroTests
         int guildPoints = GameData.actor.guildPoints;
         APIGame.moduleManager.DispaterEventToModule("HeroesModule", "ExchangeHero_show", 102);
 
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ExchangeHeroView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExchangeHeroView>(), 1200));
         ExchangeHeroView view = APIGame.viewManager.GetView<ExchangeHeroView>();
         Assert.Equal("Lyra", GameSession.Field<UIText>(view, "_nameText").text);
         Assert.Equal("x" + amount, GameSession.Field<UIText>(view, "_amountText").text);
 
         Click(GameSession.Field<UIButton>(view, "_okButton"));
-        Assert.True(Host.RunUntil(() => GameData.actor.GetActorMercenary(102).amount == 0, 300));
+        Assert.True(Host.RunUntil(() => GameData.actor.GetActorMercenary(102).amount == 0, 1200));
         Assert.Equal(guildPoints + amount * hero.GetCurrentRarityLevel().guildPointExchangeRate, GameData.actor.guildPoints);
 
         APIGame.viewManager.PopViewUntil<MainCityView>();

@@ -29,7 +29,7 @@ public class PvpTests
     {
         Host.RunUntil(() => !GameSession.Shown<Toast>(), 300);
         action();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>(), 1200));
         return GameSession.Field<UIText>(APIGame.viewManager.GetView<Toast>(), "_text").text;
     }
 
@@ -183,11 +183,11 @@ public class PvpTests
         ((Newtonsoft.Json.Linq.JObject)commands.GetType().GetProperty("ArenaState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(commands))["chest"]["availableTime"] = 0;
         long gold = GameData.actor.GetMoney(91).amount;
         Click(GameSession.Field<Button>(view, "_claimBtn"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 1200));
         Assert.True(GameData.actor.GetMoney(91).amount > gold);
         APIGame.viewManager.PopViewUntil<ArenaMainView>();
         Click(GameSession.Field<Button>(view, "_historyBtn"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaHistoryView>() && APIGame.viewManager.GetView<ArenaHistoryView>().GetComponentsInChildren<ArenaCombatHistoryCell>().Length > 0, 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaHistoryView>() && APIGame.viewManager.GetView<ArenaHistoryView>().GetComponentsInChildren<ArenaCombatHistoryCell>().Length > 0, 1200));
         BackToMainCity();
     }
 

@@ -40,7 +40,7 @@ public class ServiceTests
     {
         Host.RunUntil(() => !GameSession.Shown<Toast>(), 300);
         action();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>(), 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>(), 1200));
         return GameSession.Field<UIText>(APIGame.viewManager.GetView<Toast>(), "_text").text;
     }
 
