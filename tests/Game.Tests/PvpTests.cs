@@ -40,9 +40,15 @@ public class PvpTests
         Assert.True(GameSession.RunUntilMainCity());
     }
 
-    // The formation screen as the player uses it: the first heroes of the list are placed, then the start button.
+    // The formation screen as the player uses it: the first heroes of the list are placed, then the start button. The
+    // battle's board (the blank scene has none) is put in the fight container first.
     private static void PlaceHeroesAndStart(int count)
     {
+        GameObject container = GameObject.Find("FightContainer");
+        if (container.transform.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(container.transform, false);
+        }
         Assert.True(Host.RunUntil(() => GameSession.Shown<FormationView>()));
         FormationView formation = APIGame.viewManager.GetView<FormationView>();
         Assert.True(Host.RunUntil(() => formation.GetComponentsInChildren<FormationHeroItem>().Count(i => i.heroCardVo != null) >= count));
@@ -68,11 +74,6 @@ public class PvpTests
         Click(GameSession.Field<UIButton>(ladder, "_battleBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>()));
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
-        GameObject container = GameObject.Find("FightContainer");
-        if (container.transform.Find("FightMap") == null)
-        {
-            new GameObject("FightMap").transform.SetParent(container.transform, false);
-        }
         PlaceHeroesAndStart(3);
         Assert.Equal(3, APIGame.viewModelManager.ladderActivatedViewModel.GetFormationData().Count);
 
@@ -156,11 +157,6 @@ public class PvpTests
         Host.RunUntil(() => !GameSession.Shown<Toast>(), 300);
         int rivalRanking = target._FormationVo.rivalVo.ranking;
         Click(GameSession.Field<Button>(target, "attackBtn"));
-        GameObject container = GameObject.Find("FightContainer");
-        if (container.transform.Find("FightMap") == null)
-        {
-            new GameObject("FightMap").transform.SetParent(container.transform, false);
-        }
         PlaceHeroesAndStart(3);
         CombatProcess process = null;
         Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
@@ -237,11 +233,6 @@ public class PvpTests
         {
             Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>()));
             Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
-        }
-        GameObject container = GameObject.Find("FightContainer");
-        if (container.transform.Find("FightMap") == null)
-        {
-            new GameObject("FightMap").transform.SetParent(container.transform, false);
         }
         PlaceHeroesAndStart(3);
 
