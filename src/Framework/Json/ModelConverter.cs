@@ -4,7 +4,7 @@ using System.Reflection;
 using FullSerializer;
 
 /// <summary>
-/// Base of the models' converters: reads a JSON object property by property (DeSerializeProperty) and writes it
+/// Base of the models' converters: reads a JSON object key by key (DeSerializeProperty) and writes it
 /// property by property (DoSerialize, SerializeMember); a subclass overrides the steps for the properties it reads or writes its own way.
 /// </summary>
 public class ModelConverter<T> : fsConverter
@@ -24,9 +24,9 @@ public class ModelConverter<T> : fsConverter
         T model = (T)instance;
         fsResult result = fsResult.Success;
         Dictionary<string, fsData> entries = data.AsDictionary;
-        foreach (PropertyInfo prop in GetProperties(instance.GetType()))
+        foreach (string key in new List<string>(entries.Keys))
         {
-            result += DeSerializeProperty(entries, ref model, prop.Name);
+            result += DeSerializeProperty(entries, ref model, key);
         }
         instance = model;
         return result;
