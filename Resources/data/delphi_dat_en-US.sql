@@ -193,9 +193,9 @@ CREATE TABLE tip (
     PRIMARY KEY (condition, sn)
 );
 INSERT INTO tip (condition, sn, tip, weight) VALUES
-    ('LOADING', 1, 'Upgrade your heroes to make them stronger.', 10),
-    ('LOADING', 2, 'Check in every day for free rewards.', 10),
-    ('LOADING', 3, 'Ranged heroes hit hardest from the back row.', 10);
+    ('common', 1, 'Upgrade your heroes to make them stronger.', 10),
+    ('common', 2, 'Check in every day for free rewards.', 10),
+    ('common', 3, 'Ranged heroes hit hardest from the back row.', 10);
 
 -- ---------------------------------------------------------------- the player
 
