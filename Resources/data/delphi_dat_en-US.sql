@@ -304,7 +304,7 @@ CREATE TABLE title (
 );
 INSERT INTO title (id, sn, name, description, resource_code, progress_template) VALUES
     (1, 1, 'Recruit', 'Every hero starts somewhere.', 'title_1', ''),
-    (2, 2, 'Veteran', 'Win 10 battles.', 'title_2', '{0}/10');
+    (2, 2, 'Veteran', 'Win 10 battles.', 'title_2', '$<1>/10');
 
 CREATE TABLE country (
     country_code TEXT PRIMARY KEY,
@@ -849,8 +849,8 @@ CREATE TABLE task (
     alternative_award_code TEXT
 );
 INSERT INTO task (id, type, sn, name, icon, description, min_level, path, award_code, credit, progress_template, progress_requirement, alternative_award_code) VALUES
-    (1, 1, 1, 'First Steps', 'task_icon_1', 'Clear the stage Forest Edge.', 1, 'story', 'SITE_101', '', '{0}/1', 1, ''),
-    (2, 1, 2, 'Into the Woods', 'task_icon_1', 'Clear the stage Goblin Camp.', 1, 'story', 'SITE_103', '', '{0}/1', 1, '');
+    (1, 1, 1, 'First Steps', 'task_icon_1', 'Clear the stage Forest Edge.', 1, 'story', 'SITE_101', '', '$<1>/1', 1, ''),
+    (2, 1, 2, 'Into the Woods', 'task_icon_1', 'Clear the stage Goblin Camp.', 1, 'story', 'SITE_103', '', '$<1>/1', 1, '');
 
 CREATE TABLE new_guide (
     id INTEGER PRIMARY KEY,
@@ -1219,8 +1219,8 @@ INSERT OR IGNORE INTO client_config ("key", value) VALUES
 -- h
 -- Daily tasks (type 4 = random daily): their credit fills the daily credit chest.
 INSERT INTO task (id, type, sn, name, icon, description, min_level, path, award_code, credit, progress_template, progress_requirement, alternative_award_code) VALUES
-    (101, 4, 101, 'Daily Battles', 'task_icon_1', 'Win 3 battles today.', 1, 'openSite', 'TASK_DAILY_101', '10', '{0}/3', 3, ''),
-    (102, 4, 102, 'Daily Upgrade', 'task_icon_1', 'Upgrade a hero today.', 1, 'showTip', 'TASK_DAILY_102', '10', '{0}/1', 1, '');
+    (101, 4, 101, 'Daily Battles', 'task_icon_1', 'Win 3 battles today.', 1, 'openSite', 'TASK_DAILY_101', '10', '$<1>/3', 3, ''),
+    (102, 4, 102, 'Daily Upgrade', 'task_icon_1', 'Upgrade a hero today.', 1, 'showTip', 'TASK_DAILY_102', '10', '$<1>/1', 1, '');
 INSERT INTO award (code, sn, target_type, target_id, target_code, amount) VALUES
     ('TASK_DAILY_101', 1, 4, 91, '', 30),
     ('TASK_DAILY_102', 1, 4, 91, '', 40);
@@ -1491,7 +1491,7 @@ INSERT OR IGNORE INTO local ("key", text) VALUES
     ('SITE_TEXT_20', 'Stage'),
     ('SITE_TEXT_21', 'Won'),
     ('BUTTON_016', 'Challenge'),
-    ('STORY_CHAPTER_CHEST_001', 'Earn {0} stars to open this chest.'),
+    ('STORY_CHAPTER_CHEST_001', 'Earn $<1> stars to open this chest.'),
     ('TRIAL_001', 'Trial Tower'),
     ('TRIAL_002', 'Challenges left: {0}');
 -- The task views read a task's credit as a number (int.Parse): none is 0.
@@ -1560,7 +1560,7 @@ INSERT INTO local ("key", text) VALUES
     ('CHOOSE_LANGUAGE_004', 'Cancel');
 -- The main city's ad task (type 3 = daily, ids 3001-3020): a rewarded video watched earns its gold.
 INSERT INTO task (id, type, sn, name, icon, description, min_level, path, award_code, credit, progress_template, progress_requirement, alternative_award_code) VALUES
-    (3001, 3, 3001, 'Video Reward', 'task_icon_1', 'Watch a video.', 1, '', 'TASK_AD_3001', '0', '{0}/1', 1, '');
+    (3001, 3, 3001, 'Video Reward', 'task_icon_1', 'Watch a video.', 1, '', 'TASK_AD_3001', '0', '$<1>/1', 1, '');
 INSERT INTO award (code, sn, target_type, target_id, target_code, amount) VALUES
     ('TASK_AD_3001', 1, 4, 91, '', 20);
 
