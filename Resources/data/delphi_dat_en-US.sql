@@ -1525,7 +1525,7 @@ INSERT OR IGNORE INTO local ("key", text) VALUES
 -- The tutorial of a new player (guideIndex 0): a talk, then an intro, each ended by a tap on its screen (click_type 0:
 -- the target found by path); the first step saves step 1, the intro step 2 (the guided battle follows, below).
 INSERT INTO new_guide (id, server_id, update_server_id, check_dispatch_event, skip, click_type, click_ui_target, click_map_x, click_map_y, dispatch_event_name, dispatch_event_data, show_mask_delay, mask_rotation) VALUES
-    (1, 0, 1, '', 0, 0, 'TalkPanel/images0', 0, 0, 'talk', 1, 0, 0),
+    (1, 0, 1, 'checkStart', 0, 0, 'TalkPanel/images0', 0, 0, 'talk', 1, 0, 0),
     (2, 1, 2, '', 0, 0, 'IntroPanel/buttons0', 0, 0, 'intro', 1, 0, 0);
 INSERT INTO talk (id, is_left, icon, text, next, background_alpha) VALUES
     (1, 1, 'hero_101', 'Welcome, commander! Goblins are raiding the forest.', 0, 0.6);
@@ -1626,7 +1626,7 @@ INSERT INTO new_guide (id, server_id, update_server_id, check_dispatch_event, sk
     (3, 2, 0, '', 0, 2, '', 0, 0, 'combat', 1, -1, 0),
     (4, 2, 0, '', 0, 1, '', 3, 3, '', 0, 0, 0),
     (5, 2, 3, '', 0, 2, '', 0, 0, '', 0, -1, 0),
-    (6, 3, 0, '', 0, 0, 'TalkPanel/images0', 0, 0, 'talk', 2, 0, 0);
+    (6, 3, 4, '', 0, 0, 'TalkPanel/images0', 0, 0, 'talk', 2, 0, 0);
 INSERT INTO talk (id, is_left, icon, text, next, background_alpha) VALUES
     (2, 1, 'hero_101', 'Well fought! More goblins wait on the road ahead.', 0, 0.6);
 -- The recorded battle (GuideCombat.report, a CombatReportVO): the init data the combat script computes it from (the
@@ -1636,7 +1636,7 @@ INSERT INTO new_guide_combat (id, data, report) VALUES
 -- The auto-chess guide (server_id 10, GuideManager.CheckAutoChessGuide on the first entry of the mode): it waits for the
 -- mode's main screen (its entry gives the guide's event), then a talk ended by a tap; its end saves the guide as passed.
 INSERT INTO new_guide (id, server_id, update_server_id, check_dispatch_event, skip, click_type, click_ui_target, click_map_x, click_map_y, dispatch_event_name, dispatch_event_data, show_mask_delay, mask_rotation) VALUES
-    (101, 10, 0, '', 0, 2, '', 0, 0, '', 0, -1, 0),
+    (101, 10, 0, '', 0, 2, '', 0, 0, 'chessGuide', 0, -1, 0),
     (102, 10, 0, '', 0, 0, 'TalkPanel/images0', 0, 0, 'talk', 3, 0, 0);
 INSERT INTO talk (id, is_left, icon, text, next, background_alpha) VALUES
     (3, 1, 'hero_101', 'Welcome to auto-chess! Combine three equal cards into a stronger one, then set them on the board.', 0, 0.6);
@@ -1648,3 +1648,16 @@ INSERT INTO chapter (id, type, sn, name, required_level, resource_code, hint_typ
     (5, 5, 1, 'Arena of Champions', 1, 'chapter_5', 0);
 INSERT INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
     (501, 5, 1, 5, 'Champions'' Ring', 'Two teams meet in the ring.', 1, 0, 3, 0, 3, 1, 0, 9, 9, '', '', '', 0, '', 'bgm_battle_1');
+
+-- n
+-- The end of a new player's tutorial (after the last talk, which saves step 4): for a player still without a name
+-- (checkName), a short wait, then the rename screen, whose success ends the guide. Its start (checkStart) runs for a
+-- player whose first hero is still new; the auto-chess guide starts from the first state of auto_chess_guide.json
+-- (chessGuide 0, row 101) and ends with the handbook card flying to the handbook button, which the player opens.
+INSERT INTO new_guide (id, server_id, update_server_id, check_dispatch_event, skip, click_type, click_ui_target, click_map_x, click_map_y, dispatch_event_name, dispatch_event_data, show_mask_delay, mask_rotation) VALUES
+    (7, 4, 0, 'checkName', 0, 2, '', 0, 0, 'wait', 500, -1, 0),
+    (8, 4, 0, '', 0, 2, '', 0, 0, 'rename', 0, -1, 0),
+    (103, 10, 0, '', 0, 0, 'AutoGameMainPanel/buttons3', 0, 0, 'showAnimation', 1, 0, 0);
+-- The refusal of a locked face chosen on the profile.
+INSERT OR IGNORE INTO error_message (code, message) VALUES
+    (6011, 'This face is locked.');

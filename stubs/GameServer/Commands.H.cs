@@ -20,6 +20,7 @@ namespace GameServer
         public const int NOT_ENOUGH_MONEY = 6008;
         public const int TITLE_LOCKED = 6009;
         public const int BAD_COUNTRY = 6010;
+        public const int FACE_LOCKED = 6011;
         public const int GIFT_CODE_INVALID = 6117;
         public const int GIFT_CODE_USED = 6118;
 
@@ -292,7 +293,7 @@ namespace GameServer
         // ---- leaderboards ----
 
         // cmd=getPVPLadderGlobalRank (seasonId, actorId): LeadingBoardVO (not wrapped) of the season's ladder: the
-        // seeded rivals and the player, by score.
+        // seeded rivals and the players, by score.
         [GameCommand("getPVPLadderGlobalRank")]
         private JToken GetPVPLadderGlobalRank(NameValueCollection f)
         {
@@ -308,7 +309,6 @@ namespace GameServer
 
         private JObject LadderBoard(string country)
         {
-            double myScore = (double)_state.Dashboards["ladderScore"];
             var entries = new List<JObject>();
             foreach (JObject rival in (JArray)_state.Dashboards["ladderRivals"])
             {
@@ -317,24 +317,31 @@ namespace GameServer
                     entries.Add((JObject)rival.DeepClone());
                 }
             }
+            return RankedBoard(new JObject { ["grade"] = 0, ["status"] = 1 }, entries, country);
+        }
+
+        // The board with the entries and the players of this server (of the country, when one is named), each with its
+        // ladder's score, ranked by score; myRank is the entry of the player who asks.
+        private JObject RankedBoard(JObject board, List<JObject> entries, string country)
+        {
             JObject me = null;
-            if (country == null || (string)_state.Actor["country"] == country)
+            foreach (PlayerState player in _players)
             {
-                me = BoardEntry(0, myScore);
-                entries.Add(me);
+                if (country == null || (string)player.Actor["country"] == country)
+                {
+                    JObject entry = BoardEntry(player, 0, (double)player.Initial["pvpDashboard"]["score"]);
+                    entries.Add(entry);
+                    me = player == _state ? entry : me;
+                }
             }
             entries.Sort((a, b) => ((double)b["score"]).CompareTo((double)a["score"]));
             for (int i = 0; i < entries.Count; i++)
             {
                 entries[i]["rank"] = i + 1;
             }
-            return new JObject
-            {
-                ["grade"] = 0,
-                ["status"] = 1,
-                ["topList"] = new JArray(entries),
-                ["myRank"] = me == null ? null : me.DeepClone(),
-            };
+            board["topList"] = new JArray(entries);
+            board["myRank"] = me == null ? null : me.DeepClone();
+            return board;
         }
 
         // cmd=getGuildRank (seasonId, actorId): ClanLeadingBoardVO (not wrapped) of the seeded guilds, by score; the
@@ -403,14 +410,27 @@ namespace GameServer
         [GameCommand("changeTitle")]
         private JToken ChangeTitle(NameValueCollection f)
         {
-            int titleId;
-            JArray unlocked = (JArray)_state.Dashboards["actorTitles"]["unlocked"];
-            if (!int.TryParse(f["titleId"], out titleId) || !unlocked.Any(t => (int)t == titleId))
+            return ChangeToUnlocked("title", f["titleId"], "actorTitles", 7, TITLE_LOCKED);
+        }
+
+        // cmd=changeFace (faceId): an unlocked face becomes the player's. Answers Result<bool> with attribute 6.
+        [GameCommand("changeFace")]
+        private JToken ChangeFace(NameValueCollection f)
+        {
+            return ChangeToUnlocked("face", f["faceId"], "actorFaces", 6, FACE_LOCKED);
+        }
+
+        // The actor's face or title (key) becomes the one asked when the dashboard's list has it unlocked.
+        private JToken ChangeToUnlocked(string key, string asked, string list, int attribute, int lockedCode)
+        {
+            int id;
+            JArray unlocked = (JArray)_state.Dashboards[list]["unlocked"];
+            if (!int.TryParse(asked, out id) || !unlocked.Any(t => (int)t == id))
             {
-                throw new ServerError(TITLE_LOCKED, "title " + f["titleId"] + " is locked");
+                throw new ServerError(lockedCode, key + " " + asked + " is locked");
             }
-            _state.Actor["title"] = titleId;
-            return ChangedAttribute(7, titleId);
+            _state.Actor[key] = id;
+            return ChangedAttribute(attribute, id);
         }
 
         // cmd=changeCountry (country): a two-letter country code becomes the player's. Answers Result<bool> with

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -39,13 +40,20 @@ namespace GameServer
         public const int RE_ENTER = 9988;
         public const int UNKNOWN_CMD = 9999;
 
-        private readonly PlayerState _state;
+        // The code of a bind to a platform account that another player holds (LoginAsync.BindGuest asks to switch).
+        public const int ACCOUNT_BOUND = 1012;
+
+        // The player of the last login, whom the game server's commands answer; and every player: the seeded one and
+        // those made by the logins of this run.
+        private PlayerState _state;
+        private readonly List<PlayerState> _players;
         private readonly string _baseUrl;
         private readonly Dictionary<string, Dictionary<string, Func<NameValueCollection, JToken>>> _servers;
 
         public Commands(PlayerState state, string baseUrl)
         {
             _state = state;
+            _players = new List<PlayerState> { state };
             _baseUrl = baseUrl;
             _servers = new Dictionary<string, Dictionary<string, Func<NameValueCollection, JToken>>>
             {
@@ -112,7 +120,9 @@ namespace GameServer
 
         // ---- master server (B/master) ----
 
-        // cmd=initData: the master login. Answers MSGameUserInitData with a new master session.
+        // cmd=initData: the master login of the user (uid: a guest's user id or a platform account, src 1 a guest) or,
+        // without one, of the device's guest (uname); a user or device not seen before is a new player. Answers
+        // MSGameUserInitData with a new master session.
         private JToken InitData(NameValueCollection f)
         {
             if (string.IsNullOrEmpty(f["uname"]))
@@ -120,16 +130,25 @@ namespace GameServer
                 throw new ServerError(NOT_LOGGED_IN, "no user name");
             }
             string uid = f["uid"];
-            if (!string.IsNullOrEmpty(uid) && uid != _state.UserId)
-            {
-                throw new ServerError(NOT_LOGGED_IN, "unknown user " + uid);
-            }
+            bool guest = string.IsNullOrEmpty(uid) || f["src"] == "1";
+            _state = _players.Find(p => string.IsNullOrEmpty(uid) ? p.Device == f["uname"] : p.UserId == uid)
+                ?? AddPlayer(uid, guest ? f["uname"] : null, guest);
             _state.MasterSession = PlayerState.NewSession();
             JObject user = _state.GameUser;
             user["sessionId"] = _state.MasterSession;
             user["sourceToken"] = _state.UserSession ?? string.Empty;
             user["lastLoginTime"] = Now();
             return MasterInitData();
+        }
+
+        // A new player (the start of data/newplayer.json) of the user id (a guest's own when none is given) and device.
+        private PlayerState AddPlayer(string userId, string device, bool guest)
+        {
+            long actorId = _players.Max(p => p.ActorId) + 1;
+            PlayerState player = PlayerState.LoadNew(_state.Folder, Now(), actorId, _players.Count + 1,
+                string.IsNullOrEmpty(userId) ? "u-" + actorId : userId, device, guest);
+            _players.Add(player);
+            return player;
         }
 
         // cmd=authUser: checks the user-server session against the master session. Answers MSGameUserInitData.
@@ -148,13 +167,21 @@ namespace GameServer
             return MasterInitData();
         }
 
-        // cmd=authBindUser: binds the guest account to a platform account. Answers MSGameUser.
+        // cmd=authBindUser: binds the guest account to the platform account its token names (nstoken; the platform's
+        // check of it stands outside), unless another player holds that account. Answers MSGameUser.
         private JToken AuthBindUser(NameValueCollection f)
         {
             CheckMasterSession(f, BAD_MASTER_SESSION);
+            string account = f["nstoken"];
+            if (string.IsNullOrEmpty(account) || _players.Any(p => p != _state && p.UserId == account))
+            {
+                throw new ServerError(ACCOUNT_BOUND, "account " + account + " is bound to another player");
+            }
             JObject user = _state.GameUser;
             user["guest"] = false;
-            user["sourceToken"] = f["nstoken"] ?? string.Empty;
+            user["userId"] = account;
+            user["sourceToken"] = account;
+            _state.Actor["user"]["userId"] = account;
             return user.DeepClone();
         }
 
@@ -176,7 +203,7 @@ namespace GameServer
                 ["lastPlayerId"] = _state.ActorId,
                 ["gameUser"] = _state.GameUser.DeepClone(),
                 ["players"] = new JArray(player),
-                ["newPlayer"] = false,
+                ["newPlayer"] = _state.NewPlayer,
             };
         }
 
@@ -190,19 +217,21 @@ namespace GameServer
 
         // ---- user server (B/user) ----
 
-        // cmd=login: the guest's user-server login. Answers SiteUser with a new user session.
+        // cmd=login: the guest's user-server login (username: the device), a device not seen before being a new player.
+        // Answers SiteUser with a new user session.
         private JToken UserLogin(NameValueCollection f)
         {
             if (string.IsNullOrEmpty(f["username"]) || string.IsNullOrEmpty(f["password"]))
             {
                 throw new ServerError(NOT_LOGGED_IN, "user name and password needed");
             }
-            _state.UserSession = PlayerState.NewSession();
-            JObject site = (JObject)_state.Account["siteUser"].DeepClone();
+            PlayerState player = _players.Find(p => p.Device == f["username"]) ?? AddPlayer(null, f["username"], true);
+            player.UserSession = PlayerState.NewSession();
+            JObject site = (JObject)player.Account["siteUser"].DeepClone();
             site["username"] = f["username"];
-            site["sessionId"] = _state.UserSession;
-            site["guest"] = _state.GameUser["guest"];
-            site["userid"] = _state.UserId;
+            site["sessionId"] = player.UserSession;
+            site["guest"] = player.GameUser["guest"];
+            site["userid"] = player.UserId;
             return site;
         }
 
@@ -243,18 +272,22 @@ namespace GameServer
 
         // ---- game server (B/session/…) ----
 
-        // B/session/auth (no cmd): confirms the game session after the user check. Answers the game token (a JSON string).
+        // B/session/auth (no cmd): confirms the game session after the user check, the login chain's last step (a new
+        // player's first login is over). Answers the game token (a JSON string).
         private JToken SessionAuth(NameValueCollection f)
         {
             CheckActor(f);
             CheckMasterSession(f, BAD_MASTER_SESSION);
             CheckToken(f);
+            _state.NewPlayer = false;
             return new JValue(_state.GameToken);
         }
 
-        // cmd=initialCall: enters the game, with the master session (msid) or a saved game token. Answers Result<InitialBean>.
+        // cmd=initialCall: enters the game as the actor, with the master session (msid) or a saved game token. Answers
+        // Result<InitialBean>.
         private JToken InitialCall(NameValueCollection f)
         {
+            _state = _players.Find(p => p.ActorId.ToString() == f["actorId"]) ?? _state;
             CheckActor(f);
             if (!string.IsNullOrEmpty(f["msid"]))
             {
@@ -312,20 +345,23 @@ namespace GameServer
             });
         }
 
-        // cmd=getGroupLeadingboard: the ladder group's board (LeadingBoardVO, not wrapped in a result); the player is its only entry.
+        // cmd=getGroupLeadingboard: the ladder group's board (LeadingBoardVO, not wrapped in a result): the players of this
+        // server, by their ladder score.
         private JToken GetGroupLeadingboard(NameValueCollection f)
         {
             JObject board = (JObject)_state.Dashboards["groupLeadingboard"].DeepClone();
-            JObject me = BoardEntry(1, 0);
-            board["topList"] = new JArray(me);
-            board["myRank"] = me.DeepClone();
-            return board;
+            return RankedBoard(board, new List<JObject>(), null);
         }
 
         private JObject BoardEntry(long rank, double score)
         {
-            JObject actor = _state.Actor;
-            JObject server = (JObject)_state.Account["server"];
+            return BoardEntry(_state, rank, score);
+        }
+
+        private JObject BoardEntry(PlayerState player, long rank, double score)
+        {
+            JObject actor = player.Actor;
+            JObject server = (JObject)player.Account["server"];
             JToken guild = actor["guild"];
             bool inGuild = guild != null && guild.Type == JTokenType.Object;
             return new JObject
@@ -334,7 +370,7 @@ namespace GameServer
                 ["score"] = score,
                 ["actor"] = new JObject
                 {
-                    ["id"] = _state.ActorId.ToString(),
+                    ["id"] = player.ActorId.ToString(),
                     ["name"] = actor["name"],
                     ["level"] = actor["level"],
                     ["face"] = actor["face"],
@@ -345,7 +381,7 @@ namespace GameServer
                     ["serverId"] = server["id"].ToString(),
                     ["serverName"] = server["name"],
                     ["country"] = actor["country"],
-                    ["locale"] = _state.GameUser["language"],
+                    ["locale"] = player.GameUser["language"],
                     ["score"] = (int)score,
                 },
             };

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the one player's state (account, actor, dashboards, sessions), seeded from data/ and kept in memory.
+// Stand-in for the game's servers: a player's state (account, actor, dashboards, sessions), seeded from data/ and kept in memory.
 using System;
 using System.IO;
 using Newtonsoft.Json;
@@ -31,6 +31,12 @@ namespace GameServer
         public string UserSession;
         public string GameToken;
 
+        // The folder the player was seeded from: a new player starts from it too.
+        public string Folder;
+
+        // True from the player's creation until its first login chain has ended (MSGameUserInitData.newPlayer).
+        public bool NewPlayer;
+
         public long ActorId
         {
             get { return (long)Actor["id"]; }
@@ -46,9 +52,16 @@ namespace GameServer
             get { return (string)GameUser["userId"]; }
         }
 
+        // The device whose guest login is this player's (the user server's user name: the device id the game sends).
+        public string Device
+        {
+            get { return (string)Account["siteUser"]["username"]; }
+        }
+
         public static PlayerState Load(string folder, long now)
         {
             var state = new PlayerState();
+            state.Folder = folder;
             state.Account = ReadObject(folder, "account.json");
             state.Actor = ReadObject(folder, "actor.json");
             state.Initial = ReadObject(folder, "initial.json");
@@ -70,6 +83,37 @@ namespace GameServer
             StampIfZero(state.Actor, "createTime", now);
             StampIfZero(state.GameUser, "createTime", now);
             StampIfZero((JObject)state.Account["player"], "createTime", now);
+            return state;
+        }
+
+        // A new player: the seeded one with data/newplayer.json's start in its place (each key of its "actor" replaces the
+        // actor's, its "initial" and "dashboards" are merged as a seed's), under the ids given, bound to the user id and
+        // device.
+        public static PlayerState LoadNew(string folder, long now, long actorId, int userNumber, string userId, string device, bool guest)
+        {
+            PlayerState state = Load(folder, now);
+            JObject start = ReadObject(folder, "newplayer.json");
+            foreach (JProperty key in ((JObject)start["actor"]).Properties())
+            {
+                state.Actor[key.Name] = key.Value.DeepClone();
+            }
+            Merge(state.Initial, start["initial"]);
+            Merge(state.Dashboards, start["dashboards"]);
+            foreach (JProperty hero in ((JObject)state.Actor["mercenaries"]).Properties())
+            {
+                hero.Value["actorId"] = actorId;
+            }
+            state.Actor["id"] = actorId;
+            state.Actor["user"] = new JObject { ["id"] = userNumber, ["userId"] = userId };
+            state.Initial["pvpDashboard"]["actorId"] = actorId;
+            state.Account["player"]["id"] = actorId;
+            state.Account["siteUser"]["id"] = userNumber;
+            state.Account["siteUser"]["username"] = device ?? string.Empty;
+            state.GameUser["id"] = userNumber;
+            state.GameUser["userId"] = userId;
+            state.GameUser["guest"] = guest;
+            state.GameUser["name"] = state.Actor["name"];
+            state.NewPlayer = true;
             return state;
         }
 

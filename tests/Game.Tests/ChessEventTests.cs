@@ -214,7 +214,7 @@ public class ChessEventTests
     }
 
     // A tap as the event system gives it: every click handler of the object (the guide marks its target first).
-    private static void Tap(GameObject go)
+    internal static void Tap(GameObject go)
     {
         foreach (IPointerClickHandler handler in go.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == go).OfType<IPointerClickHandler>().ToList())
         {

@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public static partial class GameUtil
 {
-    private const int GOLD_ID = 91;
     private const int CRYSTAL_ID = 92;
 
     #region Membership

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: SystemInfo, fixed plain facts about a headless Linux machine.
+// Stand-in for UnityEngine: SystemInfo, fixed plain facts about a headless Linux machine (its device id UNITY_DEVICE_ID when set).
 namespace UnityEngine
 {
     public enum DeviceType
@@ -21,7 +21,15 @@ namespace UnityEngine
         public static string deviceModel { get { return "StandIn Device"; } }
         public static string deviceName { get { return "standin"; } }
         public static DeviceType deviceType { get { return DeviceType.Desktop; } }
-        public static string deviceUniqueIdentifier { get { return "5f0c1d2e3a4b5c6d7e8f90a1b2c3d4e5f6a7b8c9"; } }
+        // The device's id: UNITY_DEVICE_ID when set (another device), else the stand-in machine's.
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                string configured = System.Environment.GetEnvironmentVariable("UNITY_DEVICE_ID");
+                return string.IsNullOrEmpty(configured) ? "5f0c1d2e3a4b5c6d7e8f90a1b2c3d4e5f6a7b8c9" : configured;
+            }
+        }
         public static string operatingSystem { get { return "Linux (stand-in)"; } }
         public static string processorType { get { return "StandIn CPU"; } }
         public static int processorCount { get { return 4; } }

@@ -1,8 +1,9 @@
 // Stand-in for the Android side: the Unity player's activity (UnityPlayer.currentActivity) with the native SDK plugin's
-// Google Play store calls. The plugin answers as the native side does, later (on the next frame), with a JSON result
-// {"type","errorCode","message":[…]} handed to the game's SDKResultHandler.Handler. The store here is unpaid: a payment
-// is answered as cancelled (code 1005), the product list is the store's catalogue below, there are no owned purchases.
-// Only a test may make the next payment paid (PayNextPayment). Other calls of the activity do nothing.
+// Google Play sign-in and store calls. The plugin answers as the native side does, later (on the next frame), with a JSON
+// result {"type","errorCode","message":[…]} handed to the game's SDKResultHandler.Handler. The sign-in answers with a
+// stand-in account (SignInAccount), no real service being asked. The store here is unpaid: a payment is answered as
+// cancelled (code 1005), the product list is the store's catalogue below, there are no owned purchases. Only a test may
+// make the next payment paid (PayNextPayment). Other calls of the activity do nothing.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -27,6 +28,10 @@ namespace UnityEngine
         // Stand-in only, for tests: when set, the next payment is answered as paid, with a purchase of the asked product.
         public static bool PayNextPayment;
 
+        // The platform account a sign-in answers (the one the player picks; a test may pick another): its id, which is
+        // also its auth code, naming the account to the game server stand-in.
+        public static string SignInAccount = "standin-google-1";
+
         private static MethodInfo s_Handler;
 
         public UnityPlayerActivity()
@@ -45,6 +50,9 @@ namespace UnityEngine
             string parameters = (string)call["params"];
             switch (method)
             {
+                case "onLogin":
+                    Answer("login", 0, SignInAccount, "Stand-in Account", SignInAccount);
+                    break;
                 case "CheckAccountIsTest":
                     Answer("accountCheck", 0, "allow", "false");
                     break;

@@ -438,6 +438,11 @@ public static partial class GameService
         PostResult<bool>("changeCountry", handler, "country", country);
     }
 
+    public static void ChangeFace(int faceId, ServiceResponseHandler handler)
+    {
+        PostResult<bool>("changeFace", handler, "faceId", faceId);
+    }
+
     public static void ChangeGuildName(string name, ServiceResponseHandler handler)
     {
         PostResult<bool>("changeGuildName", handler, "name", name);

@@ -248,6 +248,17 @@ public class MainCityViewModel : ViewModel
         });
     }
 
+    public void ChangeFace(int id)
+    {
+        HUDView.Show(null);
+        GameService.ChangeFace(id, response =>
+        {
+            HUDView.Remove();
+            if (GameUtil.CheckResponse(response, true, true))
+                APIGame.eventManager.Dispatcher(EventNotifyType.PLAYER_INFO_FACE_CHANGE, null);
+        });
+    }
+
     #region FiledStatement
     List<Country> _countries;
     private ActorSegPvpDashboard _mineDashboard;

@@ -61,8 +61,8 @@ public class PlayerInfoModule : Module
                 APIGame.viewManager.HideView<ChooseTitleView>();
                 break;
         }
-        // Left out until their views exist (the issue that adds a view maps its events here):
-        // GuildRankList_show / GuildRankList_hide: there is no GuildRankListView (the guild rank list opens through Rank_show).
+        // GuildRankList_show / GuildRankList_hide are not handled: the game has no GuildRankListView (its guild rank list
+        // opens through Rank_show).
 
         base.HandleEvents(type, data);
     }

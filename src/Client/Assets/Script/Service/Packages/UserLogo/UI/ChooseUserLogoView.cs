@@ -5,7 +5,8 @@ using game.views.customComponent.cell;
 
 /// <summary>
 /// 选择头像: the actor's faces (ActorFaces), five a row: the unlocked ones first (highest id first), then the
-/// locked ones greyed. The server has no command that sets the face, so the screen only shows them.
+/// locked ones greyed. Choosing an unlocked face that is not worn puts it on (MainCityViewModel.ChangeFace); a locked
+/// one tells how it is unlocked.
 /// </summary>
 public class ChooseUserLogoView : MiddleDialog, ITableViewDataSource
 {
@@ -21,7 +22,7 @@ public class ChooseUserLogoView : MiddleDialog, ITableViewDataSource
     private UserLogoCell _logoCell;
 
     private readonly List<int> _faceIds = new List<int>();
-    private readonly HashSet<int> _lockedIds = new HashSet<int>();
+    private readonly Dictionary<int, string> _lockedFaces = new Dictionary<int, string>();
 
     public override void Init()
     {
@@ -40,7 +41,7 @@ public class ChooseUserLogoView : MiddleDialog, ITableViewDataSource
     {
         base.RefreshData(data);
         _faceIds.Clear();
-        _lockedIds.Clear();
+        _lockedFaces.Clear();
         ActorFaceTitleList faces = data as ActorFaceTitleList;
         if (faces == null)
         {
@@ -58,7 +59,7 @@ public class ChooseUserLogoView : MiddleDialog, ITableViewDataSource
                 if (!_faceIds.Contains(faceId))
                 {
                     _faceIds.Add(faceId);
-                    _lockedIds.Add(faceId);
+                    _lockedFaces[faceId] = faces.locked[faceId];
                 }
             }
         }
@@ -120,7 +121,7 @@ public class ChooseUserLogoView : MiddleDialog, ITableViewDataSource
             }
             int faceId = _faceIds[index];
             item.Refresh(faceId);
-            if (_lockedIds.Contains(faceId))
+            if (_lockedFaces.ContainsKey(faceId))
             {
                 UIUtils.GreyImage(item.headImage);
             }
@@ -146,6 +147,24 @@ public class ChooseUserLogoView : MiddleDialog, ITableViewDataSource
             go.name = "logoItem" + i;
             cell.logoItems[i] = go.GetComponent<UserLogoItem>();
             cell.logoItems[i].InitComponent();
+            UIEventTrigger.Get(go).onClick = OnClickFace;
         }
+    }
+
+    private void OnClickFace(GameObject obj)
+    {
+        int faceId = obj.GetComponent<UserLogoItem>().faceId;
+        string unlockHint;
+        if (_lockedFaces.TryGetValue(faceId, out unlockHint))
+        {
+            Toast.Show(unlockHint, 2f);
+            return;
+        }
+        if (faceId == GameData.actor.face.id)
+        {
+            return;
+        }
+        Close(null);
+        _viewModel.ChangeFace(faceId);
     }
 }
