@@ -57,17 +57,9 @@ public class ChessEventTests
     public void AutoChessMatchesCombinesAndEndsWithTheTotals()
     {
         Assert.True(_game.InMainCity);
-        // A new player's first entry: the guide of the mode talks on its screen; the tap ends it, and its end is saved.
-        GameData.actor.actorStatus.hasPassedAutoChessGuide = false;
         Chess.OpenAutoChess();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessMainView>() && GameSession.Shown<TalkView>()));
-        Assert.True(AutoChessViewModel.GUIDE_TAG);
-        GameObject talk = GameObject.Find("TalkPanel/images0");
-        Assert.True(Host.RunUntil(() => talk.tag == GuideManager.CLICK_TAG));
-        Tap(talk);
-        Assert.True(Host.RunUntil(() => !AutoChessViewModel.GUIDE_TAG && !GameSession.Shown<TalkView>()));
-        Assert.True(SyncedStatus().hasPassedAutoChessGuide);
-
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessMainView>()));
+        Assert.False(AutoChessViewModel.GUIDE_TAG);
         AutoChessMainView main = APIGame.viewManager.GetView<AutoChessMainView>();
         Assert.Equal("Score: 0", GameSession.Field<UIText>(main, "_levelScoreText").text);
 
@@ -232,11 +224,8 @@ public class ChessEventTests
         {
             new GameObject("FightMap").transform.SetParent(fight, false);
         }
-        // As for a new player: the guide starts at its first step.
-        GameData.actor.actorStatus.guideIndex = 0;
-        GuideManager.CheckGameGuide();
-
-        Assert.True(Host.RunUntil(() => GameSession.Shown<TalkView>()));
+        // A new guest's login: the guide starts at its first step.
+        StartTests.SignInAsNewGuest(() => GameSession.Shown<TalkView>());
         GameObject talk = GameObject.Find("TalkPanel/images0");
         Assert.True(Host.RunUntil(() => talk.tag == GuideManager.CLICK_TAG));
         Tap(talk);
@@ -258,18 +247,42 @@ public class ChessEventTests
         Host.RunUntil(() => false, 30);
         Assert.True(manager.touchUIEnabled);
         TapCell(logic, 3, 3);
-        // The battle is won and left; the guide saves its step and goes on with a talk, whose tap ends it.
+        // The battle is won and left; the guide saves its step and goes on with a talk.
         Assert.True(Host.RunUntil(() => GameSession.Shown<TalkView>() && !GameSession.Shown<CombatView>(), 3000));
         Assert.Equal(3, GameData.actor.actorStatus.guideIndex);
         Assert.Equal(CombatConstant.COMBAT_OVER_ATTACKER_WIN, GameSession.Field<CombatActionCombatOverVO>(manager, "_combatOverVO").status);
         talk = GameObject.Find("TalkPanel/images0");
         Assert.True(Host.RunUntil(() => talk.tag == GuideManager.CLICK_TAG));
         Tap(talk);
-        Assert.True(Host.RunUntil(() => GuideManager.guideIndexIsOver && !GameSession.Shown<TalkView>()));
+
+        // After a moment the nameless player is asked for a name: the name given ends the guide.
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChangeNameView>()));
+        Assert.Equal(4, GameData.actor.actorStatus.guideIndex);
+        UIComponents rename = APIGame.viewManager.GetView<ChangeNameView>().GetComponent<UIComponents>();
+        rename.inputs[0].text = "Newcomer";
+        UIEventTrigger.Get(rename.buttons[1].gameObject).onClick(rename.buttons[1].gameObject);
+        Assert.True(Host.RunUntil(() => GuideManager.guideIndexIsOver && !GameSession.Shown<ChangeNameView>()));
+        Assert.Equal("Newcomer", GameData.actor.name);
 
         // The progress is the server's: the actor it sends back has finished the guide.
         Assert.Equal(-1, SyncedStatus().guideIndex);
-        BackToMainCity();
+
+        // The player's first entry of auto-chess: the mode's guide shows its first state and talks; then the handbook's
+        // card goes to the handbook button, whose tap ends the guide, and its end is saved.
+        Chess.OpenAutoChess();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<AutoChessMainView>() && GameSession.Shown<TalkView>()));
+        Assert.True(AutoChessViewModel.GUIDE_TAG);
+        Assert.Same(GameData.autoChessGuideData[0], ChessStatus);
+        Assert.Equal("Newcomer", ChessStatus.actorInfo.name);
+        talk = GameObject.Find("TalkPanel/images0");
+        Assert.True(Host.RunUntil(() => talk.tag == GuideManager.CLICK_TAG));
+        Tap(talk);
+        GameObject handbook = GameObject.Find("AutoGameMainPanel/buttons3");
+        Assert.True(Host.RunUntil(() => handbook.tag == GuideManager.CLICK_TAG));
+        Tap(handbook);
+        Assert.True(Host.RunUntil(() => !AutoChessViewModel.GUIDE_TAG && GameSession.Shown<AutoChessMapView>()));
+        Assert.True(SyncedStatus().hasPassedAutoChessGuide);
+        StartTests.SignInAsSeededPlayer();
     }
 
     // A touch of the battle board on the cell, as the fight camera's touch gives it.

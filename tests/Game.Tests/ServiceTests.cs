@@ -137,20 +137,26 @@ public class ServiceTests
     }
 
     [Fact]
-    public void TheLadderLeaderboardFillsFromTheServer()
+    public void TheLadderLeaderboardsShowTheLaddersScore()
     {
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_pvpRankButton"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<RankListView>()));
 
-        // The global tab asks the server for the season's ladder: the seeded rivals and the player, by score.
+        // The group's board: the players, the player with the score of his ladder.
         RankListView view = APIGame.viewManager.GetView<RankListView>();
+        RankListViewModel ranks = APIGame.viewModelManager.rankListViewModel;
+        double score = GameData.initialBean.pvpDashboard.score;
         Assert.True(Host.RunUntil(() => GameSession.Field<List<RankPlayerVO>>(view, "_currentData") != null));
-        Assert.Single(GameSession.Field<List<RankPlayerVO>>(view, "_currentData"));
+        Assert.Contains(GameSession.Field<List<RankPlayerVO>>(view, "_currentData"), p => p.id == GameData.actor.id && p.ladderScore == score);
+        Assert.Equal(score, ranks.myGroupScore);
+
+        // The global tab asks the server for the season's ladder: the seeded rivals and the players, by score.
         ClickInScroll(TabButton(view, "TopBtnDicts", "GlobalTipBtn"));
-        Assert.True(Host.RunUntil(() => APIGame.viewModelManager.rankListViewModel.myLadderScore == 1200d));
-        Assert.Equal(2L, APIGame.viewModelManager.rankListViewModel.myGlobalRank);
+        Assert.True(Host.RunUntil(() => ranks.myGlobalRank > 0));
+        Assert.Equal(score, ranks.myLadderScore);
         List<RankPlayerVO> shown = GameSession.Field<List<RankPlayerVO>>(view, "_currentData");
-        Assert.Equal(3, shown.Count);
+        Assert.Equal(1 + shown.FindAll(p => p.ladderScore > score).Count, ranks.myGlobalRank);
+        Assert.Contains(shown, p => p.name == "Aldric");
         BackToMainCity();
     }
 
@@ -213,14 +219,20 @@ public class ServiceTests
         Assert.True(Host.RunUntil(() => GameData.actor.title.id == titleId));
         Assert.True(Host.RunUntil(() => !GameSession.Shown<ChooseTitleView>()));
 
-        // The faces: the unlocked ones and the locked one.
+        // The faces: a locked one tells how it is unlocked; an unlocked one not worn is put on and shown.
         ClickInScroll(GameSession.Field<Component>(info, "_userLogoBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<ChooseUserLogoView>()));
         ChooseUserLogoView faces = APIGame.viewManager.GetView<ChooseUserLogoView>();
-        Assert.Contains(GameData.actor.face.id, GameSession.Field<List<int>>(faces, "_faceIds"));
-        Assert.Single(GameSession.Field<HashSet<int>>(faces, "_lockedIds"));
-        Click(GameSession.Field<Button>(faces, "_closeButton"));
-        Assert.True(Host.RunUntil(() => !GameSession.Shown<ChooseUserLogoView>()));
+        UserLogoItem[] items = null;
+        Assert.True(Host.RunUntil(() => (items = faces.GetComponentsInChildren<UserLogoItem>()).Length > 0));
+        KeyValuePair<int, string> locked = Assert.Single(GameSession.Field<Dictionary<int, string>>(faces, "_lockedFaces"));
+        int face = GameData.actor.face.id;
+        Assert.Equal(locked.Value, ToastAfter(() => Click(System.Array.Find(items, i => i.faceId == locked.Key))));
+        Assert.Equal(face, GameData.actor.face.id);
+        int unlocked = GameSession.Field<List<int>>(faces, "_faceIds").Find(id => id != face && id != locked.Key);
+        Click(System.Array.Find(items, i => i.faceId == unlocked));
+        Assert.True(Host.RunUntil(() => GameData.actor.face.id == unlocked && !GameSession.Shown<ChooseUserLogoView>()));
+        Assert.True(Host.RunUntil(() => Parts(info).images[0].sprite.name == GameData.actor.face.resource.icon));
 
         // Another country's flag is chosen.
         ClickInScroll(GameSession.Field<Component>(info, "_countryBtn"));
