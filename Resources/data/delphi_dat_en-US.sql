@@ -151,7 +151,7 @@ INSERT INTO client_config ("key", value) VALUES
     ('PVP_SURRENDER_POINT', 10),
     ('ENDLESSWAR_FAST_RAID', 3),
     ('GUILD_TICKETS_LIMIT', 5),
-    ('GUILD_BOSS_PVP_FREE_TICKET', '1'),
+    ('GUILD_BOSS_PVP_FREE_TICKET', '1;3'),
     ('GUILD_PUNISHMENT_TIME', 60);
 
 CREATE TABLE client_check (
@@ -1648,3 +1648,22 @@ INSERT INTO chapter (id, type, sn, name, required_level, resource_code, hint_typ
     (5, 5, 1, 'Arena of Champions', 1, 'chapter_5', 0);
 INSERT INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
     (501, 5, 1, 5, 'Champions'' Ring', 'Two teams meet in the ring.', 1, 0, 3, 0, 3, 1, 0, 9, 9, '', '', '', 0, '', 'bgm_battle_1');
+
+-- q
+-- The crystals a guild expedition ticket costs (GuildViewModel.GetTicketPrice).
+INSERT OR IGNORE INTO client_config ("key", value) VALUES
+    ('GUILD_EXPEDITION_TICKET_PRICE', '50');
+-- The guild expedition's season award of each level the guild's points reach: gold (reward_type 'award').
+INSERT OR IGNORE INTO award (code, sn, target_type, target_id, target_code, amount) VALUES
+    ('GUILD_BOSS_AWARD_1', 1, 4, 91, '', 300),
+    ('GUILD_BOSS_AWARD_2', 1, 4, 91, '', 800);
+INSERT INTO guild_boss_reward_matrix (guild_boss_reward_level, reward_type, reward_code, season_id, weight) VALUES
+    (1, 'award', 'GUILD_BOSS_AWARD_1', 1, 100),
+    (2, 'award', 'GUILD_BOSS_AWARD_2', 1, 100);
+-- The guild chest's rules (GuildViewModel.ShowGuildChest) and the refusals of leading a guild and of its tickets.
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('RULES_GUILD_CHEST', 'Every point a member earns for the guild during the week fills the guild chest.\nThe more it fills, the higher its level.\nWhen the week ends, each member who took part opens a chest of that level.');
+INSERT OR IGNORE INTO error_message (code, message) VALUES
+    (6050, 'Your rank in the guild does not allow this.'),
+    (6051, 'The text is too long or empty.'),
+    (6052, 'No more tickets can be bought this season.');

@@ -250,9 +250,13 @@ namespace GameServer
                 });
             }
             long weekStart = Now() - (long)DateTime.UtcNow.DayOfWeek * GUILD_DAY;
+            JObject guildVo = GuildVO(guild);
+            guildVo["guildChests"] = GuildChests(guild);
+            JProperty chest = GuildLatestChest(guild);
             return new JObject
             {
-                ["guild"] = GuildVO(guild),
+                ["guild"] = guildVo,
+                ["guildChest"] = chest == null ? null : ActorGuildChest(guild, chest, _state.ActorId),
                 ["members"] = members,
                 ["donationRequests"] = requests,
                 ["applications"] = applications,
@@ -773,6 +777,7 @@ namespace GameServer
                     },
                     ["credit"] = credit == null ? 0 : (int)credit["credit"],
                     ["passedDifficulty"] = credit == null ? 0 : (int)credit["passedDifficulty"],
+                    ["topTeam"] = credit == null || credit["topTeam"] == null ? new JObject { ["team"] = new JArray(), ["credit"] = 0 } : credit["topTeam"].DeepClone(),
                 });
             }
             var rankings = new JObject();
@@ -807,6 +812,8 @@ namespace GameServer
             JObject actorSeason = (JObject)ExpeditionState["record"].DeepClone();
             actorSeason["guildId"] = guild["guild"]["id"];
             actorSeason["season"] = seasonRecord;
+            actorSeason["status"] = ExpeditionActorStatus(seasonRecord);
+            actorSeason["topTeam"] = seasonRecord["rankings"][_state.ActorId.ToString()]["topTeam"].DeepClone();
             return Result(new JObject { ["currentSeason"] = seasonRecord.DeepClone(), ["actorSeason"] = actorSeason });
         }
 
@@ -897,6 +904,7 @@ namespace GameServer
 
             record["combatCount"] = (int)record["combatCount"] + 1;
             record["credit"] = (int)record["credit"] + total;
+            ExpeditionTopTeam(status, total);
             if (won)
             {
                 record["passedDifficulty"] = Math.Max((int)record["passedDifficulty"], level);
@@ -1032,6 +1040,7 @@ namespace GameServer
             };
             matches.Add(match);
             JObject friendlyMatch = (JObject)FriendlyMatches(guild).Last;
+            PushFriendlyBattleAction(GuildActorEventMsgType.JOIN_FRIENDLY_MATCH, friendlyMatch.ToString(Formatting.None));
             return Result(new JObject
             {
                 ["pvpMatch"] = new JObject { ["code"] = 0 },
@@ -1040,15 +1049,22 @@ namespace GameServer
             });
         }
 
-        // cmd=guildFriendlyBattleKeepAlive (subtype, activityId): the player's open match is still waited for.
-        // Result<GuildFriendlyBattleMatchKeepAlive> (code 0; 40013 when he has none open).
+        // cmd=guildFriendlyBattleKeepAlive (subtype, activityId): the player's open match is still waited for; an online
+        // member of the seed's "takers" (his team) with no match of his own takes it up, and the game's beginning is pushed
+        // to the player over the message channel. Result<GuildFriendlyBattleMatchKeepAlive> (code 0; 40013 when he has none open).
         [GameCommand("guildFriendlyBattleKeepAlive")]
         private JToken GuildFriendlyBattleKeepAlive(NameValueCollection f)
         {
-            RequireMyGuildState();
-            bool open = ((JArray)FriendlyState["matches"]).Any(m => (long)m["actorId"] == _state.ActorId
+            JObject guild = RequireMyGuildState();
+            JObject open = ((JArray)FriendlyState["matches"]).Cast<JObject>().FirstOrDefault(m => (long)m["actorId"] == _state.ActorId
                 && m["subtype"].ToString() == f["subtype"] && (string)m["activityId"] == (f["activityId"] ?? string.Empty));
-            return Result(new JObject { ["code"] = open ? 0 : 40013 });
+            JProperty taker = open == null ? null : ((JObject)FriendlyState["takers"]).Properties().FirstOrDefault(t => guild["members"][t.Name] != null
+                && (bool)GuildState["actors"][t.Name]["online"] && !((JArray)FriendlyState["matches"]).Any(m => m["actorId"].ToString() == t.Name));
+            if (taker != null)
+            {
+                PushFriendlyBattleAction(GuildActorEventMsgType.FINISH_FRIENDLY_MATCH, FriendlyGameBegins(guild, open, long.Parse(taker.Name), (string)taker.Value).ToString(Formatting.None));
+            }
+            return Result(new JObject { ["code"] = open != null ? 0 : 40013 });
         }
 
         // cmd=cancelGuildFriendlyMatch: closes the player's open match. Result<CancelPVPMatch> (code 0; 40013 when none was open).
@@ -1061,6 +1077,7 @@ namespace GameServer
             if (mine != null)
             {
                 mine.Remove();
+                PushFriendlyBattleAction(GuildActorEventMsgType.CANCEL_FRIENDLY_MATCH, _state.ActorId.ToString());
             }
             return Result(new JObject { ["code"] = mine != null ? 0 : 40013 });
         }
@@ -1083,12 +1100,19 @@ namespace GameServer
             {
                 throw new ServerError(GUILD_REQUEST_NOT_VALID, "no team");
             }
-            JObject friendlyMatch = (JObject)FriendlyMatches(guild).First(m => (string)m["actor"]["id"] == f["startId"]);
+            return Result(FriendlyGameBegins(guild, match, _state.ActorId, f["form"]));
+        }
+
+        // A member (attacker, with his team) takes up an open match: the match closes and a game begins between the two.
+        // GuildFriendlyBattleMatchResult with the pvp match (code 0, the game, both sides and their teams).
+        private JObject FriendlyGameBegins(JObject guild, JObject match, long attackerId, string attackerForm)
+        {
+            JObject friendlyMatch = (JObject)FriendlyMatches(guild).First(m => (string)m["actor"]["id"] == match["actorId"].ToString());
             match.Remove();
             int gameNumber = (int)FriendlyState["nextGameId"];
             FriendlyState["nextGameId"] = gameNumber + 1;
             var game = new JObject { ["id"] = gameNumber.ToString(), ["type"] = 3, ["subtype"] = match["subtype"], ["activityId"] = match["activityId"] };
-            JObject attacker = FriendlyRaceActor(_state.ActorId, guild);
+            JObject attacker = FriendlyRaceActor(attackerId, guild);
             JObject defender = FriendlyRaceActor((long)match["actorId"], guild);
             long now = Now();
             FriendlyState["games"][gameNumber.ToString()] = new JObject
@@ -1101,7 +1125,7 @@ namespace GameServer
             friendlyMatch["opponentInfo"] = attacker.DeepClone();
             friendlyMatch["game"] = game.DeepClone();
             friendlyMatch["status"] = 1;
-            return Result(new JObject
+            return new JObject
             {
                 ["pvpMatch"] = new JObject
                 {
@@ -1112,14 +1136,14 @@ namespace GameServer
                     ["battleMapId"] = match["siteId"],
                     ["attacker"] = attacker,
                     ["defender"] = defender,
-                    ["attackerTeam"] = FriendlyTeam(_state.ActorId, attacker, f["form"]),
+                    ["attackerTeam"] = FriendlyTeam(attackerId, attacker, attackerForm),
                     ["defenderTeam"] = FriendlyTeam((long)match["actorId"], defender, (string)match["form"]),
                     ["rands"] = new JArray(0.25, 0.5, 0.75),
                 },
                 ["combatGame"] = new JObject { ["game"] = game.DeepClone() },
                 ["friendlyMatch"] = friendlyMatch,
                 ["siteId"] = match["siteId"],
-            });
+            };
         }
 
         // CombatInitPvpTeamVO (as JSON text) of a side, from the CombatForm it sent: its heroes (the player's at the levels he

@@ -29,6 +29,7 @@ namespace GameServer
             Url = "http://127.0.0.1:" + port;
             PlayerState state = PlayerState.Load(dataFolder, Commands.Now());
             _commands = new Commands(state, Url);
+            _commands.PushMessage = PushMessage;
             _listener = new HttpListener();
             _listener.Prefixes.Add(Url + "/");
             _listener.Start();
@@ -64,6 +65,15 @@ namespace GameServer
             lock (_pvpSockets)
             {
                 _pvpSockets.ForEach(socket => socket.Drop());
+            }
+        }
+
+        // The message channel's pushes go to the sockets open on its namespace (InitialBean's messageSocket url, /socket).
+        private void PushMessage(string eventName, JObject data)
+        {
+            lock (_pvpSockets)
+            {
+                _pvpSockets.ForEach(socket => socket.Push("/socket,", eventName, data));
             }
         }
 

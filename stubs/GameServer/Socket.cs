@@ -62,6 +62,15 @@ namespace GameServer
             _context.Response.Abort();
         }
 
+        // A push of the message channel: the event "42<nsp>[name, data]" when this connection is of its namespace.
+        public void Push(string nsp, string eventName, JToken data)
+        {
+            if (_namespace == nsp)
+            {
+                _ = Send("42" + nsp + new JArray(eventName, data).ToString(Formatting.None));
+            }
+        }
+
         private async Task Serve()
         {
             await Send("0" + new JObject { ["sid"] = Guid.NewGuid().ToString("N"), ["upgrades"] = new JArray(), ["pingInterval"] = 5000, ["pingTimeout"] = 20000, ["maxPayload"] = 1000000 }.ToString(Formatting.None));

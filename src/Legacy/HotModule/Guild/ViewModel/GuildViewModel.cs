@@ -924,6 +924,7 @@ public class GuildViewModel : ViewModel
             if (GameUtil.CheckResponse(response, true))
             {
                 UpdateDonation((response.message as Result<ActorGuildDonationResult>).result);
+                APIGame.eventManager.Dispatcher(EventNotifyType.GUILD_REQUEST_CARD_SUCESS);
                 if (callback != null)
                 {
                     callback();
@@ -1120,11 +1121,13 @@ public class GuildViewModel : ViewModel
     }
 
     /// <summary>
-    /// 公会宝箱说明
+    /// 公会宝箱说明: 各等级的宝箱和规则
     /// </summary>
     public void ShowGuildChest()
     {
-        APIGame.viewManager.ShowView<GuildChestRuleView>();
+        List<RankingAwardVO> awards = DataHelper.GuildChests().Values.OrderBy(c => c.chestLevel).Select(c => RankingAwardVO.Initialize(c)).ToList();
+        APIGame.viewManager.ShowView<GuildChestRuleView>(new Tuple<List<RankingAwardVO>, string, string, string, int>(awards,
+            APIGame.LOC_TEXT_N("RULES_GUILD_CHEST"), string.Empty, APIGame.LOC_TEXT("GUILD_MAIN_GUILD_WAR"), 0));
     }
 
     #endregion
