@@ -1653,13 +1653,19 @@ INSERT INTO site (id, chapter_id, sn, type, name, description, required_level, a
 -- The crystals a guild expedition ticket costs (GuildViewModel.GetTicketPrice).
 INSERT OR IGNORE INTO client_config ("key", value) VALUES
     ('GUILD_EXPEDITION_TICKET_PRICE', '50');
--- The guild expedition's season award of each level the guild's points reach: gold (reward_type 'award').
+-- The guild expedition's season award of each level the guild's points reach: gold (reward_type 'award') and hero
+-- cards of a rarity ('random_card'), each row drawn by its weight in a hundred.
 INSERT OR IGNORE INTO award (code, sn, target_type, target_id, target_code, amount) VALUES
     ('GUILD_BOSS_AWARD_1', 1, 4, 91, '', 300),
     ('GUILD_BOSS_AWARD_2', 1, 4, 91, '', 800);
+INSERT INTO random_card_award (code, rarity, amount, card_weight_group_code) VALUES
+    ('GUILD_BOSS_CARDS_1', 1, 5, ''),
+    ('GUILD_BOSS_CARDS_2', 2, 3, '');
 INSERT INTO guild_boss_reward_matrix (guild_boss_reward_level, reward_type, reward_code, season_id, weight) VALUES
     (1, 'award', 'GUILD_BOSS_AWARD_1', 1, 100),
-    (2, 'award', 'GUILD_BOSS_AWARD_2', 1, 100);
+    (1, 'random_card', 'GUILD_BOSS_CARDS_1', 1, 100),
+    (2, 'award', 'GUILD_BOSS_AWARD_2', 1, 100),
+    (2, 'random_card', 'GUILD_BOSS_CARDS_2', 1, 100);
 -- The guild chest's rules (GuildViewModel.ShowGuildChest) and the refusals of leading a guild and of its tickets.
 INSERT OR IGNORE INTO local ("key", text) VALUES
     ('RULES_GUILD_CHEST', 'Every point a member earns for the guild during the week fills the guild chest.\nThe more it fills, the higher its level.\nWhen the week ends, each member who took part opens a chest of that level.');

@@ -26,6 +26,8 @@ namespace GameServer
         // The message channel's pushes (Socket.cs): the event name and its MessageResponse, given by Server.
         public Action<string, JObject> PushMessage;
 
+        private readonly Random _guildRandom = new Random();
+
         // ---- ranks ----
 
         // The guild_role row of a role: its level and rights.
@@ -352,29 +354,42 @@ namespace GameServer
         }
 
         // cmd=receiveGuildExpeditionAward: after the season, a player who earned credit takes the award of the level his
-        // guild's points reached (guild_boss_reward): the "award" rows of its guild_boss_reward_matrix. Result<ActorGuildExpeditionDashboard>
+        // guild's points reached (guild_boss_reward): each row of its guild_boss_reward_matrix drawn by its weight (in a
+        // hundred), an "award" its money, a "random_card" cards of one of his heroes of the rarity. Result<ActorGuildExpeditionDashboard>
         // with the acquisitions.
         [GameCommand("receiveGuildExpeditionAward")]
         private JToken ReceiveGuildExpeditionAward(NameValueCollection f)
         {
             JObject guild = RequireMyGuildState();
             JObject season = ExpeditionSeasonRecord(guild);
-            JObject record = (JObject)ExpeditionState["record"];
             if (ExpeditionActorStatus(season) != 2)
             {
                 throw new ServerError(GUILD_REQUEST_NOT_VALID, "no season award to take");
             }
             long level = ConfigRows("SELECT guild_boss_reward_level FROM guild_boss_reward WHERE level_up_requirement <= ?", (int)season["points"])
                 .Select(r => (long)r["guild_boss_reward_level"]).DefaultIfEmpty(0).Max();
+            const string matrix = " FROM guild_boss_reward_matrix m JOIN {0} ON x.code = m.reward_code WHERE m.season_id = ? AND m.guild_boss_reward_level = ? AND m.reward_type = '{1}'";
             var acquisitions = new JArray();
-            foreach (Dictionary<string, object> award in ConfigRows("SELECT a.target_type, a.target_id, a.amount FROM guild_boss_reward_matrix m JOIN award a ON a.code = m.reward_code"
-                + " WHERE m.season_id = ? AND m.guild_boss_reward_level = ? AND m.reward_type = 'award' AND m.weight > 0", (int)season["season"]["id"], level))
+            foreach (Dictionary<string, object> award in ConfigRows("SELECT x.target_id, x.amount, m.weight" + string.Format(matrix, "award x", "award"), (int)season["season"]["id"], level)
+                .Where(r => _guildRandom.Next(100) < (long)r["weight"]))
             {
-                acquisitions.Add(new JObject { ["id"] = 0, ["targetType"] = (long)award["target_type"], ["targetId"] = (long)award["target_id"], ["amount"] = (long)award["amount"], ["targetCode"] = string.Empty });
+                acquisitions.Add(AdvAcquisition((int)(long)award["target_id"], (long)award["amount"]));
             }
-            record["awardReceived"] = true;
+            var cards = new JObject();
+            foreach (Dictionary<string, object> card in ConfigRows("SELECT x.rarity, x.amount, m.weight" + string.Format(matrix, "random_card_award x", "random_card"), (int)season["season"]["id"], level)
+                .Where(r => _guildRandom.Next(100) < (long)r["weight"]))
+            {
+                string[] heroes = ((JObject)_state.Actor["mercenaries"]).Properties().Select(p => p.Name).Where(id => GuildMercenaryRarity(int.Parse(id)) == (long)card["rarity"]).ToArray();
+                if (heroes.Length > 0)
+                {
+                    string hero = heroes[_guildRandom.Next(heroes.Length)];
+                    cards[hero] = ((int?)cards[hero] ?? 0) + (int)(long)card["amount"];
+                }
+            }
+            ExpeditionState["record"]["awardReceived"] = true;
             JObject answer = (JObject)GetGuildExpeditionDashboard(f);
             answer["changes"] = Grant(acquisitions);
+            answer["changes"]["mercenaries"] = EcoAddCards(cards, (JArray)answer["changes"]["acquisitions"]);
             return answer;
         }
 

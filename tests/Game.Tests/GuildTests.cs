@@ -1,11 +1,12 @@
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 // Jobs 16-19: the guild, its chat, the guild expedition and the friendly battle. The seeded player is a member of the
 // guild "Dragons" (501) with Ally (its leader, asking for cards of Borin, 103) and Bob (asking for Ignis, 105, which the
-// player lacks); "Knights of Dawn" (502) takes members by application.
+// player lacks); Dana asks to join; "Knights of Dawn" (502) takes members by application.
 [Collection("game")]
 public class GuildTests
 {
@@ -40,7 +41,6 @@ public class GuildTests
     {
         GuildMainView main = OpenGuild();
         Assert.True(Host.RunUntil(() => APIGame.viewModelManager.guildViewModel.IsShowExpeditionUI()));
-        main.RefreshData(null);
         Click(GameSession.Field<Button>(main, "_endBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionView>()));
         return APIGame.viewManager.GetView<GuildExpeditionView>();
@@ -62,6 +62,41 @@ public class GuildTests
             Host.RunUntil(() => false, 10);
         }
         Assert.True(GameSession.RunUntilMainCity());
+    }
+
+    // The server stand-in's guild state (its dashboard "guild"). A test changes it only where no path of the player's
+    // can: a rank only another member gives, a season's end by the server's clock; and puts it back.
+    private JObject ServerGuildState()
+    {
+        object state = GameSession.Field<object>(GameSession.Field<object>(_game.Server, "_commands"), "_state");
+        return (JObject)GameSession.Field<JObject>(state, "Dashboards")["guild"];
+    }
+
+    // The player made the Dragons' leader, Ally a co-leader (a rank only another member gives: the test's own edit of
+    // the stand-in). Answers the guild as it was, which PutBackTheDragons restores.
+    private JToken LeadTheDragons()
+    {
+        JObject dragons = (JObject)ServerGuildState()["guilds"]["501"];
+        JToken saved = dragons.DeepClone();
+        dragons["members"][GameData.actor.id.ToString()]["roleId"] = 4;
+        dragons["members"]["20002"]["roleId"] = 3;
+        return saved;
+    }
+
+    private void PutBackTheDragons(JToken saved)
+    {
+        ServerGuildState()["guilds"]["501"] = saved;
+        object state = GameSession.Field<object>(GameSession.Field<object>(_game.Server, "_commands"), "_state");
+        GameSession.Field<JObject>(state, "Actor")["guild"]["name"] = saved["guild"]["name"];
+    }
+
+    // The game entered again from its loading, as a player who comes back, until the main city is open and until holds.
+    private static void InAgain(System.Func<bool> until)
+    {
+        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), until));
+        Host.RunUntil(() => !GameSession.Shown<HUDView>(), 300);
+        APIGame.viewManager.PopViewUntil<MainCityView>();
+        Host.RunUntil(() => false, 5);
     }
 
     // The to-do window's OK button.
@@ -104,6 +139,9 @@ public class GuildTests
         Click(GameSession.Field<UIButton>(cell, "_donateButton"));
         Assert.True(Host.RunUntil(() => GameData.actor.mercenaries[103].amount == cards - 1));
         Assert.Equal(3, guild.GetDonationRequest(20002).receivedAmount);
+        // The list shows the new count at once, without the tab shown again.
+        Assert.NotNull(Cell<GuildMainView.GuildDonationView.GuildDonationCell>(GameSession.Field<TableView>(donations, "_tableView"),
+            c => GameSession.Field<UIText>(c, "_playerWantText").text == "Ally" && GameSession.Field<UIText>(c, "_progressNumTex").text == "3/5"));
         Assert.Equal(1, guild.guildDashboard.record.dailyDonation);
         Assert.Equal(gold + 50, GameData.actor.GetMoney(91).amount);
 
@@ -320,7 +358,6 @@ public class GuildTests
         UIEventTriggerInScrollRect.Get(mode.gameObject).onClick(mode.gameObject);
         StartWithTeam();
         Assert.True(Host.RunUntil(() => GameSession.Shown<ChatView>() && !GameSession.Shown<FormationView>()));
-        friendly.RefreshFriendlyBattleDashboard();
         Assert.True(Host.RunUntil(() => friendly.isMatching));
 
         // Cancelled: the match is gone when the tab is shown again.
@@ -366,6 +403,274 @@ public class GuildTests
             .Where(c => c.GetType().Name == "FriendlyBattleHistoryCell").Select(c => (Button)c.GetType().GetProperty("detailButton").GetValue(c)).FirstOrDefault(b => b != null && UIEventTrigger.Get(b.gameObject).onClick != null)) != null));
         Click(detail);
         Assert.True(Host.RunUntil(() => GameSession.Shown<FriendlyBattleResultView>()));
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void AMemberHasNoOfficersButtonsAndTheLeaderSavesTheSettingsAndRenamesTheGuild()
+    {
+        GuildViewModel guild = APIGame.viewModelManager.guildViewModel;
+        GuildMainView view = OpenGuild();
+        Click(GameSession.Field<UIButton>(view, "_infoButton"));
+        object info = GameSession.Field<object>(view, "_guildInfoView");
+        foreach (string button in new[] { "_settingButton", "_recruitButton", "_mailButton" })
+        {
+            Assert.False(GameSession.Field<UIButton>(info, button).gameObject.activeSelf);
+        }
+        BackToMainCity();
+
+        JToken saved = LeadTheDragons();
+        try
+        {
+            // The leader's settings: the join type turned to "by application" and a new description, saved.
+            view = OpenGuild();
+            Click(GameSession.Field<UIButton>(view, "_infoButton"));
+            UIButton setting = GameSession.Field<UIButton>(info, "_settingButton");
+            Assert.True(setting.gameObject.activeSelf);
+            Click(setting);
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildSettingView>()));
+            GuildSettingView settings = APIGame.viewManager.GetView<GuildSettingView>();
+            Click(GameSession.Field<UIButton>(settings, "_leftArrowImage"));
+            GameSession.Field<InputField>(settings, "_introductionInputField").text = "We fly at dawn.";
+            Click(GameSession.Field<Button>(settings, "_saveButton"));
+            Assert.True(Host.RunUntil(() => !GameSession.Shown<GuildSettingView>()));
+            Assert.Equal("We fly at dawn.", GameSession.Field<UIText>(info, "_descriableText").text);
+            Assert.Equal(1, (int)ServerGuildState()["guilds"]["501"]["guild"]["preference"]["joinType"]);
+
+            // A name of three letters is refused by the screen; the guild's first rename is free.
+            long crystals = GameData.actor.GetMoney(92).amount;
+            Click(setting);
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildSettingView>()));
+            Click(GameSession.Field<UIButton>(settings, "_changeNameButton"));
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildChangeNameView>()));
+            GuildChangeNameView rename = APIGame.viewManager.GetView<GuildChangeNameView>();
+            GameSession.Field<InputField>(rename, "_inputField").text = "Wyr";
+            Click(GameSession.Field<UIButton>(rename, "_confirmButton"));
+            Host.RunUntil(() => false, 30);
+            Assert.True(GameSession.Shown<GuildChangeNameView>());
+            GameSession.Field<InputField>(rename, "_inputField").text = "Wyverns";
+            Click(GameSession.Field<UIButton>(rename, "_confirmButton"));
+            Assert.True(Host.RunUntil(() => !GameSession.Shown<GuildChangeNameView>()));
+            Assert.Equal("Wyverns", GameSession.Field<UIText>(view, "_guildNameText").text);
+            Assert.Equal("Wyverns", guild.guildDashboard.actorGuild.guild.name);
+            Assert.Equal(crystals, GameData.actor.GetMoney(92).amount);
+        }
+        finally
+        {
+            PutBackTheDragons(saved);
+        }
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void TheLeaderTakesInAnApplicantRanksAndExpelsAMemberAndMailsTheGuild()
+    {
+        GuildViewModel guild = APIGame.viewModelManager.guildViewModel;
+        JToken saved = LeadTheDragons();
+        try
+        {
+            // Dana's application, accepted from the recruit list: she is a member.
+            GuildMainView view = OpenGuild();
+            Click(GameSession.Field<UIButton>(view, "_infoButton"));
+            object info = GameSession.Field<object>(view, "_guildInfoView");
+            Click(GameSession.Field<UIButton>(info, "_recruitButton"));
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildRecruitView>()));
+            GuildRecruitCell applicant = Cell<GuildRecruitCell>(GameSession.Field<TableView>(APIGame.viewManager.GetView<GuildRecruitView>(), "_tableView"), c => c.gameObject.activeInHierarchy);
+            UIButton accept = GameSession.Field<UIButton>(applicant, "_acceptButton");
+            UIEventTriggerInScrollRect.Get(accept.gameObject).onClick(accept.gameObject);
+            Assert.True(Host.RunUntil(() => guild.GetMemberRecord(20005) != null));
+            Assert.Equal(1, guild.GetMemberRecord(20005).member.roleId);
+            Assert.Equal("4/50", GameSession.Field<UIText>(view, "_memberIdNum").text);
+            Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<GuildRecruitView>(), "_closeButton"));
+
+            // Bob, a member, is made an elder, then an elder no more, then sent away.
+            Click(GameSession.Field<UIButton>(view, "_memberButton"));
+            TableView members = GameSession.Field<TableView>(GameSession.Field<object>(view, "_guildMemberView"), "_tableView");
+            System.Action<string, int> onBob = (button, roleId) =>
+            {
+                GuildMainView.GuildMemberView.GuildMemberCell bob = Cell<GuildMainView.GuildMemberView.GuildMemberCell>(members, c => GameSession.Field<ActorGuildRecord>(c, "_vo") == guild.GetMemberRecord(20003));
+                UIButton open = GameSession.Field<UIButton>(bob, "_memberButton");
+                UIEventTriggerInScrollRect.Get(open.gameObject).onClick(open.gameObject);
+                Assert.True(Host.RunUntil(() => GameSession.Shown<GuildPlayerProfileView>()));
+                Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<GuildPlayerProfileView>(), button));
+                if (roleId == 0)
+                {
+                    Confirm();
+                }
+                Assert.True(Host.RunUntil(() => roleId == 0 ? guild.GetMemberRecord(20003) == null : guild.GetMemberRecord(20003).member.roleId == roleId));
+                Assert.True(Host.RunUntil(() => !GameSession.Shown<GuildPlayerProfileView>()));
+            };
+            onBob("_appointmentMasterButton", 2);
+            onBob("_dismissElderButton", 1);
+            onBob("_dismissElderButton", 0);
+            Assert.Null(guild.GetDonationRequest(20003));
+            Assert.Equal("3/50", GameSession.Field<UIText>(view, "_memberIdNum").text);
+
+            // A guild mail: the player, a member too, finds it in his mailbox, reads it and deletes it.
+            Click(GameSession.Field<UIButton>(view, "_infoButton"));
+            Click(GameSession.Field<UIButton>(info, "_mailButton"));
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildMailView>()));
+            GuildMailView mail = APIGame.viewManager.GetView<GuildMailView>();
+            GameSession.Field<InputField>(mail, "_titleInput").text = "Meeting";
+            GameSession.Field<InputField>(mail, "_sendInput").text = "Tonight at the camp.";
+            Click(GameSession.Field<UIButton>(mail, "_sendButton"));
+            Assert.True(Host.RunUntil(() => !GameSession.Shown<GuildMailView>()));
+        }
+        finally
+        {
+            PutBackTheDragons(saved);
+        }
+        BackToMainCity();
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_mailButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MailMainView>()));
+        MailMainView mailbox = APIGame.viewManager.GetView<MailMainView>();
+        TableViewCell sent = null;
+        Assert.True(Host.RunUntil(() => (sent = mailbox.GetComponentsInChildren<TableViewCell>().FirstOrDefault(c => c.GetType().Name == "MailMainCell"
+            && ((ActorMail)c.GetType().GetField("_actorMail").GetValue(c)).mail.subject == "Meeting")) != null, 300));
+        Assert.Equal(GameData.actor.name, ((ActorMail)sent.GetType().GetField("_actorMail").GetValue(sent)).mail.sender.name);
+        GameSession.Field<Button>(sent, "_openButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MailDetailView>()));
+        APIGame.viewManager.HideView<MailDetailView>();
+        Click(GameSession.Field<Button>(mailbox, "_deleteAll"));
+        Assert.True(Host.RunUntil(() => !GameSession.Field<System.Collections.Generic.List<ActorMail>>(mailbox, "_actorMailList").Any(m => m.mail.subject == "Meeting")));
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void AfterTheExpeditionSeasonItsAwardIsTakenAndLastWeeksGuildChestIsOpened()
+    {
+        GuildViewModel guild = APIGame.viewModelManager.guildViewModel;
+        // The season ends by the server's clock only: the stand-in's season is made to have ended half a day ago (the
+        // test's own edit, put back at the end), and the game is entered again, as a player who comes back later.
+        JObject season = (JObject)ServerGuildState()["expedition"]["season"];
+        JToken end = season["endDays"];
+        season["endDays"] = -0.5;
+        try
+        {
+            InAgain(() => guild.actorGuildExpeditionDashboard != null && guild.actorGuildExpeditionDashboard.actorSeason.status == 2);
+            Assert.True(GameSession.Field<GameObject>(APIGame.viewManager.GetView<MainCityView>(), "_guildRedPoint").activeSelf);
+
+            // The guild's screen offers the award: the gold and the hero cards of the level the guild's points reached.
+            GuildMainView view = OpenGuild();
+            long gold = DataHelper.GetAwards(guild.GetBossRewardMatrixsOnLevel().First(m => m.rewardType == "award").rewardCode)[0].amount;
+            long gold0 = GameData.actor.GetMoney(91).amount;
+            Click(GameSession.Field<UIButton>(view, "_claimBtn"));
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionRewardView>()));
+            Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(91).amount == gold0 + gold));
+            GuildExpeditionRewardView reward = APIGame.viewManager.GetView<GuildExpeditionRewardView>();
+            Assert.Equal(2, GameSession.Field<ActorChanges>(reward, "_actorChanges").acquisitions.Count);
+            Assert.NotEqual(2, guild.actorGuildExpeditionDashboard.actorSeason.status);
+            Click(GameSession.Field<UIButton>(reward, "_closeBtn"));
+
+            // The season over, last week's guild chest takes its place: the player took part, and opens his chest.
+            Assert.True(Host.RunUntil(() => GameSession.Field<GameObject>(view, "_guildLeftChest").activeSelf));
+            Assert.True(GameSession.Field<UIButton>(view, "_guildChestBgBtn").gameObject.activeSelf);
+            long gold1 = GameData.actor.GetMoney(91).amount;
+            UIButton chest = GameSession.Field<UIButton>(view, "_guildChestImageBtn");
+            Click(chest);
+            Assert.True(Host.RunUntil(() => guild.GetActorGuildChestVo().status == 2));
+            Assert.InRange(GameData.actor.GetMoney(91).amount - gold1, 20, 40);
+
+            // Opened, the chest tells its rules and the chest of each level.
+            Click(chest);
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildChestRuleView>()));
+            GuildChestRuleView rules = APIGame.viewManager.GetView<GuildChestRuleView>();
+            Assert.Equal(DataHelper.GuildChests().Count, rules.GetNumberOfRowsForTableView(GameSession.Field<TableView>(rules, "_tableView")));
+            Click(GameSession.Field<Button>(rules, "_closeBtn"));
+
+            // The chest's tab ranks the members who took part by their points; Bob took none.
+            Click(GameSession.Field<UIButton>(view, "_guildChestButton"));
+            Assert.True(Host.RunUntil(() => guild.activeMemberGuildChest.Count == 2));
+            Assert.Equal(new[] { "Ally", GameData.actor.name }, guild.activeMemberGuildChest.Select(c => c.member.actor.name));
+            Assert.Equal("Bob", Assert.Single(guild.notActiveMemberGuildChest).member.actor.name);
+        }
+        finally
+        {
+            season["endDays"] = end;
+            InAgain(() => guild.IsShowExpeditionUI());
+        }
+    }
+
+    [Fact]
+    public void AnExpeditionTicketIsBoughtForCrystalsAndAMembersBestTeamAndTheBossAreShown()
+    {
+        GuildViewModel guild = APIGame.viewModelManager.guildViewModel;
+        GuildExpeditionView view = OpenGuildExpedition();
+        int tickets = guild.GetPlayerExpeditionTickets();
+        long crystals = GameData.actor.GetMoney(92).amount;
+        Click(GameSession.Field<UIButton>(view, "_addBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionPopView>()));
+        // The window's last way to a ticket, scrolled to: crystals.
+        GuildExpeditionPopView pop = APIGame.viewManager.GetView<GuildExpeditionPopView>();
+        TableView ways = GameSession.Field<TableView>(pop, "_tableView");
+        Host.RunUntil(() => false, 5);
+        ways.scrollY = ways.GetScrollYForRow(2, false);
+        GetTicketItem buy = Cell<GetTicketItem>(ways, c => GameSession.Field<UIText>(c, "_contentText").text == APIGame.LOC_TEXT("GUILD_EXPEDITION_018", guild.GetTicketPrice()));
+        Click(GameSession.Field<UIButton>(buy, "_btn"));
+        Assert.True(Host.RunUntil(() => guild.GetPlayerExpeditionTickets() == tickets + 1));
+        Assert.Equal(crystals - guild.GetTicketPrice(), GameData.actor.GetMoney(92).amount);
+        Assert.Equal((tickets + 1).ToString(), GameSession.Field<UIText>(view, "_ticketsCountText").text);
+        Click(GameSession.Field<UIButton>(pop, "_closeBtn"));
+
+        // Ally's place in the ranking opens the ranking's details, with the heroes of her best team.
+        GuildExpeditionRankCell ally = Cell<GuildExpeditionRankCell>(GameSession.Field<TableView>(view, "_tableView"), c => GameSession.Field<long>(c, "itemPlayId") == 20002);
+        UIEventTriggerInScrollRect.Get(ally.gameObject).onClick(ally.gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionRankDetailView>()));
+        GuildExpeditionRankDetailView detail = APIGame.viewManager.GetView<GuildExpeditionRankDetailView>();
+        RankDetailCell allyDetail = Cell<RankDetailCell>(GameSession.Field<TableView>(detail, "_tableView"), c => GameSession.Field<UIText>(c, "_playerNameText").text == "Ally");
+        Assert.NotNull(allyDetail);
+        Assert.Equal(2, GameSession.Field<System.Collections.Generic.List<GameObject>>(allyDetail, "_cardList").Count(c => c.activeSelf));
+        Click(GameSession.Field<Button>(detail, "_closeBtn"));
+
+        // The boss's details name its skills.
+        Click(GameSession.Field<UIButton>(view, "_bossInfoBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<GuildExpeditionBossInfoView>()));
+        Assert.Equal(guild.GetBossSkills(0).Count, GameSession.Field<System.Collections.Generic.List<SkillIcon>>(APIGame.viewManager.GetView<GuildExpeditionBossInfoView>(), "_skillIcons").Count);
+        Assert.NotEmpty(guild.GetBossSkills(0));
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void ThePlayersFriendlyMatchIsTakenUpByAMemberAndFoughtToItsResult()
+    {
+        OpenGuild();
+        BackToMainCity();
+        FriendlyBattleViewModel friendly = APIGame.viewModelManager.friendlyBattleViewModel;
+        APIGame.viewManager.ShowView<ChatView>();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChatView>()));
+        ChatView chat = APIGame.viewManager.GetView<ChatView>();
+        Click(GameSession.Field<Button>(chat, "_friendlyBattleButton"));
+        Assert.True(Host.RunUntil(() => friendly.dashboard != null));
+        Click(GameSession.Field<Button>(chat.friendlyBattleContainer, "_battleButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<FriendlyBattleModeView>()));
+        TableViewCell mode = null;
+        Assert.True(Host.RunUntil(() => (mode = APIGame.viewManager.GetView<FriendlyBattleModeView>().GetComponentsInChildren<TableViewCell>().FirstOrDefault(c => c.GetType().Name == "FriendlyBattleModeCell")) != null));
+        UIEventTriggerInScrollRect.Get(mode.gameObject).onClick(mode.gameObject);
+        StartWithTeam();
+
+        // The match waits at once (the server's push); at its next keep-alive Bob takes it up, and the game's beginning
+        // comes over the message channel: the battle loads, Bob attacking the player.
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChatView>() && friendly.isMatching));
+        GameObject fightContainer = GameObject.Find("FightContainer");
+        if (fightContainer.transform.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(fightContainer.transform, false);
+        }
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LoadingView>(), 900));
+        Assert.Equal("Bob", LadderUtils.attacker.name);
+        Assert.Equal(GameData.actor.id.ToString(), LadderUtils.defender.id);
+
+        // Fought over the real-time channel (the player on auto, Bob's turns from the server) to its result.
+        CombatProcess process = null;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
+        process.SetAutoCombat(true);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+        GuildFriendlyCombatFinishResult result = APIGame.viewManager.GetView<ArenaReportView>()._guildFriendlyCombatFinishResult;
+        Assert.Equal("Bob", result.challenger.name);
+        Assert.True(Host.RunUntil(() => friendly.dashboard.finishedCombats.Any(c => c.gameId == result.game.id && c.winnerId == result.winnerId), 600));
+        Assert.False(friendly.isMatching);
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>(), 600));
         BackToMainCity();
     }
 }
