@@ -1013,7 +1013,7 @@ namespace GameServer
         }
 
         // cmd=startGuildFriendlyMatch (subtype, activityId, siteId, form): the player opens a match in his guild and waits for a
-        // member to accept. Result<GuildFriendlyBattleMatchResult> (pvpMatch code 0, no battle yet).
+        // member to accept; the match is pushed to the guild. Result<GuildFriendlyBattleMatchResult> (pvpMatch code 0, no battle yet).
         [GameCommand("startGuildFriendlyMatch")]
         private JToken StartGuildFriendlyMatch(NameValueCollection f)
         {
@@ -1040,7 +1040,7 @@ namespace GameServer
             };
             matches.Add(match);
             JObject friendlyMatch = (JObject)FriendlyMatches(guild).Last;
-            PushFriendlyBattleAction(GuildActorEventMsgType.JOIN_FRIENDLY_MATCH, friendlyMatch.ToString(Formatting.None));
+            PushFriendlyBattleAction(_state.ActorId, GuildActorEventMsgType.JOIN_FRIENDLY_MATCH, friendlyMatch.ToString(Formatting.None));
             return Result(new JObject
             {
                 ["pvpMatch"] = new JObject { ["code"] = 0 },
@@ -1062,12 +1062,13 @@ namespace GameServer
                 && (bool)GuildState["actors"][t.Name]["online"] && !((JArray)FriendlyState["matches"]).Any(m => m["actorId"].ToString() == t.Name));
             if (taker != null)
             {
-                PushFriendlyBattleAction(GuildActorEventMsgType.FINISH_FRIENDLY_MATCH, FriendlyGameBegins(guild, open, long.Parse(taker.Name), (string)taker.Value).ToString(Formatting.None));
+                PushFriendlyBattleAction(long.Parse(taker.Name), GuildActorEventMsgType.FINISH_FRIENDLY_MATCH, FriendlyGameBegins(guild, open, long.Parse(taker.Name), (string)taker.Value).ToString(Formatting.None));
             }
             return Result(new JObject { ["code"] = open != null ? 0 : 40013 });
         }
 
-        // cmd=cancelGuildFriendlyMatch: closes the player's open match. Result<CancelPVPMatch> (code 0; 40013 when none was open).
+        // cmd=cancelGuildFriendlyMatch: closes the player's open match (its end pushed to the guild). Result<CancelPVPMatch> (code 0;
+        // 40013 when none was open).
         [GameCommand("cancelGuildFriendlyMatch")]
         private JToken CancelGuildFriendlyMatch(NameValueCollection f)
         {
@@ -1077,7 +1078,7 @@ namespace GameServer
             if (mine != null)
             {
                 mine.Remove();
-                PushFriendlyBattleAction(GuildActorEventMsgType.CANCEL_FRIENDLY_MATCH, _state.ActorId.ToString());
+                PushFriendlyBattleAction(_state.ActorId, GuildActorEventMsgType.CANCEL_FRIENDLY_MATCH, _state.ActorId.ToString());
             }
             return Result(new JObject { ["code"] = mine != null ? 0 : 40013 });
         }

@@ -418,9 +418,9 @@ namespace GameServer
         // ---- the message channel ----
 
         // Pushes a guild member's event to the player: "FRIENDLY_BATTLE_ACTION" with a MessageDetail (type, data) as text.
-        private void PushFriendlyBattleAction(GuildActorEventMsgType type, string data)
+        private void PushFriendlyBattleAction(long senderId, GuildActorEventMsgType type, string data)
         {
-            var detail = new JObject { ["type"] = (int)type, ["data"] = data, ["sender"] = _state.ActorId.ToString(), ["sendTime"] = Now() };
+            var detail = new JObject { ["type"] = (int)type, ["data"] = data, ["sender"] = senderId.ToString(), ["sendTime"] = Now() };
             PushMessage?.Invoke("FRIENDLY_BATTLE_ACTION", new JObject { ["data"] = detail.ToString(Formatting.None) });
         }
 

@@ -120,6 +120,59 @@ public class GuildTests
         Click(GameSession.Field<UIButton>(formation, "_startButton"));
     }
 
+    // The chat's friendly battle tab, from the main city (the guild's dashboard asked for first).
+    private static ChatView OpenFriendlyBattles()
+    {
+        OpenGuild();
+        BackToMainCity();
+        APIGame.viewManager.ShowView<ChatView>();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChatView>()));
+        ChatView chat = APIGame.viewManager.GetView<ChatView>();
+        Click(GameSession.Field<Button>(chat, "_friendlyBattleButton"));
+        return chat;
+    }
+
+    // The battle button lists the modes; the first is chosen, a team set, and the match is opened on the server.
+    private static void StartAFriendlyMatch(ChatView chat)
+    {
+        Click(GameSession.Field<Button>(chat.friendlyBattleContainer, "_battleButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<FriendlyBattleModeView>()));
+        TableViewCell mode = null;
+        Assert.True(Host.RunUntil(() => (mode = APIGame.viewManager.GetView<FriendlyBattleModeView>().GetComponentsInChildren<TableViewCell>().FirstOrDefault(c => c.GetType().Name == "FriendlyBattleModeCell")) != null));
+        Assert.Equal(2, GameSession.Field<System.Collections.IList>(APIGame.viewManager.GetView<FriendlyBattleModeView>(), "_battleModes").Count);
+        UIEventTriggerInScrollRect.Get(mode.gameObject).onClick(mode.gameObject);
+        StartWithTeam();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ChatView>() && !GameSession.Shown<FormationView>()));
+    }
+
+    // The board of the scene (HexMap lays its cells in "FightMap", which the boot scene lacks).
+    private static void PlaceTheBoard()
+    {
+        GameObject container = GameObject.Find("FightContainer");
+        if (container.transform.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(container.transform, false);
+        }
+    }
+
+    // A friendly game between the two sides loads and is fought over the real-time channel (the player on auto, the
+    // member's turns from the server) to its end: the server's result is shown, and its settlement finishes the game
+    // (finishGuildFriendlyCombat), which the guild's list keeps.
+    private static GuildFriendlyCombatFinishResult FightTheFriendlyGame(FriendlyBattleViewModel friendly, string attackerId, string defenderId)
+    {
+        PlaceTheBoard();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LoadingView>(), 900));
+        Assert.Equal(attackerId, LadderUtils.attacker.id);
+        Assert.Equal(defenderId, LadderUtils.defender.id);
+        CombatProcess process = null;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
+        process.SetAutoCombat(true);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+        GuildFriendlyCombatFinishResult result = APIGame.viewManager.GetView<ArenaReportView>()._guildFriendlyCombatFinishResult;
+        Assert.True(Host.RunUntil(() => friendly.dashboard.finishedCombats.Any(c => c.gameId == result.game.id && c.winnerId == result.winnerId), 600));
+        return result;
+    }
+
     [Fact]
     public void TheGuildShowsItsMembersTakesADonationAndACardRequestAndFindsOtherGuilds()
     {
@@ -285,12 +338,7 @@ public class GuildTests
         string[] keys = { "PREFS_KEY_FORMATION_" + GameData.actorId + "_1_0", "PREFS_KEY_FORMATION_" + GameData.actorId + "_11_0" };
         string[] saved = keys.Select(k => PlayerPrefs.HasKey(k) ? PlayerPrefs.GetString(k) : null).ToArray();
 
-        // The board of the scene (HexMap lays its cells in "FightMap", which the boot scene lacks).
-        GameObject container = GameObject.Find("FightContainer");
-        if (container.transform.Find("FightMap") == null)
-        {
-            new GameObject("FightMap").transform.SetParent(container.transform, false);
-        }
+        PlaceTheBoard();
         Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<GuildExpeditionView>(), "_challengeBtn"));
         StartWithTeam();
         CombatProcess process = null;
@@ -338,32 +386,16 @@ public class GuildTests
     [Fact]
     public void AFriendlyBattleIsStartedAndCancelledAndAMembersMatchIsAcceptedFoughtAndFinished()
     {
-        OpenGuild();
-        BackToMainCity();
         FriendlyBattleViewModel friendly = APIGame.viewModelManager.friendlyBattleViewModel;
-        APIGame.viewManager.ShowView<ChatView>();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ChatView>()));
-        ChatView chat = APIGame.viewManager.GetView<ChatView>();
-        Click(GameSession.Field<Button>(chat, "_friendlyBattleButton"));
+        ChatView chat = OpenFriendlyBattles();
         Assert.True(Host.RunUntil(() => friendly.dashboard != null && friendly.haveJoinableMatch));
         FriendlyBattleContainer container = chat.friendlyBattleContainer;
         Assert.Equal("Ally", friendly.dashboard.matches.Single().actor.name);
 
-        // The battle button lists the modes; the first is chosen, a team set, and the match is opened on the server.
-        Click(GameSession.Field<Button>(container, "_battleButton"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<FriendlyBattleModeView>()));
-        TableViewCell mode = null;
-        Assert.True(Host.RunUntil(() => (mode = APIGame.viewManager.GetView<FriendlyBattleModeView>().GetComponentsInChildren<TableViewCell>().FirstOrDefault(c => c.GetType().Name == "FriendlyBattleModeCell")) != null));
-        Assert.Equal(2, GameSession.Field<System.Collections.IList>(APIGame.viewManager.GetView<FriendlyBattleModeView>(), "_battleModes").Count);
-        UIEventTriggerInScrollRect.Get(mode.gameObject).onClick(mode.gameObject);
-        StartWithTeam();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ChatView>() && !GameSession.Shown<FormationView>()));
+        // The player's match waits at once (the server pushes it over the message channel); cancelled, it is gone.
+        StartAFriendlyMatch(chat);
         Assert.True(Host.RunUntil(() => friendly.isMatching));
-
-        // Cancelled: the match is gone when the tab is shown again.
         Click(GameSession.Field<Button>(container, "_cancelButton"));
-        Click(GameSession.Field<Button>(chat, "_guildButton"));
-        Click(GameSession.Field<Button>(chat, "_friendlyBattleButton"));
         Assert.True(Host.RunUntil(() => !friendly.isMatching && friendly.haveJoinableMatch));
 
         // Ally's match is joined: the server pairs the teams and the battle's loading starts.
@@ -371,25 +403,10 @@ public class GuildTests
         Assert.True(Host.RunUntil(() => (waiting = container.GetComponentsInChildren<TableViewCell>().FirstOrDefault(c => c.GetType().Name == "FriendlyBattleWaitingCell")) != null));
         Click((Button)waiting.GetType().GetProperty("joinButton").GetValue(waiting));
         Confirm();
-        GameObject fightContainer = GameObject.Find("FightContainer");
-        if (fightContainer.transform.Find("FightMap") == null)
-        {
-            new GameObject("FightMap").transform.SetParent(fightContainer.transform, false);
-        }
+        PlaceTheBoard();
         StartWithTeam();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<LoadingView>(), 600));
-        Assert.Equal("Ally", LadderUtils.defender.name);
-        Assert.Equal(GameData.actor.id.ToString(), LadderUtils.attacker.id);
-
-        // Fought over the real-time channel (the player on auto, Ally's turns from the server) to its end: the server's
-        // result is shown, and its settlement finishes the game (finishGuildFriendlyCombat), which the guild's list keeps.
-        CombatProcess process = null;
-        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
-        process.SetAutoCombat(true);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
-        GuildFriendlyCombatFinishResult result = APIGame.viewManager.GetView<ArenaReportView>()._guildFriendlyCombatFinishResult;
+        GuildFriendlyCombatFinishResult result = FightTheFriendlyGame(friendly, GameData.actor.id.ToString(), "20002");
         Assert.Equal("Ally", result.rivaler.name);
-        Assert.True(Host.RunUntil(() => friendly.dashboard.finishedCombats.Any(c => c.gameId == result.game.id && c.winnerId == result.winnerId), 600));
         Assert.Empty(friendly.dashboard.matches);
 
         // The report's end button leaves the battle; the finished game's result view opens from the guild's list.
@@ -633,41 +650,16 @@ public class GuildTests
     [Fact]
     public void ThePlayersFriendlyMatchIsTakenUpByAMemberAndFoughtToItsResult()
     {
-        OpenGuild();
-        BackToMainCity();
         FriendlyBattleViewModel friendly = APIGame.viewModelManager.friendlyBattleViewModel;
-        APIGame.viewManager.ShowView<ChatView>();
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ChatView>()));
-        ChatView chat = APIGame.viewManager.GetView<ChatView>();
-        Click(GameSession.Field<Button>(chat, "_friendlyBattleButton"));
+        ChatView chat = OpenFriendlyBattles();
         Assert.True(Host.RunUntil(() => friendly.dashboard != null));
-        Click(GameSession.Field<Button>(chat.friendlyBattleContainer, "_battleButton"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<FriendlyBattleModeView>()));
-        TableViewCell mode = null;
-        Assert.True(Host.RunUntil(() => (mode = APIGame.viewManager.GetView<FriendlyBattleModeView>().GetComponentsInChildren<TableViewCell>().FirstOrDefault(c => c.GetType().Name == "FriendlyBattleModeCell")) != null));
-        UIEventTriggerInScrollRect.Get(mode.gameObject).onClick(mode.gameObject);
-        StartWithTeam();
+        StartAFriendlyMatch(chat);
 
-        // The match waits at once (the server's push); at its next keep-alive Bob takes it up, and the game's beginning
-        // comes over the message channel: the battle loads, Bob attacking the player.
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ChatView>() && friendly.isMatching));
-        GameObject fightContainer = GameObject.Find("FightContainer");
-        if (fightContainer.transform.Find("FightMap") == null)
-        {
-            new GameObject("FightMap").transform.SetParent(fightContainer.transform, false);
-        }
-        Assert.True(Host.RunUntil(() => GameSession.Shown<LoadingView>(), 900));
-        Assert.Equal("Bob", LadderUtils.attacker.name);
-        Assert.Equal(GameData.actor.id.ToString(), LadderUtils.defender.id);
-
-        // Fought over the real-time channel (the player on auto, Bob's turns from the server) to its result.
-        CombatProcess process = null;
-        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
-        process.SetAutoCombat(true);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
-        GuildFriendlyCombatFinishResult result = APIGame.viewManager.GetView<ArenaReportView>()._guildFriendlyCombatFinishResult;
+        // The match waits; at its next keep-alive Bob takes it up, and the game's beginning comes over the message
+        // channel: the battle loads, Bob attacking the player.
+        Assert.True(Host.RunUntil(() => friendly.isMatching));
+        GuildFriendlyCombatFinishResult result = FightTheFriendlyGame(friendly, "20003", GameData.actor.id.ToString());
         Assert.Equal("Bob", result.challenger.name);
-        Assert.True(Host.RunUntil(() => friendly.dashboard.finishedCombats.Any(c => c.gameId == result.game.id && c.winnerId == result.winnerId), 600));
         Assert.False(friendly.isMatching);
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
         Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>(), 600));
