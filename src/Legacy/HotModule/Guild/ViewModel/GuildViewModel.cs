@@ -1127,7 +1127,7 @@ public class GuildViewModel : ViewModel
     {
         List<RankingAwardVO> awards = DataHelper.GuildChests().Values.OrderBy(c => c.chestLevel).Select(c => RankingAwardVO.Initialize(c)).ToList();
         APIGame.viewManager.ShowView<GuildChestRuleView>(new Tuple<List<RankingAwardVO>, string, string, string, int>(awards,
-            APIGame.LOC_TEXT_N("RULES_GUILD_CHEST"), string.Empty, APIGame.LOC_TEXT("GUILD_MAIN_GUILD_WAR"), 0));
+            APIGame.LOC_TEXT_N("RULES_GUILD_CHEST"), string.Empty, APIGame.LOC_TEXT("LADDER_TEXT_15"), 0));
     }
 
     #endregion
