@@ -50,8 +50,9 @@ namespace GameServer
         }
 
         // cmd=finishCombat (combatId, siteId, report): takes the report of an opened battle. A won battle earns stars
-        // (3, less one for each hero lost, at least 1), kept as the site's status when better, and opens the next
-        // site of the chapter; a lost one earns none. Answers Result<int> (the stars) with the changed chapter.
+        // (3, less one for each hero lost, at least 1), kept as the site's status when better, opens the next site of
+        // the chapter and, won the first time, grants the site's award; a lost one earns none. Answers Result<int> (the
+        // stars) with the changed chapter and the award.
         [GameCommand("finishCombat")]
         private JToken FinishCombat(NameValueCollection f)
         {
@@ -93,19 +94,20 @@ namespace GameServer
                 stars = Math.Max(1, 3 - lost);
             }
             JObject answer = Result(stars);
-            JObject chapter = stars > 0 ? MarkSite(siteId, stars) : null;
+            JObject changes = stars > 0 ? MarkSite(siteId, stars) : null;
             if (stars > 0)
             {
                 AdvTrialRoomWon(siteId);
             }
-            if (chapter != null)
+            if (changes != null)
             {
-                answer["changes"] = new JObject { ["chapters"] = new JArray(chapter.DeepClone()) };
+                answer["changes"] = changes;
             }
             return answer;
         }
 
-        // The site's status becomes the stars when better, and the next site of its chapter opens; answers the chapter.
+        // The site's status becomes the stars when better, and the next site of its chapter (the config's) opens; a site
+        // won the first time grants its award. Answers the changes: the chapter and the award.
         private JObject MarkSite(int siteId, int stars)
         {
             JObject chapters = _state.Actor["chapters"] as JObject;
@@ -130,18 +132,46 @@ namespace GameServer
                         {
                             continue;
                         }
+                        JObject changes = (int)site["status"] == 0 ? SiteAward(siteId) : new JObject();
                         site["status"] = Math.Max((int)site["status"], stars);
-                        int sn;
-                        if (int.TryParse(siteProperty.Name, out sn) && sites[(sn + 1).ToString()] is JObject next
-                            && (int)next["status"] < 0)
+                        foreach (Dictionary<string, object> row in ConfigRows("SELECT n.id, n.sn FROM site s JOIN site n ON n.chapter_id = s.chapter_id AND n.sn = s.sn + 1 WHERE s.id = ?", siteId))
                         {
-                            next["status"] = 0;
+                            JObject next = sites[row["sn"].ToString()] as JObject;
+                            if (next == null)
+                            {
+                                sites[row["sn"].ToString()] = next = new JObject { ["actorId"] = _state.ActorId, ["siteId"] = (long)row["id"], ["status"] = -1, ["dailyCount"] = 0, ["dailyResetCount"] = 0 };
+                            }
+                            next["status"] = Math.Max((int)next["status"], 0);
                         }
-                        return chapter;
+                        changes["chapters"] = new JArray(chapter.DeepClone());
+                        return changes;
                     }
                 }
             }
             return null;
+        }
+
+        // The award of a site (the award rows of its reward code): its currencies go to the player's money, its cards to
+        // his heroes. Answers the changes.
+        private JObject SiteAward(int siteId)
+        {
+            var acquisitions = new JArray();
+            var cards = new JObject();
+            foreach (Dictionary<string, object> row in ConfigRows("SELECT a.target_type, a.target_id, a.amount FROM site s JOIN award a ON a.code = s.reward WHERE s.id = ?", siteId))
+            {
+                if ((long)row["target_type"] == ECO_MERCENARY)
+                {
+                    cards[row["target_id"].ToString()] = (long)row["amount"];
+                }
+                else
+                {
+                    acquisitions.Add(EcoAcquisition((int)(long)row["target_type"], (int)(long)row["target_id"], (long)row["amount"]));
+                }
+            }
+            JObject mercenaries = EcoAddCards(cards, acquisitions);
+            JObject changes = Grant(acquisitions);
+            changes["mercenaries"] = mercenaries;
+            return changes;
         }
     }
 }

@@ -93,8 +93,8 @@ namespace GameServer
 
         // ---- expeditions (entrust tasks) ----
 
-        // cmd=acceptEntrustTask (slot, mercenaries "id,id"): sends free heroes on an available task. Answers
-        // Result<ActorEntrustTaskVO>.
+        // cmd=acceptEntrustTask (slot, mercenaries: a JSON list of hero ids): sends free heroes on an available task.
+        // Answers Result<ActorEntrustTaskVO>.
         [GameCommand("acceptEntrustTask")]
         private JToken AcceptEntrustTask(NameValueCollection f)
         {
@@ -104,13 +104,14 @@ namespace GameServer
                 throw new ServerError(ADV_TASK_NOT_READY, "the task is taken");
             }
             var heroes = new JObject();
-            foreach (string id in (f["mercenaries"] ?? string.Empty).Split(new[] { ',', ';', '|' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (JToken hero in JArray.Parse(f["mercenaries"] ?? "[]"))
             {
-                if (_state.Actor["mercenaries"][id.Trim()] == null || AdvHeroOnTask(id.Trim()))
+                string id = hero.ToString();
+                if (_state.Actor["mercenaries"][id] == null || AdvHeroOnTask(id))
                 {
                     throw new ServerError(ADV_HERO_BUSY, "hero " + id + " cannot go");
                 }
-                heroes[id.Trim()] = 1;
+                heroes[id] = 1;
             }
             if (heroes.Count < (int)task["task"]["requirement"]["mercenaryAmount"])
             {
@@ -122,8 +123,8 @@ namespace GameServer
             return Result(task.DeepClone());
         }
 
-        // cmd=rewardEntrustTask (slot): collects a completed task's gold; the slot gets the next task of the pool. Answers
-        // Result<ActorEntrustTaskVO> (the slot's new task) with the money.
+        // cmd=rewardEntrustTask (slot): collects a completed task's gold and its reward's cards; the slot gets the next
+        // task of the pool. Answers Result<ActorEntrustTaskVO> (the slot's new task) with the money and the cards.
         [GameCommand("rewardEntrustTask")]
         private JToken RewardEntrustTask(NameValueCollection f)
         {
@@ -134,8 +135,10 @@ namespace GameServer
                 throw new ServerError(ADV_TASK_NOT_READY, "the task is not completed");
             }
             JToken money = task["task"]["money"];
+            JObject cards = AdvRewardCards(task["task"]["reward"]);
             JObject answer = Result(AdvRefillSlot(task));
             answer["changes"] = AdvMoneyChanges((int)money["currencyId"], (int)money["amount"]);
+            answer["changes"]["mercenaries"] = EcoAddCards(cards, (JArray)answer["changes"]["acquisitions"]);
             return answer;
         }
 
@@ -274,6 +277,23 @@ namespace GameServer
             return Result(new JObject { ["combatId"] = _advLastCombatId, ["randomValues"] = new JArray(AdvRandomValues()) });
         }
 
+        // cmd=finishTrialCombat (combatId, siteId, report): takes the report of a room's battle as finishCombat does (a room
+        // won is finished and opens the next, the last gives the floor's chest). Answers Result<TrialCombatEndResult>: the
+        // trial's state after it.
+        [GameCommand("finishTrialCombat")]
+        private JToken FinishTrialCombat(NameValueCollection f)
+        {
+            FinishCombat(f);
+            JObject dashboard = (JObject)_state.Initial["trialDashboard"];
+            return Result(new JObject
+            {
+                ["dailyChallengeCount"] = dashboard["dailyChallengeCount"],
+                ["bonusChance"] = dashboard["bonusChance"],
+                ["chapter"] = dashboard["chapters"][dashboard["battleChapterId"].ToString()].DeepClone(),
+                ["chest"] = dashboard["chest"].DeepClone(),
+            });
+        }
+
         // cmd=cancelTrialChallenge (chapterId): gives up the floor under way; its rooms are closed again but the first.
         // Answers Result<TrialCancelResult>.
         [GameCommand("cancelTrialChallenge")]
@@ -375,6 +395,14 @@ namespace GameServer
             };
             _state.Initial["entrustTaskDashboard"]["tasks"][task["slot"].ToString()] = next;
             return (JObject)next.DeepClone();
+        }
+
+        // The cards of a task's reward: its amount of one of the player's heroes of its rarity, drawn.
+        private JObject AdvRewardCards(JToken reward)
+        {
+            string[] heroes = ((JObject)_state.Actor["mercenaries"]).Properties().Select(p => p.Name)
+                .Where(id => (int?)HeroRules["rarity"][id] == (int)reward["rarity"]).ToArray();
+            return heroes.Length == 0 ? new JObject() : new JObject { [heroes[_advRandom.Next(heroes.Length)]] = reward["amount"] };
         }
 
         private bool AdvHeroOnTask(string mercenaryId)

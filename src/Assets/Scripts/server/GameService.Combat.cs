@@ -9,10 +9,16 @@ public static partial class GameService
         PostResult<CombatStartResult>("startCombat", handler, "siteId", siteId, "form", form);
     }
 
-    // The report of a finished site battle (story, training, trial); the server answers the stars won, with the rewards.
+    // The report of a finished site battle (story, training); the server answers the stars won, with the rewards.
     public static void FinishCombat(long combatId, int siteId, CombatReportVO report, ServiceResponseHandler handler)
     {
         PostResult<int>("finishCombat", handler, "combatId", combatId, "siteId", siteId, "report", report);
+    }
+
+    // The report of a trial room's battle; the server answers the trial's state after it.
+    public static void FinishTrialCombat(long combatId, int siteId, CombatReportVO report, ServiceResponseHandler handler)
+    {
+        PostResult<TrialCombatEndResult>("finishTrialCombat", handler, "combatId", combatId, "siteId", siteId, "report", report);
     }
 
     // An operation of the running endless battle, which the server keeps.

@@ -2188,13 +2188,17 @@ public class CombatManager
         {
             FinishGuildExpeditionCombat(report);
         }
+        else if (ChapterType == 6)
+        {
+            FinishTrialCombat(report);
+        }
         else
         {
             FinishSiteCombat(report);
         }
     }
 
-    // The report of a story, training or trial battle goes to the server, which answers the stars and the rewards.
+    // The report of a story or training battle goes to the server, which answers the stars and the rewards.
     private void FinishSiteCombat(CombatReportVO report)
     {
         Site site = _site;
@@ -2206,6 +2210,28 @@ public class CombatManager
                 Result<int> result = response.message as Result<int>;
                 CombatResultVO combatResult = CombatResultVO.Initialize(result, site);
                 Logic.HandleShowCombatReportView(combatResult);
+            }
+            else
+            {
+                Logic.HandleCombatOver(_combatOverVO);
+            }
+        });
+    }
+
+    // The report of a trial room's battle: the server answers the trial's state, which the tower takes; a room won by
+    // the player's side has its star.
+    private void FinishTrialCombat(CombatReportVO report)
+    {
+        Site site = _site;
+        GameService.FinishTrialCombat(_combatId, site.id, report, (ServiceResponse response) =>
+        {
+            _reportShown = true;
+            if (GameUtil.CheckResponse(response))
+            {
+                Result<TrialCombatEndResult> result = response.message as Result<TrialCombatEndResult>;
+                APIGame.viewModelManager.trialViewModel.UpdateData(result.result);
+                int star = _combatOverVO.status == CombatConstant.COMBAT_OVER_ATTACKER_WIN ? 1 : 0;
+                Logic.HandleShowCombatReportView(new CombatResultVO { site = site, star = star, changes = result.changes });
             }
             else
             {
