@@ -1648,3 +1648,30 @@ INSERT INTO chapter (id, type, sn, name, required_level, resource_code, hint_typ
     (5, 5, 1, 'Arena of Champions', 1, 'chapter_5', 0);
 INSERT INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
     (501, 5, 1, 5, 'Champions'' Ring', 'Two teams meet in the ring.', 1, 0, 3, 0, 3, 1, 0, 9, 9, '', '', '', 0, '', 'bgm_battle_1');
+
+-- p
+-- The pictures of the tips on the report of a lost battle, and the tips of a lost tower room (category trial) and of a
+-- lost hero site (category challenge: the training grounds); the report shows two of the category.
+INSERT OR IGNORE INTO resource (code, icon, tiny_icon, portrait, image, animation, script, movieclip) VALUES
+    ('fail_tip_upgrade', '', '', '', 'fail_tip_upgrade_image', '', '', ''),
+    ('fail_tip_formation', '', '', '', 'fail_tip_formation_image', '', '', ''),
+    ('fail_tip_ult', '', '', '', 'fail_tip_ult_image', '', '', '');
+INSERT INTO combat_fail_tip (category, sn, text, resource_code) VALUES
+    ('trial', 1, 'Upgrade your heroes to make them stronger.', 'fail_tip_upgrade'),
+    ('trial', 2, 'Put your sturdiest hero in front.', 'fail_tip_formation'),
+    ('challenge', 1, 'Put your sturdiest hero in front.', 'fail_tip_formation'),
+    ('challenge', 2, 'Save AP for the ult of your heroes.', 'fail_tip_ult');
+-- The bosses of the endless war: monsters that are hidden heroes too (hidden 3: in no hero list), so that a boss's
+-- detail finds the hero of its id and its level.
+INSERT OR IGNORE INTO resource (code, icon, tiny_icon, portrait, image, animation, script, movieclip) VALUES
+    ('monster_1003', 'monster_1003_icon', 'monster_1003_tiny', 'monster_1003_portrait', '', 'monster_1003_anim', 'RoleObject', ''),
+    ('monster_1004', 'monster_1004_icon', 'monster_1004_tiny', 'monster_1004_portrait', '', 'monster_1004_anim', 'RoleObject', '');
+INSERT OR IGNORE INTO monster (id, name, role_type, attack_type, damage_type, rarity, level, tags, skills, hp, dmg, def_phy, def_mag, speed, move, ap_init, crit, dodge, hit, pierce_def, intro, loot_money, resource_code) VALUES
+    (1003, 'Goblin Warlord', 3, 1, 1, 3, 1, '1', '1;5', 600, 45, 14, 10, 8, 2, 1, 8, 5, 95, 0, 'The warlord of the endless goblin hordes.', '91|50', 'monster_1003'),
+    (1004, 'Goblin Shaman', 3, 2, 2, 3, 1, '3', '3;4', 380, 50, 8, 14, 9, 2, 2, 5, 5, 100, 0, 'A shaman who calls fire on the heroes.', '91|50', 'monster_1004');
+INSERT OR IGNORE INTO mercenary (id, name, class_name, rarity, tags, attack_type, damage_type, intro, motto, hidden, resource_code, shapeshift, min_actor_level) VALUES
+    (1003, 'Goblin Warlord', 'Warlord', 3, '1', 1, 1, 'The warlord of the endless goblin hordes.', 'More goblins!', 3, 'monster_1003', 0, 1),
+    (1004, 'Goblin Shaman', 'Shaman', 3, '3', 2, 2, 'A shaman who calls fire on the heroes.', 'Burn them all!', 3, 'monster_1004', 0, 1);
+INSERT OR IGNORE INTO mercenary_level (mercenary_id, level, skills, hp, dmg, def_phy, def_mag, speed, move, ap_init, crit, dodge, hit, pierce_def, special_upgrade) VALUES
+    (1003, 1, '1;5', 600, 45, 14, 10, 8, 2, 1, 8, 5, 95, 0, ''),
+    (1004, 1, '3;4', 380, 50, 8, 14, 9, 2, 2, 5, 5, 100, 0, '');

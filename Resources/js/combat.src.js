@@ -12,15 +12,16 @@ var VERSION = '1.0.0';
 
 // CombatConstant
 var ACTION_COMBAT_START = 1, ACTION_COMBAT_OVER = 2, ACTION_NEW_ROUND = 3, ACTION_ROLE_JOIN = 4,
-    ACTION_NEXT_EXECUTOR = 5, ACTION_SYNC_ROLE = 6, ACTION_SERIAL = 9, ACTION_DEFENSE = 18, ACTION_MOVE = 19,
-    ACTION_WAIT = 20, ACTION_SKILL = 21, ACTION_HINT = 22, ACTION_BUFF = 24;
-var EFFECT_MISS = 0, EFFECT_DIE = 3, EFFECT_HP_DAMAGE = 10, EFFECT_AP_HEAL = 13, EFFECT_HP_DAMAGE_CRIT = 14;
+    ACTION_NEXT_EXECUTOR = 5, ACTION_SYNC_ROLE = 6, ACTION_SERIAL = 9, ACTION_SUMMON_RESERVE = 12, ACTION_DEFENSE = 18,
+    ACTION_MOVE = 19, ACTION_WAIT = 20, ACTION_SKILL = 21, ACTION_HINT = 22, ACTION_BUFF = 24;
+var EFFECT_MISS = 0, EFFECT_DIE = 3, EFFECT_HP_DAMAGE = 10, EFFECT_AP_HEAL = 13, EFFECT_HP_DAMAGE_CRIT = 14,
+    EFFECT_SUMMON_RESERVE = 34;
 var TEAM_ATTACK = 1, TEAM_DEFENSE = 2;
 var SKILL_TYPE_DEFAULT = 1, SKILL_TYPE_ULT = 2;
 var OVER_ATTACKER_WIN = 1, OVER_DEFENDER_WIN = 2;
 var OPERATION_OK = 0, OPERATION_IGNORE = 1, OPERATION_FATAL = 2;
 var DECISION_ATTACK = 1, DECISION_MOVE = 2, DECISION_DEFENSE = 3, DECISION_WAIT = 4, DECISION_AUTO = 5,
-    DECISION_TERMINATE = 6;
+    DECISION_TERMINATE = 6, DECISION_SUMMON = 7;
 var TILE_MOVE = 1, TILE_FULL = 2;
 var SERIAL_HERO = 1, SERIAL_JOIN = 1, SERIAL_MOVE = 2, SERIAL_DEAD = 3;
 var BUFF_STUNNED = 'BuffStunned';
@@ -160,6 +161,7 @@ CombatManager.prototype.setUp = function () {
     this.board = new Board(init.initMap.width, init.initMap.height, init.initMap.data);
     this.roles = [];
     this.teams = {};
+    this.reserves = {};
     this.addTeam(init.initTeamAttack, TEAM_ATTACK);
     this.addTeam(init.initTeamDefense, TEAM_DEFENSE);
     this.round = 0;
@@ -174,29 +176,35 @@ CombatManager.prototype.setUp = function () {
     this.status = 0;
 };
 
+// The team's members stand on the board; its reserve members wait off it until they are summoned.
 CombatManager.prototype.addTeam = function (team, teamType) {
     var self = this;
     team.id = team.id || teamType;
     this.teams[teamType] = team;
+    this.reserves[teamType] = (team.reserveMembers || []).slice();
     (team.members || []).forEach(function (m) {
-        var skills = m.skills || [];
-        var ult = null;
-        skills.forEach(function (s) {
-            if (s.type === SKILL_TYPE_ULT && ult === null) {
-                ult = s;
-            }
-        });
-        var role = {
-            id: m.id, teamType: teamType, teamId: team.id, roleType: m.roleType, prototypeId: m.prototypeId,
-            level: m.level, rarity: m.rarity, dmgType: m.dmgType, hp: m.hp > 0 ? m.hp : m.maxHp, maxHp: m.maxHp,
-            dmg: m.dmg, defPhy: m.defPhy, defMag: m.defMag, speed: m.speed, move: m.move, crit: m.crit,
-            dodge: m.dodge, hit: m.hit, pierceDef: m.pierceDef, x: m.x, y: m.y, skills: skills,
-            attack: basicSkill(skills), ult: ult, maxAp: ult ? ult.apCost : 0, buffs: {}, stunned: 0, defending: false
-        };
-        role.ap = Math.min(m.ap > 0 ? m.ap : (m.apInit | 0), role.maxAp);
-        self.roles.push(role);
+        self.roles.push(newRole(m, team, teamType));
     });
 };
+
+function newRole(m, team, teamType) {
+    var skills = m.skills || [];
+    var ult = null;
+    skills.forEach(function (s) {
+        if (s.type === SKILL_TYPE_ULT && ult === null) {
+            ult = s;
+        }
+    });
+    var role = {
+        id: m.id, teamType: teamType, teamId: team.id, roleType: m.roleType, prototypeId: m.prototypeId,
+        level: m.level, rarity: m.rarity, dmgType: m.dmgType, hp: m.hp > 0 ? m.hp : m.maxHp, maxHp: m.maxHp,
+        dmg: m.dmg, defPhy: m.defPhy, defMag: m.defMag, speed: m.speed, move: m.move, crit: m.crit,
+        dodge: m.dodge, hit: m.hit, pierceDef: m.pierceDef, x: m.x, y: m.y, skills: skills,
+        attack: basicSkill(skills), ult: ult, maxAp: ult ? ult.apCost : 0, buffs: {}, stunned: 0, defending: false
+    };
+    role.ap = Math.min(m.ap > 0 ? m.ap : (m.apInit | 0), role.maxAp);
+    return role;
+}
 
 // The role's plain attack: its default skill reaching farthest (the first of equals); a role without one strikes
 // with its first skill.
@@ -392,13 +400,32 @@ CombatManager.prototype.nextExecutorAction = function () {
         hittableTargets: this.hittable(r, r.attack, reachable),
         ultHittableTargets: r.ult && r.ap >= r.ult.apCost ? this.hittable(r, r.ult, reachable) : null,
         killableTargets: [],
-        ultKillableTargets: []
+        ultKillableTargets: [],
+        summonableReserve: this.summonable(r.teamType)
     };
     if (this.outputKillEstimation) {
         action.killableTargets = this.killable(r, r.attack);
         action.ultKillableTargets = action.ultHittableTargets ? this.killable(r, r.ult) : [];
     }
     return action;
+};
+
+// The offer of the team's reserves while a place of the team is free (fewer of it stand than its maxMember): each
+// reserve member, and the free cells of the team's formation area it may be summoned to; null when there is none.
+CombatManager.prototype.summonable = function (teamType) {
+    var self = this;
+    var team = this.teams[teamType];
+    var tiles = (team.formationArea || []).filter(function (c) {
+        return self.board.has(c.x, c.y) && !self.roleAt(c.x, c.y);
+    }).map(function (c) { return { x: c.x, y: c.y }; });
+    if (this.reserves[teamType].length === 0 || this.alive(teamType).length >= (team.maxMember | 0)
+            || tiles.length === 0) {
+        return null;
+    }
+    return {
+        reserveMembers: this.reserves[teamType].map(function (m) { return { id: m.id, summonable: true }; }),
+        availableTiles: tiles
+    };
 };
 
 // ---------------------------------------------------------------- moves and targets
@@ -541,8 +568,17 @@ CombatManager.prototype.refusal = function (d) {
     if (d.action === DECISION_WAIT && this.waited[r.id]) {
         return 'COMBAT_HINT_CANNOT_WAIT';
     }
-    if ([DECISION_ATTACK, DECISION_MOVE, DECISION_DEFENSE, DECISION_WAIT, DECISION_AUTO, DECISION_TERMINATE]
-            .indexOf(d.action) < 0) {
+    if (d.action === DECISION_SUMMON) {
+        var offer = this.summonable(r.teamType);
+        if (!offer || !offer.reserveMembers.some(function (m) { return m.id === d.reserveId; })) {
+            return 'COMBAT_HINT_UNKNOWN_OPERATION';
+        }
+        if (!offer.availableTiles.some(function (c) { return c.x === d.moveX && c.y === d.moveY; })) {
+            return 'COMBAT_HINT_CANNOT_REACH';
+        }
+    }
+    if ([DECISION_ATTACK, DECISION_MOVE, DECISION_DEFENSE, DECISION_WAIT, DECISION_AUTO, DECISION_TERMINATE,
+            DECISION_SUMMON].indexOf(d.action) < 0) {
         return 'COMBAT_HINT_UNKNOWN_OPERATION';
     }
     return null;
@@ -626,6 +662,8 @@ CombatManager.prototype.execute = function (d) {
         this.waited[r.id] = true;
         this.queue.push(r);
         actions.push({ type: ACTION_WAIT, actorId: r.id });
+    } else if (d.action === DECISION_SUMMON) {
+        this.summon(r.teamType, d.reserveId, d.moveX, d.moveY, actions);
     }
     if (d.action !== DECISION_WAIT && !(d.action === DECISION_ATTACK && d.useUlt)) {
         r.ap = Math.min(r.maxAp, r.ap + 1);
@@ -633,6 +671,22 @@ CombatManager.prototype.execute = function (d) {
     actions.push(this.syncAction(false));
     this.nextExecutor(actions);
     return this.step(actions);
+};
+
+// A reserve member joins the battle on the cell (hidden until the summon shows it there); it acts from the next round.
+CombatManager.prototype.summon = function (teamType, reserveId, x, y, actions) {
+    var reserves = this.reserves[teamType];
+    var m = reserves.filter(function (e) { return e.id === reserveId; })[0];
+    reserves.splice(reserves.indexOf(m), 1);
+    var role = newRole(m, this.teams[teamType], teamType);
+    role.x = x;
+    role.y = y;
+    this.roles.push(role);
+    var vo = this.roleVO(role);
+    vo.hidden = true;
+    actions.push({ type: ACTION_ROLE_JOIN, role: vo });
+    actions.push({ type: ACTION_SUMMON_RESERVE, teamId: role.teamId, effects: [{ takerId: role.id,
+        takerPosition: { x: x, y: y }, data: [{ type: EFFECT_SUMMON_RESERVE, value: x + ',' + y }], skillTaker: false }] });
 };
 
 // A skill on a target: hit or miss by the role's accuracy against the target's dodge, a critical hit by the
@@ -755,9 +809,8 @@ CombatManager.prototype.createWaitOperationJson = function () {
     return this.operation({ action: DECISION_WAIT, moveX: 0, moveY: 0, targetX: 0, targetY: 0, useUlt: false, reserveId: 0 });
 };
 
-// No reserves join in this script's battles: the operation is made, and the rules refuse it.
 CombatManager.prototype.createSummonReserveOperationJson = function (moveX, moveY, reserveId) {
-    return this.operation({ action: 7, moveX: moveX, moveY: moveY, targetX: 0, targetY: 0, useUlt: false, reserveId: reserveId });
+    return this.operation({ action: DECISION_SUMMON, moveX: moveX, moveY: moveY, targetX: 0, targetY: 0, useUlt: false, reserveId: reserveId });
 };
 
 CombatManager.prototype.createAutoOperationJson = function () {
@@ -902,7 +955,7 @@ CombatManager.prototype.rotateStepJson = function (json) {
 CombatManager.prototype.rotateOperationJson = function (json) {
     var op = JSON.parse(json);
     var d = op.decision;
-    if (d && (d.action === DECISION_ATTACK || d.action === DECISION_MOVE || d.action === 7)) {
+    if (d && (d.action === DECISION_ATTACK || d.action === DECISION_MOVE || d.action === DECISION_SUMMON)) {
         var m = this.board.rotate({ x: d.moveX, y: d.moveY });
         d.moveX = m.x;
         d.moveY = m.y;
