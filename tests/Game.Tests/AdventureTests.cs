@@ -87,20 +87,22 @@ public class AdventureTests
         BackToCity();
     }
 
-    // The formation screen the battle buttons open: the first hero of its list joins the team and the start button
-    // hands the formation on.
-    private static void StartFromFormation()
+    // The formation screen the battle buttons open: the first heroes of its list (the strongest first) join the team
+    // (those kept in it from the last battle stay) and the start button hands the formation on.
+    private static void StartFromFormation(int count = 1)
     {
         Assert.True(Host.RunUntil(() => GameSession.Shown<FormationView>(), 600));
         FormationView formation = APIGame.viewManager.GetView<FormationView>();
-        FormationHeroItem hero = null;
-        Assert.True(Host.RunUntil(() => (hero = Array.Find(formation.GetComponentsInChildren<FormationHeroItem>(), h => h.heroCardVo != null)) != null, 600));
-        UIEventTriggerInScrollRect.Get(hero.gameObject).onClick(hero.gameObject);
+        Assert.True(Host.RunUntil(() => formation.GetComponentsInChildren<FormationHeroItem>().Count(h => h.heroCardVo != null) >= count, 600));
+        foreach (FormationHeroItem hero in formation.GetComponentsInChildren<FormationHeroItem>().Where(h => h.heroCardVo != null).Take(count).Where(h => !h.heroCardVo.isSelected))
+        {
+            UIEventTriggerInScrollRect.Get(hero.gameObject).onClick(hero.gameObject);
+        }
         Click(GameSession.Field<UIButton>(formation, "_startButton"));
     }
 
     [Fact]
-    public void ExpeditionsListTheTasksAndACompletedOneIsCollected()
+    public void ExpeditionsListTheTasksACompletedOneBringsItsGoldAndCardsAndHeroesAreSent()
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<Button>(City, "_entrustButton"));
@@ -111,12 +113,35 @@ public class AdventureTests
 
         ExpeditionCell done = null;
         Assert.True(Host.RunUntil(() => (done = Array.Find(view.GetComponentsInChildren<ExpeditionCell>(true), c => c.taskVo != null && c.taskVo.slot == 2)) != null, 600));
+        // Borin comes back: the task's gold and its reward, a card of a hero of the reward's rarity, both shown.
         long gold = GameData.actor.money[91].amount;
+        int cards = GameData.actor.mercenaries[101].amount + GameData.actor.mercenaries[102].amount;
         GameSession.Field<Button>(done, "_claimButton").onClick.Invoke();
         Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionRewardView>(), 1200));
         Assert.Equal(gold + 150, GameData.actor.money[91].amount);
+        Assert.Equal(cards + 1, GameData.actor.mercenaries[101].amount + GameData.actor.mercenaries[102].amount);
+        Transform rewards = GameSession.Field<GameObject>(APIGame.viewManager.GetView<ExpeditionRewardView>(), "_rewardList").transform;
+        Assert.Equal(2, Enumerable.Range(0, rewards.childCount).Count(i => rewards.GetChild(i).gameObject.activeSelf));
         Assert.Equal(0, GameData.actorEntrustTaskDashboard.tasks[2].status);
         Assert.Equal(3, GameData.actorEntrustTaskDashboard.tasks[2].task.sn);
+        APIGame.viewManager.GetView<ExpeditionRewardView>().Close();
+
+        // The first task wants two warriors: Aldric and Borin are sent.
+        ExpeditionCell open = null;
+        Assert.True(Host.RunUntil(() => (open = Array.Find(view.GetComponentsInChildren<ExpeditionCell>(true), c => c.taskVo != null && c.taskVo.slot == 1)) != null, 600));
+        UIEventTriggerInScrollRect.Get(open.gameObject).onClick(open.gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionFormationView>(), 600));
+        ExpeditionFormationView formation = APIGame.viewManager.GetView<ExpeditionFormationView>();
+        foreach (int id in new[] { 101, 103 })
+        {
+            ExpeditionFormationItem hero = null;
+            Assert.True(Host.RunUntil(() => (hero = Array.Find(formation.GetComponentsInChildren<ExpeditionFormationItem>(), h => h.heroCardVo != null && h.heroCardVo.id == id)) != null, 600));
+            UIEventTriggerInScrollRect.Get(hero.gameObject).onClick(hero.gameObject);
+        }
+        Click(GameSession.Field<UIButton>(formation, "_dispathBtn"));
+        Assert.True(Host.RunUntil(() => GameData.actorEntrustTaskDashboard.tasks[1].status == 1 && !GameSession.Shown<ExpeditionFormationView>(), 1200));
+        Assert.Equal(new[] { 101, 103 }, GameData.actorEntrustTaskDashboard.tasks[1].mercenaries.Keys.OrderBy(id => id));
+        Assert.Equal("1/3", GameSession.Field<UIText>(view, "_bottomTextWorkers").text);
         BackToCity();
     }
 
@@ -142,13 +167,37 @@ public class AdventureTests
         Transform bossList = GameSession.Field<GameObject>(view, "_bossList").transform;
         Assert.Equal(10, Enumerable.Range(0, bossList.childCount).Count(i => bossList.GetChild(i).gameObject.activeSelf));
 
-        // The first boss is fought to the end; the server takes the report and the boss chest waits.
+        // A boss's card shows its detail.
+        Click(bossList.GetChild(0).gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<MercenaryDetailVIew>(), 600));
+        Assert.EndsWith(" " + DataHelper.GetMonster(model.GetSelectedEndlessChapterVo(41).bosses[0].monsterId).name, GameSession.Field<UIText>(APIGame.viewManager.GetView<MercenaryDetailVIew>(), "_nameText").text);
+        APIGame.viewManager.GetView<MercenaryDetailVIew>().Close();
+
+        // The first boss is fought to the end; the server takes the report and the boss chest waits. One hero starts: on
+        // its turn a place of the team is free, and a reserve hero is summoned to the cell tapped.
         int reportsBefore = Reports.Count;
         CombatProcess before = Process;
         EnsureBoard();
         Click(GameSession.Field<Button>(view, "_battleBtn"));
         StartFromFormation();
-        FightOnAuto(before);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && Process != null && Process != before, 600));
+        CombatUIView ui = APIGame.viewManager.GetView<CombatUIView>();
+        Assert.True(Host.RunUntil(() => GameSession.Field<bool>(ui, "_canSummon"), 3000));
+        Click(GameSession.Field<Toggle>(ui, "_summon"));
+        EndlessChooseHeroItem reserve = null;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarChooseHeroView>() && (reserve = Array.Find(APIGame.viewManager.GetView<EndlessWarChooseHeroView>()
+            .GetComponentsInChildren<EndlessChooseHeroItem>(), h => h.heroCardVo != null)) != null, 600));
+        UIEventTriggerInScrollRect.Get(reserve.gameObject).onClick(reserve.gameObject);
+        ICoord cell = Process.NextExecutorVO.summonableReserve.availableTiles[0];
+        CombatLogic logic = CombatLogic.GetInstance();
+        Vector3 position = logic.CombatMap.fightCellContainer.TransformPoint(logic.GetHexPos(cell.x, cell.y));
+        logic.ClickCombatView(position, TouchType.Touch_begin);
+        logic.ClickCombatView(position, TouchType.Touch_end);
+        RoleObject summoned = null;
+        Assert.True(Host.RunUntil(() => (summoned = GameSession.Field<CombatManager>(logic, "_combatManager").GetRoleById(reserve.heroCardVo.inCombatId)) != null
+            && !summoned.roleData.hidden, 3000));
+        Assert.Equal(new[] { cell.x, cell.y }, new[] { summoned.roleData.x, summoned.roleData.y });
+        Process.SetAutoCombat(true);
         Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarCombatReportView>(), 20000));
         Assert.Equal(reportsBefore + 1, Reports.Count);
         Assert.Equal((int)ChestStatus.NOT_FINISH_CLEAR, model.currentStatus);
@@ -173,7 +222,7 @@ public class AdventureTests
     }
 
     [Fact]
-    public void TheTowerShowsItsFloorsATrialBattleIsFoughtAndItsChestOpens()
+    public void TheTowerShowsItsFloorsTwoRoomsAreFoughtInARowAndItsChestOpens()
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<UIButton>(City, "_testTowerButton"));
@@ -186,39 +235,56 @@ public class AdventureTests
         UIEventTriggerInScrollRect.Get(floorButton).onClick(floorButton);
         Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>(), 600));
         TowerLevelView level = APIGame.viewManager.GetView<TowerLevelView>();
-        TowerLevelCellView room = Array.Find(level.GetComponentsInChildren<TowerLevelCellView>(true),
-            c => GameSession.Field<ActorTrialChapterVO>(c, "vo") != null && GameSession.Field<int>(c, "index") == 0);
 
-        // The first room's battle is fought to its end and reported; the report screen shows the stars answered.
+        // The first room's battle is won by the three strongest heroes and reported; the floor shows the room finished and
+        // the next one open as the server answered.
         int reportsBefore = Reports.Count;
-        CombatProcess before = Process;
-        EnsureBoard();
-        Click(GameSession.Field<Image>(room, "img"));
-        StartFromFormation();
-        FightOnAuto(before);
-        Assert.Equal(CombatConstant.COMBAT_MODE_TRIAL, Process.GetInitData().mode);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 20000));
+        CombatResultVO result = FightTowerRoom(level, 0);
         Assert.Equal(reportsBefore + 1, Reports.Count);
-        CombatResultVO result = APIGame.viewManager.GetView<CombatReportView>().CombatResult;
         Assert.Equal(3101, result.site.id);
-        Assert.Equal(result.star > 0 ? 1 : 2, (int)Reports[Reports.Count - 1]["combatStatus"]["status"]);
-        UIEventTrigger.Get(GameSession.Field<Button>(APIGame.viewManager.GetView<CombatReportView>(), "_endButton").gameObject).onClick(null);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>() && !GameSession.Shown<CombatView>(), 1200));
+        Assert.Equal(1, result.star);
+        Assert.Equal(1, (int)Reports[Reports.Count - 1]["combatStatus"]["status"]);
+        TrialViewModel trial = APIGame.viewModelManager.trialViewModel;
+        Assert.Equal(new[] { 1, 0 }, new[] { trial.dashboard.chapters[31].sites[1].status, trial.dashboard.chapters[31].sites[2].status });
+        Assert.Equal(31, trial.dashboard.battleChapterId);
+
+        // The next room is fought at once, in the same challenge.
+        result = FightTowerRoom(level, 1);
+        Assert.Equal(3102, result.site.id);
+        Assert.Equal(1, trial.dashboard.dailyChallengeCount);
 
         // The tower's chest won opens through the server: its gold goes to the player, the tower takes the new dashboard.
         long gold = GameData.actor.money[91].amount;
+        int chestGold = trial.dashboard.chest.moneys[91];
         Click(GameSession.Field<GameObject>(level, "chestClick"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 1200));
-        Assert.Equal(gold + 30, GameData.actor.money[91].amount);
+        Assert.Equal(gold + chestGold, GameData.actor.money[91].amount);
         APIGame.viewManager.GetView<OpenChestView>().Close();
-        TrialViewModel trial = APIGame.viewModelManager.trialViewModel;
         Assert.True(Host.RunUntil(() => trial.dashboard.chest == null, 1200));
-        Assert.Equal(result.star > 0 ? 1 : 0, trial.dashboard.chapters[31].sites[1].status);
         BackToCity();
     }
 
+    // The room of the floor is fought on auto by the three strongest heroes; the report's end button goes back to the
+    // floor. Answers the result the report showed.
+    private CombatResultVO FightTowerRoom(TowerLevelView level, int index)
+    {
+        TowerLevelCellView room = Array.Find(level.GetComponentsInChildren<TowerLevelCellView>(true),
+            c => GameSession.Field<ActorTrialChapterVO>(c, "vo") != null && GameSession.Field<int>(c, "index") == index);
+        CombatProcess before = Process;
+        EnsureBoard();
+        Click(GameSession.Field<Image>(room, "img"));
+        StartFromFormation(3);
+        FightOnAuto(before);
+        Assert.Equal(CombatConstant.COMBAT_MODE_TRIAL, Process.GetInitData().mode);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 20000));
+        CombatResultVO result = APIGame.viewManager.GetView<CombatReportView>().CombatResult;
+        UIEventTrigger.Get(GameSession.Field<Button>(APIGame.viewManager.GetView<CombatReportView>(), "_endButton").gameObject).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>() && !GameSession.Shown<CombatView>(), 1200));
+        return result;
+    }
+
     [Fact]
-    public void TrainingGroundsShowTheQuestsAndATrainingBattleIsFoughtToItsResult()
+    public void TrainingGroundsAQuestWonGivesItsAwardAndTheNextQuestIsFoughtFromTheReport()
     {
         Assert.True(_game.InMainCity);
         Click(GameSession.Field<UIButton>(City, "_trainingGrounds"));
@@ -228,24 +294,33 @@ public class AdventureTests
 
         TrainItem quest = null;
         Assert.True(Host.RunUntil(() => (quest = Array.Find(view.GetComponentsInChildren<TrainItem>(true), t => t.actorSite != null && t.actorSite.siteId == 2101)) != null, 600));
+        Assert.Equal(-1, Array.Find(view.GetComponentsInChildren<TrainItem>(true), t => t.actorSite != null && t.actorSite.siteId == 2102).actorSite.status);
         UIEventTriggerInScrollRect.Get(quest.gameObject).onClick(quest.gameObject);
         Assert.True(Host.RunUntil(() => GameSession.Shown<TrainingGroundsHeroQuestView>(), 600));
-        int starsBefore = GameData.actor.GetActorSite(2101).status;
-        CombatProcess before = Process;
+        long gold = GameData.actor.money[91].amount;
         EnsureBoard();
-        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<TrainingGroundsHeroQuestView>(), "_challengeButton"));
-        FightOnAuto(before);
+        CombatResultVO result = FightToReport(GameSession.Field<Button>(APIGame.viewManager.GetView<TrainingGroundsHeroQuestView>(), "_challengeButton"));
 
-        // The battle runs to its end, the server takes the report and the report screen shows the result it answered.
-        System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject> reports = Reports;
-        int reportsBefore = reports.Count;
-        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 20000));
-        Assert.Equal(reportsBefore + 1, reports.Count);
-        CombatResultVO result = APIGame.viewManager.GetView<CombatReportView>().CombatResult;
-        Assert.Equal(result.star > 0 ? 1 : 2, (int)reports[reports.Count - 1]["combatStatus"]["status"]);
-        Assert.Equal(Math.Max(starsBefore, result.star), GameData.actor.GetActorSite(2101).status);
-        CombatReportView report = APIGame.viewManager.GetView<CombatReportView>();
-        UIEventTrigger.Get(GameSession.Field<Button>(report, "_endButton").gameObject).onClick(null);
+        // A lost battle is fought again from its report (the drill is an even fight) until it is won.
+        for (int tries = 1; result.star == 0 && tries < 8; tries++)
+        {
+            Assert.Equal(gold, GameData.actor.money[91].amount);
+            result = FightToReport(GameSession.Field<Button>(APIGame.viewManager.GetView<CombatReportView>(), "_againButton"));
+        }
+
+        // The battle is won and reported: the quest's award (SITE_101: 50 gold) is the player's and the header shows it;
+        // the next quest of the chapter opens.
+        Assert.Equal(1, (int)Reports[Reports.Count - 1]["combatStatus"]["status"]);
+        Assert.Equal(result.star, GameData.actor.GetActorSite(2101).status);
+        Assert.Equal(gold + 50, GameData.actor.money[91].amount);
+        Text header = GameSession.Field<Text>(APIGame.viewManager.GetView<HeaderView>(), "_goldLabel");
+        Assert.True(Host.RunUntil(() => header.text == (gold + 50).ToString(), 600));
+        Assert.Equal(0, GameData.actor.GetActorSite(2102).status);
+
+        // The report's next button starts the next quest's battle.
+        Assert.Equal(2102, FightToReport(GameSession.Field<Button>(APIGame.viewManager.GetView<CombatReportView>(), "_againButton")).site.id);
+        Assert.Equal(2102, Process.GetInitData().initMap.siteId);
+        UIEventTrigger.Get(GameSession.Field<Button>(APIGame.viewManager.GetView<CombatReportView>(), "_endButton").gameObject).onClick(null);
         Host.RunUntil(() => !GameSession.Shown<CombatView>(), 300);
         BackToCity();
     }
@@ -263,6 +338,16 @@ public class AdventureTests
             CombatManager manager = GameSession.Field<CombatManager>(SingletonBase<CombatLogic>.GetInstance(), "_combatManager");
             return manager == null ? null : GameSession.Field<CombatProcess>(manager, "_combatProcess");
         }
+    }
+
+    // The battle the button starts is fought on auto to its report; answers the result the report shows.
+    private static CombatResultVO FightToReport(Component button)
+    {
+        CombatProcess before = Process;
+        Click(button);
+        FightOnAuto(before);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 20000));
+        return APIGame.viewManager.GetView<CombatReportView>().CombatResult;
     }
 
     // The battle just started (not one left from before) is fought on auto.

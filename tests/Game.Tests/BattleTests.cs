@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Jobs 5-7: a formation saved; a story battle fought to its report; a buff script on a role; an operation refused.
@@ -105,6 +106,34 @@ public class BattleTests
         Process.CreateTerminateOperation();
         Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 3000));
         Assert.Equal(2, (int)LastReportTheServerTook()["combatStatus"]["status"]);
+        EndBattle();
+    }
+
+    [Fact]
+    public void ALostBattlesReportShowsTwoTipsOfTheStoryWithTheirPictures()
+    {
+        StartStoryBattle(101, false);
+        // The heroes only defend (the defend button on each of their turns): the goblins outlast them, the battle is lost.
+        GameObject defend = APIGame.viewManager.GetView<CombatUIView>().GetComponent<UIComponents>().buttons[1].gameObject;
+        Assert.True(Host.RunUntil(() =>
+        {
+            if (Manager.touchUIEnabled && Process.NextExecutorVO != null && Process.NextExecutorVO.teamId == CombatConstant.COMBAT_TEAM_TYPE_ATTACK)
+            {
+                UIEventTrigger.Get(defend).onClick(defend);
+            }
+            return GameSession.Shown<CombatReportView>();
+        }, 60000));
+        Assert.Equal(2, (int)LastReportTheServerTook()["combatStatus"]["status"]);
+
+        // The report shows two tips of the story's lost battles, each with its picture.
+        CombatReportView view = APIGame.viewManager.GetView<CombatReportView>();
+        Assert.Equal(0, view.CombatResult.star);
+        List<DefeatedTip> tips = DataHelper.GetDefeatedTip("adventure");
+        DefeatedTip left = tips.Single(tip => tip.text == GameSession.Field<UIText>(view, "_defaultLeftText").text);
+        DefeatedTip right = tips.Single(tip => tip.text == GameSession.Field<UIText>(view, "_defaultRightText").text);
+        Assert.NotSame(left, right);
+        Assert.Equal(DataHelper.GetResource(left.resourceCode).image, GameSession.Field<Image>(view, "defeatedLeftImg").sprite.name);
+        Assert.Equal(DataHelper.GetResource(right.resourceCode).image, GameSession.Field<Image>(view, "defeatedRightImg").sprite.name);
         EndBattle();
     }
 
