@@ -26,6 +26,7 @@ namespace GameServer
 
         private const int COMBAT_TYPE_ARENA = 1;
         private const int COMBAT_TYPE_PVP_LADDER_BASIC = 2;
+        private const int COMBAT_TYPE_WEEKLY_EVENT = 4;
         private const int PVP_CRYSTAL = 92;
         private const int PVP_GOLD = 91;
         private const long PVP_ARENA_CD_TIME = 10 * 60 * 1000;
@@ -56,6 +57,14 @@ namespace GameServer
         private JToken BasicMatch(NameValueCollection f)
         {
             JObject dashboard = LadderState;
+            int siteId = int.TryParse(f["siteId"], out int site) && site > 0 ? site : (int)dashboard["siteId"];
+            return PvpMatch(dashboard, COMBAT_TYPE_PVP_LADDER_BASIC, dashboard["currentSeason"]["id"].ToString(), siteId, f["form"]);
+        }
+
+        // Matches the form with the seeded rival and opens a game of the type on the dashboard (its combatGame) on the
+        // site's battlefield. Answers Result<PvpLadderMatchResult>; a game still open is answered with IN_COMBAT and that game.
+        private JToken PvpMatch(JObject dashboard, int type, string activityId, int siteId, string formText)
+        {
             JToken open = dashboard["combatGame"];
             if (open != null && open.Type == JTokenType.Object)
             {
@@ -66,22 +75,21 @@ namespace GameServer
                     ["combatGame"] = open.DeepClone(),
                 });
             }
-            JArray form = PvpFormUnits(f["form"]);
+            JArray form = PvpFormUnits(formText);
             if (form.Count == 0)
             {
                 throw new ServerError(LADDER_NO_FORM, "no heroes in the form");
             }
             JObject rival = (JObject)_state.Dashboards["ladderRival"];
-            int siteId = int.TryParse(f["siteId"], out int site) && site > 0 ? site : (int)dashboard["siteId"];
             string gameId = (_nextGameId++).ToString();
             JObject combatGame = new JObject
             {
                 ["game"] = new JObject
                 {
                     ["id"] = gameId,
-                    ["type"] = COMBAT_TYPE_PVP_LADDER_BASIC,
+                    ["type"] = type,
                     ["subtype"] = 0,
-                    ["activityId"] = dashboard["currentSeason"]["id"].ToString(),
+                    ["activityId"] = activityId,
                 },
                 ["data"] = new JObject { ["data"] = gameId, ["md5"] = gameId.GetHashCode().ToString("x8") },
             };
@@ -92,7 +100,7 @@ namespace GameServer
             {
                 rands.Add(Math.Round(random.NextDouble(), 4));
             }
-            JObject me = (JObject)BoardEntry(0, (double)dashboard["score"])["actor"];
+            JObject me = (JObject)BoardEntry(0, (double)LadderState["score"])["actor"];
             JObject rivalActor = (JObject)rival.DeepClone();
             rivalActor.Remove("team");
             return Result(new JObject
@@ -133,13 +141,13 @@ namespace GameServer
         private JToken LadderCombatStartLow(NameValueCollection f)
         {
             JObject init = JObject.Parse(f["initData"] ?? "{}");
-            JToken open = LadderState["combatGame"];
             JObject friendly = FriendlyCombatStart((string)init["gameId"]);
             if (friendly != null)
             {
                 PvpBattleStart(init, (JObject)FriendlyState["games"][(string)init["gameId"]]["game"]);
                 return friendly;
             }
+            JToken open = (int)init["match"]["game"]["type"] == COMBAT_TYPE_WEEKLY_EVENT ? PvpEventDashboard()["combatGame"] : LadderState["combatGame"];
             if (open == null || open.Type != JTokenType.Object || (string)open["game"]["id"] != (string)init["gameId"])
             {
                 throw new ServerError(PVP_MATCH_NOT_EXISTS, "no such game " + init["gameId"]);
@@ -796,7 +804,7 @@ namespace GameServer
                     {
                         battle.Finished = true;
                         PvpSend(battle, "finish", PvpFinish(battle), push);
-                        if ((int)battle.Game["type"] != COMBAT_TYPE_PVP_LADDER_BASIC)
+                        if ((int)battle.Game["type"] != COMBAT_TYPE_PVP_LADDER_BASIC && (int)battle.Game["type"] != COMBAT_TYPE_WEEKLY_EVENT)
                         {
                             // a friendly game's settlement goes to both players, who finish it (finishGuildFriendlyCombat)
                             PvpSend(battle, "deduce", PvpDeduce(battle), push);
@@ -845,13 +853,19 @@ namespace GameServer
             };
         }
 
-        // The end of the battle: a ladder game changes the score (+20 a win, -10 a loss); a friendly
-        // game only names its winner. PvpLadderCombatFinishResult / GuildFriendlyCombatFinishResult.
+        // The end of the battle: a ladder game changes the score (+20 a win, -10 a loss); an event's game its credit or
+        // lives; a friendly game only names its winner. PvpLadderCombatFinishResult / PvpEventCombatFinishResultVO /
+        // GuildFriendlyCombatFinishResult.
         private JObject PvpFinish(PvpBattle battle)
         {
             long winnerId = battle.Js.Evaluate("cm.status").AsNumber() == 1 ? battle.AttackerId : battle.DefenderId;
             var result = new JObject { ["winnerId"] = winnerId, ["challenger"] = battle.Challenger, ["rivaler"] = battle.Rivaler,
                 ["combatInitDataVo"] = JObject.Parse(battle.Js.Evaluate("JSON.stringify(cm.initData)").AsString()) };
+            if ((int)battle.Game["type"] == COMBAT_TYPE_WEEKLY_EVENT)
+            {
+                result["dashboard"] = PvpEventFinish((string)battle.Game["activityId"], winnerId == _state.ActorId);
+                return result;
+            }
             if ((int)battle.Game["type"] != COMBAT_TYPE_PVP_LADDER_BASIC)
             {
                 result["game"] = battle.Game.DeepClone();

@@ -961,7 +961,41 @@ namespace GameServer
             return Result(vo.DeepClone());
         }
 
-        // cmd=cancelPvpEventMatch: stops looking for an opponent (the stand-in matches nobody).
+        // cmd=pvpEventMatch (eventId, siteId, form): an entered event with lives left matches the form with the seeded
+        // rival on the event's battlefield; the game is the events' combatGame. Answers Result<PvpLadderMatchResult>.
+        [GameCommand("pvpEventMatch")]
+        private JToken PvpEventMatch(NameValueCollection f)
+        {
+            JObject vo = ActorPvpEvent(f["eventId"]);
+            if ((int)vo["ticketStatus"] == 0 || (int)vo["life"] <= 0 || vo["chest"].Type != JTokenType.Null)
+            {
+                throw new ServerError(EVENT_NOT_JOINED, "the event is not entered");
+            }
+            return PvpMatch(PvpEventDashboard(), COMBAT_TYPE_WEEKLY_EVENT, f["eventId"], (int)vo["siteId"], f["form"]);
+        }
+
+        // An event game's end: a win is a credit, a loss a life; with no life left or the credits at the event's limit,
+        // the event ends with the chest of its credit. Answers the events' dashboard.
+        private JObject PvpEventFinish(string eventId, bool won)
+        {
+            JObject vo = ActorPvpEvent(eventId);
+            vo["combatCount"] = (int)vo["combatCount"] + 1;
+            vo[won ? "credit" : "life"] = (int)vo[won ? "credit" : "life"] + (won ? 1 : -1);
+            if ((int)vo["life"] <= 0 || (int)vo["credit"] >= (int)vo["pvpEvent"]["creditLimit"])
+            {
+                JObject chest = (JObject)vo["pvpEvent"]["chests"][vo["credit"].ToString()];
+                var moneys = new JObject();
+                foreach (KeyValuePair<string, JToken> money in (JObject)chest["money"])
+                {
+                    moneys[money.Key] = money.Value["min"];
+                }
+                vo["chest"] = new JObject { ["chestCode"] = chest["code"], ["moneys"] = moneys, ["mercenaries"] = new JObject() };
+            }
+            PvpEventDashboard()["combatGame"] = null;
+            return (JObject)PvpEventDashboard().DeepClone();
+        }
+
+        // cmd=cancelPvpEventMatch: stops looking for an opponent (the stand-in matches at once: none is looked for).
         [GameCommand("cancelPvpEventMatch")]
         private JToken CancelPvpEventMatch(NameValueCollection f)
         {

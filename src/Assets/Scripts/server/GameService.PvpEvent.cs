@@ -30,6 +30,12 @@ public static partial class GameService
         PostResult<ActorPvpEventVO>("choosePvpRandomDeckRewards", handler, "eventId", eventId, "cardIds", cardIds);
     }
 
+    // Looks for a rival of the event for the team, on the event's battlefield.
+    public static void PvpEventMatch(int eventId, int siteId, CombatForm form, ServiceResponseHandler handler)
+    {
+        PostResult<PvpLadderMatchResult>("pvpEventMatch", handler, "eventId", eventId, "siteId", siteId, "form", form);
+    }
+
     public static void CancelPvpEventMatch(int eventId, ServiceResponseHandler handler)
     {
         PostResult<string>("cancelPvpEventMatch", handler, "eventId", eventId);

@@ -9,13 +9,17 @@ using System.Linq;
 public class ActivityChallengeViewModel : PvpViewModel
 {
     public const string LADDER_PVP_EVENT_COMBAT_CONTINUE = "ladder_pvp_event_combat_continue";
+    public const string PVP_EVENT_COMBAT_REPORT_CLOSED = "PVP_EVENT_COMBAT_REPORT_CLOSED";
 
     // Raised when the player's membership changes (an event's free chances depend on it).
     public event Action OnMembershipChange;
 
+    // The rival found for the event's battle, until the waiting screen starts it.
+    private PvpLadderMatchResult _matchResult;
+
     public override string[] InterestedNotifications()
     {
-        return new string[] { Actor.MEMBERSHIP_CHANGED, LADDER_PVP_EVENT_COMBAT_CONTINUE };
+        return new string[] { Actor.MEMBERSHIP_CHANGED, LADDER_PVP_EVENT_COMBAT_CONTINUE, PVP_EVENT_COMBAT_REPORT_CLOSED };
     }
 
     public override void HandleNotification(Notice notice)
@@ -30,6 +34,15 @@ public class ActivityChallengeViewModel : PvpViewModel
                 break;
             case LADDER_PVP_EVENT_COMBAT_CONTINUE:
                 InitActivityCombat();
+                break;
+            case PVP_EVENT_COMBAT_REPORT_CLOSED:
+                // The report of an event battle is closed: the events as the battle's end left them.
+                PvpEventCombatFinishResultVO result = notice.Body as PvpEventCombatFinishResultVO;
+                if (result != null && result.dashboard != null)
+                {
+                    GameData.initialBean.pvpEventDashboard = result.dashboard;
+                    DispatchChange();
+                }
                 break;
         }
     }
@@ -209,6 +222,26 @@ public class ActivityChallengeViewModel : PvpViewModel
         return result;
     }
 
+    // Looks for a rival of the event with the formation; the result comes through BasicMatchCompleted (with the rival's
+    // face when one is found), and the event holds the battle's game.
+    public void SendPvpEventMatch(ActorPvpEventVO vo, FormationVO formation)
+    {
+        _matchResult = null;
+        CombatForm form = CombatForm.TransformFromFormationVO(formation.attackForm);
+        GameService.PvpEventMatch(vo.eventId, formation.siteId, form, delegate(ServiceResponse response)
+        {
+            PvpLadderMatchResult result = GameUtil.CheckResponse(response) ? (response.message as Result<PvpLadderMatchResult>).result : null;
+            if (result == null || result.match == null || result.match.code != PvpErrorCode.OK)
+            {
+                InvokeBasicMatch(false, 0);
+                return;
+            }
+            _matchResult = result;
+            dashboard.combatGame = result.combatGame;
+            InvokeBasicMatch(true, result.match.defender.face);
+        });
+    }
+
     // Stops looking for an opponent in the event the player plays (ActivityWeekly.eventId).
     public void CancelPvpEventMatch()
     {
@@ -222,7 +255,7 @@ public class ActivityChallengeViewModel : PvpViewModel
         });
     }
 
-    // Starts (or resumes) the event combat the server holds for the player, in the mode of its event.
+    // Starts the event combat just matched, or resumes the one the server holds for the player, in the mode of its event.
     public void InitActivityCombat()
     {
         if (dashboard == null || dashboard.combatGame == null)
@@ -236,6 +269,13 @@ public class ActivityChallengeViewModel : PvpViewModel
             SetActivityMode(vo);
         }
         ActivityWeekly.activity = true;
+        if (_matchResult != null)
+        {
+            PvpLadderMatchResult matched = _matchResult;
+            _matchResult = null;
+            InitCombat(matched.match, matched.combatGame);
+            return;
+        }
         DeduceCombat(dashboard.combatGame);
     }
 
