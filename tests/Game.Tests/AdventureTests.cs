@@ -189,6 +189,10 @@ public class AdventureTests
             .GetComponentsInChildren<EndlessChooseHeroItem>(), h => h.heroCardVo != null)) != null, 600));
         UIEventTriggerInScrollRect.Get(reserve.gameObject).onClick(reserve.gameObject);
         ICoord cell = Process.NextExecutorVO.summonableReserve.availableTiles[0];
+        // The rules take a summon to a free cell of the team's area only, not to the cell of the hero.
+        CombatRoleData starter = GameSession.Field<CombatManager>(CombatLogic.GetInstance(), "_combatManager").GetRoleById(Process.NextExecutorVO.executorId).roleData;
+        Assert.Equal(CombatConstant.OPERATION_IGNORE, CombatBridge.GetInstance().CheckOperation(CombatBridge.GetInstance().CreateSummonReserveOperation(starter.x, starter.y, reserve.heroCardVo.inCombatId)));
+        Assert.Equal(CombatConstant.OPERATION_OK, CombatBridge.GetInstance().CheckOperation(CombatBridge.GetInstance().CreateSummonReserveOperation(cell.x, cell.y, reserve.heroCardVo.inCombatId)));
         CombatLogic logic = CombatLogic.GetInstance();
         Vector3 position = logic.CombatMap.fightCellContainer.TransformPoint(logic.GetHexPos(cell.x, cell.y));
         logic.ClickCombatView(position, TouchType.Touch_begin);

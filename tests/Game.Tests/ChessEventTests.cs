@@ -163,6 +163,38 @@ public class ChessEventTests
         ActivityClassicChallengeView challenge = APIGame.viewManager.GetView<ActivityClassicChallengeView>();
         Assert.Equal("3/3", GameSession.Field<UIText>(challenge, "_lifeText").text);
         Assert.Equal(1, Event(1).ticketStatus);
+
+        // The challenge's battle: the formation button forms a team of three on the event's battlefield; its start finds a
+        // rival, and the battle is fought over the real-time channel to its report, which counts the combat for the event.
+        UIEventTrigger.Get(GameSession.Field<UIButton>(challenge, "_formatBtn")).onClick(null);
+        Transform fight = GameObject.Find("FightContainer").transform;
+        if (fight.Find("FightMap") == null)
+        {
+            new GameObject("FightMap").transform.SetParent(fight, false);
+        }
+        Assert.True(Host.RunUntil(() => GameSession.Shown<FormationView>()));
+        FormationView formation = APIGame.viewManager.GetView<FormationView>();
+        Assert.True(Host.RunUntil(() => formation.GetComponentsInChildren<FormationHeroItem>().Count(h => h.heroCardVo != null) >= 3));
+        foreach (FormationHeroItem hero in formation.GetComponentsInChildren<FormationHeroItem>().Where(h => h.heroCardVo != null).Take(3))
+        {
+            UIEventTriggerInScrollRect.Get(hero.gameObject).onClick(hero.gameObject);
+        }
+        UIEventTrigger.Get(GameSession.Field<UIButton>(formation, "_startButton")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderWaitView>()));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && LadderUtils.startCallBack, 6000));
+        Assert.Equal(CombatConstant.COMBAT_TYPE_WEEKLY_EVENT, LadderUtils.combatGame.game.type);
+        CombatManager manager = GameSession.Field<CombatManager>(CombatLogic.GetInstance(), "_combatManager");
+        Assert.True(Host.RunUntil(() => manager.IsMyRound && manager.touchUIEnabled, 6000));
+        GameSession.Field<CombatProcess>(manager, "_combatProcess").SetAutoCombat(true);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+        PvpEventCombatFinishResultVO result = APIGame.viewManager.GetView<ArenaReportView>()._pvpEventCombatFinishResultVO;
+        ActorPvpEventVO fought = result.dashboard.record.events[1];
+        Assert.Equal(1, fought.combatCount);
+        Assert.Equal(result.winnerId == GameData.actor.id ? new[] { 1, 3 } : new[] { 0, 2 }, new[] { fought.credit, fought.life });
+        UIEventTrigger.Get(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ActivityClassicChallengeView>() && !GameSession.Shown<CombatView>()));
+        Assert.Equal(fought.life + "/3", GameSession.Field<UIText>(challenge, "_lifeText").text);
+        Assert.Equal("1", GameSession.Field<UIText>(challenge, "_combatCountText").text);
         APIGame.viewManager.PopViewUntil<ActivityChallengeView>();
 
         // Last week's event ended with a chest: opened, its gold is the player's.
@@ -210,6 +242,17 @@ public class ChessEventTests
         Host.RunUntil(() => false, 60);
         Assert.False(joined);
         Assert.Equal(0, Event(2).ticketStatus);
+
+        // No rival is found for an event not entered: the server refuses the match.
+        ActivityChallengeViewModel events = APIGame.viewModelManager.activityChallengeViewModel;
+        bool? matched = null;
+        System.Action<bool, int> onMatch = (found, face) => matched = found;
+        events.BasicMatchCompleted += onMatch;
+        events.SendPvpEventMatch(Event(2), new FormationVO { siteId = Event(2).siteId, attackForm = new System.Collections.Generic.List<FormationUnit>() });
+        Assert.True(Host.RunUntil(() => matched != null));
+        events.BasicMatchCompleted -= onMatch;
+        Assert.False(matched.Value);
+        Assert.Null(GameData.initialBean.pvpEventDashboard.combatGame);
         BackToMainCity();
     }
 
