@@ -13,6 +13,8 @@ public static class Host
     {
         // The site icons of the story map carry no SiteObj: StoryView adds and initializes one on each.
         Engine.PrefabsLack(typeof(SiteObj));
+        // The hero cards of the ladder's and the mine's teams carry no FormationCard: their views add and initialize one.
+        Engine.PrefabsLack(typeof(FormationCard));
         Camera frontCamera = new GameObject("FrontUICamera").AddComponent<Camera>();
         new GameObject("BackUICamera").AddComponent<Camera>();
         new GameObject("BackSceneCamera").AddComponent<Camera>();

@@ -48,7 +48,7 @@ namespace DG.Tweening
             int count = 0;
             foreach (Tween tween in TweenRunner.Running())
             {
-                if (tween.active && tween.sequenceParent == null && targetOrId.Equals(tween.target))
+                if (tween.active && tween.sequenceParent == null && tween.target != null && targetOrId.Equals(tween.target))
                 {
                     tween.Kill(complete);
                     count++;
