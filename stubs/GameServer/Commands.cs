@@ -301,7 +301,7 @@ namespace GameServer
             };
         }
 
-        // cmd=getPostInitialData: Result<PostInitialDataVO> (mine dashboard, mine combat histories, membership).
+        // cmd=getPostInitialData: Result<PostInitialDataVO> (mine dashboard, mine combat histories, membership, arena dashboard).
         private JToken GetPostInitialData(NameValueCollection f)
         {
             return Result(new JObject
@@ -309,6 +309,7 @@ namespace GameServer
                 ["mineDashboard"] = _state.Dashboards["mineDashboard"].DeepClone(),
                 ["mineCombatHistories"] = _state.Dashboards["mineCombatHistories"].DeepClone(),
                 ["membership"] = _state.Dashboards["membershipDashboard"].DeepClone(),
+                ["arenaDashboard"] = _state.Dashboards["arenaDashboard"].DeepClone(),
             });
         }
 

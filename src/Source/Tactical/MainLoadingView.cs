@@ -246,6 +246,7 @@ public class MainLoadingView : BaseView
                 APIGame.viewModelManager.mineArenaViewModel.SetDashboard(initialDataVO.mineDashboard);
                 APIGame.viewModelManager.mineArenaViewModel.SetDashboard(initialDataVO.mineCombatHistories);
                 GameUtil.SetMemberShipDashboard(initialDataVO.membership);
+                APIGame.viewModelManager.arenaViewModel.InitializeArenaData(initialDataVO.arenaDashboard);
             }
         }
     }

@@ -603,6 +603,7 @@ public class ArenaMainView : BaseView
     public override void OnEnterComplete()
     {
         base.OnEnterComplete();
+        Refresh();
         PlayerPrefs.SetString("PVPUNLOCK_ANIMATION_SELECTED", "PVPUNLOCK_ANIMATION_SELECTED");
     }
 }

@@ -5,4 +5,6 @@ public class PostInitialDataVO
     public ActorSegPvpCombatHistoriesVO mineCombatHistories { get; set; }
 
     public MembershipDashboard membership { get; set; }
+
+    public ActorArenaDashboard arenaDashboard { get; set; }
 }
