@@ -1648,3 +1648,22 @@ INSERT INTO chapter (id, type, sn, name, required_level, resource_code, hint_typ
     (5, 5, 1, 'Arena of Champions', 1, 'chapter_5', 0);
 INSERT INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
     (501, 5, 1, 5, 'Champions'' Ring', 'Two teams meet in the ring.', 1, 0, 3, 0, 3, 1, 0, 9, 9, '', '', '', 0, '', 'bgm_battle_1');
+
+-- r
+-- The ladder's rewards: the season's chest by the final ranking and by the grade reached, the weekly chest by the
+-- score, the group's chest by the grade and the place in the group, and the cards a won game gives by the grade.
+INSERT OR IGNORE INTO ladder_season_chest (ranking, chest_code) VALUES
+    (1, 'WOODEN_CHEST'), (10, 'WOODEN_CHEST'), (100, 'WOODEN_CHEST');
+INSERT OR IGNORE INTO ladder_season_grade_chest (grade, chest_code) VALUES
+    (1, 'WOODEN_CHEST'), (2, 'WOODEN_CHEST'), (3, 'WOODEN_CHEST');
+INSERT OR IGNORE INTO ladder_weekly_chest (score, chest_code) VALUES
+    (100, 'WOODEN_CHEST'), (500, 'WOODEN_CHEST'), (1000, 'WOODEN_CHEST');
+INSERT INTO ladder_group_reward (ladder_grade, ranking, chest_code) VALUES
+    (1, 1, 'WOODEN_CHEST'), (1, 3, 'WOODEN_CHEST'), (1, 10, 'WOODEN_CHEST'),
+    (2, 1, 'WOODEN_CHEST'), (2, 3, 'WOODEN_CHEST'), (2, 10, 'WOODEN_CHEST'),
+    (3, 1, 'WOODEN_CHEST'), (3, 3, 'WOODEN_CHEST'), (3, 10, 'WOODEN_CHEST');
+INSERT INTO ladder_grade_mercenary_reward (grade, rarity, amount) VALUES
+    (1, 1, 1), (2, 1, 2), (3, 1, 2), (3, 2, 1);
+-- A ladder chest asked for when there is none.
+INSERT OR IGNORE INTO error_message (code, message) VALUES
+    (7302, 'There is no chest to open.');

@@ -18,6 +18,7 @@ namespace GameServer
         public const int MINE_NO_CHEST = 7101;
         public const int REPLAY_NOT_FOUND = 7201;
         public const int LADDER_NO_FORM = 7301;
+        public const int LADDER_NO_CHEST = 7302;
 
         // PvpErrorCode of the ladder's match answers.
         private const int PVP_OK = 0;
@@ -168,6 +169,100 @@ namespace GameServer
         {
             var combats = new JArray(_state.Dashboards["ladderCombats"].OrderByDescending(c => (long)c["startTime"]).Select(c => c.DeepClone()));
             return Result(combats);
+        }
+
+        // cmd=openDailyChest: the day's chest, earned by the rival heroes killed. Result<ActorChest>; the kills count again
+        // for the next one from the next day.
+        [GameCommand("openDailyChest")]
+        private JToken OpenDailyChest(NameValueCollection f)
+        {
+            JObject opened = LadderOpenChest("dailyChestCode");
+            LadderState["dailyKillCount"]["value"] = 0;
+            LadderState["dailyKillCount"]["time"] = NextUtcMidnight();
+            return new JObject { ["result"] = opened, ["changes"] = PvpChestChanges() };
+        }
+
+        // cmd=openSeasonChest: the chest of the season that ended. Result<OpenPvpLadderSeasonChestResult>.
+        [GameCommand("openSeasonChest")]
+        private JToken OpenSeasonChest(NameValueCollection f)
+        {
+            JObject opened = LadderOpenChest("seasonChestCode");
+            LadderState["actorSeason"] = LadderState["currentSeason"].DeepClone();
+            return new JObject
+            {
+                ["result"] = new JObject { ["chest"] = opened, ["season"] = LadderState["actorSeason"].DeepClone(), ["score"] = LadderState["score"], ["ranking"] = LadderState["ranking"] },
+                ["changes"] = PvpChestChanges(),
+            };
+        }
+
+        // cmd=openPvpLadderGroupChest: the chest of the player's place in the group that season. Result<ActorChest>.
+        [GameCommand("openPvpLadderGroupChest")]
+        private JToken OpenPvpLadderGroupChest(NameValueCollection f)
+        {
+            return new JObject { ["result"] = LadderOpenChest("groupChestCode"), ["changes"] = PvpChestChanges() };
+        }
+
+        // Opens the ladder's chest kept under the dashboard's key, which is then empty; none is refused.
+        private JObject LadderOpenChest(string key)
+        {
+            string chestCode = (string)LadderState[key];
+            if (string.IsNullOrEmpty(chestCode))
+            {
+                throw new ServerError(LADDER_NO_CHEST, "no ladder chest " + key);
+            }
+            LadderState[key] = null;
+            return PvpOpenChest(chestCode);
+        }
+
+        // cmd=finishPvpLadderMatch (gameId): the end of a game the client found over. Result<PvpLadderCombatFinishResult>.
+        [GameCommand("finishPvpLadderMatch")]
+        private JToken FinishPvpLadderMatch(NameValueCollection f)
+        {
+            _pvpBattles.TryGetValue(f["gameId"] ?? string.Empty, out PvpBattle battle);
+            if (battle == null || !battle.Js.Evaluate("cm.over").AsBoolean())
+            {
+                throw new ServerError(PVP_MATCH_NOT_EXISTS, "no finished game " + f["gameId"]);
+            }
+            return Result(PvpFinishOnce(battle));
+        }
+
+        // The ladder's grade of a score (ladder_grade): the highest whose score it reaches, else the lowest.
+        private Dictionary<string, object> LadderGrade(double score)
+        {
+            return ConfigRows("SELECT grade, daily_chest_code, money_reward FROM ladder_grade ORDER BY CASE WHEN score <= ? THEN -score ELSE score END LIMIT 1", (long)score)[0];
+        }
+
+        private int LadderConfig(string key)
+        {
+            return Convert.ToInt32(ConfigRows("SELECT value FROM client_config WHERE \"key\" = '" + key + "'")[0]["value"]);
+        }
+
+        // A won game's reward while the day's count of them lasts: the grade's gold and cards of the rarities its row of
+        // ladder_grade_mercenary_reward names, for the player's first hero of each.
+        private JArray LadderWinRewards(Dictionary<string, object> grade, JObject result)
+        {
+            JObject daily = (JObject)_state.Actor["dailyValue"];
+            int count = (int?)daily["ladderWinnerRewardCount"] ?? 0;
+            var rewards = new JArray();
+            if (count < LadderConfig("LADDER_WINNER_REWARD_LIMIT_PER_DAY"))
+            {
+                daily["ladderWinnerRewardCount"] = ++count;
+                string[] money = ((string)grade["money_reward"]).Split('|');
+                EcoAddMoney(int.Parse(money[0]), int.Parse(money[1]), rewards);
+                var cards = new JObject();
+                foreach (Dictionary<string, object> row in ConfigRows("SELECT rarity, amount FROM ladder_grade_mercenary_reward WHERE grade = ?", (long)grade["grade"]))
+                {
+                    string hero = ((JObject)_state.Actor["mercenaries"]).Properties().Select(m => m.Name).OrderBy(int.Parse)
+                        .FirstOrDefault(id => (long)ConfigRows("SELECT rarity FROM mercenary WHERE id = ?", int.Parse(id))[0]["rarity"] == (long)row["rarity"]);
+                    if (hero != null)
+                    {
+                        cards[hero] = (long)row["amount"];
+                    }
+                }
+                EcoAddCards(cards, rewards);
+            }
+            result["dailyWinnerRewardCount"] = count;
+            return rewards;
         }
 
         private static JArray PvpFormUnits(string form)
@@ -350,9 +445,56 @@ namespace GameServer
 
         // ---- mine arena ----
 
+        // The mine as time has made it: each mine's resource grows by its speed a minute since it was last counted; the
+        // player's mine, once its time is over or the level's upgrade limit is reached, gives the level's chest and starts
+        // a new time at the level the resource earned (up while the player's level allows it, down under the limit).
         private JObject MineState
         {
-            get { return (JObject)_state.Dashboards["mineDashboard"]; }
+            get
+            {
+                JObject dashboard = (JObject)_state.Dashboards["mineDashboard"];
+                long now = Now();
+                JObject state = (JObject)dashboard["actorState"];
+                MineAccrue(state, now);
+                foreach (JObject opponent in dashboard["opponents"])
+                {
+                    MineAccrue(opponent, now);
+                }
+                if ((long)state["joinGroupTime"] == 0)
+                {
+                    state["joinGroupTime"] = now;
+                }
+                Dictionary<string, object> mine = ConfigRows("SELECT * FROM mine WHERE level = ?", (int)state["level"])[0];
+                if (dashboard["chest"].Type == JTokenType.Null
+                    && (now >= (long)state["joinGroupTime"] + (long)mine["duration"] || (int)state["resource"] >= (int)dashboard["upgradeLimit"]))
+                {
+                    dashboard["chest"] = new JObject { ["chestCode"] = mine["chest_code"] as string, ["moneys"] = new JObject(), ["mercenaries"] = new JObject() };
+                    int level = (int)state["level"];
+                    List<Dictionary<string, object>> up = ConfigRows("SELECT level FROM mine WHERE level = ? AND actor_level_requirement <= ?", level + 1, (int)_state.Actor["level"]);
+                    level = (int)state["resource"] >= (int)dashboard["upgradeLimit"] && up.Count > 0 ? level + 1
+                        : (int)state["resource"] < (int)dashboard["downgradeLimit"] && level > 1 ? level - 1 : level;
+                    mine = ConfigRows("SELECT * FROM mine WHERE level = ?", level)[0];
+                    state["preLevel"] = state["level"];
+                    state["level"] = level;
+                    state["resource"] = 0;
+                    state["joinGroupTime"] = now;
+                    dashboard["upgradeLimit"] = (long)mine["promote_limit"];
+                    dashboard["downgradeLimit"] = (long)mine["demote_limit"];
+                }
+                state["expireLeftTime"] = Math.Max(0, (long)state["joinGroupTime"] + (long)mine["duration"] - now);
+                return dashboard;
+            }
+        }
+
+        // The resource a mine made since it was last counted (resourceSpeed a minute); the part of a unit not yet made
+        // waits for the next count.
+        private static void MineAccrue(JObject state, long now)
+        {
+            long last = (long?)state["lastSettledResourceTime"] ?? 0;
+            double speed = (double)state["resourceSpeed"];
+            long made = last == 0 ? 0 : (long)(speed * (now - last) / 60000);
+            state["resource"] = (long)state["resource"] + made;
+            state["lastSettledResourceTime"] = last == 0 ? now : last + (long)(made * 60000 / speed);
         }
 
         // cmd=mineDashboard: Result<ActorSegPvpDashboard>.
@@ -405,7 +547,8 @@ namespace GameServer
         }
 
         // cmd=startMineCombat (defenderId, form, costAmount): a free challenge (or the cost) for a battle with the defender.
-        // The battle is decided here and applied at once: the stronger team (the sum of its heroes' levels) wins; a winning
+        // The battle is decided here and applied at once: it is fought in the combat script on auto from the init data the
+        // player's device fights it from (the form, the defender's team, the site, these random numbers); a winning
         // attacker takes the defender's floor (the defender gets the attacker's) and robs what the defender's mine can lose.
         // Result<ActorSegPvpFigntResultVO>, code 1 when the battle may start, its summary the result the report shows.
         [GameCommand("startMineCombat")]
@@ -427,10 +570,15 @@ namespace GameServer
             {
                 PvpSpend(PVP_GOLD, long.TryParse(f["costAmount"], out long cost) ? cost : 0);
             }
-            int attackPower = PvpTeam(_state.ActorId, (string)_state.Actor["name"], units)["members"].Sum(m => (int)m["level"]);
+            var rands = new JArray(Enumerable.Range(1, 20).Select(i => (JToken)Math.Round(i / 21.0, 4)));
             string defenceTeam = (string)defender["team"];
-            int defencePower = string.IsNullOrEmpty(defenceTeam) ? 0 : JObject.Parse(defenceTeam)["members"].Sum(m => (int)m["level"]);
-            bool won = attackPower > defencePower;
+            bool won = string.IsNullOrEmpty(defenceTeam);
+            if (!won)
+            {
+                Jint.Engine js = PvpScript(PvpTeam(_state.ActorId, (string)_state.Actor["name"], units), JObject.Parse(defenceTeam), (int)defender["siteId"], rands);
+                js.Execute("while (cm.nextStepJson(true) !== null) { }");
+                won = js.Evaluate("cm.status").AsNumber() == 1;
+            }
             int preFloor = (int)state["floor"];
             int postFloor = preFloor;
             int robbed = 0;
@@ -446,7 +594,6 @@ namespace GameServer
                     state["floor"] = postFloor;
                 }
             }
-            var rands = new JArray(Enumerable.Range(1, 20).Select(i => (JToken)Math.Round(i / 21.0, 4)));
             JObject game = new JObject
             {
                 ["gameId"] = (_nextGameId++).ToString(),
@@ -540,18 +687,26 @@ namespace GameServer
             JArray replays = (JArray)_state.Dashboards["replays"];
             if (!replays.Any(r => r["id"].ToString() == combat["id"].ToString()))
             {
-                replays.Add(new JObject
-                {
-                    ["id"] = combat["id"],
-                    ["likes"] = 0,
-                    ["liked"] = false,
-                    ["replayed"] = false,
-                    ["uploadTime"] = Now(),
-                    ["attackerTeam"] = new JObject { ["actor"] = BoardEntry(0, (double)LadderState["score"])["actor"] },
-                    ["defenderTeam"] = new JObject { ["actor"] = combat["opponent"].DeepClone() },
-                });
+                JObject replay = LadderCombatReplay(combat);
+                replay["id"] = combat["id"];
+                replay["likes"] = 0;
+                replay["liked"] = false;
+                replay["replayed"] = false;
+                replay["uploadTime"] = Now();
+                replays.Add(replay);
             }
             return Result(true);
+        }
+
+        // A ladder battle of the history as the wall keeps a replay: its site and both teams (the actor and the form).
+        private static JObject LadderCombatReplay(JToken combat)
+        {
+            return new JObject
+            {
+                ["siteId"] = combat["siteId"],
+                ["attackerTeam"] = JObject.Parse((string)combat["attackTeam"]),
+                ["defenderTeam"] = JObject.Parse((string)combat["defendTeam"]),
+            };
         }
 
         // cmd=shareVideo (shareWithActorInfo, videoType, videoId): Result<bool>.
@@ -565,12 +720,18 @@ namespace GameServer
             return Result(true);
         }
 
-        // cmd=getCombatRecord (gameId, gameType): the record of a battle on the wall (CombatReportVO): the init data the
-        // combat script computes the battle from and the operations of both sides, fought here on auto. Result<string>.
+        // cmd=getCombatRecord (gameId, gameType): the record of a battle (CombatReportVO): the init data the combat script
+        // computes the battle from and the operations of both sides. A ladder battle fought here is recorded as it was
+        // fought; one of the history or the wall from before is fought here on auto from its teams. Result<string>.
         [GameCommand("getCombatRecord")]
         private JToken GetCombatRecord(NameValueCollection f)
         {
-            JObject replay = FindReplay(f["gameId"]);
+            if (_pvpBattles.TryGetValue(f["gameId"] ?? string.Empty, out PvpBattle battle) && battle.Finished)
+            {
+                return Result(battle.Js.Evaluate("cm.getCombatReportJson(false, true)").AsString());
+            }
+            JToken combat = _state.Dashboards["ladderCombats"].FirstOrDefault(c => (string)c["pvpGameId"] == f["gameId"]);
+            JObject replay = combat != null ? LadderCombatReplay(combat) : FindReplay(f["gameId"]);
             Func<string, JObject> team = side => PvpTeam((long)replay[side]["actor"]["id"], (string)replay[side]["actor"]["name"], (JArray)replay[side]["form"]);
             Jint.Engine js = PvpScript(team("attackerTeam"), team("defenderTeam"), (int)replay["siteId"], new JArray(Enumerable.Range(1, 20).Select(i => (JToken)Math.Round(i / 21.0, 4))));
             js.Execute("while (!cm.over) { cm.executeUserOperationJson(cm.createAutoOperationJson()); }");
@@ -651,6 +812,7 @@ namespace GameServer
             public Jint.Engine Js;
             public readonly List<JObject> Sent = new List<JObject>();
             public bool Finished;
+            public JObject Result;
         }
 
         private readonly Dictionary<string, PvpBattle> _pvpBattles = new Dictionary<string, PvpBattle>();
@@ -794,8 +956,7 @@ namespace GameServer
                     }
                     else if (battle.Js.Evaluate("cm.over && cm.sn == " + (int)action["sn"]).AsBoolean() && !battle.Finished)
                     {
-                        battle.Finished = true;
-                        PvpSend(battle, "finish", PvpFinish(battle), push);
+                        PvpSend(battle, "finish", PvpFinishOnce(battle), push);
                         if ((int)battle.Game["type"] != COMBAT_TYPE_PVP_LADDER_BASIC)
                         {
                             // a friendly game's settlement goes to both players, who finish it (finishGuildFriendlyCombat)
@@ -832,11 +993,10 @@ namespace GameServer
             }
             JObject init = JObject.Parse(battle.Js.Evaluate("JSON.stringify(cm.initData)").AsString());
             Func<string, JObject> team = side => new JObject { ["startingMembers"] = new JArray(init[side]["members"].Select(m => new JObject { ["prototypeId"] = m["prototypeId"], ["level"] = m["level"] })) };
-            Func<int, long> dead = teamType => (long)battle.Js.Evaluate("cm.roles.filter(function (r) { return r.teamType === " + teamType + " && r.hp <= 0; }).length").AsNumber();
             var statistic = new JObject
             {
-                [battle.AttackerId.ToString()] = new JObject { ["kills"] = dead(2) },
-                [battle.DefenderId.ToString()] = new JObject { ["kills"] = dead(1) },
+                [battle.AttackerId.ToString()] = new JObject { ["kills"] = PvpDead(battle, 2) },
+                [battle.DefenderId.ToString()] = new JObject { ["kills"] = PvpDead(battle, 1) },
             };
             return new JObject
             {
@@ -845,8 +1005,26 @@ namespace GameServer
             };
         }
 
-        // The end of the battle: a ladder game changes the score (+20 a win, -10 a loss); a friendly
-        // game only names its winner. PvpLadderCombatFinishResult / GuildFriendlyCombatFinishResult.
+        // The roles of a side (1 the attacker's, 2 the defender's) dead in the battle.
+        private static long PvpDead(PvpBattle battle, int teamType)
+        {
+            return (long)battle.Js.Evaluate("cm.roles.filter(function (r) { return r.teamType === " + teamType + " && r.hp <= 0; }).length").AsNumber();
+        }
+
+        // The end of a battle over, made once: its result is kept for the game's finish asked again.
+        private JObject PvpFinishOnce(PvpBattle battle)
+        {
+            if (!battle.Finished)
+            {
+                battle.Finished = true;
+                battle.Result = PvpFinish(battle);
+            }
+            return battle.Result;
+        }
+
+        // The end of the battle: a ladder game changes the score (+20 a win, -10 a loss), counts toward the season and
+        // the day's chest, rewards a win and is kept in the history; a friendly game only names its winner.
+        // PvpLadderCombatFinishResult / GuildFriendlyCombatFinishResult.
         private JObject PvpFinish(PvpBattle battle)
         {
             long winnerId = battle.Js.Evaluate("cm.status").AsNumber() == 1 ? battle.AttackerId : battle.DefenderId;
@@ -859,11 +1037,37 @@ namespace GameServer
             }
             JObject dashboard = LadderState;
             int change = winnerId == _state.ActorId ? 20 : -10;
+            Dictionary<string, object> grade = LadderGrade((double)dashboard["score"]);
             dashboard["score"] = (double)dashboard["score"] + change;
+            dashboard["seasonCombatCount"] = (int)dashboard["seasonCombatCount"] + 1;
+            // The rival's heroes the player (the ladder's attacker) killed count toward the day's chest, from the time
+            // the next one may be earned until it is.
+            JObject kills = (JObject)dashboard["dailyKillCount"];
+            if ((long)kills["time"] <= Now() && string.IsNullOrEmpty((string)dashboard["dailyChestCode"]))
+            {
+                kills["value"] = (int)kills["value"] + PvpDead(battle, 2);
+                if ((int)kills["value"] >= LadderConfig("LADDER_DAILY_KILLING_REQUIRED"))
+                {
+                    dashboard["dailyChestCode"] = (string)grade["daily_chest_code"];
+                }
+            }
             dashboard["combatGame"] = null;
             result["scoreChange"] = change;
-            result["rewards"] = new JArray();
+            result["rewards"] = winnerId == _state.ActorId ? LadderWinRewards(grade, result) : new JArray();
             result["dashboard"] = dashboard.DeepClone();
+            JObject init = (JObject)result["combatInitDataVo"];
+            Func<string, JToken, string> team = (side, actor) => new JObject
+            {
+                ["actor"] = actor.DeepClone(),
+                ["form"] = new JArray(init[side]["members"].Select(m => new JObject { ["mercenaryId"] = m["prototypeId"], ["x"] = m["x"], ["y"] = m["y"], ["level"] = m["level"] })),
+            }.ToString(Newtonsoft.Json.Formatting.None);
+            ((JArray)_state.Dashboards["ladderCombats"]).Add(new JObject
+            {
+                ["id"] = long.Parse((string)battle.Game["id"]), ["combatType"] = 0, ["seasonId"] = dashboard["currentSeason"]["id"], ["pvpGameId"] = battle.Game["id"],
+                ["attackerId"] = battle.AttackerId, ["defenderId"] = battle.DefenderId, ["opponent"] = battle.Rivaler.DeepClone(), ["siteId"] = init["initMap"]["siteId"],
+                ["status"] = winnerId == battle.AttackerId ? 1 : 2, ["startTime"] = Now(), ["ranking"] = dashboard["ranking"], ["score"] = dashboard["score"],
+                ["scoreChange"] = change, ["attackTeam"] = team("initTeamAttack", battle.Challenger), ["defendTeam"] = team("initTeamDefense", battle.Rivaler),
+            });
             return result;
         }
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -59,18 +60,29 @@ public class PvpTests
         Click(GameSession.Field<UIButton>(formation, "_startButton"));
     }
 
+    // Issue 23's path from the main city: last season's chests, two battles over the real-time channel, their history and
+    // the replay of one, and the ladder's buttons after coming back to it.
     [Fact]
-    public void TheLadderShowsItsDashboardAndAMatchIsMadeAndFoughtOverTheRealTimeChannel()
+    public void TheLadderOpensItsChestsFightsTwoBattlesKeptInItsHistoryAndReplaysOne()
     {
         Assert.True(GameData.actor.level >= 3);
-        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<MainCityView>(), "_arena"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderActivatedView>()));
-        LadderActivatedView ladder = APIGame.viewManager.GetView<LadderActivatedView>();
+        LadderActivatedView ladder = OpenLadder();
         double score = GameData.initialBean.pvpDashboard.score;
         Assert.Equal(score.ToString(), GameSession.Field<UIText>(ladder, "_scoreText").text);
         Assert.EndsWith("12", GameSession.Field<UIText>(ladder, "_rankingText").text);
 
+        // Last season's chests wait: no battle until the season's is opened; each opens through the server.
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderSeasonChestView>()));
+        Assert.Equal(APIGame.LOC_TEXT("LADDER_TEXT_30"), ToastAfter(() => Click(GameSession.Field<UIButton>(ladder, "_battleBtn"))));
+        long gold = GameData.actor.GetMoney(91).amount;
+        OpenLadderChest("_backgroundImage");
+        Assert.Null(GameData.initialBean.pvpDashboard.seasonChestCode);
+        OpenLadderChest("_groupBackgroundImage");
+        Assert.Null(GameData.initialBean.pvpDashboard.groupChestCode);
+        Assert.True(GameData.actor.GetMoney(91).amount > gold);
+
         // No saved ladder team of three: the battle button warns, then opens the formation; its start saves the team.
+        ActorPvpLadderDashboard before = GameData.initialBean.pvpDashboard;
         Click(GameSession.Field<UIButton>(ladder, "_battleBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>()));
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
@@ -85,11 +97,8 @@ public class PvpTests
 
         // The battle is fought over the real-time channel: the player's roles on auto, the rival's turns from the server,
         // which keeps the battle too. Once the channel is lost midway: the game connects again and polls, and fights on.
-        Assert.True(Host.RunUntil(() => LadderUtils.startCallBack));
-        CombatProcess process = null;
-        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
+        CombatProcess process = LadderBattleStarted();
         CombatManager manager = GameSession.Field<CombatManager>(SingletonBase<CombatLogic>.GetInstance(), "_combatManager");
-        Assert.True(Host.RunUntil(() => manager.IsMyRound && manager.touchUIEnabled, 6000));
         CombatLadderMessage ladderMessage = GameSession.Field<CombatLadderMessage>(manager, "_ladderMessage");
         PVPSocket channel = GameSession.Field<PVPSocket>(ladderMessage, "_pvpSocket");
         _game.Server.DropPvpSockets();
@@ -97,16 +106,92 @@ public class PvpTests
         Assert.True(Host.RunUntil(() => GameSession.Field<long>(ladderMessage, "disConnectTime") != 0, 6000));
         Assert.True(Host.RunUntil(() => GameSession.Field<long>(ladderMessage, "disConnectTime") == 0, 20000));
         Assert.True(channel.IsOpen);
+        PvpLadderCombatFinishResult first = LadderBattleEnded(process);
+        string firstGame = LadderUtils.GAME_ID.ToString();
+
+        // The server's result is shown; the report's end button gave the ladder the new score, the season's battles one
+        // more, and the rival's heroes killed to the day's chest.
+        Assert.Equal(first.winnerId == GameData.actor.id ? 20 : -10, first.scoreChange);
+        ActorPvpLadderDashboard after = GameData.initialBean.pvpDashboard;
+        Assert.Equal(score + first.scoreChange, after.score);
+        Assert.Null(after.combatGame);
+        Assert.Equal(before.seasonCombatCount + 1, after.seasonCombatCount);
+        Assert.Equal(before.dailyKillCount.value + CombatBridge.GetInstance().GetCombatReport().combatStatus.defenseTeam.Count(r => r.hp <= 0), after.dailyKillCount.value);
+
+        // The second battle with the saved team.
+        Click(GameSession.Field<UIButton>(ladder, "_battleBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderWaitView>()));
+        PvpLadderCombatFinishResult second = LadderBattleEnded(LadderBattleStarted());
+        string secondGame = LadderUtils.GAME_ID.ToString();
+
+        // The history lists both, the newest first; the play button of one replays its record as it was fought.
+        Click(GameSession.Field<UIButton>(ladder, "_historyBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderCombatHistoryView>()));
+        LadderCombatHistoryView history = APIGame.viewManager.GetView<LadderCombatHistoryView>();
+        List<PvpLadderCombat> combats = GameSession.Field<List<PvpLadderCombat>>(history, "_historyVos");
+        Assert.Equal(new[] { secondGame, firstGame }, combats.Take(2).Select(c => c.pvpGameId));
+        Assert.Equal(first.scoreChange, combats[1].scoreChange);
+        Assert.Equal(second.winnerId == GameData.actor.id ? 1 : 2, combats[0].status);
+        TvideoItem row = null;
+        Assert.True(Host.RunUntil(() => (row = history.GetComponentsInChildren<TvideoItem>().FirstOrDefault(i => GameSession.Field<PvpLadderCombat>(i, "_historyVo") == combats[0])) != null));
+        Click(GameSession.Field<Button>(row, "_rightBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>(), 600));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+        CombatReportVO record = APIGame.viewManager.GetView<ArenaReportView>().replayCombatVO.reportVo;
+        Assert.Equal(combats[0].status, record.combatStatus.status);
+        Assert.Equal(record.combatStatus.status, CombatBridge.GetInstance().GetCombatReport().combatStatus.status);
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>(), 600));
+
+        // Back in the ladder from the main city, its buttons answer.
+        BackToMainCity();
+        ladder = OpenLadder();
+        Click(GameSession.Field<Button>(ladder, "_tvideoWallBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TvideoWallView>()));
+        APIGame.viewManager.PopViewUntil<LadderActivatedView>();
+        Click(GameSession.Field<UIButton>(ladder, "_historyBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderCombatHistoryView>()));
+        BackToMainCity();
+    }
+
+    private static LadderActivatedView OpenLadder()
+    {
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<MainCityView>(), "_arena"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderActivatedView>()));
+        return APIGame.viewManager.GetView<LadderActivatedView>();
+    }
+
+    // A chest of the ladder's chest window opens through the server and is shown; the window comes back for another.
+    private static void OpenLadderChest(string chest)
+    {
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderSeasonChestView>()));
+        Click(GameSession.Field<Image>(APIGame.viewManager.GetView<LadderSeasonChestView>(), chest));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 1200));
+        Host.RunUntil(() => !GameSession.Shown<HUDView>(), 300);
+        APIGame.viewManager.HideView<OpenChestView>();
+    }
+
+    // The battle of a matched ladder game, from its loading to the player's first turn.
+    private static CombatProcess LadderBattleStarted()
+    {
+        Assert.True(Host.RunUntil(() => LadderUtils.startCallBack));
+        CombatProcess process = null;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>() && (process = BattleProcess()) != null, 600));
+        CombatManager manager = GameSession.Field<CombatManager>(SingletonBase<CombatLogic>.GetInstance(), "_combatManager");
+        Assert.True(Host.RunUntil(() => manager.IsMyRound && manager.touchUIEnabled, 6000));
+        return process;
+    }
+
+    // The rest of the battle on auto; the server's result is shown and the report's end button goes back to the ladder.
+    private static PvpLadderCombatFinishResult LadderBattleEnded(CombatProcess process)
+    {
         process.SetAutoCombat(true);
         Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
-
-        // The server's result is shown; the report's end button gives the ladder the new score.
         PvpLadderCombatFinishResult result = APIGame.viewManager.GetView<ArenaReportView>()._pvpLadderCombatFinishResult;
         Assert.Same(process.pvpLadderCombatResunt, result);
-        Assert.Equal(result.winnerId == GameData.actor.id ? 20 : -10, result.scoreChange);
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_endButton"));
-        Assert.True(Host.RunUntil(() => GameData.initialBean.pvpDashboard.score == score + result.scoreChange && GameData.initialBean.pvpDashboard.combatGame == null, 600));
-        BackToMainCity();
+        Assert.True(Host.RunUntil(() => GameData.initialBean.pvpDashboard.combatGame == null && GameSession.Shown<LadderActivatedView>() && !GameSession.Shown<CombatView>(), 600));
+        return result;
     }
 
     private static CombatProcess BattleProcess()
@@ -115,14 +200,11 @@ public class PvpTests
         return manager == null ? null : GameSession.Field<CombatProcess>(manager, "_combatProcess");
     }
 
-    // The arena has no dashboard call of its own in this game: its dashboard comes with the notice its models send.
+    // The arena has no dashboard call of its own in this game: its dashboard came with the data after the login.
     private static void OpenArena()
     {
-        ActorArenaDashboard arena = JSON.Decode<ActorArenaDashboard>(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "seed.j.json")).Split("\"arenaDashboard\": ")[1].Split("\n    },\n    \"arenaRivals\"")[0] + "\n    }");
         APIGame.moduleManager.DispaterEventToModule("ArenaModule", "ArenaModule_show", null);
         Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaMainView>()));
-        arena.Notify(ActorArenaDashboard.ARENA_DASHBOARD_CHANGED, arena);
-        Host.RunUntil(() => false, 5);
     }
 
     [Fact]
@@ -187,6 +269,45 @@ public class PvpTests
         BackToMainCity();
     }
 
+    // The rank list's group board: its info button shows the chests of the places in a group of the board's grade.
+    [Fact]
+    public void TheLadderGroupBoardShowsTheChestsOfItsGrade()
+    {
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<MainCityView>(), "_pvpRankButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<RankListView>()));
+        RankListView view = APIGame.viewManager.GetView<RankListView>();
+        Assert.True(Host.RunUntil(() => GameSession.Field<List<RankPlayerVO>>(view, "_currentData") != null));
+        Click(GameSession.Field<UIButton>(view, "_infoButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderGroupRuleView>()));
+        int grade = APIGame.viewModelManager.rankListViewModel.myGroupGrade;
+        List<RankingAwardVO> chests = GameSession.Field<List<RankingAwardVO>>(APIGame.viewManager.GetView<LadderGroupRuleView>(), "_awardVos");
+        Assert.NotEmpty(chests);
+        Assert.Equal(DataHelper.GetLadderGroupRewards().Count(r => r.ladderGrade == grade), chests.Count);
+        BackToMainCity();
+    }
+
+    // The mine makes its resource on the server as the mine shows it growing: after a while away, it has more.
+    [Fact]
+    public void TheMineMakesItsResourceWhileThePlayerIsAway()
+    {
+        int first = MineResourceOnOpening();
+        BackToMainCity();
+        System.Threading.Thread.Sleep(3000);
+        int second = MineResourceOnOpening();
+        Assert.True(second >= first + 2, first + " then " + second);
+        BackToMainCity();
+    }
+
+    // The player's resource in the mine's dashboard as the server answers it when the mine opens.
+    private static int MineResourceOnOpening()
+    {
+        MineArenaViewModel model = APIGame.viewModelManager.mineArenaViewModel;
+        ActorSegPvpDashboard shown = model.dashboard;
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_mineMainButton"));
+        Assert.True(Host.RunUntil(() => model.dashboard != shown && GameSession.Shown<MineArenaView>()));
+        return model.dashboard.actorState.resource;
+    }
+
     [Fact]
     public void TheMineShowsItsStateFloorsAndDefenceHistory()
     {
@@ -207,8 +328,8 @@ public class PvpTests
         BackToMainCity();
     }
 
-    // The mine battle runs on the player's device with the server's random numbers, as a story battle does; the server's
-    // summary (winner, floors, what was robbed) is what the report shows.
+    // The mine battle runs on the player's device with the server's random numbers, as a story battle does; the server,
+    // which fought it from the same init data, reports it as it was fought (winner, floors, what was robbed).
     [Fact]
     public void AMineBattleIsFoughtToItsEndAndItsResultShown()
     {
@@ -239,12 +360,13 @@ public class PvpTests
         Assert.True(Host.RunUntil(() => GameSession.Shown<CombatView>(), 600));
         Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
         MineCombatStartData battle = APIGame.viewManager.GetView<ArenaReportView>().mineCombatStartData;
+        bool won = CombatBridge.GetInstance().GetCombatReport().combatStatus.status == 1;
         Assert.Equal(defender.actor.id, battle.summaryVo.defender.id);
-        Assert.Equal(GameData.actor.id.ToString(), battle.summaryVo.winnerId);
+        Assert.Equal(won ? GameData.actor.id.ToString() : defender.actor.id, battle.summaryVo.winnerId);
         Assert.Equal(floor, battle.summaryVo.preFloor);
-        Assert.Equal(System.Math.Min(floor, defender.floor), battle.summaryVo.postFloor);
+        Assert.Equal(won ? System.Math.Min(floor, defender.floor) : floor, battle.summaryVo.postFloor);
         IconText up = GameSession.Field<IconText>(APIGame.viewManager.GetView<ArenaReportView>(), "_playerUpRank");
-        Assert.True(up.gameObject.activeSelf);
+        Assert.Equal(won, up.gameObject.activeSelf);
         Assert.EndsWith("\n" + (floor - battle.summaryVo.postFloor), up.text);
 
         // The report's end button goes back to the mine, whose state is the server's after the battle.
