@@ -276,6 +276,7 @@ public class PvpTests
         Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<MainCityView>(), "_pvpRankButton"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<RankListView>()));
         RankListView view = APIGame.viewManager.GetView<RankListView>();
+        Assert.True(Host.RunUntil(() => GameSession.Field<List<RankPlayerVO>>(view, "_currentData") != null));
         Component group = GameSession.Field<Component>(GameSession.Field<System.Collections.IDictionary>(view, "TopBtnDicts")[RankListView.BtnName.GroupTipBtn], "btn");
         UIEventTriggerInScrollRect.Get(group.gameObject).onClick(group.gameObject);
         Assert.True(Host.RunUntil(() => GameSession.Field<int>(view, "_rankType") == (int)RankListView.BtnName.GroupTipBtn
