@@ -2700,3 +2700,22 @@ INSERT OR IGNORE INTO error_message (code, message) VALUES
     (60002, 'You have not entered this event.'),
     (60003, 'Not enough diamonds to enter.'),
     (60004, 'Wrong access code.');
+
+-- r
+-- The ladder's rewards: the season's chest by the final ranking and by the grade reached, the weekly chest by the
+-- score, the group's chest by the grade and the place in the group, and the cards a won game gives by the grade.
+INSERT OR IGNORE INTO ladder_season_chest (ranking, chest_code) VALUES
+    (1, 'WOODEN_CHEST'), (10, 'WOODEN_CHEST'), (100, 'WOODEN_CHEST');
+INSERT OR IGNORE INTO ladder_season_grade_chest (grade, chest_code) VALUES
+    (1, 'WOODEN_CHEST'), (2, 'WOODEN_CHEST'), (3, 'WOODEN_CHEST');
+INSERT OR IGNORE INTO ladder_weekly_chest (score, chest_code) VALUES
+    (100, 'WOODEN_CHEST'), (500, 'WOODEN_CHEST'), (1000, 'WOODEN_CHEST');
+INSERT INTO ladder_group_reward (ladder_grade, ranking, chest_code) VALUES
+    (1, 1, 'WOODEN_CHEST'), (1, 3, 'WOODEN_CHEST'), (1, 10, 'WOODEN_CHEST'),
+    (2, 1, 'WOODEN_CHEST'), (2, 3, 'WOODEN_CHEST'), (2, 10, 'WOODEN_CHEST'),
+    (3, 1, 'WOODEN_CHEST'), (3, 3, 'WOODEN_CHEST'), (3, 10, 'WOODEN_CHEST');
+INSERT INTO ladder_grade_mercenary_reward (grade, rarity, amount) VALUES
+    (1, 1, 1), (2, 1, 2), (3, 1, 2), (3, 2, 1);
+-- A ladder chest asked for when there is none.
+INSERT OR IGNORE INTO error_message (code, message) VALUES
+    (7302, 'There is no chest to open.');
