@@ -1648,3 +1648,22 @@ INSERT INTO chapter (id, type, sn, name, required_level, resource_code, hint_typ
     (5, 5, 1, 'Arena of Champions', 1, 'chapter_5', 0);
 INSERT INTO site (id, chapter_id, sn, type, name, description, required_level, attacker_team_id, attacker_member_limit, defender_team_id, defender_member_limit, map_id, challenge_chance, round_limit, star_round_limit, reward, client_check, hidden_component, hint, unlock_function, sound_opening) VALUES
     (501, 5, 1, 5, 'Champions'' Ring', 'Two teams meet in the ring.', 1, 0, 3, 0, 3, 1, 0, 9, 9, '', '', '', 0, '', 'bgm_battle_1');
+
+-- o
+-- The memberships the store offers (the shop's monthly-card cell and the membership screen read three of each level:
+-- 7, 30 and 360 days, in order of sn): the plain membership (level 1, 601 being the 30 days') and the premium one (level 2).
+INSERT OR IGNORE INTO iap_membership (id, sn, name, duration, membership_id, vip_value) VALUES
+    (602, 0, 'Membership', 7, 1, 0),
+    (603, 3, 'Membership', 360, 1, 0),
+    (611, 11, 'Premium Membership', 7, 2, 0),
+    (612, 12, 'Premium Membership', 30, 2, 0),
+    (613, 13, 'Premium Membership', 360, 2, 0);
+-- The line under each membership offer (InitialBean.iapMemberships' misc).
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('MEMBERSHIP_MISC_7', 'A week to try'),
+    ('MEMBERSHIP_MISC_30', 'Most chosen'),
+    ('MEMBERSHIP_MISC_360', 'Best value');
+-- The membership's accumulated-days chest (membership_accumulate_chest's MEMBERSHIP_90_DAYS), which the member centre
+-- shows to every member.
+INSERT OR IGNORE INTO chest (code, type, name, params, money_min, money_max, bonus_min, bonus_max, total_mercenary_amount, special_mercenary, resource_code, bonus_chance, legendary_chance) VALUES
+    ('MEMBERSHIP_90_DAYS', 1, 'Member Chest', 0, '91|200', '91|400', '92|10', '92|30', 6, 0, 'chest_wooden', 0.1, 0);

@@ -98,11 +98,43 @@ namespace GameServer
             return EcoChanged(true, acquisitions, ECO_CRYSTAL);
         }
 
-        // cmd=syncSubscription: the store's subscription the client saw; kept with the actor.
+        // cmd=syncSubscription: the store's subscription (SubscriptionVO) of an order. Only an order whose receipt the
+        // server completed (recallByGooglePlay) for that product makes the actor a member, of its option's membership
+        // for the option's days from the purchase; the answer's membership message tells the game. Else nothing is granted.
         [GameCommand("syncSubscription")]
         private JToken SyncSubscription(NameValueCollection f)
         {
-            return Result(true);
+            JObject subscription = string.IsNullOrEmpty(f["subscription"]) ? null : JObject.Parse(f["subscription"]);
+            long orderId = 0;
+            JObject order = subscription != null && long.TryParse((string)subscription["orderId"], out orderId) ? FindOrder(orderId) : null;
+            JObject option = order == null ? null : FindTopupOption((int)order["optionId"]);
+            JToken days = option == null ? null : _state.Dashboards["membershipDays"][option["gameOptionId"].ToString()];
+            if (days == null || (int)order["type"] != ECO_ORDER_COMPLETED || (string)subscription["subscriptionId"] != (string)option["productId"])
+            {
+                throw new ServerError(ECO_ORDER_NOT_VALID, "subscription not valid " + orderId);
+            }
+            JObject membership = _state.Actor["membership"] as JObject ?? new JObject
+            {
+                ["nextDailyClaimTime"] = 0,
+                ["nextGuildRewardSentTime"] = 0,
+                ["nextWeeklyClaimTimes"] = new JObject(),
+                ["receivedAccumulateAwardDays"] = 0,
+            };
+            long activeTime = (long)subscription["activeTime"];
+            membership["subscription"] = new JObject
+            {
+                ["iapId"] = option["gameOptionId"],
+                ["subscriptionId"] = option["productId"],
+                ["activeTime"] = activeTime,
+                ["expireTime"] = activeTime + (int)days * 86400000L,
+                ["freeTrial"] = false,
+                ["expireOverride"] = false,
+            };
+            membership["isSynced"] = true;
+            _state.Actor["membership"] = membership;
+            JObject answer = Result(true);
+            answer["messages"] = new JObject { ["membership"] = new JArray(membership.DeepClone()) };
+            return answer;
         }
 
         private JObject FindTopupOption(int id)
@@ -422,23 +454,65 @@ namespace GameServer
         [GameCommand("collectMembershipRewards")]
         private JToken CollectMembershipRewards(NameValueCollection f)
         {
+            JObject membership = EcoMembership();
+            int rewardType = EcoInt(f, "rewardType");
+            if (rewardType != 1 && rewardType != 2)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no membership reward " + rewardType);
+            }
+            var acquisitions = new JArray();
+            if (!EcoCollectMembershipReward(membership, rewardType, acquisitions))
+            {
+                throw new ServerError(ECO_ALREADY_COLLECTED, rewardType == 1 ? "daily reward already collected" : "no weekly reward today");
+            }
+            return EcoChanged(membership.DeepClone(), acquisitions, (int)acquisitions[0]["targetId"]);
+        }
+
+        // cmd=collectAllMembershipRewards: every reward the member has waiting, the daily one and the weekly one in its
+        // day. Answers Result<ActorMembershipRewardCollectResult> (the dashboard after) with the rewards in the changes.
+        [GameCommand("collectAllMembershipRewards")]
+        private JToken CollectAllMembershipRewards(NameValueCollection f)
+        {
+            JObject membership = EcoMembership();
+            var acquisitions = new JArray();
+            var currencies = new List<int>();
+            for (int rewardType = 1; rewardType <= 2; rewardType++)
+            {
+                if (EcoCollectMembershipReward(membership, rewardType, acquisitions))
+                {
+                    currencies.Add((int)acquisitions[acquisitions.Count - 1]["targetId"]);
+                }
+            }
+            if (acquisitions.Count == 0)
+            {
+                throw new ServerError(ECO_ALREADY_COLLECTED, "no membership reward waiting");
+            }
+            var result = new JObject { ["dashboard"] = EcoMembershipBoard(), ["collectedGifts"] = new JArray() };
+            return EcoChanged(result, acquisitions, currencies.ToArray());
+        }
+
+        private JObject EcoMembership()
+        {
             JObject membership = _state.Actor["membership"] as JObject;
             if (membership == null || (long)membership["subscription"]["expireTime"] < Now())
             {
                 throw new ServerError(ECO_NOT_A_MEMBER, "not a member");
             }
-            int rewardType = EcoInt(f, "rewardType");
-            JToken reward = _state.Dashboards["membershipRewards"][rewardType.ToString()];
-            var acquisitions = new JArray();
+            return membership;
+        }
+
+        // The member's reward of the type (1 daily, 2 weekly) if it waits: granted, and its next time set.
+        private bool EcoCollectMembershipReward(JObject membership, int rewardType, JArray acquisitions)
+        {
             if (rewardType == 1)
             {
                 if ((long)membership["nextDailyClaimTime"] > Now())
                 {
-                    throw new ServerError(ECO_ALREADY_COLLECTED, "daily reward already collected");
+                    return false;
                 }
                 membership["nextDailyClaimTime"] = NextUtcMidnight();
             }
-            else if (rewardType == 2)
+            else
             {
                 JObject weekly = membership["nextWeeklyClaimTimes"] as JObject;
                 string level = null;
@@ -454,17 +528,14 @@ namespace GameServer
                 }
                 if (level == null)
                 {
-                    throw new ServerError(ECO_ALREADY_COLLECTED, "no weekly reward today");
+                    return false;
                 }
                 weekly[level] = (long)weekly[level] + 7 * 86400000L;
             }
-            else
-            {
-                throw new ServerError(ECO_NOT_FOR_SALE, "no membership reward " + rewardType);
-            }
+            JToken reward = _state.Dashboards["membershipRewards"][rewardType.ToString()];
             EcoAddMoney((int)reward["currency"], (int)reward["amount"], acquisitions);
             _state.Dashboards["membershipDashboard"]["membership"] = membership.DeepClone();
-            return EcoChanged(membership.DeepClone(), acquisitions, (int)reward["currency"]);
+            return true;
         }
 
         private JObject EcoMembershipBoard()

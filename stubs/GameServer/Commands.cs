@@ -308,7 +308,7 @@ namespace GameServer
             {
                 ["mineDashboard"] = _state.Dashboards["mineDashboard"].DeepClone(),
                 ["mineCombatHistories"] = _state.Dashboards["mineCombatHistories"].DeepClone(),
-                ["membership"] = _state.Dashboards["membershipDashboard"].DeepClone(),
+                ["membership"] = EcoMembershipBoard(),
             });
         }
 

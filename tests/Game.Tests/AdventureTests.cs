@@ -124,6 +124,7 @@ public class AdventureTests
     public void TheEndlessWarShowsItsDashboardABattleItsBossChestAndARaid()
     {
         Assert.True(_game.InMainCity);
+        EconomyTests.SetMember(_game, true);
         City.OpenEndlessWar(null);
         Assert.True(Host.RunUntil(() => GameSession.Shown<EndlessWarMainView>(), 1200));
         EndlessWarModel model = APIGame.viewModelManager.endlessWarModel;
@@ -166,10 +167,11 @@ public class AdventureTests
         APIGame.viewManager.GetView<OpenChestView>().Close();
         Assert.True(Host.RunUntil(() => !claim.gameObject.activeSelf, 1200));
         Assert.Equal(0, model.currentStatus);
-        // The seeded member's raid button takes the passed chapter.
+        // The member's raid button takes the passed chapter.
         Click(GameSession.Field<Button>(view, "_moppingUpBtn"));
         Assert.True(Host.RunUntil(() => model.currentStatus == (int)ChestStatus.NOT_FINISH_CLEAR && claim.gameObject.activeSelf, 1200));
         BackToCity();
+        EconomyTests.SetMember(_game, false);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -182,7 +183,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void TheMemberCentreShowsTheDailyRewardAndItIsCollectedFromTheServer()
+    public void TheMemberCentreShowsTheDailyRewardItIsCollectedAndGetAllCollectsTheWeeklyOne()
     {
         Assert.True(_game.InMainCity);
         // The daily reward comes back at UTC midnight: a claim in its last seconds would be open again at once.
@@ -191,12 +192,8 @@ public class EconomyTests
         {
             System.Threading.Thread.Sleep((int)toMidnight + 1000);
         }
-        ActorMembership membership = GameData.actor.membership;
-        Assert.True(membership.subscription.expireTime > TimeUtil.ServerMilliseconds);
-        Assert.True(membership.nextDailyClaimTime < TimeUtil.ServerMilliseconds);
+        SetMember(_game, true);
         MainCityMonthlyCardView card = GameSession.Field<MainCityMonthlyCardView>(APIGame.viewManager.GetView<MainCityView>(), "monthlyCardView");
-        // The game's own refresh of the main city's member button (sent when the membership changes).
-        Game.DispatchEvent("MEMBERSHIP_SYNC");
         Assert.True(Host.RunUntil(() => GameSession.Field<GameObject>(card, "_redPointEffectObj").activeSelf, 1200));
         long crystal0 = GameData.actor.GetMoney(92).amount;
 
@@ -204,6 +201,10 @@ public class EconomyTests
         Assert.True(Host.RunUntil(() => GameSession.Shown<MemberCentreView>(), 1200));
         Host.RunUntil(() => false, 10);
         Assert.Equal("Member Centre", GameSession.Field<UIText>(APIGame.viewManager.GetView<MemberCentreView>(), "_titleText").text);
+        // The daily reward's row is below the member's accumulated-days chest and the weekly reward: scrolled to.
+        TableView rows = GameSession.Field<TableView>(APIGame.viewManager.GetView<MemberCentreView>(), "_tableView");
+        rows.scrollY = rows.GetScrollYForRow(2, true);
+        Host.RunUntil(() => false, 10);
         MemberItem daily = APIGame.viewManager.GetView<MemberCentreView>().GetComponentsInChildren<MemberItem>(true)
             .First(i => i.gameObject.activeSelf && GameSession.Field<MemberItem.RewardType>(i, "_rewardType") == MemberItem.RewardType.DAILY_REWARD_ITEM);
         Assert.Equal("x200", GameSession.Field<UIText>(daily, "_amountText").text);
@@ -214,8 +215,102 @@ public class EconomyTests
         MemberCentreView centre = APIGame.viewManager.GetView<MemberCentreView>();
         Assert.True(Host.RunUntil(() => GameSession.Field<MembershipDashboard>(centre, "_guildCentreDashboard").membership.nextDailyClaimTime > TimeUtil.ServerMilliseconds, 1200));
         Assert.False(daily.gameObject.activeSelf);
-        Assert.False(GameSession.Field<UIButton>(centre, "_getAllBtn").interactable);
+
+        // "Get all" collects what is left: the weekly reward of the day.
+        long gold0 = GameData.actor.GetMoney(91).amount;
+        Click(GameSession.Field<UIButton>(centre, "_getAllBtn"));
+        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(91).amount == gold0 + 5000, 1200));
+        Assert.True(Host.RunUntil(() => GameSession.Field<MembershipDashboard>(centre, "_guildCentreDashboard").membership.nextWeeklyClaimTimes["1"] > TimeUtil.ServerMilliseconds, 1200));
+        Assert.Equal(crystal0 + 200, GameData.actor.GetMoney(92).amount);
         BackToMainCity();
+        SetMember(_game, false);
+    }
+
+    [Fact]
+    public void TheMembershipOffersOpenFromTheMemberButtonAndTheShopAndTheirPurchaseIsLeftUnpaid()
+    {
+        Assert.True(_game.InMainCity);
+        Assert.False(GameUtil.CheckMemberShip(MembershipParams.LOW));
+        MainCityMonthlyCardView card = GameSession.Field<MainCityMonthlyCardView>(APIGame.viewManager.GetView<MainCityView>(), "monthlyCardView");
+
+        // No member: the member button offers the plain membership's three offers, the store's prices.
+        Click(GameSession.Field<UIButton>(card, "_selfBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<SubscriptionView>(), 600));
+        SubscriptionView offers = APIGame.viewManager.GetView<SubscriptionView>();
+        Assert.Equal(new[] { 1, 1, 1 }, offers.CurShopMembershipVo.Select(o => o.iapMembership.membershipId));
+        Assert.Equal(new[] { "US$2.99", "US$0.99" }, new[] { GameSession.Field<UIText>(offers, "_item2PriceText").text, GameSession.Field<UIText>(offers, "_item3PriceText").text });
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<Toast>(), 1200));
+        Click(GameSession.Field<UIButton>(offers, "_buyButton"));
+        AssertUnpaid();
+        Assert.False(GameSession.Shown<SubscriptionView>());
+
+        // The shop's monthly-card cell offers them too, with the membership's details; its offer is left unpaid as well.
+        ShopTotalView shop = OpenShop();
+        Assert.True(GameSession.Field<GameObject>(shop, "monthlyCardCell").activeSelf);
+        ShopMonthlyCardView.SubscriptionItem offer = shop.GetComponentsInChildren<ShopMonthlyCardView.SubscriptionItem>(true)[1];
+        Assert.Equal("US$2.99", GameSession.Field<UIText>(offer, "_priceText").text);
+        UIEventTriggerInScrollRect.Get(GameSession.Field<UIButton>(offer, "_infoBtn")).onClick(null);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<SubscriptionDetialView>(), 600));
+        APIGame.viewManager.GetView<SubscriptionDetialView>().Close();
+        UIEventTriggerInScrollRect.Get(GameSession.Field<UIButton>(offer, "_getBtn")).onClick(null);
+        AssertUnpaid();
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void AMembershipTheStoreReportsPaidMakesThePlayerAMember()
+    {
+        Assert.True(_game.InMainCity);
+        MainCityMonthlyCardView card = GameSession.Field<MainCityMonthlyCardView>(APIGame.viewManager.GetView<MainCityView>(), "monthlyCardView");
+        Click(GameSession.Field<UIButton>(card, "_selfBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<SubscriptionView>(), 600));
+        UnityPlayerActivity.PayNextPayment = true;
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<SubscriptionView>(), "_buyButton"));
+
+        // The store's receipt, checked by the server, and the subscription synced: a member of the offer's 360 days.
+        Assert.True(Host.RunUntil(() => GameUtil.CheckMemberShip(MembershipParams.LOW), 1200));
+        ActorSubscription subscription = GameData.actor.membership.subscription;
+        Assert.Equal(603, subscription.iapId);
+        Assert.Equal(360 * 86400000L, subscription.expireTime - subscription.activeTime);
+        Assert.Empty(GameUtil.InPurchasingIap);
+
+        // The member button now shows the member's rewards.
+        Assert.True(Host.RunUntil(() => GameSession.Field<GameObject>(card, "_redPointEffectObj").activeSelf, 1200));
+        BackToMainCity();
+        SetMember(_game, false);
+    }
+
+    // The store answers unpaid: the player is told, nothing is granted, no purchase is left open.
+    private static void AssertUnpaid()
+    {
+        long crystal0 = GameData.actor.GetMoney(92).amount;
+        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>()
+            && GameSession.Field<UIText>(APIGame.viewManager.GetView<Toast>(), "_text").text == "The purchase was cancelled.", 600));
+        Assert.Empty(GameUtil.InPurchasingIap);
+        Assert.False(GameUtil.CheckMemberShip(MembershipParams.LOW));
+        Assert.Equal(crystal0, GameData.actor.GetMoney(92).amount);
+        Host.RunUntil(() => !GameSession.Shown<Toast>(), 1200);
+    }
+
+    // Makes the player a member of the plain membership (iap 601) for 30 days from now, its daily and weekly rewards due
+    // today, or no member, by the test's own edit of the server stand-in's player state; the game learns it as it does,
+    // at its next login.
+    public static void SetMember(BootedGame game, bool member)
+    {
+        object state = GameSession.Field<object>(GameSession.Field<object>(game.Server, "_commands"), "_state");
+        long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        GameSession.Field<JObject>(state, "Actor")["membership"] = !member ? null : JObject.FromObject(new
+        {
+            subscription = new { iapId = 601, subscriptionId = "membership_30", activeTime = now, expireTime = now + 30 * 86400000L, freeTrial = false, expireOverride = false },
+            nextDailyClaimTime = 0,
+            nextGuildRewardSentTime = now + 30 * 86400000L,
+            nextWeeklyClaimTimes = new JObject { ["1"] = now - now % 86400000L },
+            receivedAccumulateAwardDays = 0,
+            isSynced = true,
+        });
+        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), () => GameUtil.CheckMemberShip(MembershipParams.LOW) == member));
+        Host.RunUntil(() => !GameSession.Shown<HUDView>(), 300);
+        APIGame.viewManager.PopViewUntil<MainCityView>();
     }
 
     private ShopTotalView OpenShop()

@@ -191,7 +191,21 @@ public static partial class GameUtil
     private static void ShowShop(int page)
     {
         bool shown = false;
-        Action show = delegate
+        LoadShopOptions(page, delegate
+        {
+            if (!shown)
+            {
+                shown = true;
+                APIGame.moduleManager.DispaterEventToModule("ShopModule", "ShopTotalModule_show", page);
+            }
+        });
+    }
+
+    // The store's topup options (loaded once) and the products the store sells go to the shop's view model with the
+    // dashboard notice; then loaded (when given) is called.
+    private static void LoadShopOptions(int page, Action loaded)
+    {
+        Action notify = delegate
         {
             Payment.FilterThirdPartyTopupOption(delegate(Dictionary<int, List<PaymentIap>> supportOptions, Dictionary<int, List<PaymentIap>> thirdPartyProducts)
             {
@@ -200,20 +214,19 @@ public static partial class GameUtil
                 {
                     dashboard.Notify(ActorShopDashboard.SHOP_DASHBOARD_CHANGED, Tuple.Create(page, dashboard, new object[] { supportOptions, thirdPartyProducts }));
                 }
-                if (!shown)
+                if (loaded != null)
                 {
-                    shown = true;
-                    APIGame.moduleManager.DispaterEventToModule("ShopModule", "ShopTotalModule_show", page);
+                    loaded();
                 }
             });
         };
         if (Payment.topupOptionBoard == null)
         {
-            Payment.InitPaymentList(show);
+            Payment.InitPaymentList(notify);
         }
         else
         {
-            show();
+            notify();
         }
     }
 

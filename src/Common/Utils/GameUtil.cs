@@ -209,12 +209,15 @@ public static partial class GameUtil
         return urls[0];
     }
 
+    // The shop's dashboard of the entry; the store's offers are loaded with it, so that the screens that sell them
+    // (the membership, the shop's cells) know them before the shop opens.
     public static void SetShopDashboard(ActorShopDashboard dashboard)
     {
         GameData.initialBean.shopDashboard = dashboard;
         if (dashboard != null)
         {
             dashboard.Notify(ActorShopDashboard.SHOP_DASHBOARD_CHANGED);
+            LoadShopOptions(-1, null);
         }
     }
 
@@ -223,12 +226,14 @@ public static partial class GameUtil
         GameData.actorEntrustTaskDashboard = dashboard;
     }
 
+    // The membership dashboard of the entry comes after the main city opened: its member button is refreshed.
     public static void SetMemberShipDashboard(MembershipDashboard dashboard)
     {
         GameData.membershipDashboard = dashboard;
         if (dashboard != null && GameData.actor != null)
         {
             GameData.actor.membershipTime = dashboard.membershipTime;
+            Game.DispatchEvent("MEMBERSHIP_SYNC");
         }
     }
 

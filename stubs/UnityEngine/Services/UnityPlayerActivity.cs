@@ -22,6 +22,12 @@ namespace UnityEngine
             { "diamonds_80", "US$0.99" },
             { "diamonds_550", "US$4.99" },
             { "monthly_card", "US$4.99" },
+            { "membership_7", "US$0.99" },
+            { "membership_30", "US$2.99" },
+            { "membership_360", "US$29.99" },
+            { "premium_7", "US$1.99" },
+            { "premium_30", "US$5.99" },
+            { "premium_360", "US$59.99" },
         };
 
         // Stand-in only, for tests: when set, the next payment is answered as paid, with a purchase of the asked product.

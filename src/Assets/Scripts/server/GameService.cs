@@ -251,12 +251,12 @@ public static partial class GameService
         ShareVideo(JSON.Encode(shareWithActorInfo), videoType, videoId, handler);
     }
 
-    // Sent without a callback: the outcome is only logged.
+    // Sent without a callback: the answer's messages (the membership it made) are applied, a failure only logged.
     public static void SyncSubscription(SubscriptionVO subscription)
     {
         PostResult<bool>("syncSubscription", delegate(ServiceResponse response)
         {
-            if (!response.ok)
+            if (!GameUtil.CheckResponse(response, false))
             {
                 Log.Error("SyncSubscription failed:", Utils.ToSafeString(response.error));
             }
