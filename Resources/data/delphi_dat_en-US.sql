@@ -849,8 +849,8 @@ CREATE TABLE task (
     alternative_award_code TEXT
 );
 INSERT INTO task (id, type, sn, name, icon, description, min_level, path, award_code, credit, progress_template, progress_requirement, alternative_award_code) VALUES
-    (1, 1, 1, 'First Steps', 'task_icon_1', 'Clear the stage Forest Edge.', 1, 'story', 'SITE_101', '', '{0}/1', 1, ''),
-    (2, 1, 2, 'Into the Woods', 'task_icon_1', 'Clear the stage Goblin Camp.', 1, 'story', 'SITE_103', '', '{0}/1', 1, '');
+    (1, 1, 1, 'First Steps', 'task_icon_1', 'Clear the stage Forest Edge.', 1, 'openSite', 'SITE_101', '', '{0}/1', 1, ''),
+    (2, 1, 2, 'Into the Woods', 'task_icon_1', 'Clear the stage Goblin Camp.', 1, 'openSite', 'SITE_103', '', '{0}/1', 1, '');
 
 CREATE TABLE new_guide (
     id INTEGER PRIMARY KEY,
@@ -1220,7 +1220,7 @@ INSERT OR IGNORE INTO client_config ("key", value) VALUES
 -- Daily tasks (type 4 = random daily): their credit fills the daily credit chest.
 INSERT INTO task (id, type, sn, name, icon, description, min_level, path, award_code, credit, progress_template, progress_requirement, alternative_award_code) VALUES
     (101, 4, 101, 'Daily Battles', 'task_icon_1', 'Win 3 battles today.', 1, 'openSite', 'TASK_DAILY_101', '10', '{0}/3', 3, ''),
-    (102, 4, 102, 'Daily Upgrade', 'task_icon_1', 'Upgrade a hero today.', 1, 'showTip', 'TASK_DAILY_102', '10', '{0}/1', 1, '');
+    (102, 4, 102, 'Daily Upgrade', 'task_icon_1', 'Upgrade a hero today.', 1, 'showTip;TASK_TIP_102', 'TASK_DAILY_102', '10', '{0}/1', 1, '');
 INSERT INTO award (code, sn, target_type, target_id, target_code, amount) VALUES
     ('TASK_DAILY_101', 1, 4, 91, '', 30),
     ('TASK_DAILY_102', 1, 4, 91, '', 40);
@@ -1667,3 +1667,6 @@ INSERT OR IGNORE INTO local ("key", text) VALUES
 -- shows to every member.
 INSERT OR IGNORE INTO chest (code, type, name, params, money_min, money_max, bonus_min, bonus_max, total_mercenary_amount, special_mercenary, resource_code, bonus_chance, legendary_chance) VALUES
     ('MEMBERSHIP_90_DAYS', 1, 'Member Chest', 0, '91|200', '91|400', '92|10', '92|30', 6, 0, 'chest_wooden', 0.1, 0);
+-- The tip of the daily upgrade task (its path showTip;TASK_TIP_102).
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('TASK_TIP_102', 'Open a hero from the heroes screen and upgrade it.');

@@ -280,6 +280,57 @@ public class EconomyTests
         SetMember(_game, false);
     }
 
+    [Fact]
+    public void EachTasksButtonLeadsWhereItSays()
+    {
+        Assert.True(_game.InMainCity);
+        // The story task not yet done: its screen's button leads to the story's chapters.
+        DailyTaskView tasks = OpenTasks();
+        TapTask(tasks, 2);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TaskUncompletedView>(), 600));
+        Click(APIGame.viewManager.GetView<TaskUncompletedView>().GetComponent<UIComponents>().buttons[0]);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<StoryView>(), 1200));
+        BackToMainCity();
+
+        // A daily task replaced by the pool's one, whose screen tells where it is done; replaced back.
+        tasks = OpenTasks();
+        ReplaceTask(tasks, 101, 102);
+        TapTask(tasks, 102);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TaskUncompletedView2>(), 600));
+        Assert.Equal(APIGame.LOC_TEXT("TASK_TIP_102"), APIGame.viewManager.GetView<TaskUncompletedView2>().GetComponent<UIComponents>().texts[2].text);
+        APIGame.viewManager.GetView<TaskUncompletedView2>().Close();
+        ReplaceTask(tasks, 102, 101);
+        BackToMainCity();
+    }
+
+    private static DailyTaskView OpenTasks()
+    {
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<HeaderView>(), "_taskButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<DailyTaskView>(), 600));
+        return APIGame.viewManager.GetView<DailyTaskView>();
+    }
+
+    private static TaskItem ShownTask(DailyTaskView tasks, int id)
+    {
+        return GameSession.Field<List<TaskItem>>(tasks, "_taskItemList").FirstOrDefault(i => i.gameObject.activeSelf && i.actorTask.task.id == id);
+    }
+
+    private static void TapTask(DailyTaskView tasks, int id)
+    {
+        TaskItem task = ShownTask(tasks, id);
+        UIEventTriggerInScrollRect.Get(task.gameObject).onClick(task.gameObject);
+    }
+
+    // The task's replace button, confirmed: the server swaps it for the pool's next.
+    private static void ReplaceTask(DailyTaskView tasks, int id, int next)
+    {
+        UIButton replace = ShownTask(tasks, id).canReplaceButton;
+        UIEventTriggerInScrollRect.Get(replace.gameObject).onClick(replace.gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>(), 600));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
+        Assert.True(Host.RunUntil(() => ShownTask(tasks, next) != null, 1200));
+    }
+
     // The store answers unpaid: the player is told, nothing is granted, no purchase is left open.
     private static void AssertUnpaid()
     {
