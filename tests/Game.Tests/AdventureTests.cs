@@ -216,6 +216,11 @@ public class AdventureTests
         TrialViewModel trial = APIGame.viewModelManager.trialViewModel;
         Assert.True(Host.RunUntil(() => trial.dashboard.chest == null, 1200));
         Assert.Equal(result.star > 0 ? 1 : 0, trial.dashboard.chapters[31].sites[1].status);
+        // The floor's chest, closed now, shows what it holds.
+        UIEventTriggerInScrollRect.Get(floorButton).onClick(floorButton);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>(), 600));
+        Click(GameSession.Field<GameObject>(APIGame.viewManager.GetView<TowerLevelView>(), "chestClick"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<PredefinedChestView>(), 600));
         BackToCity();
     }
 
