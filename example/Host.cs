@@ -13,6 +13,13 @@ public static class Host
     {
         // The site icons of the story map carry no SiteObj: StoryView adds and initializes one on each.
         Engine.PrefabsLack(typeof(SiteObj));
+        // Nor do the shop's offer cells: ShopTotalView adds and initializes the cell script of each offer.
+        foreach (Type cell in new[] { typeof(ShopPromotionCard), typeof(ShopPromotionChest), typeof(ShopPromotionReelectChest),
+            typeof(ShopPromotionOneOfTwoChest), typeof(ShopPromotionLuckyChest), typeof(ShopPromotionRepeatableChest),
+            typeof(LuckyBagCell), typeof(LotteryShopCell) })
+        {
+            Engine.PrefabsLack(cell);
+        }
         Camera frontCamera = new GameObject("FrontUICamera").AddComponent<Camera>();
         new GameObject("BackUICamera").AddComponent<Camera>();
         new GameObject("BackSceneCamera").AddComponent<Camera>();

@@ -1670,3 +1670,16 @@ INSERT OR IGNORE INTO chest (code, type, name, params, money_min, money_max, bon
 -- The tip of the daily upgrade task (its path showTip;TASK_TIP_102).
 INSERT OR IGNORE INTO local ("key", text) VALUES
     ('TASK_TIP_102', 'Open a hero from the heroes screen and upgrade it.');
+-- The shop's daily deals (goods 1-3 are the day's deals; 4-6 unlock at higher levels), the real-money chest pack
+-- promotion (iap 701) and the lucky chest of the lucky chest promotion, which may hold a legendary hero.
+INSERT OR IGNORE INTO goods (id, required_level, goods_code) VALUES
+    (1, 1, 'DAILY_DEAL_1'),
+    (2, 1, 'DAILY_DEAL_2'),
+    (3, 1, 'DAILY_DEAL_3'),
+    (4, 20, 'DAILY_DEAL_4'),
+    (5, 25, 'DAILY_DEAL_5'),
+    (6, 30, 'DAILY_DEAL_6');
+INSERT OR IGNORE INTO iap_promotion (id, sn, name) VALUES
+    (701, 1, 'Chest Pack');
+INSERT OR IGNORE INTO chest (code, type, name, params, money_min, money_max, bonus_min, bonus_max, total_mercenary_amount, special_mercenary, resource_code, bonus_chance, legendary_chance) VALUES
+    ('LUCKY_CHEST', 4, 'Lucky Chest', 0, '91|40', '91|40', '92|0', '92|0', 3, 0, 'chest_wooden', 0, 10);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -20,6 +21,8 @@ namespace GameServer
         private const int ECO_CRYSTAL = 92;
         private const int ECO_MERCENARY = 1;
         private const int ECO_CURRENCY = 4;
+
+        private readonly Random _ecoRandom = new Random();
 
         private const int ECO_ORDER_INITIATED = 1;
         private const int ECO_ORDER_COMPLETED = 2;
@@ -340,12 +343,18 @@ namespace GameServer
             return answer;
         }
 
+        // The cards are the actor's; a hero it lacks joins it with them.
         private JObject EcoAddCards(JObject cards, JArray acquisitions)
         {
             var mercenaries = new JObject();
             foreach (KeyValuePair<string, JToken> card in cards)
             {
                 JObject owned = (JObject)_state.Actor["mercenaries"][card.Key];
+                if (owned == null)
+                {
+                    owned = new JObject { ["actorId"] = _state.ActorId, ["mercenaryId"] = int.Parse(card.Key), ["level"] = 1, ["amount"] = 0 };
+                    _state.Actor["mercenaries"][card.Key] = owned;
+                }
                 owned["amount"] = (int)owned["amount"] + (int)card.Value;
                 mercenaries[card.Key] = owned.DeepClone();
                 acquisitions.Add(EcoAcquisition(ECO_MERCENARY, int.Parse(card.Key), (int)card.Value));
@@ -361,6 +370,203 @@ namespace GameServer
                 list.Add(new JObject { ["id"] = int.Parse(card.Key), ["value"] = card.Value });
             }
             return list;
+        }
+
+        // ---- the shop's offers (promotions, daily deals, lucky bag, lottery) ----
+
+        private JObject EcoShopBoard
+        {
+            get { return (JObject)_state.Initial["shopDashboard"]; }
+        }
+
+        // cmd=buyPromotion: a promotion of the shop's dashboard, for its money ("iap" ones the store sells), while buys are
+        // left: the price spent, its contents given (its cards; a chest's gold and cards, a replaceable chest kept as the
+        // actor's stateful chest until accepted), the buy counted. Answers Result<ActorShopPromotionPurchaseResult>.
+        [GameCommand("buyPromotion")]
+        private JToken BuyPromotion(NameValueCollection f)
+        {
+            JObject offer = null;
+            foreach (JToken promotion in (JArray)EcoShopBoard["promotions"])
+            {
+                if ((int)promotion["obj"]["promotion"]["id"] == EcoInt(f, "promotionId"))
+                {
+                    offer = (JObject)promotion;
+                }
+            }
+            JObject bought = offer == null ? null : (JObject)offer["obj"]["promotion"];
+            if (bought == null || (string)bought["priceType"] == "iap" || (long)offer["value"] >= (int)bought["repeatable"])
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no promotion " + f["promotionId"]);
+            }
+            var acquisitions = new JArray();
+            EcoSpend(EcoPrice((string)bought["price"]), acquisitions);
+            offer["value"] = (long)offer["value"] + 1;
+            offer["obj"]["purchasable"] = (long)offer["value"] < (int)bought["repeatable"];
+            JObject contents = (JObject)_state.Dashboards["promotionContents"][bought["id"].ToString()];
+            int chestType = (int)bought["chest"]["type"];
+            var chest = new JObject
+            {
+                ["chestCode"] = bought["chest"]["code"],
+                ["moneys"] = new JObject { [ECO_GOLD.ToString()] = contents["gold"] },
+                ["mercenaries"] = contents["cards"].DeepClone(),
+            };
+            var result = new JObject { ["dashboard"] = EcoShopBoard.DeepClone(), ["chestType"] = chestType, ["chest"] = chest };
+            if (chestType == 2 || chestType == 3)
+            {
+                chest["steps"] = new JObject();
+                _state.Actor["statefulChest"] = chest.DeepClone();
+                JObject stateful = EcoChanged(result, acquisitions, ECO_CRYSTAL);
+                stateful["changes"]["statefulChest"] = chest.DeepClone();
+                return stateful;
+            }
+            if ((string)bought["rewardType"] != "chest")
+            {
+                result["chest"] = null;
+            }
+            else if (chestType == 4)
+            {
+                chest["initialMercenaries"] = new JArray(((JObject)contents["cards"]).Properties().Select(card => int.Parse(card.Name)));
+            }
+            EcoAddMoney(ECO_GOLD, (int)contents["gold"], acquisitions);
+            JObject mercenaries = EcoAddCards((JObject)contents["cards"], acquisitions);
+            JObject answer = EcoChanged(result, acquisitions, ECO_GOLD, ECO_CRYSTAL);
+            answer["changes"]["mercenaries"] = mercenaries;
+            return answer;
+        }
+
+        // cmd=buyGoods: a daily deal of the shop's goods not yet bought today (lastRefreshTime the list's): its price spent,
+        // its reward given (a hero's cards, money, a chest's gold and cards), the deal marked bought.
+        // Answers Result<GoodsPurchaseResult> (code 0, the goods after).
+        [GameCommand("buyGoods")]
+        private JToken BuyGoods(NameValueCollection f)
+        {
+            JObject goods = (JObject)EcoShopBoard["goods"];
+            JObject deal = null;
+            foreach (JToken detail in (JArray)goods["details"])
+            {
+                if ((int)detail["goodsId"] == EcoInt(f, "goodsId"))
+                {
+                    deal = (JObject)detail;
+                }
+            }
+            if (deal == null || (int)deal["status"] != 0 || EcoLong(f, "lastRefreshTime") != (long)goods["lastRefreshTime"])
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no goods " + f["goodsId"]);
+            }
+            JToken price = deal["config"]["price"];
+            var acquisitions = new JArray();
+            EcoSpend(new JObject { ["currency"] = price["id"], ["amount"] = price["value"] }, acquisitions);
+            deal["status"] = 1;
+            JToken reward = deal["reward"];
+            JObject cards = new JObject();
+            int gold = 0;
+            if ((int)reward["targetType"] == ECO_MERCENARY)
+            {
+                cards[reward["targetId"].ToString()] = reward["amount"];
+            }
+            else if ((int)reward["targetType"] == ECO_CURRENCY)
+            {
+                EcoAddMoney((int)reward["targetId"], (int)reward["amount"], acquisitions);
+            }
+            else
+            {
+                JToken chest = _state.Dashboards["goodsChests"][(string)reward["targetCode"]];
+                gold = (int)chest["gold"];
+                cards = (JObject)chest["cards"];
+            }
+            if (gold > 0)
+            {
+                EcoAddMoney(ECO_GOLD, gold, acquisitions);
+            }
+            JObject mercenaries = EcoAddCards(cards, acquisitions);
+            JObject answer = EcoChanged(new JObject { ["code"] = 0, ["goods"] = goods.DeepClone() }, acquisitions, ECO_GOLD, ECO_CRYSTAL);
+            answer["changes"]["mercenaries"] = mercenaries;
+            return answer;
+        }
+
+        // cmd=drawLuckyBag: the lucky bag's next draw (slot = the draws made + 1) for its group's price: the draw's cards
+        // given, and the bag's prize with them at the group's chance. Answers Result<ActorLuckyBagVO>.
+        [GameCommand("drawLuckyBag")]
+        private JToken DrawLuckyBag(NameValueCollection f)
+        {
+            JObject bag = (JObject)EcoShopBoard["luckyBag"];
+            JArray draws = (JArray)bag["draws"];
+            JToken group = bag["luckyBag"]["groups"][f["slot"] ?? string.Empty];
+            if (EcoInt(f, "bagId") != (int)bag["luckyBag"]["id"] || group == null || EcoInt(f, "slot") != draws.Count + 1)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "no lucky bag draw " + f["slot"]);
+            }
+            var acquisitions = new JArray();
+            EcoSpend(new JObject { ["currency"] = group["price"]["currencyId"], ["amount"] = group["price"]["amount"] }, acquisitions);
+            JToken draw = _state.Dashboards["luckyBagDraws"][f["slot"]];
+            bool hitPrize = _ecoRandom.Next(100) < (int)group["prizeChance"];
+            var cards = new JObject { [draw["mercenaryId"].ToString()] = draw["amount"] };
+            JToken prize = bag["luckyBag"]["prize"];
+            if (hitPrize)
+            {
+                string id = prize["id"].ToString();
+                cards[id] = (int)prize["value"] + (cards[id] == null ? 0 : (int)cards[id]);
+            }
+            draws.Add(new JObject { ["mercenaryId"] = draw["mercenaryId"], ["amount"] = draw["amount"], ["drawTime"] = Now(), ["hitPrize"] = hitPrize });
+            JObject mercenaries = EcoAddCards(cards, acquisitions);
+            JObject answer = EcoChanged(bag.DeepClone(), acquisitions, ECO_CRYSTAL);
+            answer["changes"]["mercenaries"] = mercenaries;
+            return answer;
+        }
+
+        // cmd=drawLottery: one of the lottery's rewards not yet drawn, at random, for the draw's price or a lottery token
+        // (useToken): its rewards given. Answers Result<ActorLotteryRewardVO>.
+        [GameCommand("drawLottery")]
+        private JToken DrawLottery(NameValueCollection f)
+        {
+            JObject lottery = (JObject)EcoShopBoard["lottery"];
+            List<JObject> left = ((JObject)lottery["rewards"]).Properties().Select(reward => (JObject)reward.Value).Where(reward => (long)reward["drawTime"] == 0).ToList();
+            if (EcoInt(f, "lotteryId") != (int)lottery["lottery"]["id"] || left.Count == 0)
+            {
+                throw new ServerError(ECO_NOT_FOR_SALE, "nothing left to draw");
+            }
+            var acquisitions = new JArray();
+            JObject tokens = (JObject)_state.Actor["actorValue"];
+            if (f["useToken"] == "true" || f["useToken"] == "True")
+            {
+                if ((int)tokens["lotteryToken"] <= 0)
+                {
+                    throw new ServerError(ECO_NOT_ENOUGH_MONEY, "no lottery token");
+                }
+                tokens["lotteryToken"] = (int)tokens["lotteryToken"] - 1;
+            }
+            else
+            {
+                JToken cost = lottery["lottery"]["drawCost"];
+                EcoSpend(new JObject { ["currency"] = cost["currencyId"], ["amount"] = cost["amount"] }, acquisitions);
+            }
+            JObject drawn = left[_ecoRandom.Next(left.Count)];
+            drawn["drawTime"] = Now();
+            var cards = new JObject();
+            var currencies = new List<int> { ECO_CRYSTAL };
+            foreach (JToken reward in drawn["rewards"])
+            {
+                if ((int)reward["targetType"] == ECO_MERCENARY)
+                {
+                    cards[reward["targetId"].ToString()] = reward["amount"];
+                }
+                else
+                {
+                    currencies.Add((int)reward["targetId"]);
+                    EcoAddMoney((int)reward["targetId"], (int)reward["amount"], acquisitions);
+                }
+            }
+            JObject mercenaries = EcoAddCards(cards, acquisitions);
+            JObject answer = EcoChanged(drawn.DeepClone(), acquisitions, currencies.ToArray());
+            answer["changes"]["mercenaries"] = mercenaries;
+            return answer;
+        }
+
+        // A price "currency|amount" as the price EcoSpend takes.
+        private static JObject EcoPrice(string price)
+        {
+            string[] parts = price.Split('|');
+            return new JObject { ["currency"] = int.Parse(parts[0]), ["amount"] = int.Parse(parts[1]) };
         }
 
         // ---- check-in and prizes ----

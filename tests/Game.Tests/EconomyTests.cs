@@ -331,6 +331,45 @@ public class EconomyTests
         Assert.True(Host.RunUntil(() => ShownTask(tasks, next) != null, 1200));
     }
 
+    [Fact]
+    public void TheShopsPromotionsAreBoughtForDiamondsRefusedForTooFewOrLeftUnpaidForRealMoney()
+    {
+        // The time-limited cards, for diamonds: the hero's cards are the player's.
+        ShopTotalView shop = OpenShop();
+        long crystal0 = GameData.actor.GetMoney(92).amount;
+        int cards0 = Cards(104);
+        TapPromotion(shop, 12);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShopBuyTimeLimittedCardView>(), 600));
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<ShopBuyTimeLimittedCardView>(), "_buyButton"));
+        Assert.True(Host.RunUntil(() => Cards(104) == cards0 + 5, 1200));
+        Assert.Equal(crystal0 - 20, GameData.actor.GetMoney(92).amount);
+        BackToMainCity();
+
+        // The lightning chest costs more diamonds than the player has: refused.
+        shop = OpenShop();
+        TapPromotion(shop, 13);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShopReplaceChestDetailView>(), 600));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopReplaceChestDetailView>(), "_buyBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<DiamondNotEnoughView>(), 600));
+        Assert.Equal(crystal0 - 20, GameData.actor.GetMoney(92).amount);
+        APIGame.viewManager.GetView<DiamondNotEnoughView>().Close();
+
+        // The chest pack sells for real money: the store leaves it unpaid.
+        TapPromotion(shop, 11);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShopPromotionChestDetail>(), 600));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopPromotionChestDetail>(), "_buyBtn"));
+        AssertUnpaid();
+        BackToMainCity();
+    }
+
+    // Taps the shop's cell of the promotion.
+    private static void TapPromotion(ShopTotalView shop, int id)
+    {
+        Component cell = shop.GetComponentsInChildren<ShopPromotionChest>(true).Cast<Component>().Concat(shop.GetComponentsInChildren<ShopPromotionCard>(true))
+            .First(c => c.gameObject.activeInHierarchy && GameSession.Field<ShopPromotionSpecialVO>(c, "_promotion").promotion.id == id);
+        UIEventTriggerInScrollRect.Get(cell).onClick(cell.gameObject);
+    }
+
     // The store answers unpaid: the player is told, nothing is granted, no purchase is left open.
     private static void AssertUnpaid()
     {

@@ -28,6 +28,7 @@ namespace UnityEngine
             { "premium_7", "US$1.99" },
             { "premium_30", "US$5.99" },
             { "premium_360", "US$59.99" },
+            { "promotion_chest", "US$1.99" },
         };
 
         // Stand-in only, for tests: when set, the next payment is answered as paid, with a purchase of the asked product.
