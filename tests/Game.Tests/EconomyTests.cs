@@ -362,6 +362,53 @@ public class EconomyTests
         BackToMainCity();
     }
 
+    [Fact]
+    public void TheDailyDealsAreBoughtAndANewHerosSummonLeadsToItsShare()
+    {
+        // The diamonds deal, for gold.
+        ShopTotalView shop = OpenShop();
+        long gold0 = GameData.actor.GetMoney(91).amount;
+        long crystal0 = GameData.actor.GetMoney(92).amount;
+        TapDeal(shop, 2);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShopDailyDealCrystalView>(), 600));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopDailyDealCrystalView>(), "_buyBtn"));
+        Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 + 10, 1200));
+        Assert.Equal(gold0 - 200, GameData.actor.GetMoney(91).amount);
+
+        // The chest deal, for diamonds: the chest opens, its gold and cards are the player's.
+        int cards0 = Cards(101);
+        TapDeal(shop, 3);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShopDailyDealChestDetailView>(), 600));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopDailyDealChestDetailView>(), "_buyBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 1200));
+        Assert.Equal(new[] { gold0 - 200 + 30, crystal0 }, new[] { GameData.actor.GetMoney(91).amount, GameData.actor.GetMoney(92).amount });
+        Assert.Equal(cards0 + 2, Cards(101));
+        BackToMainCity();
+
+        // The hero deal brings a hero the player lacks: its summon, then its share screen, whose share button opens the
+        // sharing screen.
+        shop = OpenShop();
+        TapDeal(shop, 1);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShopDailyDealHeroDetailView>(), 600));
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<ShopDailyDealHeroDetailView>(), "_buyButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<SummonHeroView>(), 1200));
+        Assert.Equal(1, Cards(105));
+        GameObject summon = GameSession.Field<GameObject>(APIGame.viewManager.GetView<SummonHeroView>(), "bg");
+        UIEventTrigger.Get(summon).onClick(summon);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShareNewHeroView>(), 600));
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<ShareNewHeroView>(), "_shareBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShareGameView>(), 600));
+        BackToMainCity();
+    }
+
+    // Taps the shop's daily deal of the goods.
+    private static void TapDeal(ShopTotalView shop, int goodsId)
+    {
+        ShopDailyDeal deal = shop.GetComponentsInChildren<ShopDailyDeal>(true)
+            .First(d => d.gameObject.activeInHierarchy && d.shopDailyDeal is ActorGoodsDetailVO && ((ActorGoodsDetailVO)d.shopDailyDeal).goodsId == goodsId);
+        UIEventTriggerInScrollRect.Get(deal).onClick(deal.gameObject);
+    }
+
     // Taps the shop's cell of the promotion.
     private static void TapPromotion(ShopTotalView shop, int id)
     {

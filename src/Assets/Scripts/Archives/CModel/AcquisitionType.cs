@@ -6,7 +6,7 @@ public static class AcquisitionType
     public const int MERCENARY = 1;
     public const int HERO = 1;
     public const int ACTOR_ATTRIBUTE = 2;
-    public const int CHEST = 3;
+    public const int CHEST = 8;
     public const int CURRENCY = 4;
     public const int ITEM = 8;
 }
