@@ -345,13 +345,24 @@ public class EconomyTests
         Assert.Equal(crystal0 - 20, GameData.actor.GetMoney(92).amount);
         BackToMainCity();
 
+        // The lucky chest, for diamonds: it opens, its gold and cards are the player's.
+        shop = OpenShop();
+        long gold0 = GameData.actor.GetMoney(91).amount;
+        TapPromotion(shop, 14);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShopLuckyChestDetailView>(), 600));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopLuckyChestDetailView>(), "_buyBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 1200));
+        Assert.Equal(new[] { gold0 + 40, crystal0 - 40 }, new[] { GameData.actor.GetMoney(91).amount, GameData.actor.GetMoney(92).amount });
+        Assert.Equal(cards0 + 7, Cards(104));
+        BackToMainCity();
+
         // The lightning chest costs more diamonds than the player has: refused.
         shop = OpenShop();
         TapPromotion(shop, 13);
         Assert.True(Host.RunUntil(() => GameSession.Shown<ShopReplaceChestDetailView>(), 600));
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopReplaceChestDetailView>(), "_buyBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<DiamondNotEnoughView>(), 600));
-        Assert.Equal(crystal0 - 20, GameData.actor.GetMoney(92).amount);
+        Assert.Equal(crystal0 - 40, GameData.actor.GetMoney(92).amount);
         APIGame.viewManager.GetView<DiamondNotEnoughView>().Close();
 
         // The chest pack sells for real money: the store leaves it unpaid.
@@ -398,6 +409,41 @@ public class EconomyTests
         Assert.True(Host.RunUntil(() => GameSession.Shown<ShareNewHeroView>(), 600));
         Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<ShareNewHeroView>(), "_shareBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<ShareGameView>(), 600));
+        BackToMainCity();
+    }
+
+    [Fact]
+    public void TheLuckyBagAndTheMagicBoxAreDrawnForDiamonds()
+    {
+        // The lucky bag's first draw: its group's price spent, its cards given, and the bag's prize with them when hit.
+        ShopTotalView shop = OpenShop();
+        long crystal0 = GameData.actor.GetMoney(92).amount;
+        int[] cards0 = { Cards(101), Cards(104) };
+        LuckyBagCell bag = shop.GetComponentsInChildren<LuckyBagCell>(true).First(c => c.gameObject.activeInHierarchy);
+        UIEventTriggerInScrollRect.Get(bag).onClick(bag.gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LuckyBagView>(), 600));
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<LuckyBagView>(), "_buyButton"));
+        Assert.True(Host.RunUntil(() => Cards(101) == cards0[0] + 3, 1200));
+        LuckyBagDrawVO draw = Assert.Single(APIGame.viewModelManager.shopViewModel.GetLuckyBag().draws);
+        Assert.Equal(cards0[1] + (draw.hitPrize ? 5 : 0), Cards(104));
+        Assert.Equal(crystal0 - 10, GameData.actor.GetMoney(92).amount);
+        BackToMainCity();
+
+        // The magic box: one of its rewards drawn for diamonds and given; the box shows it won.
+        shop = OpenShop();
+        long[] money0 = { GameData.actor.GetMoney(91).amount, GameData.actor.GetMoney(92).amount };
+        cards0 = new[] { Cards(101), Cards(104) };
+        LotteryShopCell box = shop.GetComponentsInChildren<LotteryShopCell>(true).First(c => c.gameObject.activeInHierarchy);
+        UIEventTriggerInScrollRect.Get(box).onClick(box.gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LuckyMagicBoxView>(), 600));
+        Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<LuckyMagicBoxView>(), "_buyButton"));
+        ActorLotteryRewardVO drawn = null;
+        Assert.True(Host.RunUntil(() => (drawn = APIGame.viewModelManager.shopViewModel.GetLottery().rewards.Values.FirstOrDefault(r => r.drawTime > 0)) != null, 1200));
+        Acquisition won = Assert.Single(drawn.rewards);
+        Assert.Equal(new[] { money0[0] + (won.targetId == 91 ? won.amount : 0), money0[1] - 10 + (won.targetId == 92 ? won.amount : 0) },
+            new[] { GameData.actor.GetMoney(91).amount, GameData.actor.GetMoney(92).amount });
+        Assert.Equal(new[] { cards0[0] + (won.targetId == 101 ? (int)won.amount : 0), cards0[1] + (won.targetId == 104 ? (int)won.amount : 0) }, new[] { Cards(101), Cards(104) });
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ClaimRewardView>(), 3000));
         BackToMainCity();
     }
 
