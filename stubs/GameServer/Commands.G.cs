@@ -527,7 +527,7 @@ namespace GameServer
             }
             var acquisitions = new JArray();
             JObject tokens = (JObject)_state.Actor["actorValue"];
-            if (f["useToken"] == "true" || f["useToken"] == "True")
+            if (f["useToken"] == "true")
             {
                 if ((int)tokens["lotteryToken"] <= 0)
                 {

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-
+// Jobs 8-13: chests, the shop and its offers, real-money purchases, membership, check-in and prizes, the tasks' paths.
 // Jobs 8-12: chests, the shop, real-money purchases, membership, check-in and prizes.
 [Collection("game")]
 public class EconomyTests
@@ -385,6 +385,12 @@ public class EconomyTests
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopDailyDealCrystalView>(), "_buyBtn"));
         Assert.True(Host.RunUntil(() => GameData.actor.GetMoney(92).amount == crystal0 + 10, 1200));
         Assert.Equal(gold0 - 200, GameData.actor.GetMoney(91).amount);
+        // Bought for the day: tapped again, it is not sold again.
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<Toast>(), 1200));
+        TapDeal(shop, 2);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<Toast>()
+            && GameSession.Field<UIText>(APIGame.viewManager.GetView<Toast>(), "_text").text == APIGame.LOC_TEXT("SHOP_TEXT_51"), 600));
+        Assert.False(GameSession.Shown<ShopDailyDealCrystalView>());
 
         // The chest deal, for diamonds: the chest opens, its gold and cards are the player's.
         int cards0 = Cards(101);
@@ -410,6 +416,10 @@ public class EconomyTests
         Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<ShareNewHeroView>(), "_shareBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<ShareGameView>(), 600));
         BackToMainCity();
+
+        // The player as it was, without the new hero (the test's own edit of the server stand-in's state), in again.
+        ((JObject)ServerActor(_game)["mercenaries"]).Remove("105");
+        LogInAgain(() => !GameData.actor.mercenaries.ContainsKey(105));
     }
 
     [Fact]
@@ -480,9 +490,8 @@ public class EconomyTests
     // at its next login.
     public static void SetMember(BootedGame game, bool member)
     {
-        object state = GameSession.Field<object>(GameSession.Field<object>(game.Server, "_commands"), "_state");
         long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        GameSession.Field<JObject>(state, "Actor")["membership"] = !member ? null : JObject.FromObject(new
+        ServerActor(game)["membership"] = !member ? null : JObject.FromObject(new
         {
             subscription = new { iapId = 601, subscriptionId = "membership_30", activeTime = now, expireTime = now + 30 * 86400000L, freeTrial = false, expireOverride = false },
             nextDailyClaimTime = 0,
@@ -491,7 +500,19 @@ public class EconomyTests
             receivedAccumulateAwardDays = 0,
             isSynced = true,
         });
-        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), () => GameUtil.CheckMemberShip(MembershipParams.LOW) == member));
+        LogInAgain(() => GameUtil.CheckMemberShip(MembershipParams.LOW) == member);
+    }
+
+    // The server stand-in's actor, which a test edits by its own call.
+    private static JObject ServerActor(BootedGame game)
+    {
+        return GameSession.Field<JObject>(GameSession.Field<object>(GameSession.Field<object>(game.Server, "_commands"), "_state"), "Actor");
+    }
+
+    // In again, as the game re-syncs: it learns the server stand-in's state.
+    private static void LogInAgain(Func<bool> until)
+    {
+        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), until));
         Host.RunUntil(() => !GameSession.Shown<HUDView>(), 300);
         APIGame.viewManager.PopViewUntil<MainCityView>();
     }
