@@ -5,8 +5,8 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+
 // Jobs 8-13: chests, the shop and its offers, real-money purchases, membership, check-in and prizes, the tasks' paths.
-// Jobs 8-12: chests, the shop, real-money purchases, membership, check-in and prizes.
 [Collection("game")]
 public class EconomyTests
 {
