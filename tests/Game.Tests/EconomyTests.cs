@@ -453,7 +453,8 @@ public class EconomyTests
         Assert.Equal(new[] { money0[0] + (won.targetId == 91 ? won.amount : 0), money0[1] - 10 + (won.targetId == 92 ? won.amount : 0) },
             new[] { GameData.actor.GetMoney(91).amount, GameData.actor.GetMoney(92).amount });
         Assert.Equal(new[] { cards0[0] + (won.targetId == 101 ? (int)won.amount : 0), cards0[1] + (won.targetId == 104 ? (int)won.amount : 0) }, new[] { Cards(101), Cards(104) });
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ClaimRewardView>(), 3000));
+        // The box's draw ends by showing what was won (a hero's first cards summon the hero first).
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ClaimRewardView>() || GameSession.Shown<SummonHeroView>(), 3000));
         BackToMainCity();
     }
 

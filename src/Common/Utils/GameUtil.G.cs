@@ -267,7 +267,7 @@ public static partial class GameUtil
     #region Real-money purchase
 
     /// <summary>
-    /// Purchases need the store's topup options (loaded when the shop opens); otherwise the player is told.
+    /// Purchases need the store's topup options (loaded with the shop's dashboard); otherwise the player is told.
     /// </summary>
     public static bool CheckPurchaseEnabled()
     {
