@@ -15,6 +15,13 @@ public static class Host
         Engine.PrefabsLack(typeof(SiteObj));
         // The hero cards of the ladder's and the mine's teams carry no FormationCard: their views add and initialize one.
         Engine.PrefabsLack(typeof(FormationCard));
+        // Nor do the shop's offer cells: ShopTotalView adds and initializes the cell script of each offer.
+        foreach (Type cell in new[] { typeof(ShopPromotionCard), typeof(ShopPromotionChest), typeof(ShopPromotionReelectChest),
+            typeof(ShopPromotionOneOfTwoChest), typeof(ShopPromotionLuckyChest), typeof(ShopPromotionRepeatableChest),
+            typeof(LuckyBagCell), typeof(LotteryShopCell) })
+        {
+            Engine.PrefabsLack(cell);
+        }
         Camera frontCamera = new GameObject("FrontUICamera").AddComponent<Camera>();
         new GameObject("BackUICamera").AddComponent<Camera>();
         new GameObject("BackSceneCamera").AddComponent<Camera>();

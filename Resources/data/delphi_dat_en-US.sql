@@ -849,8 +849,8 @@ CREATE TABLE task (
     alternative_award_code TEXT
 );
 INSERT INTO task (id, type, sn, name, icon, description, min_level, path, award_code, credit, progress_template, progress_requirement, alternative_award_code) VALUES
-    (1, 1, 1, 'First Steps', 'task_icon_1', 'Clear the stage Forest Edge.', 1, 'story', 'SITE_101', '', '$<1>/1', 1, ''),
-    (2, 1, 2, 'Into the Woods', 'task_icon_1', 'Clear the stage Goblin Camp.', 1, 'story', 'SITE_103', '', '$<1>/1', 1, '');
+    (1, 1, 1, 'First Steps', 'task_icon_1', 'Clear the stage Forest Edge.', 1, 'openSite', 'SITE_101', '', '$<1>/1', 1, ''),
+    (2, 1, 2, 'Into the Woods', 'task_icon_1', 'Clear the stage Goblin Camp.', 1, 'openSite', 'SITE_103', '', '$<1>/1', 1, '');
 
 CREATE TABLE new_guide (
     id INTEGER PRIMARY KEY,
@@ -2719,3 +2719,35 @@ INSERT INTO ladder_grade_mercenary_reward (grade, rarity, amount) VALUES
 -- A ladder chest asked for when there is none.
 INSERT OR IGNORE INTO error_message (code, message) VALUES
     (7302, 'There is no chest to open.');
+
+-- o
+-- The memberships the store offers (the shop's monthly-card cell and the membership screen read three of each level:
+-- 7, 30 and 360 days, in order of sn): the plain membership (level 1, 601 being the 30 days') and the premium one (level 2).
+INSERT OR IGNORE INTO iap_membership (id, sn, name, duration, membership_id, vip_value) VALUES
+    (602, 0, 'Membership', 7, 1, 0),
+    (603, 3, 'Membership', 360, 1, 0),
+    (611, 11, 'Premium Membership', 7, 2, 0),
+    (612, 12, 'Premium Membership', 30, 2, 0),
+    (613, 13, 'Premium Membership', 360, 2, 0);
+-- The line under each membership offer (InitialBean.iapMemberships' misc).
+INSERT OR IGNORE INTO local ("key", text) VALUES
+    ('MEMBERSHIP_MISC_7', 'A week to try'),
+    ('MEMBERSHIP_MISC_30', 'Most chosen'),
+    ('MEMBERSHIP_MISC_360', 'Best value');
+-- The membership's accumulated-days chest (membership_accumulate_chest's MEMBERSHIP_90_DAYS), which the member centre
+-- shows to every member.
+INSERT OR IGNORE INTO chest (code, type, name, params, money_min, money_max, bonus_min, bonus_max, total_mercenary_amount, special_mercenary, resource_code, bonus_chance, legendary_chance) VALUES
+    ('MEMBERSHIP_90_DAYS', 1, 'Member Chest', 0, '91|200', '91|400', '92|10', '92|30', 6, 0, 'chest_wooden', 0.1, 0);
+-- The shop's daily deals (goods 1-3 are the day's deals; 4-6 unlock at higher levels), the real-money chest pack
+-- promotion (iap 701) and the lucky chest of the lucky chest promotion, which may hold a legendary hero.
+INSERT OR IGNORE INTO goods (id, required_level, goods_code) VALUES
+    (1, 1, 'DAILY_DEAL_1'),
+    (2, 1, 'DAILY_DEAL_2'),
+    (3, 1, 'DAILY_DEAL_3'),
+    (4, 20, 'DAILY_DEAL_4'),
+    (5, 25, 'DAILY_DEAL_5'),
+    (6, 30, 'DAILY_DEAL_6');
+INSERT OR IGNORE INTO iap_promotion (id, sn, name) VALUES
+    (701, 1, 'Chest Pack');
+INSERT OR IGNORE INTO chest (code, type, name, params, money_min, money_max, bonus_min, bonus_max, total_mercenary_amount, special_mercenary, resource_code, bonus_chance, legendary_chance) VALUES
+    ('LUCKY_CHEST', 4, 'Lucky Chest', 0, '91|40', '91|40', '92|0', '92|0', 3, 0, 'chest_wooden', 0, 10);
