@@ -84,6 +84,7 @@ namespace UnityEngine
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
             int rootDepth = srcGo.m_PlaceholderDepth;
             GameObject root = CloneTree(srcGo, null, map, pairs, rootDepth);
+            root.m_ItemCopy = srcGo.m_Placeholder && !srcGo.RootObject.m_IsAsset;
             // Out of the scene while the copy is assembled, so that no script runs on a half-made object.
             root.m_IsAsset = true;
             foreach (KeyValuePair<Component, Component> pair in pairs)
@@ -136,6 +137,7 @@ namespace UnityEngine
             dst.layer = src.layer;
             dst.m_Placeholder = src.m_Placeholder;
             dst.m_PlaceholderDepth = Math.Max(0, src.m_PlaceholderDepth - rootDepth);
+            dst.m_FieldNode = src.m_FieldNode;
             Transform dt = dst.m_Transform;
             map[src] = dst;
             map[st] = dt;

@@ -14,6 +14,10 @@ namespace UnityEngine
         // A blank placeholder prefab (see Placeholders).
         internal bool m_Placeholder;
         internal int m_PlaceholderDepth;
+        // A placeholder made for a serialized field, and the root of a copy of a blank item of the scene (see
+        // Placeholders.FillChildren).
+        internal bool m_FieldNode;
+        internal bool m_ItemCopy;
         private string m_Tag = "Untagged";
         private int m_Layer;
 
@@ -174,6 +178,11 @@ namespace UnityEngine
                 }
                 Debug.LogError("AddComponent: " + name + " already has a " + m_Transform.GetType().Name + ".");
                 return null;
+            }
+            // A UI graphic lays itself out in a RectTransform: adding one gives the object one.
+            if (typeof(UI.Graphic).IsAssignableFrom(type) && !(m_Transform is RectTransform))
+            {
+                Transform.UpgradeToRect(this);
             }
             Component c = (Component)Cloner.CreateBlank(type);
             c.m_GameObject = this;

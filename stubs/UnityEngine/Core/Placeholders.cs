@@ -11,7 +11,8 @@ namespace UnityEngine
     // it gets its serialized GameObject / component fields filled with blank children named after the field
     // and its engine-asset fields (Sprite, Material …) with blank assets (arrays and lists with ArraySize of
     // them). Filling goes down MaxDepth levels of such fields; deeper
-    // components are filled when an instance of them is made. Instances of placeholders are placeholders.
+    // components are filled when an instance of them is made. Instances of placeholders are placeholders; in a
+    // copy of a blank item of the scene, the nodes made for fields have the children the code counts.
     internal static class Placeholders
     {
         internal const int ArraySize = 64;
@@ -217,7 +218,7 @@ namespace UnityEngine
                     }
                     return na;
                 }
-                return current ?? Array.CreateInstance(et, 0);
+                return current ?? (IsSerializedElement(et) ? Array.CreateInstance(et, 0) : null);
             }
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
             {
@@ -232,7 +233,7 @@ namespace UnityEngine
                     }
                     return nl;
                 }
-                return current ?? Activator.CreateInstance(ft);
+                return current ?? (IsSerializedElement(et) ? Activator.CreateInstance(ft) : null);
             }
             if (current != null)
             {
@@ -251,6 +252,12 @@ namespace UnityEngine
                 return inner;
             }
             return null;
+        }
+
+        // An array or list is serialized (so a blank prefab holds it empty) only when its elements are.
+        private static bool IsSerializedElement(Type et)
+        {
+            return et.IsSerializable || typeof(Object).IsAssignableFrom(et);
         }
 
         // GameObject, components and engine assets that can be made blank; never the owner's own type or
@@ -289,6 +296,7 @@ namespace UnityEngine
                 go = CreateAsset(name);
                 go.m_PlaceholderDepth = depth + 1;
             }
+            go.m_FieldNode = true;
             if (ft == typeof(GameObject))
             {
                 return go;
@@ -298,6 +306,39 @@ namespace UnityEngine
                 return go.m_Transform;
             }
             return go.GetOrAddForPlaceholder(ft);
+        }
+
+        // A copy of a blank item of the scene (a template the game copies, as a table's cell) stands for an item of a
+        // real prefab, whose groups hold their children: a node made for one of its fields, counted while it has none,
+        // gets ArraySize blank children (once), as arrays and lists get their elements.
+        internal static void FillChildren(Transform t)
+        {
+            GameObject go = t.m_GameObject;
+            if (go == null || !go.m_FieldNode || !InItemCopy(t))
+            {
+                return;
+            }
+            go.m_FieldNode = false;
+            if (t.m_Children.Count > 0)
+            {
+                return;
+            }
+            for (int i = 0; i < ArraySize; i++)
+            {
+                CreateChild(t, "Child" + i, go.m_PlaceholderDepth);
+            }
+        }
+
+        private static bool InItemCopy(Transform t)
+        {
+            for (; t != null; t = t.m_Parent)
+            {
+                if (t.m_GameObject != null && t.m_GameObject.m_ItemCopy)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static string FieldName(FieldInfo f)

@@ -25,7 +25,11 @@ namespace UnityEngine
 
         public int childCount
         {
-            get { return m_Children.Count; }
+            get
+            {
+                Placeholders.FillChildren(this);
+                return m_Children.Count;
+            }
         }
 
         public Transform GetChild(int index)
