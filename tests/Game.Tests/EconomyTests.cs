@@ -78,8 +78,7 @@ public class EconomyTests
     public void AReplaceableChestsCardIsReplacedThroughTheServerAndItsCardsAreAccepted()
     {
         BuyChest(2);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenReelectChestView>()
-            && GameSession.Field<ChestAnimationController>(APIGame.viewManager.GetView<OpenReelectChestView>(), "_chestAC") != null, 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenReelectChestView>(), 300));
         OpenReelectChestView open = APIGame.viewManager.GetView<OpenReelectChestView>();
         List<ReelectCard> cards = GameSession.Field<List<ReelectCard>>(open, "_cardReelectCards");
         Assert.Equal("Replacements left: 1/1", GameSession.Field<UIText>(open, "_reelectText").text);
@@ -87,16 +86,34 @@ public class EconomyTests
         int[] cards0 = { Cards(101), Cards(102), Cards(103) };
         long gold0 = GameData.actor.GetMoney(91).amount;
 
+        // The chest hands its cards out a tap each, once the last one has flown out; then they are offered for replacing.
+        UIEventTrigger chest = UIEventTrigger.Get(GameSession.Field<Image>(open, "_clickImage"));
+        Assert.True(Host.RunUntil(() =>
+        {
+            chest.onClick?.Invoke(chest.gameObject);
+            return !GameSession.Field<GameObject>(open, "_reelectBg").activeSelf;
+        }, 1200));
         UIEventTrigger.Get(cards[0]).onClick(cards[0].gameObject);
         Assert.True(Host.RunUntil(() => GameSession.Field<ActorStatefulChestVO>(open, "_actorStatefulChestVO").steps.Count == 1, 1200));
-        // The replaced card's clip ends (its animation event): the last replacement accepts the chest's cards.
-        superFunction.SuperFunction.Instance.DispatchEvent(GameSession.Field<ChestCard>(open, "_chestCard").gameObject, "move_end");
 
+        // The new card flies to the replaced one's place: the last replacement accepts the chest's cards.
         Assert.True(Host.RunUntil(() => Cards(103) == cards0[2] + 2, 1200));
         Assert.Equal(new[] { cards0[0], cards0[1] + 2 }, new[] { Cards(101), Cards(102) });
         Assert.Equal(gold0 + 20, GameData.actor.GetMoney(91).amount);
         Assert.Equal("Replacements left: 0/1", GameSession.Field<UIText>(open, "_reelectText").text);
         Assert.True(GameSession.Field<GameObject>(open, "_gotList").activeSelf);
+        // A hero new to the player is shown first, until a tap on its screen; then a tap closes the chest.
+        Assert.True(Host.RunUntil(() =>
+        {
+            GameObject hero = GameSession.Shown<SummonHeroView>() ? GameSession.Field<GameObject>(APIGame.viewManager.GetView<SummonHeroView>(), "bg") : null;
+            if (hero != null && hero.activeSelf)
+            {
+                UIEventTrigger.Get(hero).onClick(hero);
+            }
+            return chest.onClick != null;
+        }, 600));
+        chest.onClick(chest.gameObject);
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<OpenReelectChestView>(), 600));
         BackToMainCity();
     }
 
@@ -104,25 +121,25 @@ public class EconomyTests
     public void AOneOfTwoChestsCardIsChosenThroughTheServer()
     {
         BuyChest(3);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenOneOfTwoChestView>()
-            && GameSession.Field<ChestAnimationController>(APIGame.viewManager.GetView<OpenOneOfTwoChestView>(), "_chestAC") != null, 300));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<OpenOneOfTwoChestView>(), 300));
         OpenOneOfTwoChestView open = APIGame.viewManager.GetView<OpenOneOfTwoChestView>();
         OneOfTwoChestCard right = GameSession.Field<OneOfTwoChestCard>(open, "_chestCardRight");
         int[] cards0 = { Cards(101), Cards(102) };
 
-        // The chest's and the cards' opening clips end (their animation events): the two cards are offered.
-        GameSession.Field<ChestAnimationController>(open, "_chestAC").OpenChest();
-        superFunction.SuperFunction.Instance.DispatchEvent(right.gameObject, "show_card");
-        superFunction.SuperFunction.Instance.DispatchEvent(right.gameObject, "open_end");
+        // The chest opens and its two cards turn over: they are offered.
+        Assert.True(Host.RunUntil(() => GameSession.Field<UIText>(open, "_chooseTest").gameObject.activeSelf, 600));
         Assert.Equal("Aldric", right.chestCardVO.name);
         Assert.Equal("Lyra", GameSession.Field<OneOfTwoChestCard>(open, "_chestCardLeft").chestCardVO.name);
-        Assert.True(GameSession.Field<UIText>(open, "_chooseTest").gameObject.activeSelf);
 
         UIEventTrigger.Get(right).onClick(right.gameObject);
         Assert.True(Host.RunUntil(() => Cards(101) == cards0[0] + 3, 1200));
         Assert.Equal(cards0[1], Cards(102));
-        superFunction.SuperFunction.Instance.DispatchEvent(right.gameObject, "win_end");
-        Assert.True(GameSession.Field<GameObject>(open, "_gotList").activeSelf);
+        // The chosen card wins: the chest's cards are listed, and a tap closes the chest.
+        Assert.True(Host.RunUntil(() => GameSession.Field<GameObject>(open, "_gotList").activeSelf, 600));
+        UIEventTrigger chest = UIEventTrigger.Get(GameSession.Field<Image>(open, "_clickImage"));
+        Assert.True(Host.RunUntil(() => chest.onClick != null, 600));
+        chest.onClick(chest.gameObject);
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<OpenOneOfTwoChestView>(), 600));
         BackToMainCity();
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: the legacy animation component keeps a state per clip name played; a state's time runs with game time while it plays and it stops at the clip's end (one second when the clip is unknown).
+// Stand-in for UnityEngine: the legacy animation component keeps a state per clip name played; a state's time runs with game time while it plays and it stops at the clip's end (one second when the clip is unknown), where the clip's events come (ClipEvents).
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,11 @@ namespace UnityEngine
         internal AnimationState(float length)
         {
             _length = length;
+        }
+
+        internal float Length
+        {
+            get { return _length; }
         }
 
         public float time
@@ -75,6 +80,8 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
+        // Counts the plays and stops: a clip's events come only if nothing was played or stopped after it.
+        private int _plays;
 
         // The state of the clip of that name, or null for a clip this component has never played.
         public AnimationState this[string name]
@@ -107,6 +114,8 @@ namespace UnityEngine
                 }
             }
             state.Start();
+            int play = ++_plays;
+            ClipEvents.Played(this, animation, state.Length, () => play == _plays);
             return true;
         }
 
@@ -119,6 +128,7 @@ namespace UnityEngine
         // Stops every state and rewinds it.
         public void Stop()
         {
+            _plays++;
             foreach (AnimationState state in _states.Values)
             {
                 state.Stop(true);

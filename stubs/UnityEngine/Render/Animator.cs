@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: an animator keeps its parameters and the state last played; the state's normalized time runs with game time over the clip's length (one second when the clip is unknown). No pose is computed.
+// Stand-in for UnityEngine: an animator keeps its parameters and the state last played; the state's normalized time runs with game time over the clip's length (one second when the clip is unknown). No pose is computed. A state entered by a parameter has its clip's events (ClipEvents).
 using System;
 using System.Collections.Generic;
 
@@ -190,9 +190,15 @@ namespace UnityEngine
             }
         }
 
+        // A blank controller's plainest state machine: a bool turning true, or a trigger, enters the state of its name.
         public void SetBool(string name, bool value)
         {
+            bool was = GetBool(name);
             _bools[name] = value;
+            if (value && !was)
+            {
+                ClipEvents.Played(this, name, StateLength(name), () => true);
+            }
         }
 
         public bool GetBool(string name)
@@ -201,10 +207,11 @@ namespace UnityEngine
             return _bools.TryGetValue(name, out value) && value;
         }
 
-        // No state machine runs here to consume it: the trigger stays set.
+        // No state machine runs here to consume it: the trigger stays set. It enters the state of its name (see SetBool).
         public void SetTrigger(string name)
         {
             _triggers[name] = true;
+            ClipEvents.Played(this, name, StateLength(name), () => true);
         }
 
         // Goes to the state at that normalized time; negative infinity keeps the time if it is the state already playing, else starts it at 0.
@@ -234,12 +241,12 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(_stateName, CurrentNormalizedTime(), StateLength(), false);
+            return new AnimatorStateInfo(_stateName, CurrentNormalizedTime(), StateLength(_stateName), false);
         }
 
         private float CurrentNormalizedTime()
         {
-            return _anchorNormalized + (Time.time - _anchorTime) * _speed / StateLength();
+            return _anchorNormalized + (Time.time - _anchorTime) * _speed / StateLength(_stateName);
         }
 
         private void Reanchor()
@@ -249,12 +256,12 @@ namespace UnityEngine
         }
 
         // The length of the clip named after the state in the controller, else one second.
-        private float StateLength()
+        private float StateLength(string stateName)
         {
             AnimatorOverrideController overrides = runtimeAnimatorController as AnimatorOverrideController;
             if (overrides != null)
             {
-                AnimationClip clip = overrides[_stateName];
+                AnimationClip clip = overrides[stateName];
                 if (clip != null && clip.length > 0f)
                 {
                     return clip.length;
@@ -264,7 +271,7 @@ namespace UnityEngine
             {
                 foreach (AnimationClip clip in runtimeAnimatorController.animationClips)
                 {
-                    if (clip != null && clip.name == _stateName && clip.length > 0f)
+                    if (clip != null && clip.name == stateName && clip.length > 0f)
                     {
                         return clip.length;
                     }
