@@ -13,7 +13,9 @@ public class MercenaryDetailModule : Module
         switch (type)
         {
             case ModuleConstants.MercenaryDetailModule_show:
-                APIGame.viewManager.ShowView<MercenaryDetailVIew>(data);
+                // A battle hands on its role with the role's estimate: the view takes the role.
+                Tuple<CombatRoleData, CombatEstimateResultRoleVO> roleData = data as Tuple<CombatRoleData, CombatEstimateResultRoleVO>;
+                APIGame.viewManager.ShowView<MercenaryDetailVIew>(roleData != null ? roleData.First : data);
                 break;
             case ModuleConstants.MercenaryDetailModule_hide:
                 APIGame.viewManager.HideView<MercenaryDetailVIew>();

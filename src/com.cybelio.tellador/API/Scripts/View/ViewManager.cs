@@ -202,8 +202,13 @@ public class ViewManager
 
         if (_openViews.Contains(view))
         {
-            view.RefreshData(data);
-            return view;
+            if (IsStackView(view) || view.viewParams.viewType == ViewType.MODAL_WINDOW_SCENE)
+            {
+                view.RefreshData(data);
+                return view;
+            }
+            // An overlay shown again (a toast, a tip) is entered again, as it reads its data when entered.
+            ExitView(view, false);
         }
 
         bool isStackView = IsStackView(view);

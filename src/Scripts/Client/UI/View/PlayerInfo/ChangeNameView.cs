@@ -97,7 +97,7 @@ public class ChangeNameView : MiddleDialog
 				{
 					Action action = () => {
 						Close();
-						APIGame.viewManager.GetView<PlayerProfileView>().Close();
+						APIGame.viewManager.GetView<PlayerInfoView>().Close();
 					};
 					UIUtils.ShowCrystalNotEnoughTipWindow( ConfigValue.GetChangeNameCost ().amount, action );
 				}
