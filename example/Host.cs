@@ -13,6 +13,9 @@ public static class Host
     {
         // The site icons of the story map carry no SiteObj: StoryView adds and initializes one on each.
         Engine.PrefabsLack(typeof(SiteObj));
+        // Nor do the hero cards of the ladder's and the mine's defence slots carry a FormationCard: the views add and
+        // initialize one on each.
+        Engine.PrefabsLack(typeof(FormationCard));
         Camera frontCamera = new GameObject("FrontUICamera").AddComponent<Camera>();
         new GameObject("BackUICamera").AddComponent<Camera>();
         new GameObject("BackSceneCamera").AddComponent<Camera>();

@@ -200,7 +200,9 @@ public class FrameworkTests
     {
         Click(GameSession.Field<UIButton>(City, "_arena"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<LadderActivatedView>()));
-        Click(GameSession.Field<Component>(APIGame.viewManager.GetView<LadderActivatedView>(), "_scoreAwardImg"));
+        Component awards = GameSession.Field<Component>(APIGame.viewManager.GetView<LadderActivatedView>(), "_scoreAwardImg");
+        Assert.True(Host.RunUntil(() => UIEventTrigger.Get(awards.gameObject).onClick != null));
+        Click(awards);
 
         Assert.True(Host.RunUntil(() => GameSession.Shown<LadderActorGradeView>()));
         LadderGradeCell[] grades = null;
