@@ -63,6 +63,13 @@ public class AdventureTests
         Click(GameSession.Field<UIButton>(info, "_closeButton"));
         Assert.True(Host.RunUntil(() => !GameSession.Shown<StorySiteInfoView>(), 600));
 
+        // The chest of 9 stars is not earned yet: its award window tells how many stars open it.
+        Click(GameSession.Field<ChapterChest>(story, "_chapterChestObj2"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<StoryChapterAwardView>(), 600));
+        StoryChapterAwardView award = APIGame.viewManager.GetView<StoryChapterAwardView>();
+        Assert.Contains("9", GameSession.Field<game.views.customComponent.SpecialAwardBox>(award, "_specialAwardBox")._exclusivelyText.text);
+        award.Close();
+
         long gold = GameData.actor.money[91].amount;
         Click(GameSession.Field<ChapterChest>(story, "_chapterChestObj1"));
         Assert.True(Host.RunUntil(() => GameData.actor.money[91].amount > gold, 1200));

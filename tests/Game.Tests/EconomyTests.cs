@@ -524,7 +524,7 @@ public class EconomyTests
     // The server stand-in's actor, which a test edits by its own call.
     private static JObject ServerActor(BootedGame game)
     {
-        return GameSession.Field<JObject>(GameSession.Field<object>(GameSession.Field<object>(game.Server, "_commands"), "_state"), "Actor");
+        return GameSession.Field<JObject>(GameSession.ServerState(game), "Actor");
     }
 
     // In again, as the game re-syncs: it learns the server stand-in's state.

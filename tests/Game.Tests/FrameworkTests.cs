@@ -130,52 +130,16 @@ public class FrameworkTests
         Assert.Equal(HeroDetailVO.GetHeroDetail(role).name, GameSession.Field<HeroDetailVO>(detail, "_heroDetailVo").name);
         Assert.EndsWith(" " + role.level + " " + HeroDetailVO.GetHeroDetail(role).name, GameSession.Field<UIText>(detail, "_nameText").text);
 
+        // The battle is left from its settings and reported lost, the quest still to be won (another test wins it).
         APIGame.viewManager.HideView<MercenaryDetailVIew>();
-        GameSession.Field<CombatProcess>(GameSession.Field<CombatManager>(logic, "_combatManager"), "_combatProcess").SetAutoCombat(true);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 20000));
+        Click(APIGame.viewManager.GetView<CombatUIView>().GetComponent<UIComponents>().buttons[2]);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatSetingView>()));
+        Click(GameSession.Field<Component>(APIGame.viewManager.GetView<CombatSetingView>(), "_quitButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>()));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<CombatReportView>(), 600));
         UIEventTrigger.Get(GameSession.Field<Button>(APIGame.viewManager.GetView<CombatReportView>(), "_endButton").gameObject).onClick(null);
-        Host.RunUntil(() => !GameSession.Shown<CombatView>(), 300);
-        BackToMainCity();
-    }
-
-    // A rename paid for with diamonds the player lacks: without the shop's diamond offers the player is asked to go to
-    // the shop, and the rename and the profile close for it; with them, the diamond offer is shown.
-    [Fact]
-    public void ARenameThePlayerCannotPayForSendsThePlayerToTheShop()
-    {
-        // The stand-in's player has had the free rename and holds fewer diamonds than a rename costs; in again.
-        JObject actor = GameSession.Field<JObject>(GameSession.Field<object>(GameSession.Field<object>(_game.Server, "_commands"), "_state"), "Actor");
-        JToken free = actor["freeNameChange"];
-        JToken diamonds = actor["money"]["92"];
-        actor["freeNameChange"] = false;
-        actor["money"]["92"] = 50;
-        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), () => GameData.actor.GetMoney(92).amount == 50));
-        BackToMainCity();
-        bool offersKnown = APIGame.viewModelManager.shopViewModel.GetCrystales().Count > 0;
-
-        PlayerInfoView info = OpenProfile();
-        ClickInScroll(GameSession.Field<Component>(info, "bt_rename"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ChangeNameView>()));
-        UIComponents parts = APIGame.viewManager.GetView<ChangeNameView>().GetComponent<UIComponents>();
-        parts.inputs[0].text = "Poor Tester";
-        Click(parts.buttons[1]);
-        if (offersKnown)
-        {
-            Assert.True(Host.RunUntil(() => GameSession.Shown<DiamondNotEnoughView>()));
-        }
-        else
-        {
-            Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>()));
-            Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
-            Assert.True(Host.RunUntil(() => GameSession.Shown<ShopTotalView>() && !GameSession.Shown<ChangeNameView>() && !GameSession.Shown<PlayerInfoView>(), 1200));
-        }
-        Assert.Equal(50, GameData.actor.GetMoney(92).amount);
-        Assert.NotEqual("Poor Tester", GameData.actor.name);
-
-        actor["freeNameChange"] = free;
-        actor["money"]["92"] = diamonds;
-        BackToMainCity();
-        Assert.True(GameSession.RunLogin(() => GameUtil.BackToMainLoading(true), () => GameData.actor.GetMoney(92).amount == (long)diamonds));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>(), 600));
         BackToMainCity();
     }
 

@@ -70,6 +70,12 @@ public static class GameSession
         return view != null && view.gameObject.activeInHierarchy;
     }
 
+    // The server stand-in's state of the player logged in, which a test's own call edits (a membership, a role).
+    public static object ServerState(BootedGame game)
+    {
+        return Field<object>(Field<object>(game.Server, "_commands"), "_state");
+    }
+
     public static T Field<T>(object target, string name)
     {
         return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);

@@ -68,7 +68,7 @@ public class GuildTests
     // can: a rank only another member gives, a season's end by the server's clock; and puts it back.
     private JObject ServerGuildState()
     {
-        object state = GameSession.Field<object>(GameSession.Field<object>(_game.Server, "_commands"), "_state");
+        object state = GameSession.ServerState(_game);
         return (JObject)GameSession.Field<JObject>(state, "Dashboards")["guild"];
     }
 
@@ -86,7 +86,7 @@ public class GuildTests
     private void PutBackTheDragons(JToken saved)
     {
         ServerGuildState()["guilds"]["501"] = saved;
-        object state = GameSession.Field<object>(GameSession.Field<object>(_game.Server, "_commands"), "_state");
+        object state = GameSession.ServerState(_game);
         GameSession.Field<JObject>(state, "Actor")["guild"]["name"] = saved["guild"]["name"];
     }
 

@@ -352,7 +352,7 @@ public class ServiceTests
     public void TheAdvanceMenuRefusesTheLockedMineUntilAHeroUpgradeRaisesThePlayersLevel()
     {
         // The stand-in's player a level lower, its exp at the level's: in again, the mine (level 10) is locked.
-        object state = GameSession.Field<object>(GameSession.Field<object>(_game.Server, "_commands"), "_state");
+        object state = GameSession.ServerState(_game);
         JObject actor = GameSession.Field<JObject>(state, "Actor");
         JToken exp = actor["exp"];
         int level = GameData.actor.level, heroLevel = GameData.actor.GetActorMercenary(103).level;
