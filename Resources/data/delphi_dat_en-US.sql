@@ -2650,6 +2650,7 @@ INSERT OR IGNORE INTO error_message (code, message) VALUES
     (2004, 'You have already checked in today.'),
     (2005, 'You have already collected this reward.'),
     (2006, 'This reward is for members only.'),
+    (2007, 'This is not for sale.'),
     (3001, 'This battle site does not exist.'),
     (3002, 'This battle was not found.'),
     (3003, 'The battle result is not valid.'),

@@ -11,7 +11,8 @@ namespace GameServer
     {
         // The economy's refusals.
         public const int ECO_NOT_ENOUGH_MONEY = 2001;
-        public const int ECO_NOT_FOR_SALE = 2002;
+        public const int ECO_NOT_ENOUGH_CRYSTAL = 2002;
+        public const int ECO_NOT_FOR_SALE = 2007;
         public const int ECO_ORDER_NOT_VALID = 2003;
         public const int ECO_ALREADY_CHECKED_IN = 2004;
         public const int ECO_ALREADY_COLLECTED = 2005;
@@ -764,7 +765,7 @@ namespace GameServer
             JObject money = (JObject)_state.Actor["money"];
             if ((long)money[currency.ToString()] < amount)
             {
-                throw new ServerError(ECO_NOT_ENOUGH_MONEY, "not enough money " + currency);
+                throw new ServerError(currency == ECO_CRYSTAL ? ECO_NOT_ENOUGH_CRYSTAL : ECO_NOT_ENOUGH_MONEY, "not enough money " + currency);
             }
             EcoAddMoney(currency, -amount, acquisitions);
         }

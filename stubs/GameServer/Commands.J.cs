@@ -765,7 +765,7 @@ namespace GameServer
             long have = (long?)money[currency.ToString()] ?? 0;
             if (have < amount)
             {
-                throw new ServerError(PVP_NOT_ENOUGH_MONEY, "not enough of currency " + currency);
+                throw new ServerError(currency == PVP_GOLD ? ECO_NOT_ENOUGH_MONEY : PVP_NOT_ENOUGH_MONEY, "not enough of currency " + currency);
             }
             money[currency.ToString()] = have - amount;
             return have - amount;
