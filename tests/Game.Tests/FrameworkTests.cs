@@ -94,7 +94,7 @@ public class FrameworkTests
         Assert.Equal(APIGame.LOC_TEXT("GIFTCODE_VIEW_003"), ToastText());
         input.text = "NOSUCHCODE";
         Click(GameSession.Field<UIButton>(view, "_okButton"));
-        Assert.True(Host.RunUntil(() => ToastText() != APIGame.LOC_TEXT("GIFTCODE_VIEW_003")));
+        Assert.True(Host.RunUntil(() => ToastText() is string shown && shown != APIGame.LOC_TEXT("GIFTCODE_VIEW_003")));
         Assert.Equal(APIGame.LOC_TEXT("GIFTCODE_VIEW_005"), ToastText());
         BackToMainCity();
     }
