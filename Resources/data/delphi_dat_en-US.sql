@@ -2752,3 +2752,6 @@ INSERT OR IGNORE INTO iap_promotion (id, sn, name) VALUES
     (701, 1, 'Chest Pack');
 INSERT OR IGNORE INTO chest (code, type, name, params, money_min, money_max, bonus_min, bonus_max, total_mercenary_amount, special_mercenary, resource_code, bonus_chance, legendary_chance) VALUES
     ('LUCKY_CHEST', 4, 'Lucky Chest', 0, '91|40', '91|40', '92|0', '92|0', 3, 0, 'chest_wooden', 0, 10);
+-- The Silver grade's first chest slot sells the lucky chest (ShopLuckyChestDetailViewNew); Bronze keeps the wooden one.
+INSERT OR IGNORE INTO shop_chest (slot, grade, chest_code, price) VALUES
+    (1, 2, 'LUCKY_CHEST', '92|50');

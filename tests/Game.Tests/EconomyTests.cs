@@ -64,7 +64,8 @@ public class EconomyTests
         long crystal0 = GameData.actor.GetMoney(92).amount;
 
         UIEventTriggerInScrollRect.Get(chest).onClick(chest.gameObject);
-        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopChestDetailView>(), "_buyBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ShopLuckyChestDetailViewNew>(), 600));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ShopLuckyChestDetailViewNew>(), "_buyBtn"));
 
         Assert.True(Host.RunUntil(() => GameSession.Shown<OpenChestView>(), 1200));
         OpenChestView open = APIGame.viewManager.GetView<OpenChestView>();
