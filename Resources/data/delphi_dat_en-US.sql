@@ -94,7 +94,7 @@ INSERT INTO local ("key", text) VALUES
     ('BUTTON_054', 'Trial Battle'),
     ('LADDER_TEXT_22', 'The ladder season has not started yet.'),
     ('LADDER_TEXT_23', 'The ladder is closed for the season break.'),
-    ('LADDER_TEXT_30', 'You are already searching for an opponent.'),
+    ('LADDER_TEXT_30', 'Open the ladder rewards that are waiting before you look for an opponent.'),
     ('LADDER_TEXT_35', 'The ladder is not open yet.'),
     ('AD_001', 'Watch a short video to get a reward?'),
     ('AD_002', 'Watch'),

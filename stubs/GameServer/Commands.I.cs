@@ -33,8 +33,9 @@ namespace GameServer
         private static readonly Dictionary<int, int> GUILD_DONATION_POINTS = new Dictionary<int, int> { { 1, 1 }, { 2, 5 }, { 3, 50 }, { 4, 500 } };
         private static readonly Dictionary<int, int> GUILD_DONATION_GOLD = new Dictionary<int, int> { { 1, 5 }, { 2, 50 }, { 3, 500 }, { 4, 5000 } };
 
-        // The broker's long poll waits this long for a message before answering none.
-        private const int MBROKER_POLL_WAIT_MS = 20000;
+        // The broker's long poll waits this long for a message before answering none: within the shortest wait its caller
+        // gives a request (MessageSystem's subscription gives up after 10 s, its poll after 90 s).
+        private const int MBROKER_POLL_WAIT_MS = 5000;
 
         private readonly object _guildChatLock = new object();
         private Dictionary<string, List<JObject>> _guildChat;

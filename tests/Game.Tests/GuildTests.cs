@@ -220,6 +220,7 @@ public class GuildTests
         Assert.True(Host.RunUntil(() => GameSession.Shown<GuildSearchView>()));
         GuildSearchView search = APIGame.viewManager.GetView<GuildSearchView>();
         search.OnSearchGuild("knights");
+        Assert.True(Host.RunUntil(() => GameSession.Field<System.Collections.Generic.List<Guild>>(search, "_allGuilds").Count == 1));
         GuildInfoItem found = Cell<GuildInfoItem>(GameSession.Field<TableView>(search, "_tableView"), c => c.gameObject.activeInHierarchy);
         Assert.NotNull(found);
         Assert.Single(GameSession.Field<System.Collections.Generic.List<Guild>>(search, "_allGuilds"));
@@ -298,6 +299,42 @@ public class GuildTests
 
         view.Close();
         Assert.True(GameSession.RunUntilMainCity());
+    }
+
+    // Issue 27: the player leaves the Dragons for the Knights, whose chat has no message yet. Coming back, the chat's
+    // subscription is answered within the 10 s it waits, so no network error is shown before its poll begins.
+    [Fact]
+    public void AGuildWhoseChatIsEmptyIsSubscribedToWithoutANetworkError()
+    {
+        object state = GameSession.ServerState(_game);
+        JToken savedGuilds = ServerGuildState().DeepClone();
+        JToken savedInfo = GameSession.Field<JObject>(state, "Actor")["guild"].DeepClone();
+        try
+        {
+            GuildMainView view = OpenGuild();
+            Click(GameSession.Field<UIButton>(view, "_infoButton"));
+            Click(GameSession.Field<UIButton>(GameSession.Field<object>(view, "_guildInfoView"), "_quitButton"));
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildSearchView>()));
+            GuildInfoItem knights = Cell<GuildInfoItem>(GameSession.Field<TableView>(APIGame.viewManager.GetView<GuildSearchView>(), "_tableView"),
+                c => c.guildName.text == "Knights of Dawn");
+            UIEventTriggerInScrollRect.Get(knights.applyButton.gameObject).onClick(knights.applyButton.gameObject);
+            Assert.True(Host.RunUntil(() => !knights.applyButton.interactable));
+
+            // The Knights' leader takes the player in (another player's act: the stand-in's own step of it).
+            object commands = GameSession.Field<object>(_game.Server, "_commands");
+            commands.GetType().GetMethod("JoinGuild", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(commands, new object[] { ServerGuildState()["guilds"]["502"], 1 });
+            InAgain(() => GameData.actor.guild != null && GameData.actor.guild.id == 502);
+            System.Reflection.FieldInfo request = typeof(MessageSystem).GetField("wwwRequest", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            Assert.True(Host.RunUntil(() => request.GetValue(null) is UnityEngine.Networking.UnityWebRequest poll && poll.timeout == 90, 60000));
+            Assert.False(GameSession.Shown<Toast>() && GameSession.Field<UIText>(APIGame.viewManager.GetView<Toast>(), "_text").text == APIGame.LOC_TEXT("RETRY_NETWORK_ERROR"));
+        }
+        finally
+        {
+            GameSession.Field<JObject>(state, "Dashboards")["guild"] = savedGuilds;
+            GameSession.Field<JObject>(state, "Actor")["guild"] = savedInfo;
+            InAgain(() => GameData.actor.guild != null && GameData.actor.guild.id == 501);
+        }
     }
 
     [Fact]

@@ -73,7 +73,7 @@ public class PvpTests
 
         // Last season's chests wait: no battle until the season's is opened; each opens through the server.
         Assert.True(Host.RunUntil(() => GameSession.Shown<LadderSeasonChestView>()));
-        Assert.Equal(APIGame.LOC_TEXT("LADDER_TEXT_30"), ToastAfter(() => Click(GameSession.Field<UIButton>(ladder, "_battleBtn"))));
+        Assert.Equal("Open the ladder rewards that are waiting before you look for an opponent.", ToastAfter(() => Click(GameSession.Field<UIButton>(ladder, "_battleBtn"))));
         long gold = GameData.actor.GetMoney(91).amount;
         OpenLadderChest("_backgroundImage");
         Assert.Null(GameData.initialBean.pvpDashboard.seasonChestCode);

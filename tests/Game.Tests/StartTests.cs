@@ -81,6 +81,8 @@ public class StartTests
         Assert.True(bind.GetComponent<Selectable>().interactable);
         UIEventTriggerInScrollRect.Get(bind.gameObject).onClick(bind.gameObject);
         Assert.True(Host.RunUntil(() => GameSession.Shown<SmallWindowView>()));
+        // The question says what its OK does: bind this game to the account signed in.
+        Assert.Equal("Bind this game to the account Stand-in Account?", GameSession.Field<IconText>(APIGame.viewManager.GetView<SmallWindowView>(), "_content").text);
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<SmallWindowView>(), "_okBtn"));
         Assert.True(Host.RunUntil(() => !GameData.msInitData.gameUser.guest));
         Assert.Equal(UnityPlayerActivity.SignInAccount, GameData.msInitData.gameUser.userId);
