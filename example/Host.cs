@@ -34,7 +34,10 @@ public static class Host
         new GameObject("GameNotificationContainer", typeof(RectTransform));
         HexMap fight = new GameObject("FightContainer").AddComponent<HexMap>();
         new GameObject("FightMap").transform.SetParent(fight.transform, false);
-        new GameObject("FightCamera").AddComponent<Camera>();
+        // The fight camera looks down on the battle board (the plane of FightMap's cells) from above its middle.
+        Camera fightCamera = new GameObject("FightCamera").AddComponent<Camera>();
+        fightCamera.transform.position = new Vector3(5f, 10f, 2.4f);
+        fightCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         return new GameObject("APIGame").AddComponent<APIGame>();
     }
 

@@ -328,10 +328,18 @@ public class ChessEventTests
         StartTests.SignInAsSeededPlayer();
     }
 
-    // A touch of the battle board on the cell, as the fight camera's touch gives it.
+    // A touch of the battle board on the cell, as the fight camera's touch gives it: the finger where the camera shows
+    // the cell, the camera's ray through that point met on the board's plane (as CombatView turns a touch).
     private static void TapCell(CombatLogic logic, int x, int y)
     {
-        Vector3 position = logic.CombatMap.fightCellContainer.TransformPoint(logic.GetHexPos(x, y));
+        Camera camera = logic.FightCamera;
+        Transform board = logic.CombatMap.fightCellContainer;
+        Vector3 screen = camera.WorldToScreenPoint(board.TransformPoint(logic.GetHexPos(x, y)));
+        Vector3 near = camera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 1f));
+        Vector3 direction = camera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 2f)) - near;
+        Vector3 normal = board.TransformPoint(Vector3.up) - board.position;
+        float along = Vector3.Dot(direction, normal);
+        Vector3 position = along == 0f ? -Vector3.one : near + direction * (Vector3.Dot(board.position - near, normal) / along);
         logic.ClickCombatView(position, TouchType.Touch_begin);
         logic.ClickCombatView(position, TouchType.Touch_end);
     }
