@@ -93,8 +93,8 @@ namespace GameServer
 
         // ---- expeditions (entrust tasks) ----
 
-        // cmd=acceptEntrustTask (slot, mercenaries: a JSON list of hero ids): sends free heroes on an available task.
-        // Answers Result<ActorEntrustTaskVO>.
+        // cmd=acceptEntrustTask (slot, mercenaries: a JSON list of hero ids): sends one free hero or more, up to the
+        // task's slots, on an available task; each is kept with its level. Answers Result<ActorEntrustTaskVO>.
         [GameCommand("acceptEntrustTask")]
         private JToken AcceptEntrustTask(NameValueCollection f)
         {
@@ -111,11 +111,11 @@ namespace GameServer
                 {
                     throw new ServerError(ADV_HERO_BUSY, "hero " + id + " cannot go");
                 }
-                heroes[id] = 1;
+                heroes[id] = _state.Actor["mercenaries"][id]["level"];
             }
-            if (heroes.Count < (int)task["task"]["requirement"]["mercenaryAmount"])
+            if (heroes.Count == 0 || heroes.Count > (int)task["task"]["requirement"]["mercenaryAmount"])
             {
-                throw new ServerError(ADV_HERO_BUSY, "not enough heroes");
+                throw new ServerError(ADV_HERO_BUSY, "no hero or more heroes than the task's slots");
             }
             task["status"] = 1;
             task["acceptTime"] = Now();
@@ -123,8 +123,9 @@ namespace GameServer
             return Result(task.DeepClone());
         }
 
-        // cmd=rewardEntrustTask (slot): collects a completed task's gold and its reward's cards; the slot gets the next
-        // task of the pool. Answers Result<ActorEntrustTaskVO> (the slot's new task) with the money and the cards.
+        // cmd=rewardEntrustTask (slot): collects a completed task's gold and its reward's cards, each with the bonus of
+        // a team above the task's level; the slot gets the next task of the pool. Answers Result<ActorEntrustTaskVO>
+        // (the slot's new task) with the money and the cards.
         [GameCommand("rewardEntrustTask")]
         private JToken RewardEntrustTask(NameValueCollection f)
         {
@@ -135,9 +136,9 @@ namespace GameServer
                 throw new ServerError(ADV_TASK_NOT_READY, "the task is not completed");
             }
             JToken money = task["task"]["money"];
-            JObject cards = AdvRewardCards(task["task"]["reward"]);
+            JObject cards = AdvRewardCards(task["task"]["reward"], AdvEntrustRate(task));
             JObject answer = Result(AdvRefillSlot(task));
-            answer["changes"] = AdvMoneyChanges((int)money["currencyId"], (int)money["amount"]);
+            answer["changes"] = AdvMoneyChanges((int)money["currencyId"], AdvWithBonus((int)money["amount"], AdvEntrustRate(task)));
             answer["changes"]["mercenaries"] = EcoAddCards(cards, (JArray)answer["changes"]["acquisitions"]);
             return answer;
         }
@@ -370,13 +371,27 @@ namespace GameServer
             return task;
         }
 
-        // A task under way is completed once its duration has passed since it was accepted.
-        private static void AdvCompleteIfDue(JObject task)
+        // A task under way is over once its duration has passed since it was accepted: a team below the task's level
+        // (rate < 1) succeeds with that chance, else it fails (status 3).
+        private void AdvCompleteIfDue(JObject task)
         {
             if ((int)task["status"] == 1 && (long)task["acceptTime"] + (long)task["task"]["duration"] <= Now())
             {
-                task["status"] = 2;
+                task["failure"] = _advRandom.NextDouble() >= AdvEntrustRate(task);
+                task["status"] = (bool)task["failure"] ? 3 : 2;
             }
+        }
+
+        // The rate the formation shows: the team's levels over the task's required level.
+        private static double AdvEntrustRate(JObject task)
+        {
+            return (double)((JObject)task["mercenaries"]).Properties().Sum(p => (int)p.Value) / (int)task["task"]["requirement"]["totalLevel"];
+        }
+
+        // An amount with the bonus the formation names for a rate above 1.
+        private static int AdvWithBonus(int amount, double rate)
+        {
+            return amount + Math.Max(0, (int)Math.Floor(rate * amount - amount));
         }
 
         // The slot's next task: the next of the seed's pool, available.
@@ -397,12 +412,12 @@ namespace GameServer
             return (JObject)next.DeepClone();
         }
 
-        // The cards of a task's reward: its amount of one of the player's heroes of its rarity, drawn.
-        private JObject AdvRewardCards(JToken reward)
+        // The cards of a task's reward: its amount with the bonus of one of the player's heroes of its rarity, drawn.
+        private JObject AdvRewardCards(JToken reward, double rate)
         {
             string[] heroes = ((JObject)_state.Actor["mercenaries"]).Properties().Select(p => p.Name)
                 .Where(id => (int?)HeroRules["rarity"][id] == (int)reward["rarity"]).ToArray();
-            return heroes.Length == 0 ? new JObject() : new JObject { [heroes[_advRandom.Next(heroes.Length)]] = reward["amount"] };
+            return heroes.Length == 0 ? new JObject() : new JObject { [heroes[_advRandom.Next(heroes.Length)]] = AdvWithBonus((int)reward["amount"], rate) };
         }
 
         private bool AdvHeroOnTask(string mercenaryId)

@@ -394,9 +394,13 @@ namespace GameServer
             return Result(_state.Initial["shopDashboard"].DeepClone());
         }
 
-        // cmd=entrustTaskDashboard: Result<ActorEntrustTaskDashboard>.
+        // cmd=entrustTaskDashboard: Result<ActorEntrustTaskDashboard>, the tasks whose time is up over.
         private JToken EntrustTaskDashboard(NameValueCollection f)
         {
+            foreach (JProperty slot in ((JObject)_state.Initial["entrustTaskDashboard"]["tasks"]).Properties())
+            {
+                AdvCompleteIfDue((JObject)slot.Value);
+            }
             return Result(_state.Initial["entrustTaskDashboard"].DeepClone());
         }
 

@@ -153,6 +153,70 @@ public class AdventureTests
     }
 
     [Fact]
+    public void OneHeroSentOnATaskOfTwoComesBackByTheRateShownAndATeamAboveTheTaskBringsItsBonus()
+    {
+        Assert.True(_game.InMainCity);
+        Click(GameSession.Field<Button>(City, "_entrustButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionsView>(), 1200));
+        ExpeditionsView view = APIGame.viewManager.GetView<ExpeditionsView>();
+        // The cell of a slot's task, its row scrolled to (the list shows one row at a time).
+        ExpeditionCell Cell(int slot)
+        {
+            TableView rows = GameSession.Field<TableView>(view, "_tableView");
+            int row = GameSession.Field<System.Collections.Generic.List<ActorEntrustTaskVO>>(view, "_actorEntrustTaskVos").FindIndex(t => t.slot == slot);
+            if (row < 0)
+            {
+                return null;
+            }
+            rows.scrollY = rows.GetScrollYForRow(row, true);
+            return Array.Find(view.GetComponentsInChildren<ExpeditionCell>(), c => c.taskVo != null && c.taskVo.slot == slot);
+        }
+
+        // Aldric and Borin are away on the first task (sent by the test above); the second wants two rangers: Lyra
+        // (level 1) goes alone, at half the task's level. The formation reopens: its list is this task's, not the last one's.
+        Assert.Equal(new[] { 101, 103 }, GameData.actorEntrustTaskDashboard.tasks[1].mercenaries.Keys.OrderBy(id => id));
+        ExpeditionCell open = null;
+        Assert.True(Host.RunUntil(() => (open = Cell(2)) != null && open.taskVo.status == 0, 600));
+        Assert.Equal(2, open.taskVo.task.requirement.mercenaryAmount);
+        UIEventTriggerInScrollRect.Get(open.gameObject).onClick(open.gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionFormationView>(), 600));
+        ExpeditionFormationView formation = APIGame.viewManager.GetView<ExpeditionFormationView>();
+        ExpeditionFormationItem lyra = null;
+        Assert.True(Host.RunUntil(() => (lyra = Array.Find(formation.GetComponentsInChildren<ExpeditionFormationItem>(), h => h.heroCardVo != null && h.heroCardVo.id == 102 && formation.heroCardVos.Contains(h.heroCardVo))) != null, 600));
+        UIEventTriggerInScrollRect.Get(lyra.gameObject).onClick(lyra.gameObject);
+        Assert.Equal("Success rate: 50%", GameSession.Field<UIText>(formation, "_successRateText").text);
+        Click(GameSession.Field<UIButton>(formation, "_dispathBtn"));
+        Assert.True(Host.RunUntil(() => GameData.actorEntrustTaskDashboard.tasks[2].status == 1 && !GameSession.Shown<ExpeditionFormationView>(), 1200));
+        Assert.Equal(new[] { 102 }, GameData.actorEntrustTaskDashboard.tasks[2].mercenaries.Keys);
+
+        // Both come back when their time is up: the first one's cell names its bonus, which comes with its gold and cards.
+        Assert.True(Host.RunUntil(() => Cell(1) != null && Cell(1).taskVo.status == 2 && Cell(2) != null && Cell(2).taskVo.status >= 2, 9000));
+        System.Text.RegularExpressions.Match bonus = System.Text.RegularExpressions.Regex.Match(
+            GameSession.Field<UIText>(Cell(1), "_successRateText").text, @"^Bonus: \+(\d+)\s+\+(\d+) gold$");
+        Assert.True(bonus.Success);
+        long gold = GameData.actor.money[91].amount;
+        int cards = GameData.actor.mercenaries[101].amount + GameData.actor.mercenaries[102].amount;
+        GameSession.Field<Button>(Cell(1), "_claimButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionRewardView>() && GameData.actorEntrustTaskDashboard.tasks[1].status == 0, 1200));
+        Assert.Equal(gold + 300 + int.Parse(bonus.Groups[2].Value), GameData.actor.money[91].amount);
+        Assert.Equal(cards + 2 + int.Parse(bonus.Groups[1].Value), GameData.actor.mercenaries[101].amount + GameData.actor.mercenaries[102].amount);
+        APIGame.viewManager.GetView<ExpeditionRewardView>().Close();
+
+        // Lyra's task went by its 50%: done, it is collected with its gold and cards; failed, it is recalled with none.
+        ExpeditionCell back = null;
+        Assert.True(Host.RunUntil(() => (back = Cell(2)) != null && !GameSession.Shown<ExpeditionRewardView>(), 600));
+        bool won = back.taskVo.status == 2;
+        Assert.Equal(won ? "Completed" : "Failed", GameSession.Field<UIText>(back, "_rightTopText").text);
+        gold = GameData.actor.money[91].amount;
+        cards = GameData.actor.mercenaries[101].amount + GameData.actor.mercenaries[102].amount;
+        GameSession.Field<Button>(back, won ? "_claimButton" : "_reCallButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => GameData.actorEntrustTaskDashboard.tasks[2].status == 0 && GameSession.Shown<ExpeditionRewardView>() == won, 1200));
+        Assert.Equal(gold + (won ? 250 : 0), GameData.actor.money[91].amount);
+        Assert.Equal(cards + (won ? 2 : 0), GameData.actor.mercenaries[101].amount + GameData.actor.mercenaries[102].amount);
+        BackToCity();
+    }
+
+    [Fact]
     public void TheEndlessWarShowsItsDashboardABattleItsBossChestAndARaid()
     {
         Assert.True(_game.InMainCity);
