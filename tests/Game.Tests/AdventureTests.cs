@@ -149,16 +149,7 @@ public class AdventureTests
         Assert.True(Host.RunUntil(() => GameData.actorEntrustTaskDashboard.tasks[1].status == 1 && !GameSession.Shown<ExpeditionFormationView>(), 1200));
         Assert.Equal(new[] { 101, 103 }, GameData.actorEntrustTaskDashboard.tasks[1].mercenaries.Keys.OrderBy(id => id));
         Assert.Equal("1/3", GameSession.Field<UIText>(view, "_bottomTextWorkers").text);
-        BackToCity();
-    }
 
-    [Fact]
-    public void OneHeroSentOnATaskOfTwoComesBackByTheRateShownAndATeamAboveTheTaskBringsItsBonus()
-    {
-        Assert.True(_game.InMainCity);
-        Click(GameSession.Field<Button>(City, "_entrustButton"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionsView>(), 1200));
-        ExpeditionsView view = APIGame.viewManager.GetView<ExpeditionsView>();
         // The cell of a slot's task, its row scrolled to (the list shows one row at a time).
         ExpeditionCell Cell(int slot)
         {
@@ -172,15 +163,14 @@ public class AdventureTests
             return Array.Find(view.GetComponentsInChildren<ExpeditionCell>(), c => c.taskVo != null && c.taskVo.slot == slot);
         }
 
-        // Aldric and Borin are away on the first task (sent by the test above); the second wants two rangers: Lyra
+        // Aldric and Borin are away on the first task; the second wants two rangers: Lyra
         // (level 1) goes alone, at half the task's level. The formation reopens: its list is this task's, not the last one's.
         Assert.Equal(new[] { 101, 103 }, GameData.actorEntrustTaskDashboard.tasks[1].mercenaries.Keys.OrderBy(id => id));
-        ExpeditionCell open = null;
+        open = null;
         Assert.True(Host.RunUntil(() => (open = Cell(2)) != null && open.taskVo.status == 0, 600));
         Assert.Equal(2, open.taskVo.task.requirement.mercenaryAmount);
         UIEventTriggerInScrollRect.Get(open.gameObject).onClick(open.gameObject);
         Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionFormationView>(), 600));
-        ExpeditionFormationView formation = APIGame.viewManager.GetView<ExpeditionFormationView>();
         ExpeditionFormationItem lyra = null;
         Assert.True(Host.RunUntil(() => (lyra = Array.Find(formation.GetComponentsInChildren<ExpeditionFormationItem>(), h => h.heroCardVo != null && h.heroCardVo.id == 102 && formation.heroCardVos.Contains(h.heroCardVo))) != null, 600));
         UIEventTriggerInScrollRect.Get(lyra.gameObject).onClick(lyra.gameObject);
@@ -194,8 +184,8 @@ public class AdventureTests
         System.Text.RegularExpressions.Match bonus = System.Text.RegularExpressions.Regex.Match(
             GameSession.Field<UIText>(Cell(1), "_successRateText").text, @"^Bonus: \+(\d+)\s+\+(\d+) gold$");
         Assert.True(bonus.Success);
-        long gold = GameData.actor.money[91].amount;
-        int cards = GameData.actor.mercenaries[101].amount + GameData.actor.mercenaries[102].amount;
+        gold = GameData.actor.money[91].amount;
+        cards = GameData.actor.mercenaries[101].amount + GameData.actor.mercenaries[102].amount;
         GameSession.Field<Button>(Cell(1), "_claimButton").onClick.Invoke();
         Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionRewardView>() && GameData.actorEntrustTaskDashboard.tasks[1].status == 0, 1200));
         Assert.Equal(gold + 300 + int.Parse(bonus.Groups[2].Value), GameData.actor.money[91].amount);
