@@ -878,6 +878,28 @@ CREATE TABLE new_guide_weak (
     show_mask_delay REAL,
     mask_rotation REAL
 );
+-- The weak guides (GuideWeakManager), one step each: the screen that dispatches the guide's id has the pointer on
+-- the control it leads to (found by path), and the tap saves the guide as done (update_server_id). After a story
+-- battle: the check-in of a player who never checked in (2), the chapter's first star chest earned (4); after the first
+-- check-in, the page's close (3); a won or lost arena, mine or ladder battle (5, 6) and the ladder trial's last step
+-- (22), the report's end button back to the mode; the tower's current floor (12), the endless war's battle (13), the
+-- ladder's battle (14), the first expedition (15), the guild search's create (16), the mine list (17), the first
+-- advanced training site (18), the shop's chest tab (19).
+INSERT INTO new_guide_weak (id, server_id, update_server_id, click_ui_target, dispatch_event_name, dispatch_event_data, show_mask_delay, mask_rotation) VALUES
+    (2, 2, 1, 'MainCityPanel/objs0/buttons2', '', 0, 0, 0),
+    (3, 3, 1, 'PrizeCheckInMainPagePanel/buttons0', '', 0, 0, 0),
+    (4, 4, 1, 'StoryPanel/objs0', '', 0, 0, 0),
+    (5, 5, 1, 'ArenaReportPanel/buttons2', '', 0, 0, 0),
+    (6, 6, 1, 'ArenaReportPanel/buttons2', '', 0, 0, 0),
+    (12, 12, 1, 'TowerPanel/objs1/objs2', '', 0, 0, 0),
+    (13, 13, 1, 'EndlessWarMainPanel/buttons0', '', 0, 0, 0),
+    (14, 14, 1, 'LadderActivatedPanel/buttons0', '', 0, 0, 0),
+    (15, 15, 1, 'ExpeditionsPanel/scrollRects0/_content/objs0(Clone)', '', 0, 0, 0),
+    (16, 16, 1, 'GuildSearchPanel/buttons0', '', 0, 0, 0),
+    (17, 17, 1, 'MineArenaPanel/objs1/buttons2', '', 0, 0, 0),
+    (18, 18, 1, 'TraningGroundsAdvanceCell0/objs1/objs0/objs1(Clone)', '', 0, 0, 0),
+    (19, 19, 1, 'ShopTotalPanel/objs0/buttons5', '', 0, 0, 0),
+    (22, 22, 1, 'ArenaReportPanel/buttons2', '', 0, 0, 0);
 
 CREATE TABLE new_guide_combat (
     id INTEGER PRIMARY KEY,

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -279,6 +280,39 @@ public class AdventureTests
         Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>(), 600));
         Click(GameSession.Field<GameObject>(APIGame.viewManager.GetView<TowerLevelView>(), "chestClick"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<PredefinedChestView>(), 600));
+        BackToCity();
+    }
+
+    [Fact]
+    public void TheTowersWeakGuidePointsAtTheFloorOnceAndItsTapIsSaved()
+    {
+        Assert.True(_game.InMainCity);
+        Click(GameSession.Field<UIButton>(City, "_testTowerButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerView>(), 1200));
+        TowerCell floor = GameSession.Field<TowerCell[]>(APIGame.viewManager.GetView<TowerView>(), "gos")[2];
+        GameObject floorButton = GameSession.Field<GameObject>(floor, "clickBg");
+        GuideWeakManager guide = GuideWeakManager.eventGo.GetComponent<GuideWeakManager>();
+        Func<bool> pointed = () => floorButton.GetComponentsInChildren<GuideWeakClickScript>(true).Any(c => c.gameObject == floorButton);
+
+        // The player past the tutorial is shown the tower's hint: the pointer on the current floor, whose tap ends it.
+        Assert.True(Host.RunUntil(() => pointed() && GameSession.Field<GameObject>(guide, "mask") != null
+            && GameSession.Field<GameObject>(guide, "mask").activeSelf, 600));
+        ChessEventTests.Tap(floorButton);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerLevelView>() && !GuideWeakManager.inGuiding, 600));
+        // Done, and saved in the actor's status that the server keeps.
+        JObject actor = GameSession.Field<JObject>(GameSession.ServerState(_game), "Actor");
+        Assert.True(Host.RunUntil(() => ActorStatus.FromJson((string)actor["status"]).guideWeakIndexList.Contains(12), 600));
+        BackToCity();
+
+        // The tower asks for its hint again, and none is shown.
+        int asked = 0;
+        superFunction.SuperFunction.SuperFunctionCallBack1<int> ask = (index, id) => asked = id;
+        superFunction.SuperFunction.Instance.AddEventListener(GuideWeakManager.eventGo, GuideWeakManager.GUIDE_WEAK_EVENT, ask);
+        Click(GameSession.Field<UIButton>(City, "_testTowerButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<TowerView>() && asked == 12, 1200));
+        superFunction.SuperFunction.Instance.RemoveEventListener(GuideWeakManager.eventGo, GuideWeakManager.GUIDE_WEAK_EVENT, ask);
+        Assert.False(GuideWeakManager.inGuiding);
+        Assert.False(pointed());
         BackToCity();
     }
 

@@ -105,11 +105,11 @@ public class GuideWeakManager : MonoBehaviour
 		}
 	}
 
-	/* 开始一个弱引导; not while the tutorial or another weak guide runs
+	/* 开始一个弱引导; not while the tutorial runs; it takes the place of a weak guide not done (that one shows again)
 	 */
 	private void OnGuideWeakEvent(int _index, int id)
 	{
-		if (inGuiding || !GuideManager.guideIndexIsOver || IsFinished(id))
+		if (!GuideManager.guideIndexIsOver || IsFinished(id))
 		{
 			return;
 		}
@@ -118,6 +118,7 @@ public class GuideWeakManager : MonoBehaviour
 		{
 			return;
 		}
+		StopGuide();
 		Log.Debug("GuideWeak start:", id);
 		nowIndex = index;
 		inGuiding = true;
@@ -182,6 +183,10 @@ public class GuideWeakManager : MonoBehaviour
 					maskShowTweenID = SuperTween.Instance.DelayCall(nowData.showMaskDelay, ShowMask);
 				}
 			}
+		}
+		if (clickTargets != null && (clickTargets.First() == null || !clickTargets.First().activeInHierarchy))
+		{
+			StopGuide(); // its screen is left: not done, it shows again there
 		}
 		if (mask != null && mask.activeSelf && clickTargets != null)
 		{
