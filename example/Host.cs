@@ -22,6 +22,9 @@ public static class Host
         {
             Engine.PrefabsLack(cell);
         }
+        // Nor do the emotion panel's animations and phrases: EmotionView adds and initializes the item script of each.
+        Engine.PrefabsLack(typeof(EmotionAnimationItem));
+        Engine.PrefabsLack(typeof(EmotionPhraseItem));
         Camera frontCamera = new GameObject("FrontUICamera").AddComponent<Camera>();
         new GameObject("BackUICamera").AddComponent<Camera>();
         new GameObject("BackSceneCamera").AddComponent<Camera>();

@@ -943,6 +943,24 @@ CREATE TABLE emotion_animation (
     resource_code TEXT,
     sound TEXT
 );
+-- The emotions of a ladder battle (EmotionView: four animations of one series, six phrases shown as written).
+INSERT INTO resource (code, icon, tiny_icon, portrait, image, animation, script, movieclip) VALUES
+    ('emotion_laugh', 'emotion_laugh_icon', '', '', '', 'emotion_laugh_anim', '', ''),
+    ('emotion_cry', 'emotion_cry_icon', '', '', '', 'emotion_cry_anim', '', ''),
+    ('emotion_angry', 'emotion_angry_icon', '', '', '', 'emotion_angry_anim', '', ''),
+    ('emotion_thumbs_up', 'emotion_thumbs_up_icon', '', '', '', 'emotion_thumbs_up_anim', '', '');
+INSERT INTO emotion_animation (serial_id, code, resource_code, sound) VALUES
+    (1, 'laugh', 'emotion_laugh', 'emotion_laugh'),
+    (1, 'cry', 'emotion_cry', 'emotion_cry'),
+    (1, 'angry', 'emotion_angry', 'emotion_angry'),
+    (1, 'thumbs_up', 'emotion_thumbs_up', 'emotion_thumbs_up');
+INSERT INTO emotion_phrase (code, text) VALUES
+    ('hello', 'Hello!'),
+    ('good_luck', 'Good luck!'),
+    ('well_played', 'Well played!'),
+    ('thanks', 'Thanks!'),
+    ('oops', 'Oops!'),
+    ('good_game', 'Good game!');
 
 CREATE TABLE effect_audio (
     effect_config_name TEXT,

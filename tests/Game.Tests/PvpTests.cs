@@ -154,6 +154,36 @@ public class PvpTests
         BackToMainCity();
     }
 
+    // In a ladder battle the emotion toggle opens the panel of the four animations and six phrases; a phrase tapped is
+    // shown on the player's side and sent over the real-time channel, and the battle goes on to its end.
+    [Fact]
+    public void ALadderBattlesEmotionPanelListsItsEmotionsAndATapSendsOne()
+    {
+        LadderActivatedView ladder = OpenLadder();
+        Click(GameSession.Field<UIButton>(ladder, "_battleBtn"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderWaitView>()));
+        CombatProcess process = LadderBattleStarted();
+        CombatUIView ui = APIGame.viewManager.GetView<CombatUIView>();
+        Toggle toggle = GameSession.Field<Toggle>(ui, "_emotionToggle");
+        Assert.True(toggle.gameObject.activeInHierarchy);
+        ChessEventTests.Tap(toggle.gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<EmotionView>()));
+        EmotionView panel = APIGame.viewManager.GetView<EmotionView>();
+        EmotionPhraseItem[] phrases = panel.GetComponentsInChildren<EmotionPhraseItem>();
+        Assert.Equal(new[] { "Hello!", "Good luck!", "Well played!", "Thanks!", "Oops!", "Good game!" },
+            phrases.Select(p => GameSession.Field<UIText>(p, "_text").text));
+        Assert.Equal(new[] { "emotion_laugh_icon", "emotion_cry_icon", "emotion_angry_icon", "emotion_thumbs_up_icon" },
+            panel.GetComponentsInChildren<EmotionAnimationItem>().Select(a => GameSession.Field<Image>(a, "_emotion").sprite.name));
+
+        // The phrase tapped closes the panel and is said on the player's side.
+        Click(phrases[2]);
+        GameObject said = GameSession.Field<GameObject>(ui, "_selfEmotionRoot");
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<EmotionView>()
+            && said.GetComponentsInChildren<UIText>().Any(t => t.name == "selfText" && t.text == "Well played!")));
+        LadderBattleEnded(process);
+        BackToMainCity();
+    }
+
     private static LadderActivatedView OpenLadder()
     {
         Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<MainCityView>(), "_arena"));
