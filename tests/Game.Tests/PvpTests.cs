@@ -60,8 +60,8 @@ public class PvpTests
         Click(GameSession.Field<UIButton>(formation, "_startButton"));
     }
 
-    // Issue 23's path from the main city: last season's chests, two battles over the real-time channel, their history and
-    // the replay of one, and the ladder's buttons after coming back to it.
+    // Issue 23's path from the main city: last season's chests, two battles over the real-time channel (an emotion said in
+    // the second), their history and the replay of one, and the ladder's buttons after coming back to it.
     [Fact]
     public void TheLadderOpensItsChestsFightsTwoBattlesKeptInItsHistoryAndReplaysOne()
     {
@@ -118,10 +118,29 @@ public class PvpTests
         Assert.Equal(before.seasonCombatCount + 1, after.seasonCombatCount);
         Assert.Equal(before.dailyKillCount.value + CombatBridge.GetInstance().GetCombatReport().combatStatus.defenseTeam.Count(r => r.hp <= 0), after.dailyKillCount.value);
 
-        // The second battle with the saved team.
+        // The second battle with the saved team. In it the emotion toggle opens the panel of the four animations and six
+        // phrases; a phrase tapped is shown on the player's side and sent over the real-time channel.
         Click(GameSession.Field<UIButton>(ladder, "_battleBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<LadderWaitView>()));
-        PvpLadderCombatFinishResult second = LadderBattleEnded(LadderBattleStarted());
+        process = LadderBattleStarted();
+        CombatUIView ui = APIGame.viewManager.GetView<CombatUIView>();
+        Toggle toggle = GameSession.Field<Toggle>(ui, "_emotionToggle");
+        Assert.True(toggle.gameObject.activeInHierarchy);
+        ChessEventTests.Tap(toggle.gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<EmotionView>()));
+        EmotionView panel = APIGame.viewManager.GetView<EmotionView>();
+        EmotionPhraseItem[] phrases = panel.GetComponentsInChildren<EmotionPhraseItem>();
+        Assert.Equal(new[] { "Hello!", "Good luck!", "Well played!", "Thanks!", "Oops!", "Good game!" },
+            phrases.Select(p => GameSession.Field<UIText>(p, "_text").text));
+        Assert.Equal(new[] { "emotion_laugh_icon", "emotion_cry_icon", "emotion_angry_icon", "emotion_thumbs_up_icon" },
+            panel.GetComponentsInChildren<EmotionAnimationItem>().Select(a => GameSession.Field<Image>(a, "_emotion").sprite.name));
+
+        // The phrase tapped closes the panel and is said on the player's side.
+        Click(phrases[2]);
+        GameObject said = GameSession.Field<GameObject>(ui, "_selfEmotionRoot");
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<EmotionView>()
+            && said.GetComponentsInChildren<UIText>().Any(t => t.name == "selfText" && t.text == "Well played!")));
+        PvpLadderCombatFinishResult second = LadderBattleEnded(process);
         string secondGame = LadderUtils.GAME_ID.ToString();
 
         // The history lists both, the newest first; the play button of one replays its record as it was fought.
@@ -151,36 +170,6 @@ public class PvpTests
         APIGame.viewManager.PopViewUntil<LadderActivatedView>();
         Click(GameSession.Field<UIButton>(ladder, "_historyBtn"));
         Assert.True(Host.RunUntil(() => GameSession.Shown<LadderCombatHistoryView>()));
-        BackToMainCity();
-    }
-
-    // In a ladder battle the emotion toggle opens the panel of the four animations and six phrases; a phrase tapped is
-    // shown on the player's side and sent over the real-time channel, and the battle goes on to its end.
-    [Fact]
-    public void ALadderBattlesEmotionPanelListsItsEmotionsAndATapSendsOne()
-    {
-        LadderActivatedView ladder = OpenLadder();
-        Click(GameSession.Field<UIButton>(ladder, "_battleBtn"));
-        Assert.True(Host.RunUntil(() => GameSession.Shown<LadderWaitView>()));
-        CombatProcess process = LadderBattleStarted();
-        CombatUIView ui = APIGame.viewManager.GetView<CombatUIView>();
-        Toggle toggle = GameSession.Field<Toggle>(ui, "_emotionToggle");
-        Assert.True(toggle.gameObject.activeInHierarchy);
-        ChessEventTests.Tap(toggle.gameObject);
-        Assert.True(Host.RunUntil(() => GameSession.Shown<EmotionView>()));
-        EmotionView panel = APIGame.viewManager.GetView<EmotionView>();
-        EmotionPhraseItem[] phrases = panel.GetComponentsInChildren<EmotionPhraseItem>();
-        Assert.Equal(new[] { "Hello!", "Good luck!", "Well played!", "Thanks!", "Oops!", "Good game!" },
-            phrases.Select(p => GameSession.Field<UIText>(p, "_text").text));
-        Assert.Equal(new[] { "emotion_laugh_icon", "emotion_cry_icon", "emotion_angry_icon", "emotion_thumbs_up_icon" },
-            panel.GetComponentsInChildren<EmotionAnimationItem>().Select(a => GameSession.Field<Image>(a, "_emotion").sprite.name));
-
-        // The phrase tapped closes the panel and is said on the player's side.
-        Click(phrases[2]);
-        GameObject said = GameSession.Field<GameObject>(ui, "_selfEmotionRoot");
-        Assert.True(Host.RunUntil(() => !GameSession.Shown<EmotionView>()
-            && said.GetComponentsInChildren<UIText>().Any(t => t.name == "selfText" && t.text == "Well played!")));
-        LadderBattleEnded(process);
         BackToMainCity();
     }
 
