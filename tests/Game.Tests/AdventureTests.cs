@@ -180,8 +180,15 @@ public class AdventureTests
         Assert.True(Host.RunUntil(() => GameData.actorEntrustTaskDashboard.tasks[2].status == 1 && !GameSession.Shown<ExpeditionFormationView>(), 1200));
         Assert.Equal(new[] { 102 }, GameData.actorEntrustTaskDashboard.tasks[2].mercenaries.Keys);
 
-        // Both come back when their time is up: the first one's cell names its bonus, which comes with its gold and cards.
-        Assert.True(Host.RunUntil(() => Cell(1) != null && Cell(1).taskVo.status == 2 && Cell(2) != null && Cell(2).taskVo.status >= 2, 9000));
+        // Both come back when their time is up by the server's clock: the expeditions opened again show them back. The
+        // first one's cell names its bonus, which comes with its gold and cards.
+        long due = GameData.actorEntrustTaskDashboard.tasks.Values.Where(t => t.status == 1).Max(t => t.acceptTime + t.task.duration);
+        Assert.True(Host.RunUntil(() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() > due, 100000));
+        BackToCity();
+        Click(GameSession.Field<Button>(City, "_entrustButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ExpeditionsView>(), 1200));
+        view = APIGame.viewManager.GetView<ExpeditionsView>();
+        Assert.True(Host.RunUntil(() => Cell(1) != null && Cell(1).taskVo.status == 2 && Cell(2) != null && Cell(2).taskVo.status >= 2, 1200));
         System.Text.RegularExpressions.Match bonus = System.Text.RegularExpressions.Regex.Match(
             GameSession.Field<UIText>(Cell(1), "_successRateText").text, @"^Bonus: \+(\d+)\s+\+(\d+) gold$");
         Assert.True(bonus.Success);
