@@ -115,6 +115,10 @@ namespace UnityEngine
     {
         private static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+        // The scripts not started yet, and those with FixedUpdate, Update and LateUpdate (by Phase): a frame goes
+        // through these, not through every script of the scene.
+        private static readonly List<MonoBehaviour> s_Unstarted = new List<MonoBehaviour>();
+        private static readonly List<MonoBehaviour>[] s_PhaseScripts = { new List<MonoBehaviour>(), new List<MonoBehaviour>(), new List<MonoBehaviour>() };
         private static readonly List<PendingDestroy> s_Pending = new List<PendingDestroy>();
         private static bool s_Dirty;
 
@@ -151,6 +155,11 @@ namespace UnityEngine
             s_Dirty = false;
             s_GameObjects.RemoveAll(g => g.m_Destroyed);
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
+            s_Unstarted.RemoveAll(b => b.m_Destroyed);
+            foreach (List<MonoBehaviour> scripts in s_PhaseScripts)
+            {
+                scripts.RemoveAll(b => b.m_Destroyed);
+            }
         }
 
         private static int s_Suspended;
@@ -238,7 +247,17 @@ namespace UnityEngine
             {
                 mb.m_Awoken = true;
                 s_Behaviours.Add(mb);
-                Messages.Call(Messages.For(mb.GetType()).Awake, mb, null);
+                s_Unstarted.Add(mb);
+                Messages msgs = Messages.For(mb.GetType());
+                MethodInfo[] phaseMessages = { msgs.FixedUpdate, msgs.Update, msgs.LateUpdate };
+                for (int phase = 0; phase < phaseMessages.Length; phase++)
+                {
+                    if (phaseMessages[phase] != null)
+                    {
+                        s_PhaseScripts[phase].Add(mb);
+                    }
+                }
+                Messages.Call(msgs.Awake, mb, null);
                 if (mb.m_Destroyed || mb.m_GameObject == null)
                 {
                     return;
@@ -392,7 +411,8 @@ namespace UnityEngine
 
         internal static void RunStarts()
         {
-            foreach (MonoBehaviour mb in Behaviours())
+            Compact();
+            foreach (MonoBehaviour mb in s_Unstarted.ToArray())
             {
                 if (!mb.m_Destroyed && mb.m_Live && !mb.m_Started)
                 {
@@ -405,6 +425,7 @@ namespace UnityEngine
                     }
                 }
             }
+            s_Unstarted.RemoveAll(b => b.m_Started);
         }
 
         internal enum Phase
@@ -416,7 +437,8 @@ namespace UnityEngine
 
         internal static void RunPhase(Phase phase)
         {
-            foreach (MonoBehaviour mb in Behaviours())
+            Compact();
+            foreach (MonoBehaviour mb in s_PhaseScripts[(int)phase].ToArray())
             {
                 if (mb.m_Destroyed || !mb.m_Live || !mb.m_Started)
                 {
@@ -507,6 +529,11 @@ namespace UnityEngine
             }
             s_GameObjects.Clear();
             s_Behaviours.Clear();
+            s_Unstarted.Clear();
+            foreach (List<MonoBehaviour> scripts in s_PhaseScripts)
+            {
+                scripts.Clear();
+            }
             s_Deferred.Clear();
             s_Suspended = 0;
             s_Pending.Clear();
