@@ -808,7 +808,7 @@ public class HeroDetailView : FullScreenWindowView
         Dictionary<int, float> addAttributes = new Dictionary<int, float>();
         foreach (var item in nextAttribute)
         {
-            if (_attributes[item.Key] == 0 && item.Value != 0)
+            if (_attributes[item.Key] == 0 && item.Value != 0 && !_attrItems.ContainsKey(item.Key))
             {
                 addAttributes.Add(item.Key, item.Value);
             }
