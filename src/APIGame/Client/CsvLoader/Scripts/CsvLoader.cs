@@ -876,7 +876,7 @@ public class CsvLoader
 
     public List<IapMonthlyCard> LoadIapMonthlyCard()
     {
-        const string name = "data/iap_money";
+        const string name = "data/iap_monthly_card";
 
         List<IapMonthlyCard> list = new List<IapMonthlyCard>();
         var columns = new Dictionary<string, CsvColumn>
