@@ -222,6 +222,7 @@ public class StoryView : FullScreenWindowView
         ChapterVO chapterVo = _chapterVos[_tmpIndex];
         int modIndex = _tmpIndex % _chapterPrefabs.Length;
         GameObject currentChapter = _chapterPrefabs[modIndex];
+        CurrentChapter = currentChapter;
         var ui = currentChapter.GetComponent<UIComponents>();
         var tileText = ui.texts[0] as Text;
         var numText = ui.texts[1] as Text;
