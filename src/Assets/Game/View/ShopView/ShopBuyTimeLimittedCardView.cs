@@ -104,7 +104,7 @@ public class ShopBuyTimeLimittedCardView : SmallDialog
 		var awardTwo = awards ["2"];
 		_heroNum2.text = "x" + awardTwo.amount;
 		var moncenaryTwo = DataHelper.GetMercenary(awardTwo.targetId);
-		_heroNum2Name.text = moncenaryTwo.name;
+		_heroNum2Name.text = awardTwo.targetType == (int)(AcquisitionType.ITEM) ? awardTwo.targetName : moncenaryTwo.name;
 
 		UIUtils.SetSprite (_rightHeroFrame, awardTwo.border);
 		UIUtils.SetSprite (_rightHeroImage, awardTwo.resource.icon);
