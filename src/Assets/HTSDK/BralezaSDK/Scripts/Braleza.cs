@@ -112,7 +112,7 @@ public class Braleza : HTSDK
     {
         Log.Debug(LOG_TAG," DefaultHandler call=====>");
         var result = tpsdkResult.message[0];
-        Log.Debug(LOG_TAG,"result = ",result);
+        Log.Debug(LOG_TAG,"result type = ",tpsdkResult.type);
 		JSONNode resultData = LitJson.JSON.Parse(result);
 		int resultCode = resultData ["resultCode"].AsInt;
 		string type = tpsdkResult.type;
@@ -152,14 +152,14 @@ public class Braleza : HTSDK
 					string uid = loginData["uid"].Value;
 					Log.Debug(LOG_TAG, "uid=",uid);
 					string token = loginData["accessToken"].Value;
-					Log.Debug(LOG_TAG,"token=",token);
+					Log.Debug(LOG_TAG,"token received");
 					string channelId = loginData["channelId"].Value;
 					Log.Debug(LOG_TAG," channelid=",channelId);
 					string channel = loginData["channel"].Value;
 					Log.Debug(LOG_TAG," channelname=",channel);
 					string productId = loginData["productId"].Value;
 					string channeluid = loginData["channelUid"].Value;
-                        APIGame.ddnaManager.SendBralezaEvent("BRALEZA_SDK_LOGIN", "success", result);
+                        APIGame.ddnaManager.SendBralezaEvent("BRALEZA_SDK_LOGIN", "success", uid);
                         UserData = new Dictionary<string, string>();
 					UserData["uid"]=uid;
 					UserData["channelid"]=channelId;
@@ -228,7 +228,8 @@ public class Braleza : HTSDK
 				Log.Debug(LOG_TAG, " logout callback be call .......");
                     APIGame.ddnaManager.SendBralezaEvent("BRALEZA_SDK_LOGOUT", "LOGOUT", result);
                     isLogin = false;
-				_logoutCallback(new SDKResult (null, null));
+				if (_logoutCallback != null)
+					_logoutCallback(new SDKResult (null, null));
 				break;
 			default:
 					Log.Debug("nothing to do");

@@ -13,8 +13,8 @@ public static class SDKResultHandler
 	/// <param name="message"></param>
 	public static void Handler(string message)
 	{
-		Log.Debug("SDKResultHandler:", message);
 		TPSDKResult result = JSON.Decode<TPSDKResult>(message);
+		Log.Debug("SDKResultHandler:", result.type);
 		HandlerReal(result);
 	}
 
