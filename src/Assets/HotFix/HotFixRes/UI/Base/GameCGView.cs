@@ -25,6 +25,7 @@ public class GameCGView : BaseView
     private Dictionary<int, VideoSubtitle> _videoSubtitles;
 
     private bool subtitleShow;
+    private VideoSubtitle _shownSubtitle;
     public static bool InGameCG;
 
     public override void Init()
@@ -103,10 +104,12 @@ public class GameCGView : BaseView
     private void FrameReady(VideoPlayer videoPlayer, long frameIdx)
     {
         VideoSubtitle _videoSubtitle = CheckSubtitle((float)(videoPlayer.time * 1000));
-        if (_videoSubtitle != null && subtitleShow == false)
+        if (_videoSubtitle != null && (subtitleShow == false || _videoSubtitle != _shownSubtitle))
         {
+            _shownSubtitle = _videoSubtitle;
             if (_videoSubtitle.position == "bottom")
             {
+                _centerText.DOFade(0, 0.5f);
                 _bottomText.DOFade(1, 0.5f);
                 _bottomText.gameObject.SetActive(true);
                 _bottomText.text = _videoSubtitle.text.Replace("\\n", "\n");
@@ -114,6 +117,7 @@ public class GameCGView : BaseView
             }
             else
             {
+                _bottomText.DOFade(0, 0.5f);
                 _centerText.gameObject.SetActive(true);
                 _centerText.text = _videoSubtitle.text.Replace("\\n", "\n");
                 _centerText.DOFade(1, 0.5f);
