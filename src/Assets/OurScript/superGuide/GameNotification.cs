@@ -26,6 +26,7 @@ public class GameNotification : MonoBehaviour
     private GameNotificationView view;
     private Queue<GameNotificationData> dataList = new Queue<GameNotificationData>();
     private bool isPause = true;
+    private bool isShowing = false;
 
     private static GameObject m_eventGo;
     public static GameObject eventGo {
@@ -54,6 +55,7 @@ public class GameNotification : MonoBehaviour
     {
         dataList.Enqueue(_data);
         if (isPause == false && dataList.Count == 1) {
+            isShowing = true;
             view.Show(_data);
         }
     }
@@ -61,6 +63,7 @@ public class GameNotification : MonoBehaviour
     private void ShowOver(int _index)
     {
         dataList.Dequeue();
+        isShowing = dataList.Count > 0;
         if (dataList.Count > 0) {
             view.Show(dataList.Peek());
         }
@@ -89,7 +92,8 @@ public class GameNotification : MonoBehaviour
     private void Resume(int _index)
     {
         isPause = false;
-        if (dataList.Count > 0) {
+        if (dataList.Count > 0 && !isShowing) {
+            isShowing = true;
             view.Show(dataList.Peek());
         }
     }
