@@ -37,6 +37,7 @@ public class MonsterCard : ActiveCard
         this.levelText.text = APIGame.LOC_TEXT("HEROES_VIEW_006") + " " + enemyVo.level;
         //设置远近技能  
         UIUtils.SetSprite(this.attackTypeImage, enemyVo.attackTypeImage);
+        this.attackTypeImage.gameObject.SetActive(true);
         //是否是boss标记
         this.bossTagImage.gameObject.SetActive(enemyVo.isBoss);
         //boss的等级在副本中是显示等级的，在v1.3版本的编队中编队等级才是显示等级
