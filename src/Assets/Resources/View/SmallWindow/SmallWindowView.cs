@@ -243,6 +243,7 @@ public class SmallWindowView : SmallDialog
     {
         base.OnExitComplete();
         SmallWindowView._callback = null;
+        SmallWindowView._callbackEx = null;
         this.data = null;
         this._bHaveInput = false;
     }
