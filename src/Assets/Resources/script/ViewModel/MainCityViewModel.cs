@@ -135,6 +135,7 @@ public class MainCityViewModel : ViewModel
                     {"NAME_CHANGED", 2},
                     {"LEVEL_CHANGED", 3},
                     {"Actor_checkin_updated", 4},
+                    {"Actor_prizeDashBoard_updated", 4},
                     {"FACE_CHANGE", 5},
                     {"MONTHLY_CARD_CHANGED", 6},
                     {"ACTOR_PVP_RANK_CHANGE", 7},
