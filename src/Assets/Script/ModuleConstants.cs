@@ -566,7 +566,7 @@ public class ModuleConstants {
 		GuildCreateModule_show,
 		GuildCreateModule_hide,
 		GuildSelectBadge_show,
-		GuildSearchModule_hide,
+		GuildSelectBadge_hide,
 		GuildGetInfo_show,
 		GuildGetInfo_hide,
 		GuildRequestHero_show,
