@@ -590,7 +590,7 @@ public class OpenOneOfTwoChestView : Dialog
         _gotList.SetActive(true);
         Sequence sequence = DOTween.Sequence();
         sequence.Join(_gotList.GetComponent<RectTransform>().DOScaleX(1, 0.3f));
-        APIGame.viewModelManager.shopViewModel.CheckNewHero(_selectChestCardChagnes.acquisitions, 0, () => {
+        APIGame.viewModelManager.shopViewModel.CheckNewHero(_selectChestCardChagnes, 0, () => {
             UIEventTrigger.Get(_clickImage).onClick = Close;
         });
 	}
