@@ -31,7 +31,7 @@ public class SkillChainLightning : SkillProcess
         float time = 0.33f;
         if (sPoint != null && !Convert.ToString(sPoint).Equals(string.Empty))
         {
-            time = Convert.ToSingle(sPoint);
+            time = Convert.ToSingle(sPoint, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         SetActionCount(1, "闪电链");

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class SkillSpitfire : SkillProcess
@@ -23,11 +24,11 @@ public class SkillSpitfire : SkillProcess
     {
         SortSpitFireTargets();
         string[] arr = ((string)sPoint).Split(',');
-        float time1 = Convert.ToSingle(arr[0]);
-        float time2 = Convert.ToSingle(arr[1]);
-        float time3 = Convert.ToSingle(arr[2]);
-        float time4 = Convert.ToSingle(arr[3]);
-        float time5 = Convert.ToSingle(arr[4]);
+        float time1 = Convert.ToSingle(arr[0], CultureInfo.InvariantCulture);
+        float time2 = Convert.ToSingle(arr[1], CultureInfo.InvariantCulture);
+        float time3 = Convert.ToSingle(arr[2], CultureInfo.InvariantCulture);
+        float time4 = Convert.ToSingle(arr[3], CultureInfo.InvariantCulture);
+        float time5 = Convert.ToSingle(arr[4], CultureInfo.InvariantCulture);
         APIGame.Instance().StartCoroutine(OnFireArriveTime(time1, time2, time3, time4,time5));
     }
 

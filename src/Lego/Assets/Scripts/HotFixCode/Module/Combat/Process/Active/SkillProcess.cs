@@ -495,7 +495,7 @@ public class SkillProcess : BaseProcess {
             targetIds.Add(target);
             float percentHeight = 1.0f;
             if (sPoint != null && !Convert.ToString(sPoint).Equals(string.Empty)) {
-                percentHeight = Convert.ToSingle(sPoint);
+                percentHeight = Convert.ToSingle(sPoint, System.Globalization.CultureInfo.InvariantCulture);
             }
             combatDelegate.CreateLightning(attack, attack, targetIds, beginPoint, endPoint, percentHeight, this, EmissionBaseType.lighting);
         }
