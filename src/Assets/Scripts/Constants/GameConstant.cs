@@ -86,6 +86,7 @@ public class BlockBase : MonoBehaviour {
 			_blockModel = obj;
 
 			_modelCollect = obj.GetComponent<ModelCollect>();
+			_blockAnimator = obj.GetComponentInChildren<Animator>();
 			_cb();
 		};
 		gameObjectFactory.GameObjectFactory.Instance.GetGameObject(modelName, _modelCb);
