@@ -21,7 +21,7 @@ public static class FBShare
                     }
                     else if (!string.IsNullOrEmpty(result.PostId))
                     {
-                        if (callback != null) callback(false);
+                        if (callback != null) callback(true);
                         Log.Debug(result.PostId);
                     }
                     else {
