@@ -166,7 +166,7 @@ public class GuildChangeNameView : BigDialog
         int stringLength = GetStringLength(text);
         int addedContentLength;
 
-        if ((short)addedChar > 127)
+        if (addedChar > 127)
         {
             addedContentLength = 2;
         }
@@ -193,7 +193,7 @@ public class GuildChangeNameView : BigDialog
 
         for (int i = 0; i < values.Length; i++)
         {
-            if ((short)values[i] > 127)
+            if (values[i] > 127)
             {
                 allLength += 2;
             }
