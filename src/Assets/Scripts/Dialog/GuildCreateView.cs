@@ -180,7 +180,7 @@ public class GuildCreateView : BigDialog
 
         for (int i = 0; i < values.Length; i++)
         {
-            if ((short)values[i] > 127)
+            if (values[i] > 127)
             {
                 allLength += 2;
             }

@@ -53,7 +53,7 @@ public class ChangeNameView : MiddleDialog
 	{
 		int length = GetStringLength (text);
 		int fix;
-		if((Int16)addedChar>127) {
+		if(addedChar>127) {
 			fix = 2;
 		} else {
 			fix = 1;
@@ -75,7 +75,7 @@ public class ChangeNameView : MiddleDialog
 
 		int length = 0;
 		for (int i = 0; i < chars.Length; i++) {
-			if ((Int16)chars [i] > 127) {
+			if (chars [i] > 127) {
 				length += 2;
 			} else {
 				length++;
