@@ -410,7 +410,7 @@ public class HexCell : MonoBehaviour
 		yield return new WaitForSeconds(time);
 		if (!_showInfo)
 		{
-			animatorFactoty.AnimatorFactory.Instance.GetAnimator(HexCellLoopAnimation,
+			animatorFactoty.AnimatorFactory.Instance.GetAnimator(animation,
 				delegate (RuntimeAnimatorController _controller)
 				{
 					if(isHexTileAnimator)
