@@ -155,7 +155,7 @@ public class FriendlyBattleViewModel : PvpViewModel {
                 // 只需要响应一次
                 return;
             }
-            if (dashboard.finishedCombats.FindIndex(val => val.gameId == gameId) >= 0) {
+            if (dashboard != null && dashboard.finishedCombats.FindIndex(val => val.gameId == gameId) >= 0) {
                 // 如果本地已经存在于结算列表中也无需刷新
                 return;
             }
@@ -240,6 +240,9 @@ public class FriendlyBattleViewModel : PvpViewModel {
     /// </summary>
     /// <param name="match"></param>
     public void AddMatch(GuildFriendlyBattleMatch match) {
+        if (dashboard == null) {
+            return;
+        }
         if (dashboard.matches == null) {
             dashboard.matches = new List<GuildFriendlyBattleMatch>() { match };
         } else {
@@ -294,7 +297,7 @@ public class FriendlyBattleViewModel : PvpViewModel {
                     return;
                 } else {
                     // 如果点的太快，对方的友谊赛已经结束了
-                    if (matchResult.pvpMatch.code == 40013 || matchResult.pvpMatch.code == 40014) {
+                    if (matchResult != null && (matchResult.pvpMatch.code == 40013 || matchResult.pvpMatch.code == 40014)) {
                         RefreshGuildDashboard();
                         return;
                     }
