@@ -70,8 +70,8 @@ public class ChestVO
 	{
 		this.cardVos.Sort ( delegate(ChestCardVO x, ChestCardVO y) {
 			return x.cardType != 4 
-				? x.rarity - y.rarity 
-				: -1;
+				? (y.cardType != 4 ? x.rarity - y.rarity : 1)
+				: (y.cardType != 4 ? -1 : 0);
 		} );
 
 		// 星緣英雄抽卡 cardVo 重複
@@ -98,8 +98,8 @@ public class ChestVO
 	{
 		this.oneOfTwoCards.Sort ( delegate(List<ChestCardVO> x, List<ChestCardVO> y) {
 			return x[0].cardType != 4 
-				? x[0].rarity - y[0].rarity 
-				: -1;
+				? (y[0].cardType != 4 ? x[0].rarity - y[0].rarity : 1)
+				: (y[0].cardType != 4 ? -1 : 0);
 		} );
 
 		return this.oneOfTwoCards;
