@@ -72,7 +72,7 @@ public class ShareUtils {
     public static void ShareToWeChatMoment(string imageUrl, Action<bool> callback) {
         Log.Debug("ShareToWeChatMoment...");
 
-        if (!_shareSdk.IsClientValid(cn.sharesdk.unity3d.PlatformType.WeChat)) {
+        if (_shareSdk != null && !_shareSdk.IsClientValid(cn.sharesdk.unity3d.PlatformType.WeChat)) {
             Log.Debug("WeChat not installed.");
             UIUtils.ShowAlertTipWindow(APIGame.LOC_TEXT("SHARE_REQUIRED_WECHAT"));
             Utils.SafeInvoke(callback, false);
@@ -90,7 +90,7 @@ public class ShareUtils {
     public static void ShareToFacebook(string imageUrl, Action<bool> callback) {
         Log.Debug("ShareToFacebook...");
 
-        if (!_shareSdk.IsClientValid(cn.sharesdk.unity3d.PlatformType.Facebook)) {
+        if (_shareSdk != null && !_shareSdk.IsClientValid(cn.sharesdk.unity3d.PlatformType.Facebook)) {
             Log.Debug("Facebook not installed.");
             UIUtils.ShowAlertTipWindow(APIGame.LOC_TEXT("SHARE_REQUIRED_FACEBOOK"));
             Utils.SafeInvoke(callback, false);
@@ -117,6 +117,10 @@ public class ShareUtils {
     }
 
     public static void AuthFacebook(Action<bool> callback) {
+        if (_shareSdk == null) {
+            Utils.SafeInvoke(callback, false);
+            return;
+        }
         if (_shareSdk.IsAuthorized(cn.sharesdk.unity3d.PlatformType.Facebook)) {
             Debug.Log("AuthFacebook - IsAuthorized.");
             callback(true);
@@ -128,6 +132,8 @@ public class ShareUtils {
     }
 
     public static void CancelFacebookAuth() {
+        if (_shareSdk == null)
+            return;
         var authInfo = _shareSdk.GetAuthInfo(cn.sharesdk.unity3d.PlatformType.Facebook);
         Debug.Log("CancelFacebookAuth:" + JsonUtility.ToJson(authInfo));
         _shareSdk.CancelAuthorize(cn.sharesdk.unity3d.PlatformType.Facebook);
