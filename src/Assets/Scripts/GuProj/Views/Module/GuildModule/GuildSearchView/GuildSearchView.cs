@@ -90,10 +90,10 @@ public class GuildSearchView : FullScreenWindowView, ITableViewDataSource
 	public override void OnEnterComplete()
 	{
 		base.OnEnterComplete();
-		_allGuilds.Clear();
+		_allGuilds = new List<Guild>();
 		if (_guildViewModel.guildDashboard.guilds != null)
 		{
-			_allGuilds = _guildViewModel.guildDashboard.guilds.guilds;
+			_allGuilds = new List<Guild>(_guildViewModel.guildDashboard.guilds.guilds);
 			_tableView.dataSource = this;
 			_notFindText.gameObject.SetActive(_allGuilds.Count == 0);
 			_scrollRect.verticalNormalizedPosition = 1f;
@@ -211,7 +211,7 @@ public class GuildSearchView : FullScreenWindowView, ITableViewDataSource
 		}
 		else if (data is Guild)
 		{
-			_allGuilds.Clear();
+			_allGuilds = new List<Guild>();
 			_allGuilds.Add(data as Guild);
 		}
 		_tableView.dataSource = this;
