@@ -43,7 +43,7 @@ public class TvideoWallView : BigDialog, ITableViewDataSource
         {
             texts.Add(APIGame.LOC_TEXT("LADDER_TEXT_39", index));
         }
-        _dropDownView = _dropDownObj.GetComponent<DropDownView>() ?? _dropDownObj.AddComponent<DropDownView>();
+        _dropDownView = _dropDownObj.GetComponent<DropDownView>() != null ? _dropDownObj.GetComponent<DropDownView>() : _dropDownObj.AddComponent<DropDownView>();
         _dropDownView.Init(texts.ToArray(), filtrateType, callback, EventNotifyType.TVIDEOWALL_VIEW_FILTER_SORT_CHANGE, false);
     }
 
@@ -67,7 +67,7 @@ public class TvideoWallView : BigDialog, ITableViewDataSource
         _getNewBtnText = uiComponents.texts[2] as UIText;
         _nullText = uiComponents.texts[3] as UIText;
         _scrollRect = uiComponents.scrollRects[0];
-        _tableView = _scrollRect.GetComponent<TableView>() ?? _scrollRect.gameObject.AddComponent<TableView>();
+        _tableView = _scrollRect.GetComponent<TableView>() != null ? _scrollRect.GetComponent<TableView>() : _scrollRect.gameObject.AddComponent<TableView>();
         _dropDownObj = uiComponents.objs[0];
         _itemObj = uiComponents.objs[1];
         _tvideoItem = _itemObj.AddComponent<TvideoItem>();
