@@ -1547,8 +1547,8 @@ public class AutoChessFightView : BaseView
     if (_hpDic.ContainsKey (statusVO.id)) {
       var slider = _hpDic[statusVO.id].GetComponent<Slider> ();
       if (slider != null) {
-        slider.value = statusVO.hp;
         slider.maxValue = statusVO.maxHp;
+        slider.value = statusVO.hp;
       }
     }
   }

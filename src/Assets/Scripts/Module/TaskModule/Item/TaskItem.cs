@@ -113,8 +113,8 @@ public class TaskItem : CustormComponent
             progressNumText.text = APIGame.LOC_TEXT("EXPEDITION_VIEW_003");
             if (actorTask.progress != null)
             {
-                progress.value = int.Parse(actorTask.progress);
                 progress.maxValue = actorTask.task.task.progressRequirement;
+                progress.value = int.Parse(actorTask.progress);
             }
             else
             {

@@ -132,11 +132,14 @@ public class DailyTaskView : MiddleDialog
         UIEventTrigger.Get(_closeButton).onClick = null;
         _viewModel.OpenTaskChestCallBack -= OpenChestCallBack;
         _viewModel.OnPickTaskCallBack -= OnPickTaskAwardCallBack;
+        _viewModel.OnReplaceTaskCallBack -= RefreshTaskView;
     }
 
     public override void OnExit()
     {
         base.OnExit();
+        TickUtil.StopPerSecondTick(RefreshTimeItem);
+        TickUtil.StopPerSecondTick(RefreshReplaceTask);
     }
 
     //创建宝箱
@@ -152,8 +155,8 @@ public class DailyTaskView : MiddleDialog
         _chestNameText.text = APIGame.LOC_TEXT(_chest.name);
         int value = _viewModel.actorTaskDashboard.dailyTaskRecord.credit;
         int maxValue = _viewModel.actorTaskDashboard.dailyTaskRecord.creditRequirement;
-        _chestSlider.value = value;
         _chestSlider.maxValue = maxValue;
+        _chestSlider.value = value;
         _sliderText.text = string.Format("{0}/{1}", value, maxValue);
         if (value >= maxValue)
         {
