@@ -113,10 +113,19 @@ public class TrainingGroundsHeroQuestView : MiddleDialog
                 return;
             }
             _award.gameObject.SetActive(true);
+            GameObjectPool.ClearObject(_awardHero);
+            _awardHero.SetActive(false);
             foreach (Award item in _trainInfoVO.awards)
             {
-                AwardHeroCard awardHeroCard = _awardHero.AddComponent<AwardHeroCard>();
-                awardHeroCard.Initialize();
+                GameObject cardObj = GameObjectPool.GetObject(_awardHero).obj;
+                cardObj.transform.SetParent(_awardHero.transform.parent);
+                cardObj.transform.localScale = Vector3.one;
+                AwardHeroCard awardHeroCard = cardObj.GetComponent<AwardHeroCard>();
+                if (awardHeroCard == null)
+                {
+                    awardHeroCard = cardObj.AddComponent<AwardHeroCard>();
+                    awardHeroCard.Initialize();
+                }
                 StaticalCardVO cardVO = StaticalCardVO.Initialize(item);
                 awardHeroCard.gameObject.SetActive(true);
                 awardHeroCard.UpdatePrefabBigCard(cardVO);
