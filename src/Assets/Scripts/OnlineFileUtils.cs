@@ -41,6 +41,7 @@ public static class OnlineFileUtils
             yield break;
         }
         Texture2D texture = new Texture2D(width, height);
+        www.LoadImageIntoTexture(texture);
         Sprite sprite = Sprite.Create(texture, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
         _sprites[url] = sprite;
         Utils.SafeInvoke(callback, sprite);

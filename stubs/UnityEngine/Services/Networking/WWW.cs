@@ -85,6 +85,11 @@ namespace UnityEngine
             get { return m_Headers; }
         }
 
+        // Puts the downloaded image into the texture; nothing is drawn here, so its pixels are not decoded.
+        public void LoadImageIntoTexture(Texture2D texture)
+        {
+        }
+
         // The bundle behind the URL: for file:// the bundle folder on disk (see AssetBundle.LoadFromFile),
         // otherwise the downloaded bytes read as a zip of the bundle's files. Loaded once; null until done.
         public AssetBundle assetBundle
