@@ -234,9 +234,9 @@ public class SkillRollingSnowball : SkillProcess
                 {
                     taker.roleData.hp = value;
 
-                    if (taker.roleData.hp > taker.roleData.maxAp)
+                    if (taker.roleData.hp > taker.roleData.maxHp)
                     {
-                        taker.roleData.hp = taker.roleData.maxAp;
+                        taker.roleData.hp = taker.roleData.maxHp;
                     }
                 }
             }
