@@ -222,7 +222,7 @@ public class RankDetailCell : TableViewCell
         if (vo != null)
         {
             ActorGuildRecord actorRecord = GetActorGuild(ranking.actor.id, vo);
-            _identityText.text = APIGame.viewModelManager.guildViewModel.GetMemberRoleName(actorRecord.member.roleId);
+            _identityText.text = actorRecord != null ? APIGame.viewModelManager.guildViewModel.GetMemberRoleName(actorRecord.member.roleId) : string.Empty;
         }
 
         ranking.topTeam.team.Sort((int x, int y) =>
