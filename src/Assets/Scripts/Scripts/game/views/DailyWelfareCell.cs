@@ -56,7 +56,10 @@ public class DailyWelfareCell : CustormComponent
 
             if (awards[0].targetType == 1)//佣兵
             {
-                UpdateWelfTextMercenary(awards[0].rarity);
+                if (awards[0].rarity >= 1 && awards[0].rarity <= 4)
+                {
+                    _welfareText.text = StringUtils.fmt("<img src=arena_card_" + awards[0].rarity + " scale=0.8/>$<1> ", "x " + awards[0].amount);
+                }
             }
             else if (awards[0].targetType == 8)//宝箱
             {
