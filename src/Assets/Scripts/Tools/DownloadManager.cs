@@ -43,12 +43,22 @@ public class DownloadManager
 				if (err == null) {
 					Log.Debug ("Download completed:", pkg.uri);
 					string tmpZipPath = Path.Combine (_downloadDir, "tmp.zip");
-					File.WriteAllBytes (tmpZipPath, www.bytes);
 					try {
+						File.WriteAllBytes (tmpZipPath, www.bytes);
 						ZipHelper.UnZip (tmpZipPath, _downloadDir);
 					} catch (ICSharpCode.SharpZipLib.Zip.ZipException ex) {
 						Log.Error ("UnZip exception:", ex);
 						APIGame.ddnaManager.SendGameFlow ("GAMEFLOW_UPDATE_RES", "UNZIP_ERROR", pkg.uri, www.bytes.Length.ToString ());
+					} catch (IOException ex) {
+						Log.Error ("Save package exception:", ex);
+						if (File.Exists (tmpZipPath)) {
+							File.Delete (tmpZipPath);
+						}
+						Utils.SetTimeout (DownloadNext, 1);
+						if (errorHandler != null) {
+							errorHandler (ex.Message);
+						}
+						return;
 					}
 
 					File.Delete (tmpZipPath);
