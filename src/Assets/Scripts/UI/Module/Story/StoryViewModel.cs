@@ -54,7 +54,7 @@ public class StoryViewModel : ViewModel
 
         _actorSite = probe;
         SiteDetailVO siteDetailVo = NewSiteDetailVo(probe);
-        UpdateMercenaries();
+        if (probe != null) UpdateMercenaries();
         return siteDetailVo;
     }
 
