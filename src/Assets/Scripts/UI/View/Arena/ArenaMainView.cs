@@ -397,7 +397,7 @@ public class ArenaMainView : BaseView
 
     private void OpenFormationView(FormationVO formationVo)
     {
-        if(_dailyRankingAwardVo.availableTime <= 0)
+        if(_dailyRankingAwardVo != null && _dailyRankingAwardVo.availableTime <= 0)
         {
             Toast.Show(APIGame.LOC_TEXT("ARENA_TEXT_50"), 2f);
             return;
@@ -418,7 +418,7 @@ public class ArenaMainView : BaseView
 
     private void UpdateChallangeAmoutText()
     {
-        if (_dailyRankingAwardVo.availableTime <= 0) return;
+        if (_dailyRankingAwardVo == null || _dailyRankingAwardVo.availableTime <= 0) return;
         var counts = _arenaBasicInfo.challengeCount <= 3 ? _arenaBasicInfo.challengeCount : 3;
         // 可开启宝箱次数 1/3
         _openEnableText.text = string.Format("{0}<color=#ffffff><size=18> {1}/{2}</size></color>", APIGame.LOC_TEXT("ARENA_TEXT_48"), counts, 3);
