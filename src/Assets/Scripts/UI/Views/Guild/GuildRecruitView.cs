@@ -152,7 +152,7 @@ public class GuildRecruitView : BigDialog, ITableViewDataSource
 
     public int GetNumberOfRowsForTableView(TableView tableView)
     {
-        return _guildApplications.Count;
+        return _guildApplications == null ? 0 : _guildApplications.Count;
     }
 
     public float GetHeightForRowInTableView(TableView tableView, int row)
