@@ -446,14 +446,17 @@ public static class UIUtils
     //显示安卓原生的Toast
     public static void ShowNativeToast(string toastText)
     {
-        AndroidJavaObject oContext = APIGame.currentActivity.Call<AndroidJavaObject>("getApplicationContext");
-        AndroidJavaClass Toast = new AndroidJavaClass("android.widget.Toast");
-        AndroidJavaObject javaObject = Toast.CallStatic<AndroidJavaObject>(
-           "makeText",
-            oContext,
-            toastText,
-            Toast.GetStatic<int>("LENGTH_SHORT"));
-        javaObject.Call("show");
+        APIGame.currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
+        {
+            AndroidJavaObject oContext = APIGame.currentActivity.Call<AndroidJavaObject>("getApplicationContext");
+            AndroidJavaClass Toast = new AndroidJavaClass("android.widget.Toast");
+            AndroidJavaObject javaObject = Toast.CallStatic<AndroidJavaObject>(
+               "makeText",
+                oContext,
+                toastText,
+                Toast.GetStatic<int>("LENGTH_SHORT"));
+            javaObject.Call("show");
+        }));
     }
 
     public static void ShowHelpShift(int sectionPublishId = 0)

@@ -4,6 +4,9 @@ using System;
 
 namespace UnityEngine
 {
+    // A block of code handed to Java as a java.lang.Runnable (e.g. for runOnUiThread).
+    public delegate void AndroidJavaRunnable();
+
     public class AndroidJavaObject : IDisposable
     {
         internal readonly string m_ClassName;
