@@ -19,6 +19,7 @@ public class ActivityChallengeView : FullScreenWindowView, ITableViewDataSource
 	private ActivityChallengeViewModel _viewModel;
 	private List<ActorPvpEventVO> _actorPvpEvents;
 	private int _rowNum;
+	private int _joinTwitchListenerId;
 	private UIButton _infoBtn1;
 	private UIButton _infoBtn2;
 	private UIButton _enterBtn;
@@ -376,7 +377,7 @@ public class ActivityChallengeView : FullScreenWindowView, ITableViewDataSource
 		UIEventTrigger.Get(_TopRankButton).onClick = OnTopRankButtonClick;
 		UIEventTrigger.Get(_historyButton).onClick = OnHistoryButtonClick;
 		UIEventTrigger.Get(_topInfoButton).onClick = OnTopInfoButtonClick;
-		Game.AddEventListener<TwitchTournamentStateVO>("JOIN_TWITCHTOURNAMENT_CHANGE", JoinTwitchChange);
+		_joinTwitchListenerId = Game.AddEventListener<TwitchTournamentStateVO>("JOIN_TWITCHTOURNAMENT_CHANGE", JoinTwitchChange);
 	}
 
 	public override void RemoveListener()
@@ -391,6 +392,7 @@ public class ActivityChallengeView : FullScreenWindowView, ITableViewDataSource
 		UIEventTrigger.Get(_TopRankButton).onClick = null;
 		UIEventTrigger.Get(_historyButton).onClick = null;
 		UIEventTrigger.Get(_topInfoButton).onClick = null;
+		Game.RemoveEventListener(_joinTwitchListenerId);
 	}
 		
 	private void OnMembershipChange()
