@@ -124,23 +124,23 @@ public class HeroesViewModel : ViewModel
 
     public int GetCollectedPreviousMercenaryId(int currentMercenaryId)
     {
-        _collectedMercenaries = Filtrate();
-        int currentSelectedIndex = _collectedMercenaries.FindIndex(vo => vo.id == currentMercenaryId);
-        currentSelectedIndex = currentSelectedIndex > 0 ? --currentSelectedIndex : _collectedMercenaries.Count - 1;
+        List<HeroCardVO> filtrated = Filtrate();
+        int currentSelectedIndex = filtrated.FindIndex(vo => vo.id == currentMercenaryId);
+        currentSelectedIndex = currentSelectedIndex > 0 ? --currentSelectedIndex : filtrated.Count - 1;
 
-        var temp = _collectedMercenaries[currentSelectedIndex].id;
+        var temp = filtrated[currentSelectedIndex].id;
 
         return temp;
     }
 
     public int GetCollectedNextMercenaryId(int currentMercenaryId)
     {
-        _collectedMercenaries = Filtrate();
+        List<HeroCardVO> filtrated = Filtrate();
 
-        int currentSelectedIndex = _collectedMercenaries.FindIndex(vo => vo.id == currentMercenaryId);
-        currentSelectedIndex = currentSelectedIndex != -1 && currentSelectedIndex < _collectedMercenaries.Count - 1 ? ++currentSelectedIndex : 0;
+        int currentSelectedIndex = filtrated.FindIndex(vo => vo.id == currentMercenaryId);
+        currentSelectedIndex = currentSelectedIndex != -1 && currentSelectedIndex < filtrated.Count - 1 ? ++currentSelectedIndex : 0;
 
-        var temp = _collectedMercenaries[currentSelectedIndex].id;
+        var temp = filtrated[currentSelectedIndex].id;
 
         return temp;
     }
