@@ -67,8 +67,8 @@ public class BuffProcess:BaseProcess
 	
 	public void CreateAttackSfx (string sfxName, bool playHurt = false)
 	{
+		SetActionCount (effectTakers.Count, "播放buff攻击特效");
 		foreach (SkillEffData effData in effectTakers) {
-			SetActionCount (1, "播放buff攻击特效");
 			CreateAttackSfxByTarget (sfxName, effData, playHurt);
 		}
 	}
