@@ -18,7 +18,8 @@ public class ChestAnimationController:MonoBehaviour
         {
             if (_animator==null)
             {
-                return GetComponent<Animator>();
+                _animator = GetComponent<Animator>();
+                return _animator;
             }
             else
             {
@@ -73,6 +74,7 @@ public class ChestAnimationController:MonoBehaviour
 
     public void ChangeChestState ()
     {
+        _animator = animator;
         switch (_chestState) {
         case ChestState.unlocked:
             PlayUnlocked ();
