@@ -580,7 +580,7 @@ public class OpenReelectChestView : Dialog
 
             _chestData = ChestCardVO.TransformActorChest(result);
             
-            _chestData.Sort((x, y) =>{ return x.cardType != 4 ? x.rarity - y.rarity : -1; });
+            _chestData.Sort((x, y) =>{ return x.cardType != 4 ? (y.cardType != 4 ? x.rarity - y.rarity : 1) : (y.cardType != 4 ? -1 : 0); });
             _actorStatefulChestVO = result;
             ActorStatefulChestStepVO lastStep = LastStep();
             IdValue<int,int> newMercenary = CompareToMercenaries(lastStep.initialMercenaries, lastStep.finalMercenaries);
@@ -804,7 +804,7 @@ public class OpenReelectChestView : Dialog
         
         _gotList.SetActive(true);
         sequence.Join(_gotList.GetComponent<RectTransform>().DOScaleX(1, 0.3f));
-        APIGame.viewModelManager.shopViewModel.CheckNewHero(_acceptChestActorChanges.acquisitions, 0, ()=>
+        APIGame.viewModelManager.shopViewModel.CheckNewHero(_acceptChestActorChanges, 0, ()=>
         {
             UIEventTrigger.Get(_clickImage).onClick = Close;
 
