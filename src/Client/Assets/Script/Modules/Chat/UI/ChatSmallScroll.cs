@@ -8,8 +8,14 @@ public class ChatSmallScroll : MonoBehaviour
     public void Init()
     {
 		texts = this.GetComponent<UIComponents> ().texts;
+        APIGame.viewModelManager.chatViewModel.ChangeHandler -= Refresh;
         APIGame.viewModelManager.chatViewModel.ChangeHandler += Refresh;
         Refresh();
+    }
+
+    private void OnDestroy()
+    {
+        APIGame.viewModelManager.chatViewModel.ChangeHandler -= Refresh;
     }
 
     public void Refresh()
