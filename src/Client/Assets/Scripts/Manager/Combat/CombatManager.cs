@@ -54,6 +54,8 @@ public class CombatManager
     private int _reserveRoleId;
     private int _pendingLoads;
     private bool _reportShown;
+    // The server's result of a real-time match, kept until the report opens.
+    private object _pvpResult;
 
     private CombatLadderMessage _ladderMessage;
     private LadderCommandManager _ladderCommands;
@@ -299,6 +301,7 @@ public class CombatManager
         LoodingAnimationOver = false;
         touchUIEnabled = false;
         _reportShown = false;
+        _pvpResult = null;
     }
 
     private static int TypeOfChapter(Site site)
@@ -2174,10 +2177,10 @@ public class CombatManager
         else if (IsPVP)
         {
             // The server's result of the match is shown when it arrives (it may be here already).
-            if (_combatProcess.pvpLadderCombatResunt != null)
+            if (_pvpResult != null)
             {
                 _reportShown = true;
-                Logic.HandleShowArenaReportView(_combatProcess.pvpLadderCombatResunt);
+                Logic.HandleShowArenaReportView(_pvpResult);
             }
         }
         else if (ChapterType == 4)
@@ -2230,7 +2233,7 @@ public class CombatManager
             {
                 Result<TrialCombatEndResult> result = response.message as Result<TrialCombatEndResult>;
                 APIGame.viewModelManager.trialViewModel.UpdateData(result.result);
-                int star = _combatOverVO.status == CombatConstant.COMBAT_OVER_ATTACKER_WIN ? 1 : 0;
+                int star = _combatOverVO != null && _combatOverVO.status == CombatConstant.COMBAT_OVER_ATTACKER_WIN ? 1 : 0;
                 Logic.HandleShowCombatReportView(new CombatResultVO { site = site, star = star, changes = result.changes });
             }
             else
@@ -2582,6 +2585,7 @@ public class CombatManager
             _combatProcess.pvpLadderCombatResunt = ladderResult;
             result = ladderResult;
         }
+        _pvpResult = result;
         if (IsCombatEnd() && !_reportShown && result != null)
         {
             _reportShown = true;
