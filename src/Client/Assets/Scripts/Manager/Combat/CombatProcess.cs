@@ -261,8 +261,9 @@ public class CombatProcess
         EndAction();
         ChapterType = 5;
         CombatStepVO stepData = CombatSerializer(deduceData, true);
-        PrepareDoSetActionDataAndExecute(stepData);
-        if (_combatManager.IsDefender)
+        if (stepData != null)
+            PrepareDoSetActionDataAndExecute(stepData);
+        if (_combatManager.IsDefender && stepData != null)
             stepData = CombatBridge.GetInstance().RotateStep(stepData);
         if (stepData != null)
         {
