@@ -55,7 +55,7 @@ public class MercenaryLevel : CModel
     {
         Dictionary<int, float> result = new Dictionary<int, float>();
         MercenaryLevel previousLevelMercenary = GetPrevious();
-        Dictionary<int, float> previousAttrs = previousLevelMercenary.GetAttributes();
+        Dictionary<int, float> previousAttrs = previousLevelMercenary != null ? previousLevelMercenary.GetAttributes() : new Dictionary<int, float>();
         foreach (var item in this.GetAttributes())
         {
             float value = item.Value - (previousAttrs.ContainsKey(item.Key) ? previousAttrs[item.Key] : 0);
