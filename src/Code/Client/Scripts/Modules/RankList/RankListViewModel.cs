@@ -79,6 +79,10 @@ public class RankListViewModel : ViewModel {
                         GetGroupRankList(actorPvpLadderDashboard.actorSeason.id, true, true);
                     }
                 }
+                else
+                {
+                    HUDView.Remove();
+                }
             }));
         }
         else
@@ -339,10 +343,13 @@ public class RankListViewModel : ViewModel {
                 }
                 List<LeadingBoardItem> topList = resultRank.topList;
                 List<RankPlayerVO> list = new List<RankPlayerVO>();
-                foreach (LeadingBoardItem item in topList)
+                if (topList != null)
                 {
-                    RankPlayerVO rankPlayerVO = RankPlayerVO.TransformLeadingBoardItem(item);
-                    list.Add(rankPlayerVO);
+                    foreach (LeadingBoardItem item in topList)
+                    {
+                        RankPlayerVO rankPlayerVO = RankPlayerVO.TransformLeadingBoardItem(item);
+                        list.Add(rankPlayerVO);
+                    }
                 }
                 callback(list);
             }
@@ -373,6 +380,10 @@ public class RankListViewModel : ViewModel {
                     }
                     actorPvpLadderDashboard = resultPvp.result;
                     GetGuildLadderRank(actorPvpLadderDashboard.actorSeason.id, actorId);
+                }
+                else
+                {
+                    HUDView.Remove();
                 }
             }));
         }
@@ -447,6 +458,10 @@ public class RankListViewModel : ViewModel {
                     }
                     actorPvpLadderDashboard = resultPvp.result;
                     GetGuildLadderRank(actorPvpLadderDashboard.actorSeason.id, actorId, callBack);
+                }
+                else
+                {
+                    HUDView.Remove();
                 }
             }));
         }
