@@ -578,7 +578,7 @@ public class RankListView : BigDialog, ITableViewDataSource
 		ChangeRank(_rankType);
 		UIChangeForGuild(_rankType);
 		RefreshPlayerInfo(this._sortType, 4, this._rankType);
-		_currentData = _twitchTournamentData.rankPlayerVOs;
+		_currentData = _twitchTournamentData != null ? _twitchTournamentData.rankPlayerVOs : null;
 
 		this._row = this._currentData != null ? this._currentData.Count : 0;
 		_scrollView.verticalNormalizedPosition = 1f;
@@ -1209,7 +1209,7 @@ public class RankListView : BigDialog, ITableViewDataSource
 		ChangeRank(_rankType);
 		UIChangeForGuild(_rankType);
 		RefreshPlayerInfo(this._sortType, 5, this._rankType);
-		if (_guildExpeditionSeasonRanking.rankings != null)
+		if (_guildExpeditionSeasonRanking != null && _guildExpeditionSeasonRanking.rankings != null)
 		{
 			_row = _guildExpeditionSeasonRanking.rankings.Count;
 		}
@@ -1474,12 +1474,13 @@ public class RankListView : BigDialog, ITableViewDataSource
 		}
 		else if (type == 4)
 		{
-			if (_twitchTournamentData.tournament == null)
+			if (_twitchTournamentData == null || _twitchTournamentData.tournament == null)
 			{
 				ResetLeftBtnActive(null, null);
 			}
 			else {
 				LeftBtnDicts[BtnName.Turnament].text = _twitchTournamentData.tournament.title;
+				LeftBtnDicts[BtnName.Turnament].btntext.text = LeftBtnDicts[BtnName.Turnament].text;
 				ResetLeftBtnActive(LeftBtnDicts[BtnName.Turnament].btn, null);
 			}
 		}
