@@ -303,6 +303,8 @@ public static partial class GameUtil
         picture.ReadPixels(rect, destX, destY);
         picture.Apply();
         RenderTexture.active = null;
+        renderTexture.Release();
+        UnityEngine.Object.Destroy(renderTexture);
 
         SaveCaptureScreen(picture);
         return picture;

@@ -171,6 +171,11 @@ namespace UnityEngine
 
         // The render target that ReadPixels reads from; null is the screen.
         public static RenderTexture active { get; set; }
+
+        // Frees the target's memory on the graphics card; the stand-in holds none.
+        public void Release()
+        {
+        }
     }
 
     public class Sprite : Object
