@@ -55,7 +55,14 @@ public class Loom : MonoBehaviour
         }
         foreach (Action action in _running)
         {
-            action();
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e.ToString());
+            }
         }
         _running.Clear();
     }
