@@ -43,6 +43,7 @@ public class Loom : MonoBehaviour
         if (_instance == null)
         {
             _instance = new GameObject("Loom").AddComponent<Loom>();
+            UnityEngine.Object.DontDestroyOnLoad(_instance.gameObject);
         }
     }
 

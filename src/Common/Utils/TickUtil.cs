@@ -29,6 +29,7 @@ public static class TickUtil
         if (_runner == null)
         {
             _runner = new GameObject("TickUtil").AddComponent<Runner>();
+            UnityEngine.Object.DontDestroyOnLoad(_runner.gameObject);
         }
         if (_actions.Count == 0)
         {

@@ -65,6 +65,7 @@ public static class Utils
         if (_runner == null)
         {
             _runner = new GameObject("Utils").AddComponent<Runner>();
+            UnityEngine.Object.DontDestroyOnLoad(_runner.gameObject);
         }
         Timer timer = new Timer();
         timer.id = _nextTimerId++;

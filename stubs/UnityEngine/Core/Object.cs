@@ -118,5 +118,10 @@ namespace UnityEngine
             }
             Lifecycle.DestroyNow(obj);
         }
+
+        // Keeps the object when another scene loads; the stand-in loads no other scene, so there is nothing to do.
+        public static void DontDestroyOnLoad(Object target)
+        {
+        }
     }
 }
