@@ -1595,19 +1595,23 @@ public class CombatUIView : BaseView
 
         _selfName.text = _selfActor == null ? "Myself" : _selfActor.name;
         _selfName.StyleType = UITextStyleType.SystemCombat1;
-        UIUtils.SetSprite(_selfFlag, _selfActor.actorCountry.icon);
+        if (_selfActor != null)
+        {
+            UIUtils.SetSprite(_selfFlag, _selfActor.actorCountry.icon);
+            Face selfFace = DataHelper.GetFace(_selfActor.face);
+            UIUtils.SetSprite(_selfHeadImage, selfFace.resource.icon);
+            UIUtils.SetSprite(_selfTitleImage, _selfActor.actorTitle.resource.icon);
+        }
 
         _otherName.text = _otherActor == null ? "Other" : _otherActor.name;
         _otherName.StyleType = UITextStyleType.SystemCombat2;
-        UIUtils.SetSprite(_otherFlag, _otherActor.actorCountry.icon);
-
-        Face selfFace = DataHelper.GetFace(_selfActor.face);
-        UIUtils.SetSprite(_selfHeadImage, selfFace.resource.icon);
-        UIUtils.SetSprite(_selfTitleImage, _selfActor.actorTitle.resource.icon);
-
-        Face otherFace = DataHelper.GetFace(_otherActor.face);
-        UIUtils.SetSprite(_otherHeadImage, otherFace.resource.icon);
-        UIUtils.SetSprite(_otherTitleImage, _otherActor.actorTitle.resource.icon);
+        if (_otherActor != null)
+        {
+            UIUtils.SetSprite(_otherFlag, _otherActor.actorCountry.icon);
+            Face otherFace = DataHelper.GetFace(_otherActor.face);
+            UIUtils.SetSprite(_otherHeadImage, otherFace.resource.icon);
+            UIUtils.SetSprite(_otherTitleImage, _otherActor.actorTitle.resource.icon);
+        }
 
         _gameIdText.gameObject.SetActive(true);
 
@@ -1620,7 +1624,7 @@ public class CombatUIView : BaseView
 
             _selfGuildName.gameObject.SetActive(true);
 
-            if (_selfActor.guild != null)
+            if (_selfActor != null && _selfActor.guild != null)
             {
                 _selfGuildIcon.gameObject.SetActive(true);
                 UIUtils.SetSprite(_selfGuildIcon, _selfActor.GuildIcon.icon);
@@ -1633,7 +1637,7 @@ public class CombatUIView : BaseView
 
             _otherGuildName.gameObject.SetActive(true);
 
-            if (_otherActor.guild != null)
+            if (_otherActor != null && _otherActor.guild != null)
             {
                 _otherGuildIcon.gameObject.SetActive(true);
                 UIUtils.SetSprite(_otherGuildIcon, _otherActor.GuildIcon.icon);
@@ -2454,7 +2458,10 @@ public class CombatUIView : BaseView
         {
             _endLessAward.SetActive(true);
             EndlessWarChapterDailyAwardVO awardVo = GetDailyAwardVo(_site.chapterId, _dieBossNum);
-            _chestAnimation.UpdateAnimation(awardVo.animationName, null);
+            if (awardVo != null)
+            {
+                _chestAnimation.UpdateAnimation(awardVo.animationName, null);
+            }
         }
     }
 
@@ -2496,7 +2503,7 @@ public class CombatUIView : BaseView
         for (int i = _bossVOList.Count - 1; i >= 0; i--)
         {
             CombatEndlessBossVO bossVo = _bossVOList[i];
-            int nextIndex = i + 1 <= 9 ? i + 1 : 9;
+            int nextIndex = Math.Min(i + 1 <= 9 ? i + 1 : 9, _bossVOList.Count - 1);
             CombatEndlessBossVO nextBossVo = _bossVOList[nextIndex];
             GameObject card = _bossCardList[i];
             RectTransform rect = card.GetComponent<RectTransform>();
