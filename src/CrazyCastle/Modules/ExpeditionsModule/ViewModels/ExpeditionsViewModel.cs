@@ -33,6 +33,9 @@ public class ExpeditionsViewModel : ViewModel {
             ActorEntrustTaskVO task = notice.Body as ActorEntrustTaskVO;
             UpdateExpeditionTask(task);
             break;
+            case "DELETE_EXPEDITION_TASK":
+            DeleteExpeditionTask(notice.Body as ActorEntrustTaskVO);
+            break;
             case "MEMBERSHIP_CHANGED":
             MembershipChange();
             break;
@@ -160,7 +163,7 @@ public class ExpeditionsViewModel : ViewModel {
             int rarecompar = (x.rarity).CompareTo(y.rarity);
             int idcompar = (x.id).CompareTo(y.id);
             
-            int result = -lvcompar * 3 + rarecompar * 2 - idcompar * 1;
+            int result = lvcompar != 0 ? -lvcompar : (rarecompar != 0 ? rarecompar : -idcompar);
             return result;
         });
         return heroCardVos;
