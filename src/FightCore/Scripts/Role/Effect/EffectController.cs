@@ -274,9 +274,13 @@ public class EffectController : IStateMachineBehaviour
                     {
                         tf = _trapBase.Model.transform.Find(GameConstant.EffectRoleContainersName[(int)effectScriptableObject.BindingRoot]);
                     }
-                    else
+                    else if (_blockBase != null)
                     {
                         tf = _blockBase.Model.transform.Find(GameConstant.EffectRoleContainersName[(int)effectScriptableObject.BindingRoot]);
+                    }
+                    else
+                    {
+                        tf = null;
                     }
                     _effectRoleContainerDic.Add(GameConstant.EffectRoleContainersName[(int)effectScriptableObject.BindingRoot], tf);
                 }
@@ -610,19 +614,6 @@ public class EffectController : IStateMachineBehaviour
         var animatorArray = effectObject.GetComponentsInChildren<Animator>();
 
         float destroyObjectTime = 0;
-        if (isSkill)
-        {
-            if (effectScriptableObject.EffectHurtTime > -1 && effectScriptableObject.EffectStrikeTime > -1 && effectScriptableObject.EffectEndStrikeTime > -1)
-            {
-                _roleBase.StartCoroutine(OnEffectHurtEvent(effectScriptableObject.EffectHurtTime, skillPro));
-                _roleBase.StartCoroutine(OnEffectStrikeEvent(effectScriptableObject.EffectStrikeTime, skillPro));
-                _roleBase.StartCoroutine(OnEffectEndEvent(effectScriptableObject.EffectEndStrikeTime, skillPro));
-            }
-        }
-        else
-        {
-            _roleBase.Invoke("WaitOrDenfenseEffectEnd", destroyObjectTime);
-        }
 
         foreach (var ps in psList)
         {
@@ -638,6 +629,20 @@ public class EffectController : IStateMachineBehaviour
                     destroyObjectTime = Mathf.Max(destroyObjectTime, aniClip.length);
                 }
             }
+        }
+
+        if (isSkill)
+        {
+            if (effectScriptableObject.EffectHurtTime > -1 && effectScriptableObject.EffectStrikeTime > -1 && effectScriptableObject.EffectEndStrikeTime > -1)
+            {
+                _roleBase.StartCoroutine(OnEffectHurtEvent(effectScriptableObject.EffectHurtTime, skillPro));
+                _roleBase.StartCoroutine(OnEffectStrikeEvent(effectScriptableObject.EffectStrikeTime, skillPro));
+                _roleBase.StartCoroutine(OnEffectEndEvent(effectScriptableObject.EffectEndStrikeTime, skillPro));
+            }
+        }
+        else
+        {
+            _roleBase.Invoke("WaitOrDenfenseEffectEnd", destroyObjectTime);
         }
 
         _roleBase.StartCoroutine(StartPlayEffect(effectObject, psList));
@@ -778,6 +783,15 @@ public class EffectController : IStateMachineBehaviour
         }
 
         isPlayEffect = false;
+
+        foreach (var effect in _playedEffect)
+        {
+            if (_effectCache.ContainsKey(effect.name))
+            {
+                _effectCache[effect.name].gameObject.SetActive(false);
+            }
+        }
+        _playedEffect.Clear();
     }
 
     public void OnStateUpdate(Animator animator, AnimatorStateInfo info)
@@ -789,30 +803,30 @@ public class EffectController : IStateMachineBehaviour
             return;
         }
 
-        foreach (var effect in _playedEffect)
-        {
-            if (_effectCache.ContainsKey(effect.name))
-            {
-                _effectCache[effect.name].gameObject.SetActive(false);
-            }
-        }
-        _playedEffect.Clear();
-
 
         if (!_dictionary.ContainsKey(animationName))
         {
             return;
         }
 
+        bool allPlayed = true;
         foreach (var effectScriptableObject in _dictionary[animationName])
         {
+            if (_playedEffect.Contains(effectScriptableObject))
+            {
+                continue;
+            }
             if (Mathf.Clamp01(info.normalizedTime) >= effectScriptableObject.FramePlayTime)
             {
                 CreateEffect(effectScriptableObject);
             }
+            else
+            {
+                allPlayed = false;
+            }
         }
 
-        isPlayEffect = true;
+        isPlayEffect = allPlayed;
     }
 
     public void OnStateExit(Animator animator, AnimatorStateInfo info)
