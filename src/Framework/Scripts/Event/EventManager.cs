@@ -74,6 +74,7 @@ public class EventManager<T1, T2> : SingleBase
         //找具体方法集合
         if (_eventDic.TryGetValue(key, out list))
         {
+            list = new List<System.Action<T2>>(list);
             //遍历调用具体方法，传入参数
             for (int i = 0; i < list.Count; i++)
             {
