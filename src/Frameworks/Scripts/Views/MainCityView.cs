@@ -289,6 +289,8 @@ public class MainCityView : ShadowFullScreenWindowView
 
     private Tween _buttonSelectImgTween;
 
+    private bool _viewObserversAdded;
+
     public override void Init()
     {
         base.Init();
@@ -686,7 +688,9 @@ public class MainCityView : ShadowFullScreenWindowView
         _viewModel.ActorChanged -= RefreshActorInfo;
         _viewModel.ActorNameChange -= RefreshActorName;
         _viewModel.ActorExpChanged -= RefreshActorExp;
+        _viewModel.ActorLevelUp -= ActorLevelUpCallback;
         _viewModel.ActorFaceChanged -= ActorFaceChanged;
+        _viewModel.RefreshMailRedPoint -= RefreshMailRedPoint;
         _viewModel.PvpRankChange -= RefreshPvpRank;
         _viewModel.EntrustChange -= EntrustChange;
         _viewModel.GuildDashBoardChange -= GuildDashBoardChange;
@@ -791,16 +795,20 @@ public class MainCityView : ShadowFullScreenWindowView
             headerView.SetBackButtonActive(showBackButton);
             _isUpdateBackButtonVisible = false;
         };
-        NotificationCenter.GetInstance().AddObserver(VIEW_ENTER,
-            notice =>
-            {
-                UpdateBackButtonVisible();
-            });
-        NotificationCenter.GetInstance().AddObserver(VIEW_EXIT,
-            (notice) =>
-            {
-                UpdateBackButtonVisible();
-            });
+        if (!_viewObserversAdded)
+        {
+            _viewObserversAdded = true;
+            NotificationCenter.GetInstance().AddObserver(VIEW_ENTER,
+                notice =>
+                {
+                    UpdateBackButtonVisible();
+                });
+            NotificationCenter.GetInstance().AddObserver(VIEW_EXIT,
+                (notice) =>
+                {
+                    UpdateBackButtonVisible();
+                });
+        }
 
         chatContainer.SetActive(IsChatContainerShow());
         RefreshPvpRank();
@@ -1931,8 +1939,8 @@ public class MainCityView : ShadowFullScreenWindowView
         else
         {
             long courseTimeLeft = _dashBoard.actorState.expireLeftTime;
-            long upgradeCourseTime = (_dashBoard.upgradeLimit - _dashBoard.actorState.resource) / (long)(_dashBoard.actorState.resourceSpeed / 60f) * 1000;
-            long downgradeCourseTime = (_dashBoard.downgradeLimit - _dashBoard.actorState.resource) / (long)(_dashBoard.actorState.resourceSpeed / 60f) * 1000;
+            long upgradeCourseTime = _dashBoard.actorState.resourceSpeed != 0 ? (long)((_dashBoard.upgradeLimit - _dashBoard.actorState.resource) / (_dashBoard.actorState.resourceSpeed / 60f) * 1000) : long.MaxValue;
+            long downgradeCourseTime = _dashBoard.actorState.resourceSpeed != 0 ? (long)((_dashBoard.downgradeLimit - _dashBoard.actorState.resource) / (_dashBoard.actorState.resourceSpeed / 60f) * 1000) : long.MaxValue;
             if (upgradeCourseTime <= courseTimeLeft)
             {
                 _mineUpgrade.SetStyle(UITextStyleType.TextRedSmallRightAlignBottom);
