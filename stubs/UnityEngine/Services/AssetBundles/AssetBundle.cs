@@ -127,6 +127,20 @@ namespace UnityEngine
             return names;
         }
 
+        // Frees the bundle's files; with true, the assets loaded from it are destroyed too.
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects)
+            {
+                foreach (Object asset in m_Loaded.Values)
+                {
+                    Destroy(asset);
+                }
+            }
+            m_Loaded.Clear();
+            m_Entries.Clear();
+        }
+
         public T LoadAsset<T>(string name) where T : Object
         {
             return LoadAsset(name, typeof(T)) as T;

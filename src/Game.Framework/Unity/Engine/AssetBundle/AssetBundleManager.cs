@@ -54,6 +54,8 @@ public class AssetBundleManager : SingleBase
 
     public void Unload(string abName)
     {
+        AssetBundle bundle = GetAssetBundle(abName);
+        if (bundle != null) bundle.Unload(false);
         _bundles.Remove(abName);
     }
 
@@ -122,8 +124,9 @@ public class AssetBundleManager : SingleBase
                 }
                 if (abcr.isDone)
                 {
-                    Log.Debug("load assetbundle completed:", abcr.assetBundle.name, TimeUtil.Milliseconds);
-                    _bundles.Add(fileNames[_currentCount], abcr.assetBundle);
+                    AssetBundle loaded = abcr.assetBundle;
+                    Log.Debug("load assetbundle completed:", fileNames[_currentCount], TimeUtil.Milliseconds);
+                    if (loaded != null) _bundles[fileNames[_currentCount]] = loaded;
                     _currentCount++;
                     if (_currentCount > _totalResourceCount - 1)
                     {
@@ -154,6 +157,10 @@ public class AssetBundleManager : SingleBase
         if (_bundles.ContainsKey(abName))
         {
             yield return null;
+            _currentCount++;
+            if (_currentCount < _totalResourceCount)
+                Game.Mono.StartCoroutine(LoadAssetBundle(fileNames[_currentCount], LoadAssetBundleCallback));
+            else if (_action != null) _action();
         }
         else
         {
@@ -172,6 +179,10 @@ public class AssetBundleManager : SingleBase
                 _manifest = www.assetBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
             }
 
+            if (www.isDone)
+            {
+                LoadAssetBundleCallback(abName, www.assetBundle);
+            }
             if (fileNames.Contains(abName))
             {
                 _currentCount++;
@@ -183,10 +194,6 @@ public class AssetBundleManager : SingleBase
                 {
                     if (_action != null) _action();
                 }
-            }
-            if (www.isDone)
-            {
-                LoadAssetBundleCallback(abName, www.assetBundle);
             }
             www.Dispose();
         }
