@@ -133,7 +133,7 @@ public class ShopViewModel : ViewModel {
 	public long NearestShopPromotionTime()
 	{
 		long nearestTime = 0;
-		if (dashboard != null && dashboard.promotions != null)
+		if (dashboard != null && dashboard.promotions != null && dashboard.promotions.Count > 0)
 		{
 		    List<ObjectValueBean<ActorShopPromotionVO>> promo = new List<ObjectValueBean<ActorShopPromotionVO>>(dashboard.promotions);
             promo.Sort(delegate(ObjectValueBean<ActorShopPromotionVO> x, ObjectValueBean<ActorShopPromotionVO> y) {
@@ -175,7 +175,7 @@ public class ShopViewModel : ViewModel {
 				var result = response.message as Result<ActorShopDashboard>;
 				GameData.initialBean.shopDashboard = result.result;
 				dashboard.Notify("SHOP_DASHBOARD_CHANGED_HEAD");
-				ShopRewardChanged();
+				if (ShopRewardChanged != null) ShopRewardChanged();
 				DispatchChange();
 				superFunction.SuperFunction.Instance.DispatchEvent(APIGame.Instance().gameObject, REFRESH_MAINCITY_PROMOTION);
 			}
@@ -713,7 +713,7 @@ public class ShopViewModel : ViewModel {
 				var result = response.message as Result<ActorShopDashboard>;
 				GameData.initialBean.shopDashboard = result.result;
 				dashboard.Notify("SHOP_DASHBOARD_CHANGED_HEAD");
-				ShopRewardChanged();
+				if (ShopRewardChanged != null) ShopRewardChanged();
 				DispatchChange();
 				superFunction.SuperFunction.Instance.DispatchEvent(APIGame.viewManager.GetView<ShopTotalView>().gameObject,
 				                                                   "getGiftEvent", _vo);
