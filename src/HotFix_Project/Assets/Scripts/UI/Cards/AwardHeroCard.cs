@@ -177,5 +177,29 @@ public class AwardHeroCard: StaticalCard
                 }
             }
         }
+        else
+        {
+            amountText.text = "x" + cardVo.amount.ToString();
+            if (attactType != null)
+            {
+                attactType.gameObject.SetActive(false);
+            }
+            if (scale == 1.5f)
+            {
+                amountText.StyleType = UITextStyleType.Style_BT_12;
+            }
+            else if (scale == 1f)
+            {
+                amountText.StyleType = UITextStyleType.Style_BT_ChapterCard_1;
+            }
+            else if (scale == 0.7f || scale == 0.6f)
+            {
+                amountText.StyleType = UITextStyleType.Style_BT_28;
+            }
+            else if (scale == 0.4f)
+            {
+                amountText.StyleType = UITextStyleType.Style_BT_9;
+            }
+        }
     }
 }
