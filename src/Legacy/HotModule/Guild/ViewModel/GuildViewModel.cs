@@ -232,6 +232,7 @@ public class GuildViewModel : ViewModel
                 return;
             }
             ApplyGuildResult result = (response.message as Result<ApplyGuildResult>).result;
+            int oldGuildId = GetGuildId();
             if (_guildDashboard == null)
             {
                 _guildDashboard = new ActorGuildDashboard();
@@ -245,6 +246,11 @@ public class GuildViewModel : ViewModel
                     _guildDashboard.record = result.guildRecord;
                 }
                 SetDashboard(_guildDashboard);
+                if (oldGuildId != GetGuildId())
+                {
+                    // 公会变了, 聊天订阅新的公会
+                    MessageSystem.Start();
+                }
                 ShowGuildView();
             }
             else
@@ -393,6 +399,7 @@ public class GuildViewModel : ViewModel
         {
             return;
         }
+        int oldGuildId = GetGuildId();
         if (_guildDashboard.record != null)
         {
             _guildDashboard.record.guild = null;
@@ -402,6 +409,11 @@ public class GuildViewModel : ViewModel
         _guildDashboard.combatGame = null;
         _guildDashboard.friendlyBattleDashboard = null;
         SetDashboard(_guildDashboard);
+        if (oldGuildId != GetGuildId())
+        {
+            // 公会变了, 聊天订阅新的公会
+            MessageSystem.Start();
+        }
     }
 
     /// <summary>
@@ -1171,9 +1183,15 @@ public class GuildViewModel : ViewModel
     public void OpenGuildExpedition(Action callback)
     {
         HUDView.Show();
-        GetGuildExpeditionDashboard(delegate()
+        GameService.PostResult<ActorGuildExpeditionDashboard>("getGuildExpeditionDashboard", delegate(ServiceResponse response)
         {
             HUDView.Remove();
+            if (!GameUtil.CheckResponse(response, true))
+            {
+                return;
+            }
+            actorGuildExpeditionDashboard = (response.message as Result<ActorGuildExpeditionDashboard>).result;
+            DispatchChange();
             APIGame.viewManager.ShowView<GuildExpeditionView>();
             if (callback != null)
             {
