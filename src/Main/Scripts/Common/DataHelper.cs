@@ -1152,11 +1152,13 @@ public static class DataHelper
     }
 
     private static List<Task> _tasks = null;
+    private static int _tasksType;
 
     public static List<Task> GetTasks(int type)
     {
-        var result = _tasks ?? _dataLoader.GetTasks(type);
+        var result = _tasks != null && _tasksType == type ? _tasks : _dataLoader.GetTasks(type);
         _tasks = result;
+        _tasksType = type;
         return result;
     }
 
