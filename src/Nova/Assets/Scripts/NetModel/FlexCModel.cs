@@ -23,7 +23,7 @@ public class FlexCModel : CModel
 	public string StringValue(string key)
 	{
 		object obj;
-		if (_data != null && _data.TryGetValue (key, out obj)) {
+		if (_data != null && _data.TryGetValue (key, out obj) && obj != null) {
 			return obj.ToString();
 		} else {
 			return string.Empty;
