@@ -183,7 +183,7 @@ public class SubscriptionView : MiddleDialog
             UpdateUI();
         }
 
-        ImgSelect(_itemList[0].gameObject);
+        ImgSelect(_itemList[data is System.Int32 ? (int)data : 0].gameObject);
     }
 
     private void ResetUseDefaultData()
