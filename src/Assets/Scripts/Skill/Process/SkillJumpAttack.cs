@@ -59,7 +59,7 @@ public class SkillJumpAttack : SkillProcess
                 SetActionCount(1, "击退");
                 List<ICoord> position = new List<ICoord>();
                 position.Add(new ICoord(eff.moveToX, eff.moveToY));
-                roleHitBackTitle.Add(eff.takerId, new ICoord(eff.moveToX, eff.moveToY));
+                roleHitBackTitle[eff.takerId] = new ICoord(eff.moveToX, eff.moveToY);
                 combatDelegate.SkillHitBack(eff.takerId, position.ToArray(), hitBackDuration, this);
                 eff.takerPosition.x = eff.moveToX;
                 eff.takerPosition.y = eff.moveToY;

@@ -711,7 +711,7 @@ public class BaseProcess
 
         pathinto.Add(new ICoord(effData.moveToX, effData.moveToY));
 
-        this.roleHitBackTitle.Add(effData.takerId, new ICoord(effData.moveToX, effData.moveToY));
+        this.roleHitBackTitle[effData.takerId] = new ICoord(effData.moveToX, effData.moveToY);
 
         this.combatDelegate.SkillHitBack(effData.takerId, pathinto.ToArray(), this.hitBackDuration, this);
 

@@ -78,7 +78,7 @@ public class SkillDragonFlight : SkillProcess
 				SetActionCount(1, "击退");
 				List<ICoord> paths = new List<ICoord>();
 				paths.Add(new ICoord(effData.moveToX, effData.moveToY));
-				roleHitBackTitle.Add(effData.takerId, new ICoord(effData.moveToX, effData.moveToY));
+				roleHitBackTitle[effData.takerId] = new ICoord(effData.moveToX, effData.moveToY);
 				combatDelegate.SkillHitBack(effData.takerId, paths.ToArray(), hitBackDuration, this);
 				effData.takerPosition.x = effData.moveToX;
 				effData.takerPosition.y = effData.moveToY;

@@ -68,7 +68,7 @@ public class SkillSlashOfWind : SkillProcess
                 SetActionCount(1, "击退");
                 List<ICoord> hitBackTitle = new List<ICoord>();
                 hitBackTitle.Add(new ICoord(effData.moveToX, effData.moveToY));
-                roleHitBackTitle.Add(effData.takerId, new ICoord(effData.moveToX, effData.moveToY));
+                roleHitBackTitle[effData.takerId] = new ICoord(effData.moveToX, effData.moveToY);
                 combatDelegate.SkillHitBack(effData.takerId, hitBackTitle.ToArray(), hitBackDuration, this);
                 effData.takerPosition.x = effData.moveToX;
                 effData.takerPosition.y = effData.moveToY;

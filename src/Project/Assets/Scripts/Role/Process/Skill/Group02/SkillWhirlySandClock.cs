@@ -46,7 +46,7 @@ public class SkillWhirlySandClock : SkillProcess {
 		Utils.SetTimeout(delegate{
 			List<ICoord> iCoords = new List<ICoord>();
 			iCoords.Add(new ICoord(effData.moveToX, effData.moveToY));
-			this.roleHitBackTitle.Add(effData.takerId, new ICoord(effData.moveToX, effData.moveToY));
+			this.roleHitBackTitle[effData.takerId] = new ICoord(effData.moveToX, effData.moveToY);
 			this.combatDelegate.SkillHitBack(effData.takerId, iCoords.ToArray(), hitBackDuration, this);
 			effData.takerPosition.x = effData.moveToX;
 			effData.takerPosition.y = effData.moveToY;
