@@ -1509,7 +1509,10 @@ public class GuildMainView : FullScreenWindowView
             };
             APIGame.eventManager.Register(EventNotifyType.GUILD_MEMBER_CHANGE, delegate (object obj)
             {
-                this.Show();
+                if (this.uiComponents.gameObject.activeSelf)
+                {
+                    this.Show();
+                }
             });
         }
 
