@@ -35,7 +35,9 @@ public class CaptureScreenView : BigDialog {
 	void CaptureScreen(){
 		Rect rect = new Rect(0,0, Screen.width, Screen.height);
 		Camera c = APIGame.viewManager.FrontUICamera;
+		int originalMask = c.cullingMask;
 		GameUtil.CaptureScreen (Screen.width, Screen.height, 24, new Camera[]{c},new int[]{c.cullingMask = c.cullingMask & ~LayerMask.GetMask("UITap")}, Screen.width, Screen.height, rect, 0,0);
+		c.cullingMask = originalMask;
 		Close ();
 
 		string text = APIGame.LOC_TEXT("CAPTURE_SCREEN_1");
