@@ -61,8 +61,8 @@ public class MineTipsView : TipsView
     {
         base.OnEnter();
         _expireLeftTime = dashboard.actorState.expireLeftTime;
-        _upgradeLeftTime = (long)((dashboard.upgradeLimit - dashboard.actorState.resource ) / (long)(dashboard.actorState.resourceSpeed / 60f)) * 1000;
-        _downGradeLeftTime = (long)((dashboard.downgradeLimit - dashboard.actorState.resource ) / (long)(dashboard.actorState.resourceSpeed / 60f)) * 1000;
+        _upgradeLeftTime = dashboard.actorState.resourceSpeed != 0 ? (long)((dashboard.upgradeLimit - dashboard.actorState.resource ) / (dashboard.actorState.resourceSpeed / 60f) * 1000) : long.MaxValue;
+        _downGradeLeftTime = dashboard.actorState.resourceSpeed != 0 ? (long)((dashboard.downgradeLimit - dashboard.actorState.resource ) / (dashboard.actorState.resourceSpeed / 60f) * 1000) : long.MaxValue;
         RefreshUpgradeTime();
         RefreshDowngradeTime();
 
