@@ -11,7 +11,7 @@ public class PrizeInfoVO {
     public bool isLock { get; set; }
 
     private static DateTime ChangeHour(int hour, bool isTomorrow) {
-        DateTime tmp = DateTime.Now;
+        DateTime tmp = TimeUtil.ServerDate;
 
         DateTime day = TimeUtil.ChangeDateTime(tmp, hour, 0, 0);
         if (isTomorrow) {

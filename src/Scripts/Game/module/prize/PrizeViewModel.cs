@@ -104,7 +104,7 @@ public class PrizeViewModel : ViewModel
 
 	private static DateTime ChangeHour (int hour,bool isTomorrow)
 	{
-		DateTime now = DateTime.Now;
+		DateTime now = TimeUtil.ServerDate;
 		DateTime newSuccesssTime = TimeUtil.ChangeDateTime (now, hour, 0, 0);
 		if (isTomorrow) {
 			newSuccesssTime = newSuccesssTime.Add (new TimeSpan (1, 0, 0, 0));
