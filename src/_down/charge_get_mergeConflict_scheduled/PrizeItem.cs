@@ -47,6 +47,7 @@ public class PrizeItem : CustormComponent
             newVo.status = 1;
             _prizeInfoVO = newVo;
 
+            openView -= ClickTip;
             openView += ClickTip;
         }
         else

@@ -216,6 +216,7 @@ public class PrizeMainView : BaseView
             _prizeItemList[i].RefreshPrizeItem(prizeData[i]);
         }
 
+        _prizeItemList[0].openView -= OpenCheckInView;
         _prizeItemList[0].openView += OpenCheckInView;
     }
 
