@@ -682,7 +682,7 @@ public class LadderActivatedPreTestView : FullScreenWindowView
 			blueCount += blueNum;
 		}
 
-		if(formationCards.Count < 3 || orangeCount > 1 || purpleCount > 2 || blueCount > 3)
+		if(formationCards.Count < 3 || orangeCount > _orangeCount || purpleCount > _purpleCount || blueCount > _blueCount)
 		{
 			overLimit = true;
 		}

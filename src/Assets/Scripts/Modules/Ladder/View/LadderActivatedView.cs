@@ -914,7 +914,7 @@ public class LadderActivatedView : FullScreenWindowView
             int num3 = array[i];
             blueCount += num3;
         }
-        if (heroCardVOs.Count<3 || orangeCount > 1 || purpleCount > 2 || blueCount > 3)
+        if (heroCardVOs.Count<3 || orangeCount > _orangeCount || purpleCount > _purpleCount || blueCount > _blueCount)
         {
             IsOut= true;
         }
