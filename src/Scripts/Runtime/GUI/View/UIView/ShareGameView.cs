@@ -286,12 +286,14 @@ public class ShareGameView : Dialog
     
     private void OnShareWechatBtn(GameObject go)
     {
+        if (_snapshotTexture2D == null) return;
         HUDView.Show(null);
         ShareTool.ShareImageToWechat(GetShareImgPath(), ShareTool.WECHAT_SHARE_TYPE.Wechat_Friend, ShareCallback);
     }
     
     private void OnShareWechatFriendBtn(GameObject go)
     {
+        if (_snapshotTexture2D == null) return;
         HUDView.Show(null);
         ShareTool.ShareImageToWechat(GetShareImgPath(), ShareTool.WECHAT_SHARE_TYPE.Wechat_Moments, ShareCallback);
     }
