@@ -95,15 +95,20 @@ public class SearchCard : CustormComponent
     public void PlaySelectedAnimation(Action onCompleted = null)
 	{
 		_clipPosition = _clipImage.transform.position;
-		DOTween.Sequence()
+		Sequence sequence = DOTween.Sequence();
+		if (_whilteImage != null)
+		{
+			sequence
+			.Insert(0f, _whilteImage.transform.DOScale(new Vector3(1.4f, 1.4f, 1f), 0.5f))
+			.Insert(0f, _whilteImage.DOColor(new Color(1f, 1f, 1f, 0.5f), 0.5f))
+			.Insert(1.1f, _whilteImage.DOColor(new Color(1f, 1f, 1f, 0f), 0.5f))
+			.Insert(1.1f, _whilteImage.transform.DOScale(new Vector3(1.2f, 1.2f, 1f), 0.5f));
+		}
+		sequence
         .Insert(0f, _clipImage.transform.DOJump(new Vector3(_clipPosition.x - 1, _clipPosition.y + 5, _clipPosition.z), 0.3f, 1, 0.1f))
         .Insert(0f, _clipImage.transform.DOScale(new Vector3(0.5f, 0.5f, 1f), 0.1f))
 		.Insert(0f, _staticalCard.transform.DOScale(new Vector3(1.4f, 1.4f, 1f), 0.5f))
-		.Insert(0f, _whilteImage.transform.DOScale(new Vector3(1.4f, 1.4f, 1f), 0.5f))
-		.Insert(0f, _whilteImage.DOColor(new Color(1f, 1f, 1f, 0.5f), 0.5f))
-		.Insert(1.1f, _whilteImage.DOColor(new Color(1f, 1f, 1f, 0f), 0.5f))
 		.Insert(1.1f, _staticalCard.transform.DOScale(new Vector3(1.2f, 1.2f, 1f), 0.5f))
-		.Insert(1.1f, _whilteImage.transform.DOScale(new Vector3(1.2f, 1.2f, 1f), 0.5f))
 		.Insert(1.6f, FadeImage(_staticalCard.frameImage, 0f, 2f))
 		.Insert(1.6f, FadeImage(_staticalCard.heroImage, 0f, 2f))
 		.OnComplete(()=>
