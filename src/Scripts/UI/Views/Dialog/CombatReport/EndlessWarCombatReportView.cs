@@ -110,6 +110,11 @@ public class EndlessWarCombatReportView : Dialog
             bossCard.UpdatePrafab(bossVo);
             i++;
         }
+
+        for (; i < creatBossCount; i++)
+        {
+            _bossList.transform.GetChild(i).gameObject.SetActive(false);
+        }
     }
 
     private IEnumerator PlayBossCardAnimation()
