@@ -258,7 +258,8 @@ public class SummonHeroView : BaseView
 
     private bool CheckShowShareDialog()
     {
-        if (vo.GetRarity() >= 3 || DataHelper.GetMercenary(vo.GetId()).hidden == 2)
+        Mercenary merc = DataHelper.GetMercenary(vo.GetId());
+        if (vo.GetRarity() >= 3 || (merc != null && merc.hidden == 2))
         {
             return true;
         }
@@ -269,7 +270,7 @@ public class SummonHeroView : BaseView
     {
         var mercId=vo.GetId();
         Mercenary merc=DataHelper.GetMercenary(mercId);
-        int rarity=merc.rarity;
+        int rarity = merc != null ? merc.rarity : vo.GetRarity();
 
         switch (rarity)
         {
