@@ -215,6 +215,8 @@ public class MemberItem : TableViewCell
 		membershipVO = vo;
 		_itemType = itemType;
 		_rewardType = rewardType;
+		bStartTimer = false;
+		giftVO = null;
 		_amountText.gameObject.SetActive(value: false);
 		if (_itemType == ItemType.SEND_REWARD_ITEM)
 		{
