@@ -93,7 +93,8 @@ public class HeroCard : ActiveCard
 
     private void SetHeroCardProgressBar (HeroCardVO vo)
     {
-        upArroweffectPos.gameObject.SetActive (false);
+        if ((bool)upArroweffectPos)
+            upArroweffectPos.gameObject.SetActive (false);
         if (vo.upgradeRequired != null) {
             progressBar.maxValue = vo.upgradeRequired.consume;
             progressBar.value = vo.amount;
@@ -103,7 +104,7 @@ public class HeroCard : ActiveCard
                 UIUtils.SetSprite (levelUpImage, "icon_up_3");
             } else {
                 Money gold = GameData.actor.GetMoney ((int)MoneyType.GOLD);
-                if (gold.amount >= vo.upgradeRequired.cost.amount)
+                if ((bool)upArroweffectPos && gold.amount >= vo.upgradeRequired.cost.amount)
                     upArroweffectPos.gameObject.SetActive (true);
                 UIUtils.SetSprite (progressBar.fillRect.GetComponent<Image> (), "progress_1_2");
                 UIUtils.SetSprite (levelUpImage, "icon_up_2");
