@@ -82,12 +82,16 @@ public class UIText : Text
         var style = styleFactory.GetStyle(_styleType);
         if (style == null) return;
 
-        var shadow = gameObject.GetComponent<Shadow>() ?? gameObject.AddComponent<Shadow>();
+        var shadow = gameObject.GetComponent<Shadow>();
+        if (shadow == null)
+            shadow = gameObject.AddComponent<Shadow>();
         shadow.enabled = style.strokeColor != Color.clear;
         shadow.effectColor = style.strokeColor;
         shadow.effectDistance = style.shadowEffectDistance;
 
-        var strokeOutline = gameObject.GetComponent<Outline>() ?? gameObject.AddComponent<Outline>();
+        var strokeOutline = gameObject.GetComponent<Outline>();
+        if (strokeOutline == null)
+            strokeOutline = gameObject.AddComponent<Outline>();
         strokeOutline.enabled = style.strokeColor != Color.clear;
         strokeOutline.effectColor = style.strokeColor ;
         strokeOutline.effectDistance = style.strokeEffectDistance ;

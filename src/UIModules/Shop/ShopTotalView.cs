@@ -1019,7 +1019,9 @@ public class ShopTotalView : FullScreenWindowView
             else
             {
                 chestGameObject.gameObject.SetActive(true);
-                ShopChestCard shopChestCard = chestGameObject.GetComponent<ShopChestCard>() ?? chestGameObject.AddComponent<ShopChestCard>();
+                ShopChestCard shopChestCard = chestGameObject.GetComponent<ShopChestCard>();
+                if (shopChestCard == null)
+                    shopChestCard = chestGameObject.AddComponent<ShopChestCard>();
                 shopChestCard.Initialize();
                 shopChestCard.UpdatePrafab(item.Value, item.Key);
                 shopChestCard.callback = OpenChestDetailView;
@@ -1053,7 +1055,9 @@ public class ShopTotalView : FullScreenWindowView
             GameObject chestGameObject = (i >= banner1Children) ? UnityEngine.Object.Instantiate(_chestItem, _chestSecondBanner.transform, false).gameObject : _chestSecondBanner.transform.GetChild(i).gameObject;
             
             chestGameObject.gameObject.SetActive(true);
-            ShopSpecialChest shopChestCard = chestGameObject.GetComponent<ShopSpecialChest>() ?? chestGameObject.AddComponent<ShopSpecialChest>();
+            ShopSpecialChest shopChestCard = chestGameObject.GetComponent<ShopSpecialChest>();
+            if (shopChestCard == null)
+                shopChestCard = chestGameObject.AddComponent<ShopSpecialChest>();
             shopChestCard.Initialize();
             shopChestCard.UpdatePrafab(shopPromotionSpecialVOs[i]);
             shopChestCard.callback = OpenCRChestDetailView;
@@ -1101,7 +1105,9 @@ public class ShopTotalView : FullScreenWindowView
                 listItem = (i - 6 >= banner3Children) ? UnityEngine.Object.Instantiate(_crystalItem, _crystalBanner3.transform, false).gameObject : _crystalBanner3.transform.GetChild(i - 6).gameObject;
             }
             
-            ShopCrystalCard shopCrystalCard = listItem.GetComponent<ShopCrystalCard>() ?? listItem.AddComponent<ShopCrystalCard>();
+            ShopCrystalCard shopCrystalCard = listItem.GetComponent<ShopCrystalCard>();
+            if (shopCrystalCard == null)
+                shopCrystalCard = listItem.AddComponent<ShopCrystalCard>();
             shopCrystalCard.Initialize();
             shopCrystalCard.OnCrystalCardClick = BuyCrystal;
             shopCrystalCard.UpdatePrafab(crystalVO);
@@ -1253,7 +1259,9 @@ public class ShopTotalView : FullScreenWindowView
             ShopSupportVO supportValue = supportCard.Value;
             if (supportValue != null)
             {
-                ShopSupportCard shopSupportCard = listItem.GetComponent<ShopSupportCard>() ?? listItem.AddComponent<ShopSupportCard>();
+                ShopSupportCard shopSupportCard = listItem.GetComponent<ShopSupportCard>();
+                if (shopSupportCard == null)
+                    shopSupportCard = listItem.AddComponent<ShopSupportCard>();
                 shopSupportCard.Initialize();
                 shopSupportCard.UpdatePrafab(supportCard.Value);
                 shopSupportCard.callback = OpenSupportCardDetailView;

@@ -80,7 +80,9 @@ public class MediaLinkView : MiddleDialog
             var mediaLink = mediaList[i];
             var mediaTran = Object.Instantiate(_mediaItem, _content.transform);
             mediaTran.SetActive(true);
-            var item = mediaTran.GetComponent<MediaItem>() ?? mediaTran.AddComponent<MediaItem>();
+            var item = mediaTran.GetComponent<MediaItem>();
+            if (item == null)
+                item = mediaTran.AddComponent<MediaItem>();
             item.Initialize();
             item.UpdatePrafab(mediaLink);
         }

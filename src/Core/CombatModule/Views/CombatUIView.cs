@@ -2481,7 +2481,9 @@ public class CombatUIView : BaseView
         _bossVOList.Add(bossVo);
 
         GameObject card = Instantiate(_bossItem, _bossList.transform);
-        CombatEndlessCard endlessCard = card.GetComponent<CombatEndlessCard>() ?? card.AddComponent<CombatEndlessCard>();
+        CombatEndlessCard endlessCard = card.GetComponent<CombatEndlessCard>();
+        if (endlessCard == null)
+            endlessCard = card.AddComponent<CombatEndlessCard>();
         endlessCard.Initialize();
         endlessCard.UpdatePrafab(bossVo.cardVO);
         endlessCard.OnFight(false);

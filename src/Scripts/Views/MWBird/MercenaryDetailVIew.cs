@@ -149,7 +149,9 @@ public class MercenaryDetailVIew : MiddleDialog
 			{
 				GameObject gameObject = (num < childCount) ? _attibuteGroup.transform.GetChild(num).gameObject : UnityEngine.Object.Instantiate(_atributeItem, _attibuteGroup.transform, false).gameObject;
 				gameObject.SetActive(value: true);
-				AttributeItem attributeItem = gameObject.GetComponent<AttributeItem>() ?? gameObject.AddComponent<AttributeItem>();
+				AttributeItem attributeItem = gameObject.GetComponent<AttributeItem>();
+				if (attributeItem == null)
+					attributeItem = gameObject.AddComponent<AttributeItem>();
 				attributeItem.InitComponent();
 				MercenaryAttribute mercenaryAttribute = DataHelper.GetMercenaryAttribute(item.Key);
 				attributeItem.setAttribute(mercenaryAttribute, item.Value.ToString());
@@ -172,7 +174,9 @@ public class MercenaryDetailVIew : MiddleDialog
 		{
 			GameObject gameObject = (num < childCount) ? _skillGroup.transform.GetChild(num).gameObject : UnityEngine.Object.Instantiate(_skillItem, _skillGroup.transform, false).gameObject;
 			gameObject.SetActive(value: true);
-			SkillIcon skillIcon = gameObject.GetComponent<SkillIcon>() ?? gameObject.AddComponent<SkillIcon>();
+			SkillIcon skillIcon = gameObject.GetComponent<SkillIcon>();
+			if (skillIcon == null)
+				skillIcon = gameObject.AddComponent<SkillIcon>();
 			skillIcon.InitComponent();
 			skillIcon.SetSkillIcon(item.Value);
 			num++;

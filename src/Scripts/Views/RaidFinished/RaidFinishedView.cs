@@ -164,7 +164,9 @@ public class RaidFinishedView : Dialog
                                 DestroyUIEffect("ui_LootItem_Particle" + _index);
 
                                 _goItem.gameObject.SetActive(false);
-                                DroppingCard _droppingCard = _goItem.GetComponent<DroppingCard>() ?? _goItem.AddComponent<DroppingCard>();
+                                DroppingCard _droppingCard = _goItem.GetComponent<DroppingCard>();
+                                if (_droppingCard == null)
+                                    _droppingCard = _goItem.AddComponent<DroppingCard>();
                                 _droppingCard.Initialize();
                                 _droppingCard.UpdatePrafab(_cards[_index]);
                         }

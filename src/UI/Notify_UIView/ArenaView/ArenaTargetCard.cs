@@ -27,7 +27,9 @@ public class ArenaTargetCard : CustormComponent
         attackBtnLabel = uiComponents.texts[3] as UIText;
         playerHead = uiComponents.objs[0];
         attackBtn = uiComponents.buttons[0];
-        playerHeadCard = playerHead.GetComponent<PlayerHeadCard>() ?? playerHead.AddComponent<PlayerHeadCard>();
+        playerHeadCard = playerHead.GetComponent<PlayerHeadCard>();
+        if (playerHeadCard == null)
+            playerHeadCard = playerHead.AddComponent<PlayerHeadCard>();
         playerHeadCard.Initialize();
 
         attackBtnLabel.text = APIGame.LOC_TEXT("BUTTON_019");

@@ -184,7 +184,9 @@ public class ShareNewHeroView : Dialog
 			_roleBase.GetComponent<Transform> ().localPosition = Vector3.zero;
 		};
 		
-		_roleBase = role.GetComponent<RoleBase> () ?? role.AddComponent<RoleBase> ();
+		_roleBase = role.GetComponent<RoleBase> ();
+		if (_roleBase == null)
+			_roleBase = role.AddComponent<RoleBase> ();
 		_roleBase.transform.localScale = Vector3.one;
 		_roleBase.ModelPos.localScale = Vector3.one * roleObject.reScaleNa;
 		_roleBase.ModelPos.localRotation = Quaternion.identity;

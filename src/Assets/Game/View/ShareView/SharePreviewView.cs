@@ -35,7 +35,9 @@ public class SharePreviewView : MiddleDialog
 		_rightContainer = this.uiComponents.images[0];
 		_previewImage= this.uiComponents.images[1];
 		var awardObj = this.uiComponents.objs [0];
-		_awardItem = awardObj.GetComponent<DroppingCard> () ?? awardObj.AddComponent<DroppingCard> ();
+		_awardItem = awardObj.GetComponent<DroppingCard> ();
+		if (_awardItem == null)
+			_awardItem = awardObj.AddComponent<DroppingCard> ();
 		_awardItem.Initialize ();
 		
 		

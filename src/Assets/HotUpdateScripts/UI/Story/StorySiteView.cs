@@ -244,7 +244,9 @@ public class StorySiteView : BaseView
                 droping.transform.localScale = Vector3.one;
             };
             
-            StaticalCard card = droping.GetComponent<StaticalCard>() ?? droping.AddComponent<StaticalCard>();
+            StaticalCard card = droping.GetComponent<StaticalCard>();
+            if (card == null)
+                card = droping.AddComponent<StaticalCard>();
             card.Initialize();
             card.UpdatePrafab(baseCardVo);
             droping.SetActive(true);

@@ -218,7 +218,9 @@ public class EndlessWarMainView : FullScreenWindowView
             foreach (BossVO bossVO in bosses)
             {
                 GameObject go = i < count ? _bossList.transform.GetChild(i).gameObject : Instantiate(_bossItem, _bossList.transform, false).gameObject;
-                BossCard bossCard = go.GetComponent<BossCard>() ?? go.AddComponent<BossCard>();
+                BossCard bossCard = go.GetComponent<BossCard>();
+                if (bossCard == null)
+                    bossCard = go.AddComponent<BossCard>();
                 bossCard.Initialize();
                 bossCard.UpdatePrafab(bossVO);
                 bossCard.ChangeGrey();
@@ -240,7 +242,9 @@ public class EndlessWarMainView : FullScreenWindowView
             for (int i = 0; i < 10; i++)
             {
                 GameObject go = i < count ? _bossList.transform.GetChild(i).gameObject : Instantiate(_bossItem, _bossList.transform, false).gameObject;
-                BossCard bossCard = go.GetComponent<BossCard>() ?? go.AddComponent<BossCard>();
+                BossCard bossCard = go.GetComponent<BossCard>();
+                if (bossCard == null)
+                    bossCard = go.AddComponent<BossCard>();
                 bossCard.Initialize();
                 bossCard.UpdatePrafab();
                 go.transform.localScale = new Vector3(0.7f, 0.7f, 1);
@@ -261,7 +265,9 @@ public class EndlessWarMainView : FullScreenWindowView
         foreach (DegreeVO degreeVo in degreeVos)
         {
             GameObject go = i < count ? content.GetChild(i).gameObject : Instantiate(_degreeItem, content, false).gameObject;
-            game.views.customComponent.DegreeBox degreeBox = go.GetComponent<game.views.customComponent.DegreeBox>() ?? go.AddComponent<game.views.customComponent.DegreeBox>();
+            game.views.customComponent.DegreeBox degreeBox = go.GetComponent<game.views.customComponent.DegreeBox>();
+            if (degreeBox == null)
+                degreeBox = go.AddComponent<game.views.customComponent.DegreeBox>();
             degreeBox.Initialize();
             degreeBox.UpdatePrafab(degreeVo, i);
             degreeBox.Callback = OnDegreeItemClick;

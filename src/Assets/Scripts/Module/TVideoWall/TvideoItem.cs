@@ -223,7 +223,9 @@ public class TvideoItem : TableViewCell
 
     private void UpdateHeader(RivalVO rivalVo)
     {
-        PlayerHeadCard playerHeadCard = _playerHeader.GetComponent<PlayerHeadCard>() ?? _playerHeader.AddComponent<PlayerHeadCard>();
+        PlayerHeadCard playerHeadCard = _playerHeader.GetComponent<PlayerHeadCard>();
+        if (playerHeadCard == null)
+            playerHeadCard = _playerHeader.AddComponent<PlayerHeadCard>();
         playerHeadCard.Initialize();
         playerHeadCard.UpdatePrefab(rivalVo);
     }

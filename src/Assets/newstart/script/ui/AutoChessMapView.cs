@@ -239,7 +239,9 @@ public class AutoChessMapView : BigDialog, ITableViewDataSource
 
         this._scrollRect = this.uiComponents.scrollRects[0];
 
-        this._tableView = ((MonoBehaviour)this._scrollRect).GetComponent<TableView>() ?? ((MonoBehaviour)this._scrollRect).gameObject.AddComponent<TableView>();
+        this._tableView = ((MonoBehaviour)this._scrollRect).GetComponent<TableView>();
+        if (this._tableView == null)
+            this._tableView = ((MonoBehaviour)this._scrollRect).gameObject.AddComponent<TableView>();
         _scrollHeight = ((RectTransform)_scrollRect.GetComponent<RectTransform>()).GetHeight();
 
         _ruleScrollRect = this.uiComponents.scrollRects[1];

@@ -178,8 +178,9 @@ public class AutoChessFightView : BaseView
     _reportLeftDpsItems = new List<AutoChessDpsItem> ();
     _reportRightDpsItems = new List<AutoChessDpsItem> ();
     _energyList = new List<Image> ();
-    _clickMask = GameObject.Find ("ClickMask").GetComponent<ClickMask> () ??
-      GameObject.Find ("ClickMask").AddComponent<ClickMask> ();
+    _clickMask = GameObject.Find ("ClickMask").GetComponent<ClickMask> ();
+    if (_clickMask == null)
+      _clickMask = GameObject.Find ("ClickMask").AddComponent<ClickMask> ();
 
     InitComments ();
     InitFixactionUI ();
@@ -916,8 +917,9 @@ public class AutoChessFightView : BaseView
     for (int i = 0; i < 8; i++) {
       if (_playerInfoItems.Count <= i) {
         var playerInfoItemTemp = UnityEngine.Object.Instantiate (_playerInfoItem, _playerInfoRoot.transform);
-        var pItem = playerInfoItemTemp.GetComponent<AutoChessPlayerInfoItem> () ??
-          playerInfoItemTemp.AddComponent<AutoChessPlayerInfoItem> ();
+        var pItem = playerInfoItemTemp.GetComponent<AutoChessPlayerInfoItem> ();
+        if (pItem == null)
+          pItem = playerInfoItemTemp.AddComponent<AutoChessPlayerInfoItem> ();
         pItem.Init (OnLookLastFormationClick);
         pItem.gameObject.transform.localPosition =
           new Vector3 (_oldPlayerItemPos.x, _oldPlayerItemPos.y - _playerInfoItemHeight * i,

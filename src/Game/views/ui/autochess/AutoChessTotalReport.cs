@@ -221,7 +221,9 @@ public class AutoChessTotalReport : BigDialog {
         pos.z = -10 - index * 2;
         gameObject.transform.position = pos;
 
-        var roleBase = gameObject.GetComponent<RoleBase>() ?? gameObject.AddComponent<RoleBase>();
+        var roleBase = gameObject.GetComponent<RoleBase>();
+        if (roleBase == null)
+            roleBase = gameObject.AddComponent<RoleBase>();
 
         float f = 2;
         roleBase.ModelPos.localScale = Vector3.one * roleObject.reScaleNa * f;

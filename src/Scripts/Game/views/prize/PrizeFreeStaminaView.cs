@@ -59,7 +59,9 @@ public class PrizeFreeStaminaView : BigDialog
         {
             if(fitnessIconVo == null) continue;
             var obj = index >= childCount ? Object.Instantiate(_fitnessIconObj, root.transform).gameObject : root.transform.GetChild(index).gameObject;
-            var item = obj.GetComponent<FitnessIcon>() ?? obj.AddComponent<FitnessIcon>();
+            var item = obj.GetComponent<FitnessIcon>();
+            if (item == null)
+                item = obj.AddComponent<FitnessIcon>();
             item.Initialize();
             item.RefreshFitnessIcon(fitnessIconVo);
             index++;

@@ -29,7 +29,9 @@ public class LadderPlayerTipsView : TipsView
         _serverName = uiComponents.texts[2] as UIText;
         _playerHead = uiComponents.objs[0];
         _playerHead.AddComponent<PlayerHeadCard>();
-        _playerHeadCard = _playerHead.GetComponent<PlayerHeadCard>() ?? _playerHead.AddComponent<PlayerHeadCard>();
+        _playerHeadCard = _playerHead.GetComponent<PlayerHeadCard>();
+        if (_playerHeadCard == null)
+            _playerHeadCard = _playerHead.AddComponent<PlayerHeadCard>();
         _playerHeadCard.Initialize();
 
         _rectTransform = _bgImage.rectTransform;

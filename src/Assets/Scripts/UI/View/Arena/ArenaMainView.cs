@@ -256,7 +256,9 @@ public class ArenaMainView : BaseView
                 active.transform.localScale = Vector3.one;
                 active.transform.localPosition = new Vector2(0, 15);
                 active.SetActive(true);
-                var activeCard = active.GetComponent<ActiveCard>() ?? active.AddComponent<ActiveCard>();
+                var activeCard = active.GetComponent<ActiveCard>();
+                if (activeCard == null)
+                    activeCard = active.AddComponent<ActiveCard>();
                 activeCard.Initialize();
                 activeCard.UpdatePrafab(defenseForm[i]);
                 activeCard.FlipHeaderImage();

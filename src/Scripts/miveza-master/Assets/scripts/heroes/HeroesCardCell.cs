@@ -42,7 +42,9 @@ public class HeroesCardCell : TableViewCell
         "HEROES_VIEW_FILTRATE_03",
         "HEROES_VIEW_FILTRATE_04",
         "HEROES_VIEW_FILTRATE_05" };
-        _dropDownView = _dropDown.GetComponent<DropDownView>() ?? _dropDown.AddComponent<DropDownView>();
+        _dropDownView = _dropDown.GetComponent<DropDownView>();
+        if (_dropDownView == null)
+            _dropDownView = _dropDown.AddComponent<DropDownView>();
         _dropDownView.Init(FILTRATES, filtrateType, callback, EventNotifyType.HEROES_VIEW_FILTER_SORT_CHANGE);
     }
 }

@@ -95,7 +95,9 @@ public class AutoChessFormation : MonoBehaviour
                 var go = Instantiate(_slotTemplate, transform, false);
                 go.name = "HexCellSlot_" + x + "_" + y;
                 go.SetActive(true);
-                var slot = go.GetComponent<HexCellSlot>() ?? go.AddComponent<HexCellSlot>();
+                var slot = go.GetComponent<HexCellSlot>();
+                if (slot == null)
+                    slot = go.AddComponent<HexCellSlot>();
                 slot.hexPos = new Vector2(x, y);
                 slot.enabled = _map.attackerBase != null && _map.attackerBase.Contains(slot.hexPos);
                 // Offset rows: odd rows shifted by half a cell, rows three quarters of a cell apart, the map centred.
@@ -196,7 +198,9 @@ public class AutoChessFormation : MonoBehaviour
         {
             var go = Instantiate(_iconTemplate, transform, false);
             go.SetActive(true);
-            icon = go.GetComponent<SelectHeroIconAutoChess>() ?? go.AddComponent<SelectHeroIconAutoChess>();
+            icon = go.GetComponent<SelectHeroIconAutoChess>();
+            if (icon == null)
+                icon = go.AddComponent<SelectHeroIconAutoChess>();
             icon.Initialize();
             var trigger = UIEventTrigger.Get(go);
             trigger.onClick = OnIconClick;

@@ -89,7 +89,9 @@ public class ArenaCombatHistoryCell : TableViewCell
 
         UpdateRankChangesText (historyVo.scoreChange);
 
-        PlayerHeadCard playerHeadCard = _playerHeader.GetComponent<PlayerHeadCard>() ?? _playerHeader.AddComponent<PlayerHeadCard>();
+        PlayerHeadCard playerHeadCard = _playerHeader.GetComponent<PlayerHeadCard>();
+        if (playerHeadCard == null)
+            playerHeadCard = _playerHeader.AddComponent<PlayerHeadCard>();
         playerHeadCard.Initialize ();
         playerHeadCard.UpdatePrefab (RivalVO.Initialize (opponent));
     }
@@ -104,7 +106,9 @@ public class ArenaCombatHistoryCell : TableViewCell
         _timeText.text = TimeUtil.Format (TimeUtil.ServerMilliseconds - historyVo.time);
         UpdateRankChangesText (historyVo.rankingChanges);
 
-        PlayerHeadCard playerHeadCard = _playerHeader.GetComponent<PlayerHeadCard>() ?? _playerHeader.AddComponent<PlayerHeadCard>();
+        PlayerHeadCard playerHeadCard = _playerHeader.GetComponent<PlayerHeadCard>();
+        if (playerHeadCard == null)
+            playerHeadCard = _playerHeader.AddComponent<PlayerHeadCard>();
         playerHeadCard.Initialize ();
         playerHeadCard.UpdatePrefab (historyVo.challengerHeadVo);
     }

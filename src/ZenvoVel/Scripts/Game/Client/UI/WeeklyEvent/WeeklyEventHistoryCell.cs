@@ -88,7 +88,9 @@ public class WeeklyEventHistoryCell : TableViewCell
 
 		_timeText.text = TimeUtil.Format (TimeUtil.ServerMilliseconds - historyVo.time);
 
-        PlayerHeadCard playerHeadCard = _playerHeader.GetComponent<PlayerHeadCard>() ?? _playerHeader.AddComponent<PlayerHeadCard>();
+        PlayerHeadCard playerHeadCard = _playerHeader.GetComponent<PlayerHeadCard>();
+        if (playerHeadCard == null)
+            playerHeadCard = _playerHeader.AddComponent<PlayerHeadCard>();
         playerHeadCard.Initialize ();
         playerHeadCard.UpdatePrefab (RivalVO.Initialize (enemy));
     }
