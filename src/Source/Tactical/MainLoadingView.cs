@@ -154,7 +154,7 @@ public class MainLoadingView : BaseView
                     switch (type)
                     {
                         case AlertDialog.OK:
-                            Application.OpenURL("http://www.apps-mirror.example/cnapk.html");
+                            Application.OpenURL("https://www.apps-mirror.example/cnapk.html");
                             EnterGameReal();
                             break;
                         case AlertDialog.Cancel:
