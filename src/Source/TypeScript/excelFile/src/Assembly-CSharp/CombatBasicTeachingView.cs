@@ -64,7 +64,7 @@ public class CombatBasicTeachingView : BaseView
 
         List<Guide> l = DataHelper.GetGuide(siteid);
         l.Sort(SortGuide);
-        gos = new GameObject[l.Count - 1];
+        gos = new GameObject[l.Count];
 
         int _index = 0;
 
