@@ -1259,6 +1259,7 @@ public class ShopTotalView : FullScreenWindowView
             ShopSupportVO supportValue = supportCard.Value;
             if (supportValue != null)
             {
+                listItem.gameObject.SetActive(true);
                 ShopSupportCard shopSupportCard = listItem.GetComponent<ShopSupportCard>();
                 if (shopSupportCard == null)
                     shopSupportCard = listItem.AddComponent<ShopSupportCard>();
