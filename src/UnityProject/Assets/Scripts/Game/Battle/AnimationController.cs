@@ -42,7 +42,8 @@ public class AnimationController
             return;
         }
         bool carryOn = name == _currentAnimation && !_ended && float.IsNegativeInfinity(normalizedTime);
-        _animator.Play(name, 0, normalizedTime);
+        float startTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+        _animator.Play(name, 0, carryOn ? normalizedTime : startTime);
         if (carryOn)
         {
             return;
@@ -51,7 +52,7 @@ public class AnimationController
         _roleId = roleId;
         _ended = false;
         AnimatorStateInfo info = _animator.GetCurrentAnimatorStateInfo(0);
-        _playedLoops = (int)Math.Floor(info.normalizedTime);
+        _playedLoops = (int)Math.Floor(startTime);
         if (GameConstant.CombatDebug)
         {
             Log.Debug("AnimationController play", name, _roleId);
