@@ -736,6 +736,7 @@ public sealed class RoleBase : MonoBehaviour,IAnimationEvent, IEffectEvent, ISta
         if (hexCell != null)
         {
             TransfromUtils.SetParentAndReset(hexCell.transform, transform);
+            hexCell.cellObj = gameObject;
         }
         if (belongHexCell == null)
         {
