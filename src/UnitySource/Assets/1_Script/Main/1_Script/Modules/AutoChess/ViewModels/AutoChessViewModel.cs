@@ -276,6 +276,7 @@ public class AutoChessViewModel : ViewModel {
             } else if (GameUtil.CheckResponse(response, false, true)) {
                 //返回无变化
                 if (response.message == null) {
+                    PollMatchMsg();
                     return;
                 }
                 autoChessStatusVo = response.message as AutoChessStatusVO;
@@ -335,6 +336,7 @@ public class AutoChessViewModel : ViewModel {
                 PollBattleMsg();
             } else if (GameUtil.CheckResponse(response, false, true)) {
                 if (response.message == null) {
+                    PollBattleMsg();
                     return;
                 }
                 autoChessStatusVo = response.message as AutoChessStatusVO;
