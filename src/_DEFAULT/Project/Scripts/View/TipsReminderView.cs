@@ -34,7 +34,7 @@ public class TipsReminderView : MiddleDialog
         _all = uiComponents.objs[2].GetComponent<RectTransform>();
         _tipItemObject.transform.SetParent(transform);
         _tipItemObject.SetActive(false);
-        _oldPosition = _all.position;
+        _oldPosition = _all.localPosition;
 
     }
 
