@@ -190,6 +190,8 @@ public class ViewManager
             if (wasInStack)
             {
                 _stack.Add(view);
+                view.transform.SetAsLastSibling();
+                view.SetViewSortingOrder(GetSortingOrder(view));
             }
             view.Show();
             view.RefreshData(data);
@@ -385,6 +387,10 @@ public class ViewManager
         _stashes.RemoveAt(_stashes.Count - 1);
         List<BaseView> stack = entry.stack.FindAll(view => view != null && _openViews.Contains(view) && !_stack.Contains(view));
         _stack.InsertRange(0, stack);
+        foreach (BaseView stacked in _stack)
+        {
+            stacked.SetViewSortingOrder(GetSortingOrder(stacked));
+        }
         foreach (BaseView view in entry.views)
         {
             if (view != null && _openViews.Contains(view))
