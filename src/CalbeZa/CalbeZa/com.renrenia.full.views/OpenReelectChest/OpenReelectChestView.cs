@@ -446,11 +446,16 @@ public class OpenReelectChestView : Dialog
         _gotList.SetActive(false);
         _gotList.GetComponent<RectTransform>().localScale = new Vector3(0, 1, 1);
         
-        _chestAC.IsLast = false;
-        _chestShadowAC.IsLast = false;
+        if (_chestAC != null)
+            _chestAC.IsLast = false;
+        if (_chestShadowAC != null)
+            _chestShadowAC.IsLast = false;
 
-        _chestAC.ChestState = ChestState.idle;
-        _chestAC.ChestState = ChestState.idle;
+        if (_chestAC != null)
+        {
+            _chestAC.ChestState = ChestState.idle;
+            _chestAC.ChestState = ChestState.idle;
+        }
        
         if (_chestAC != null)
             Destroy(_chestAC.gameObject);

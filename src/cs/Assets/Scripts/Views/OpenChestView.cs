@@ -391,10 +391,19 @@ public class OpenChestView : Dialog
         _chestData.Clear();
         _chestCard.gameObject.SetActive(false);
         _cardDetail.gameObject.SetActive(false);
-        _chestAC.IsLast = false;
-        _chestShadowAC.IsLast = false;
-        _chestAC.ChestState = ChestState.idle;
-        _chestAC.ChestState = ChestState.idle;
+        if (_chestAC != null)
+        {
+            _chestAC.IsLast = false;
+        }
+        if (_chestShadowAC != null)
+        {
+            _chestShadowAC.IsLast = false;
+        }
+        if (_chestAC != null)
+        {
+            _chestAC.ChestState = ChestState.idle;
+            _chestAC.ChestState = ChestState.idle;
+        }
         _luckyEffect.gameObject.SetActive(false);
         _legendaryEffect.gameObject.SetActive(false);
         _gotList.SetActive(false);

@@ -304,10 +304,19 @@ public class OpenOneOfTwoChestView : Dialog
         _gotList.GetComponent<RectTransform>().localScale = new Vector3(0, 1, 1);
 
         RewardCardClickEnable(false);
-        _chestAC.IsLast = false;
-        _chestShadowAC.IsLast = false;
-        _chestAC.ChestState = ChestState.idle;
-        _chestAC.ChestState = ChestState.idle;
+        if (this._chestAC != null)
+        {
+            _chestAC.IsLast = false;
+        }
+        if (this._chestShadowAC != null)
+        {
+            _chestShadowAC.IsLast = false;
+        }
+        if (this._chestAC != null)
+        {
+            _chestAC.ChestState = ChestState.idle;
+            _chestAC.ChestState = ChestState.idle;
+        }
         if (this._chestAC != null)
         {
             GameObject.Destroy(this._chestAC.gameObject);
