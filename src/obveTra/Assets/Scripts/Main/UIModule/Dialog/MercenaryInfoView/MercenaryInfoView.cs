@@ -535,7 +535,7 @@ public class MercenaryInfoView : MiddleDialog
         keys.Sort(delegate (int x, int y) { return x.CompareTo(y); });
         _attrItems.Clear();
         GameObjectPool.ClearObject(_attrItem.gameObject);
-        for (int i = 0; i < keys.Count - 1; i++)
+        for (int i = 0; i < keys.Count; i++)
         {
             int key = keys[i];
             float value = _attributes[key];
