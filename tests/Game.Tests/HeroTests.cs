@@ -43,6 +43,50 @@ public class HeroTests
     }
 
     [Fact]
+    public void AllListsEveryHeroAgainAfterAFilteredHerosArrow()
+    {
+        StartInTheMainCity();
+        // The player opens the heroes from the main city.
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<MainCityView>(), "_heroesButton"));
+        HeroesView view = null;
+        Assert.True(Host.RunUntil(() => (view = APIGame.viewManager.GetView<HeroesView>()) != null && view.tableView.GetCellAtRow(0) != null, 1200));
+        HeroesCardCell Row() => (HeroesCardCell)view.tableView.GetCellAtRow(0);
+        int Shown() => System.Array.FindAll(Row().heroCardArr, card => card.gameObject.activeSelf).Length;
+        // The player opens the collected row's drop-down and taps the filter of that name.
+        void Choose(string filter)
+        {
+            DropDownView dropDown = Row()._dropDown.GetComponent<DropDownView>();
+            Click(GameSession.Field<UIButton>(dropDown, "_dropDownButton"));
+            foreach (Transform item in GameSession.Field<GameObject>(dropDown, "_dropDownContainer").transform)
+            {
+                if (item.Find("Item Label").GetComponent<UIText>().text == filter)
+                {
+                    UIEventTriggerInScrollRect.Get(item.gameObject).onClick(item.gameObject);
+                    return;
+                }
+            }
+        }
+        int all = GameData.actor.mercenaries.Count;
+
+        // Rangers only (Lyra alone), then her detail, its next arrow (she is the only ranger), and back to the list.
+        Choose("Rangers");
+        Assert.True(Host.RunUntil(() => Shown() == 1, 1200));
+        UIEventTriggerInScrollRect.Get(Row().heroCardArr[0]).onClick(Row().heroCardArr[0].gameObject);
+        Assert.True(Host.RunUntil(() => GameSession.Shown<HeroDetailView>(), 1200));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<HeroDetailView>(), "_rightButton"));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<HeaderView>(), "_backButton"));
+        Assert.True(Host.RunUntil(() => !Open<HeroDetailView>() && GameSession.Shown<HeroesView>(), 1200));
+
+        // All again lists every hero the player has.
+        Choose("All");
+        Host.RunUntil(() => Shown() == all, 1200);
+        Assert.Equal(all, Shown());
+
+        APIGame.viewManager.PopViewUntil<MainCityView>();
+        Assert.True(GameSession.RunUntilMainCity());
+    }
+
+    [Fact]
     public void AHerosDetailShowsItsRarityCardsAndSkills()
     {
         StartInTheMainCity();
