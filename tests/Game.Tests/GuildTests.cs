@@ -523,8 +523,10 @@ public class GuildTests
         JToken saved = LeadTheDragons();
         try
         {
-            // Dana's application, accepted from the recruit list: she is a member.
+            // Dana's application, accepted from the recruit list of the info tab: she is a member, and the info tab
+            // stays the one shown.
             GuildMainView view = OpenGuild();
+            Click(GameSession.Field<UIButton>(view, "_memberButton"));
             Click(GameSession.Field<UIButton>(view, "_infoButton"));
             object info = GameSession.Field<object>(view, "_guildInfoView");
             Click(GameSession.Field<UIButton>(info, "_recruitButton"));
@@ -535,6 +537,7 @@ public class GuildTests
             Assert.True(Host.RunUntil(() => guild.GetMemberRecord(20005) != null));
             Assert.Equal(1, guild.GetMemberRecord(20005).member.roleId);
             Assert.Equal("4/50", GameSession.Field<UIText>(view, "_memberIdNum").text);
+            Assert.False(GameSession.Field<UIComponents>(view, "_guildMemberUIComponents").gameObject.activeSelf);
             Click(GameSession.Field<UIButton>(APIGame.viewManager.GetView<GuildRecruitView>(), "_closeButton"));
 
             // Bob, a member, is made an elder, then an elder no more, then sent away.

@@ -174,6 +174,10 @@ public class ServiceTests
         parts.inputs[0].text = string.Empty;
         Assert.Equal("A name has 4 to 14 letters.", ToastAfter(() => Click(parts.buttons[1])));
         Assert.Equal("Tester", GameData.actor.name);
+        // Nine Hangul letters are as wide as 18 Latin ones: too long.
+        parts.inputs[0].text = "가나다라마바사아자";
+        Assert.Equal("A name has 4 to 14 letters.", ToastAfter(() => Click(parts.buttons[1])));
+        Assert.Equal("Tester", GameData.actor.name);
 
         parts.inputs[0].text = "Sir Tester";
         Click(parts.buttons[1]);
