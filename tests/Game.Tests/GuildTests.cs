@@ -337,6 +337,41 @@ public class GuildTests
         }
     }
 
+    // The player leaves the Dragons and joins them again from the search (an open guild takes him at once). The
+    // search, opened again from the info tab, still lists the guilds once it takes clicks.
+    [Fact]
+    public void TheGuildSearchOpenedAgainAfterJoiningFromItStillListsTheGuilds()
+    {
+        object state = GameSession.ServerState(_game);
+        JToken savedGuilds = ServerGuildState().DeepClone();
+        JToken savedInfo = GameSession.Field<JObject>(state, "Actor")["guild"].DeepClone();
+        try
+        {
+            GuildMainView view = OpenGuild();
+            object info = GameSession.Field<object>(view, "_guildInfoView");
+            Click(GameSession.Field<UIButton>(view, "_infoButton"));
+            Click(GameSession.Field<UIButton>(info, "_quitButton"));
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildSearchView>()));
+            GuildSearchView search = APIGame.viewManager.GetView<GuildSearchView>();
+            TableView guilds = GameSession.Field<TableView>(search, "_tableView");
+            GuildInfoItem dragons = Cell<GuildInfoItem>(guilds, c => c.guildName.text == "Dragons");
+            UIEventTriggerInScrollRect.Get(dragons.applyButton.gameObject).onClick(dragons.applyButton.gameObject);
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildMainView>() && !GameSession.Shown<GuildSearchView>()));
+
+            Click(GameSession.Field<UIButton>(view, "_infoButton"));
+            Click(GameSession.Field<UIButton>(info, "_searchButton"));
+            GameObject recommend = GameSession.Field<UIButton>(search, "_recommendButton").gameObject;
+            Assert.True(Host.RunUntil(() => GameSession.Shown<GuildSearchView>() && UIEventTrigger.Get(recommend).onClick != null));
+            Assert.Equal(2, guilds.dataSource.GetNumberOfRowsForTableView(guilds));
+        }
+        finally
+        {
+            GameSession.Field<JObject>(state, "Dashboards")["guild"] = savedGuilds;
+            GameSession.Field<JObject>(state, "Actor")["guild"] = savedInfo;
+            InAgain(() => GameData.actor.guild != null && GameData.actor.guild.id == 501);
+        }
+    }
+
     [Fact]
     public void TheGuildExpeditionShowsTheBossTicketsAndRankingAndAChallengeOpensTheTeam()
     {
