@@ -301,7 +301,7 @@ public class GuildTests
         Assert.True(GameSession.RunUntilMainCity());
     }
 
-    // Issue 27: the player leaves the Dragons for the Knights, whose chat has no message yet. Coming back, the chat's
+    // The player leaves the Dragons for the Knights, whose chat has no message yet. Coming back, the chat's
     // subscription is answered within the 10 s it waits, so no network error is shown before its poll begins.
     [Fact]
     public void AGuildWhoseChatIsEmptyIsSubscribedToWithoutANetworkError()

@@ -60,7 +60,7 @@ public class PvpTests
         Click(GameSession.Field<UIButton>(formation, "_startButton"));
     }
 
-    // Issue 23's path from the main city: last season's chests, two battles over the real-time channel (an emotion said in
+    // The ladder's path from the main city: last season's chests, two battles over the real-time channel (an emotion said in
     // the second), their history and the replay of one, and the ladder's buttons after coming back to it.
     [Fact]
     public void TheLadderOpensItsChestsFightsTwoBattlesKeptInItsHistoryAndReplaysOne()
