@@ -82,7 +82,7 @@ public class ChessEventTests
         Chess.AutoChessMoveCard(MoveCard.Initialize(GameData.actorId, goblin.id, new Vector2(0, 1)));
         Assert.True(Host.RunUntil(() => ChessStatus.mySelfBattlePlayerVo.formation.Count == 1));
 
-        // Ready: the robots are too, the fight is started (the fight itself is job 7's).
+        // Ready: the robots are too, the fight is started (the fight itself is the battle tests').
         AutoChessFightView fight = APIGame.viewManager.GetView<AutoChessFightView>();
         GameUtil.OpenAutoChessReadyWarning(false);
         UIEventTrigger.Get(GameSession.Field<UIButton>(fight, "_readyBtn")).onClick(null);

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 4: the hero list, a hero's detail, an upgrade (and one the player cannot afford), a new hero's summon, an exchange.
+// The heroes: the hero list, a hero's detail, an upgrade (and one the player cannot afford), a new hero's summon, an exchange.
 [Collection("game")]
 public class HeroTests
 {
