@@ -128,9 +128,7 @@ public class HeroesViewModel : ViewModel
         int currentSelectedIndex = filtrated.FindIndex(vo => vo.id == currentMercenaryId);
         currentSelectedIndex = currentSelectedIndex > 0 ? --currentSelectedIndex : filtrated.Count - 1;
 
-        var temp = filtrated[currentSelectedIndex].id;
-
-        return temp;
+        return filtrated[currentSelectedIndex].id;
     }
 
     public int GetCollectedNextMercenaryId(int currentMercenaryId)
@@ -140,9 +138,7 @@ public class HeroesViewModel : ViewModel
         int currentSelectedIndex = filtrated.FindIndex(vo => vo.id == currentMercenaryId);
         currentSelectedIndex = currentSelectedIndex != -1 && currentSelectedIndex < filtrated.Count - 1 ? ++currentSelectedIndex : 0;
 
-        var temp = filtrated[currentSelectedIndex].id;
-
-        return temp;
+        return filtrated[currentSelectedIndex].id;
     }
 
     public int GetUncollectedPreviousMercenaryId(int currentMercenaryId)
