@@ -543,7 +543,7 @@ namespace GameServer
             guild["requests"][_state.ActorId.ToString()] = request;
             record["nextDonationRequestTime"] = now + GUILD_REQUEST_INTERVAL;
             record["weeklyRequest"] = (int)record["weeklyRequest"] + 1;
-            return Result(new JObject { ["request"] = GuildDonationRequest(request), ["record"] = MyGuildRecord() });
+            return Result(new JObject { ["request"] = GuildDonationRequest(request).ToString(Formatting.None), ["record"] = MyGuildRecord() });
         }
 
         // cmd=donateMercenary (requesterId, mercenaryId, amount): gives cards of the player's own to a member's request; the
@@ -586,7 +586,7 @@ namespace GameServer
             record["lastDonationTime"] = Now();
             guild["guild"]["thisWeekDonations"] = (int)guild["guild"]["thisWeekDonations"] + amount;
             JObject myRecord = MyGuildRecord();
-            JObject answer = Result(new JObject { ["request"] = GuildDonationRequest(request), ["record"] = myRecord });
+            JObject answer = Result(new JObject { ["request"] = GuildDonationRequest(request).ToString(Formatting.None), ["record"] = myRecord });
             answer["messages"] = new JObject
             {
                 ["changes"] = new JArray(new JObject

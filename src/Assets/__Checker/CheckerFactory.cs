@@ -20,6 +20,7 @@ public static class CheckerFactory
         _checkers.Add(CheckLadderWinStreak.name, new CheckLadderWinStreak());
         _checkers.Add(CheckAdvanceBase.name, new CheckAdvanceBase());
         _checkers.Add(CheckCrossTwelveAdvanceMonster.name, new CheckCrossTwelveAdvanceMonster());
+        _checkers.Add(CheckCrossEndlessWarLevel.name, new CheckCrossEndlessWarLevel());
         _checkers.Add(CheckBestMercenaryLevel.name, new CheckBestMercenaryLevel());
         _checkers.Add(CheckTopupPoints.name, new CheckTopupPoints());
     }

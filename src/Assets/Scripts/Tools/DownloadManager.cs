@@ -49,6 +49,12 @@ public class DownloadManager
 					} catch (ICSharpCode.SharpZipLib.Zip.ZipException ex) {
 						Log.Error ("UnZip exception:", ex);
 						APIGame.ddnaManager.SendGameFlow ("GAMEFLOW_UPDATE_RES", "UNZIP_ERROR", pkg.uri, www.bytes.Length.ToString ());
+						File.Delete (tmpZipPath);
+						Utils.SetTimeout (DownloadNext, 1);
+						if (errorHandler != null) {
+							errorHandler (ex.Message);
+						}
+						return;
 					} catch (IOException ex) {
 						Log.Error ("Save package exception:", ex);
 						if (File.Exists (tmpZipPath)) {

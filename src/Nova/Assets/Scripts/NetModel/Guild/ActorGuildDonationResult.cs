@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FullSerializer;
 
+[fsObject(Converter = typeof(JsonConverter))]
 public class ActorGuildDonationResult
 {
 	public ActorGuildDonationResult()

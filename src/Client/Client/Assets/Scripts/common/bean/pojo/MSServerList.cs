@@ -52,7 +52,7 @@ public class MSServerList
             return a.recommend.CompareTo(b.recommend);
         });
 
-        return Utils.First(serverSorted);
+        return Utils.Last(serverSorted);
     }
 
     public List<MSServer> GetSortedServers()
