@@ -22,6 +22,7 @@ public class GuildRecruitView : BigDialog, ITableViewDataSource
     private UIText _noRecruitText;
 
     private List<GuildApplication> _guildApplications = new List<GuildApplication>();                                                                                   //列表数据
+    private System.Action<object> _applicationChangeHandler;
 
     public override void Init()
     {
@@ -40,7 +41,7 @@ public class GuildRecruitView : BigDialog, ITableViewDataSource
         _tableViewCell = _guildRecruitGameObject.AddComponent<GuildRecruitCell>();
         _tableViewCell.transform.SetParent(this.transform);
         _tableViewCell.gameObject.SetActive(false);
-        APIGame.eventManager.Register(EventNotifyType.GUILD_APPLICATION_CHANGE, (obj) => 
+        APIGame.eventManager.Register(EventNotifyType.GUILD_APPLICATION_CHANGE, _applicationChangeHandler = (obj) => 
         {
             _guildApplications = _guildViewModel.guildDashboard.actorGuild.applications;
             if (_guildApplications != null && _guildApplications.Count != 0)
@@ -65,6 +66,11 @@ public class GuildRecruitView : BigDialog, ITableViewDataSource
         _denyAllText.text = APIGame.LOC_TEXT("GUILD_TEST_BUTTON_001");
         _tileText.text = APIGame.LOC_TEXT("GUILD_RECRUIT_TITLE");
         _noRecruitText.text = APIGame.LOC_TEXT("GUILD_NO_RECRUIT");
+    }
+
+    private void OnDestroy()
+    {
+        APIGame.eventManager.UnRegister(EventNotifyType.GUILD_APPLICATION_CHANGE, _applicationChangeHandler);
     }
 
     #region
