@@ -89,6 +89,9 @@ public class ServiceTests
         UIEventTriggerInScrollRect.Get(items[0].gameObject).onClick(items[0].gameObject);
         Assert.True(Host.RunUntil(() => GameSession.Shown<TaskRewardView>()));
         Click(GameSession.Field<Button>(APIGame.viewManager.GetView<TaskRewardView>(), "_claimButton"));
+        // The reward panel shows the gold picked.
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ItemRewardView>()
+            && System.Array.Exists(APIGame.viewManager.GetView<ItemRewardView>().GetComponentsInChildren<Text>(true), t => t.text == "+ 50")));
         Assert.True(Host.RunUntil(() => Money(91) == gold + 50));
         Assert.True(Host.RunUntil(() => APIGame.viewModelManager.taskViewModel.actorTaskDashboard.tasks[1][1].status == GameConstant.TASK_STATUS_AWARDED));
         BackToMainCity();

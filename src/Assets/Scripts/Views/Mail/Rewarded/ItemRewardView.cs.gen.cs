@@ -342,6 +342,21 @@ public class ItemRewardView : BaseView
                 contentObj.transform.localPosition = Vector3.zero;
                 _elementAnimator = contentObj.GetComponent<Animator>();
             }
+
+            if ((vo.targetType == 4 && (vo.targetId == 91 || vo.targetId == 92)) || (vo.targetType == 2 && vo.targetId == 4))
+            {
+                GameObject imgContent = GameObject.Instantiate(_obj_cell, _container.transform);
+                gameObject = imgContent;
+                _imgAnimator = imgContent.transform.Find("Img_bg").GetComponent<Animator>();
+                imgContent.SetActive(true);
+                GameObject contentObj = null;
+                contentObj = vo.targetType == 2 ? CreateElementFood(vo) : vo.targetId == 91 ? CreateElementGold(vo) : CreateElementDiamond(vo);
+                itemRewardComponents.texts[0].text = String.Format("+ {0}", vo.amount.ToString());
+                contentObj.transform.SetParent(_imgAnimator.transform);
+                contentObj.transform.localScale = Vector3.one;
+                contentObj.transform.localPosition = Vector3.zero;
+                _elementAnimator = contentObj.GetComponent<Animator>();
+            }
         }
         
         public void CreateObjCell(BuyExpeditionTicket vo)
@@ -375,6 +390,28 @@ public class ItemRewardView : BaseView
                 Mercenary mercenary = DataHelper.GetMercenary(vo.mercenaryId);
                 UIUtils.SetSprite(itemRewardComponents.images[0], "hero_card_border_"+mercenary.rarity);
                 UIUtils.SetSprite(itemRewardComponents.images[1], mercenary.resource.icon);
+                contentObj.transform.SetParent(_imgAnimator.transform);
+                contentObj.transform.localScale = Vector3.one;
+                contentObj.transform.localPosition = Vector3.zero;
+                _elementAnimator = contentObj.GetComponent<Animator>();
+            }
+
+            if (vo.itemRewardCustomType != ItemRewardCustomType.hero && vo.itemRewardCustomType != ItemRewardCustomType.lotteryToken)
+            {
+                GameObject imgContent = GameObject.Instantiate(_obj_cell, _container.transform);
+                gameObject = imgContent;
+                _imgAnimator = imgContent.transform.Find("Img_bg").GetComponent<Animator>();
+                imgContent.SetActive(true);
+                GameObject contentObj = null;
+                switch (vo.itemRewardCustomType)
+                {
+                    case ItemRewardCustomType.gold: contentObj = CreateElementGold(vo); break;
+                    case ItemRewardCustomType.diamond: contentObj = CreateElementDiamond(vo); break;
+                    case ItemRewardCustomType.exp: contentObj = CreateElementExp(vo); break;
+                    case ItemRewardCustomType.guildPoint: contentObj = CreateElementGuildPoint(vo); break;
+                    case ItemRewardCustomType.food: contentObj = CreateElementFood(vo); break;
+                }
+                itemRewardComponents.texts[0].text = String.Format("+ {0}", vo.amount.ToString());
                 contentObj.transform.SetParent(_imgAnimator.transform);
                 contentObj.transform.localScale = Vector3.one;
                 contentObj.transform.localPosition = Vector3.zero;
