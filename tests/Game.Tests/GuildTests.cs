@@ -492,6 +492,12 @@ public class GuildTests
             .Where(c => c.GetType().Name == "FriendlyBattleHistoryCell").Select(c => (Button)c.GetType().GetProperty("detailButton").GetValue(c)).FirstOrDefault(b => b != null && UIEventTrigger.Get(b.gameObject).onClick != null)) != null));
         Click(detail);
         Assert.True(Host.RunUntil(() => GameSession.Shown<FriendlyBattleResultView>()));
+
+        // Its watch button replays the game; the replay's share button leaves the report for the result view.
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<FriendlyBattleResultView>(), "_watchButton"));
+        Assert.True(Host.RunUntil(() => GameSession.Shown<ArenaReportView>(), 20000));
+        Click(GameSession.Field<Button>(APIGame.viewManager.GetView<ArenaReportView>(), "_shareButton"));
+        Assert.True(Host.RunUntil(() => !GameSession.Shown<CombatView>() && GameSession.Shown<FriendlyBattleResultView>(), 600));
         BackToMainCity();
     }
 

@@ -169,7 +169,7 @@ public class ActivityEventHistoryView : MiddleDialog, ITableViewDataSource
                 GameService.ShareVideo(
                     shareWithActorInfo,
                     videoType,
-                    (int)videoId,
+                    videoId,
                     delegate(ServiceResponse response)
                 {
                     if (GameUtil.CheckResponse(response,true,true))

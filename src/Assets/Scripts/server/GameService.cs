@@ -246,7 +246,7 @@ public static partial class GameService
         }, "gameId", gameId, "attackId", attackId, "defenseId", defenseId, "type", type, "error", error);
     }
 
-    public static void ShareVideo(ActorInfoVO shareWithActorInfo, int videoType, int videoId, ServiceResponseHandler handler)
+    public static void ShareVideo(ActorInfoVO shareWithActorInfo, int videoType, long videoId, ServiceResponseHandler handler)
     {
         ShareVideo(JSON.Encode(shareWithActorInfo), videoType, videoId, handler);
     }
@@ -848,7 +848,7 @@ public static partial class GameService
         PostResult<MembershipDashboard>("sendMembershipGuildGift", handler);
     }
 
-    public static void ShareVideo(string shareWithActorInfo, int videoType, int videoId, ServiceResponseHandler handler)
+    public static void ShareVideo(string shareWithActorInfo, int videoType, long videoId, ServiceResponseHandler handler)
     {
         PostResult<bool>("shareVideo", handler, "shareWithActorInfo", shareWithActorInfo, "videoType", videoType, "videoId", videoId);
     }

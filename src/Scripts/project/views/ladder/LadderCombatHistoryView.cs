@@ -145,7 +145,7 @@ public class LadderCombatHistoryView : MiddleDialog, ITableViewDataSource
         pvpGameId = long.Parse(pvpLadderCombat.pvpGameId);
         combatType = CombatConstant.COMBAT_TYPE_PVP_LADDER_BASIC;
 
-        GameService.ShareVideo(opponent, combatType, (int)pvpGameId, delegate (ServiceResponse response)
+        GameService.ShareVideo(opponent, combatType, pvpGameId, delegate (ServiceResponse response)
         {
             if (GameUtil.CheckResponse(response))
             {

@@ -584,7 +584,7 @@ public class ArenaReportView : Dialog
                         APIGame.viewManager.PopViewUntil<LadderActivatedView>();
                     }
                 }
-                else if (replayCombatVO.gameType == CombatConstant.COMBAT_TYPE_FRIENDLY_DUEL)
+                else if (replayCombatVO.gameType == CombatConstant.COMBAT_TYPE_WEEKLY_EVENT)
                 {
                     APIGame.viewManager.PopViewUntil<ActivityClassicChallengeView>();
                 }
@@ -597,7 +597,7 @@ public class ArenaReportView : Dialog
 
         if (actorInfoVOs != null)
         {
-            GameService.ShareVideo(JSON.Encode(actorInfoVOs), gameType, (int)gameId, (response) =>
+            GameService.ShareVideo(JSON.Encode(actorInfoVOs), gameType, gameId, (response) =>
             {
                 if (GameUtil.CheckResponse(response, true, true))
                 {
@@ -611,7 +611,7 @@ public class ArenaReportView : Dialog
         }
         else if (actorInfoVO != null)
         {
-            GameService.ShareVideo(actorInfoVO, gameType, (int)gameId, (response) =>
+            GameService.ShareVideo(actorInfoVO, gameType, gameId, (response) =>
             {
                 if (GameUtil.CheckResponse(response, true, true))
                 {

@@ -178,7 +178,7 @@ class MineHistoryCell : TableViewCell
 		long videoVoId = long.Parse(summaryVo.gameId);
 		int type = CombatConstant.COMBAT_TYPE_ARENA;
 
-		GameService.ShareVideo(defender, type, (int)videoVoId,
+		GameService.ShareVideo(defender, type, videoVoId,
 			response =>
 			{
 				if (GameUtil.CheckResponse(response, true))
