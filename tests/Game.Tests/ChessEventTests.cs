@@ -108,7 +108,14 @@ public class ChessEventTests
         Assert.False(ChessStatus.mySelfBattlePlayerVo.handsOff);
 
         // The player does nothing: when the preparing time is out the server makes him ready and the fight starts.
+        // Meanwhile the fight screen's clock, its phase time out, checks the state each second: the battle stays polled
+        // by one chain, whose answers come at most one a frame.
+        int frame = -1, inFrame = 0, most = 0;
+        System.Action onChange = () => { inFrame = Time.frameCount == frame ? inFrame + 1 : 1; frame = Time.frameCount; most = System.Math.Max(most, inFrame); };
+        Chess.AutoChessDataChange += onChange;
         Assert.True(Host.RunUntil(() => ChessStatus.battle.status != BattleStatus.PREPARING, 100000));
+        Chess.AutoChessDataChange -= onChange;
+        Assert.Equal(1, most);
         Assert.True(ChessStatus.mySelfBattlePlayerVo.handsOff);
         Assert.Empty(ChessStatus.mySelfBattlePlayerVo.formation);
         Assert.False(ChessStatus.lastCombatResult.combatStatus.win);

@@ -258,6 +258,7 @@ public class AutoChessViewModel : ViewModel {
     /// </summary>
     private int msgId = 0;
     private bool bStopMsgPool = false;
+    private int pollChainId = 0;
 
     /// <summary>
     /// 轮询队列
@@ -266,8 +267,9 @@ public class AutoChessViewModel : ViewModel {
         if (autoChessStatusVo.status != AutoChessStatus.MATCHING) {
             return;
         }
+        int chain = pollChainId;
         GameService.AutoChessMatchPoll(GameData.actorId, autoChessStatusVo.matching.topic, msgId, _autoChestState.session, (response) => {
-            if (bStopMsgPool) {
+            if (bStopMsgPool || chain != pollChainId) {
                 return;
             }
             if (response.error != null && response.error.errorCode == -1) {
@@ -312,6 +314,7 @@ public class AutoChessViewModel : ViewModel {
                 if (autoChessStatusVo.status == AutoChessStatus.BATTLE) {
                     battleMsgId = 0;
                     bStopBattlePool = false;
+                    pollChainId++;
                     PollBattleMsg();
                 }
             }
@@ -328,8 +331,9 @@ public class AutoChessViewModel : ViewModel {
         if (autoChessStatusVo.status != AutoChessStatus.BATTLE) {
             return;
         }
+        int chain = pollChainId;
         GameService.AutoChessBattlePoll(GameData.actorId, battleMsgId, autoChessStatusVo.battle.topic, _autoChestState.session, (response) => {
-            if (bStopBattlePool) {
+            if (bStopBattlePool || chain != pollChainId) {
                 return;
             }
             if (response.error != null && response.error.errorCode == -1) {
@@ -634,6 +638,7 @@ public class AutoChessViewModel : ViewModel {
                     }
                     msgId = 0;
                     bStopMsgPool = false;
+                    pollChainId++;
                     PollMatchMsg();
                 } else if (autoChessStatusVo.status == AutoChessStatus.MATCHING_SUCCEED) {
                     AutoChessBattleStart();
@@ -645,6 +650,7 @@ public class AutoChessViewModel : ViewModel {
                     }
                     battleMsgId = 0;
                     bStopBattlePool = false;
+                    pollChainId++;
                     PollBattleMsg();
                 }
             }
@@ -676,6 +682,7 @@ public class AutoChessViewModel : ViewModel {
                     }
                     msgId = 0;
                     bStopMsgPool = false;
+                    pollChainId++;
                     PollMatchMsg();
                 } else if (autoChessStatusVo.status == AutoChessStatus.MATCHING_SUCCEED) {
                     AutoChessBattleStart();
@@ -687,6 +694,7 @@ public class AutoChessViewModel : ViewModel {
                     }
                     battleMsgId = 0;
                     bStopBattlePool = false;
+                    pollChainId++;
                     PollBattleMsg();
                 }
             }
